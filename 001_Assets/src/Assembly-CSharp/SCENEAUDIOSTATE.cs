@@ -1,0 +1,6 @@
+public class SCENEAUDIOSTATE
+{
+	public const string FEIXIE = "feixie";
+
+	public const string RENWU = "renwu";
+}

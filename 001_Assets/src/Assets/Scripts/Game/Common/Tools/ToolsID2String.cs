@@ -1,0 +1,36 @@
+public class ToolsID2String
+{
+		public static string tran(int ID)
+		{
+			if (ID > 9)
+			{
+
+				if (ID > 99)
+				{
+					if (ID > 999)
+					{
+						if (ID > 9999)
+						{
+                            return "" + ID;
+						}
+						else
+						{
+							return ("0"+ID);
+						}
+					}
+					else
+					{
+						return ("00"+ID);
+					}
+				}
+				else
+				{
+					return ("000"+ID);
+				}
+			}
+			else
+			{
+				return ("0000"+ID);
+			}
+		}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ServerDownPoint : MonoBehaviour {
+
+    /// <summary>
+    /// 定位球
+    /// </summary>
+    public GameObject Front;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using System.Collections.Generic;
+public class SCFont : MonoBehaviour
+{
+    public List<UILabel> mLabelList;
+    private void Start()
+    {
+        if (mLabelList.Count > 0)
+        {
+            foreach (UILabel lb in mLabelList)
+            {
+                if (lb != null)
+                {
+                    if (lb.bitmapFont != Global.ShouChongFont) lb.bitmapFont = Global.ShouChongFont;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,1056 @@
+using System;
+using System.Net.Sockets;
+using System.Timers;
+using System.Collections.Generic;
+namespace InterMsg
+{
+	public partial class InterClient
+	{
+        public void PrivateChat(string target, string msg, int pos)
+        {
+            ByteArray ba = BuildBA(12560); writeString(ba, target);
+            if (msg.Length > 511) msg = msg.Substring(0, 511);
+            writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
+        }
+
+        public void WorldChat(string msg, int pos)
+        {
+            ByteArray ba = BuildBA(12640);
+            if (msg.Length > 511) msg = msg.Substring(0, 511);
+            writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
+        }
+
+        public void HornChat(string msg, int pos)
+        {
+            ByteArray ba = BuildBA(12624);
+            if (msg.Length > 256) msg = msg.Substring(0, 256);
+            writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
+        }
+
+        public void VcoinShopList(int shop_id, int flags)
+        {
+            ByteArray ba = BuildBA(13200);
+            ba.writeInt(shop_id);
+            ba.writeInt(flags);
+            SendMsg(ba);
+        }
+
+        public void GuildChat(string msg, int pos)
+        {
+            ByteArray ba = BuildBA(12576); if (msg.Length > 511) msg = msg.Substring(0, 511);
+            writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
+        }
+
+        public void GetChartInfo(int chart_type, int page)
+        {
+            ByteArray ba = BuildBA(15184);
+            ba.writeInt(chart_type);
+            ba.writeInt(page);
+            SendMsg(ba);
+        }
+
+        public void GroupDisband()
+        {
+            ByteArray ba = BuildBA(14465); SendMsg(ba);
+        }
+
+        public void TradeInvite(string target_player_name)
+        {
+            ByteArray ba = BuildBA(13568);
+            writeString(ba, target_player_name);
+            SendMsg(ba);
+        }
+
+        public void AddDepotSlot(int num)
+        {
+            ByteArray ba = BuildBA(15104);
+            ba.writeInt(num);
+            SendMsg(ba);
+        }
+
+        public void FreshGift()
+        {
+            ByteArray ba = BuildBA(15216);
+            SendMsg(ba);
+        }
+
+        public void AgreeTradeInvite(string inviter)
+        {
+            ByteArray ba = BuildBA(13584);
+            writeString(ba, inviter);
+            SendMsg(ba);
+        }
+
+        public void GetItemDesp(int item_id, string item_name, int force)
+        {
+            ByteArray ba = BuildBA(13968);
+            ba.writeInt(item_id);
+            writeString(ba, item_name);
+            ba.writeInt(force);
+            SendMsg(ba);
+        }
+
+        public void GetItemDesp(int item_id, string item_name)
+        {
+            GetItemDesp(item_id, item_name, 0);
+        }
+
+        public void CloseTrade()
+        {
+            ByteArray ba = BuildBA(13600);
+            SendMsg(ba);
+        }
+
+        public void TradeAddGameMoney(int val)
+        {
+            ByteArray ba = BuildBA(13632);
+            ba.writeInt(val);
+            SendMsg(ba);
+        }
+
+        public void TradeAddVcoin(int val)
+        {
+            ByteArray ba = BuildBA(13664);
+            ba.writeInt(val);
+            SendMsg(ba);
+        }
+
+        public void TradeSubmit()
+        {
+            ByteArray ba = BuildBA(13616);
+            SendMsg(ba);
+        }
+
+        public void TradeAddItem(int pos, int type_id)
+        {
+            ByteArray ba = BuildBA(13728);
+            ba.writeInt(pos);
+            ba.writeInt(type_id);
+            SendMsg(ba);
+        }
+
+        public void Turn(int dir)
+        {
+            ByteArray ba = BuildBA(12832);
+            ba.writeInt(dir);
+            SendMsg(ba);
+        }
+
+        public void freshHPMP()
+        {
+            ByteArray ba = BuildBA(12928); SendMsg(ba);
+        }
+
+        public void Walk(int dir, int newx, int newy)
+        {
+            mMoveStep++;
+
+            ByteArray ba = new ByteArray();
+            ba.endian = Endian.LITTLE_ENDIAN;
+            ba.writeShort((int)12800);
+            ba.writeInt(newy);
+            ba.writeInt(newx);
+            ba.writeUnsignedInt(getcurtime());
+            ba.writeInt(dir);
+            ba.writeInt(mMoveStep);
+            SendMsg(ba);
+        }
+
+        public void SlowWalk(int dir, int newx, int newy)
+        {
+            if (getcurtime() - Time_YeManChongZhuang < 300)
+            {
+                return;
+            }
+
+            mMoveStep++;
+            mRunTag = mMoveStep;
+
+            ByteArray ba = new ByteArray();
+            ba.endian = Endian.LITTLE_ENDIAN;
+            ba.writeShort(13509);
+            ba.writeInt(newy);
+            ba.writeInt(newx);
+            ba.writeUnsignedInt(getcurtime());
+            ba.writeInt(dir);
+            ba.writeInt(mMoveStep);
+            SendMsg(ba);
+        }
+
+        public void Run(int dir, int newx, int newy)
+        {
+            mMoveStep++;
+
+            ByteArray ba = new ByteArray();
+            ba.endian = Endian.LITTLE_ENDIAN;
+            ba.writeShort((int)12816);
+            ba.writeInt(mMoveStep);
+            ba.writeInt(dir);
+            ba.writeInt(newy);
+            ba.writeInt(newx);
+            ba.writeUnsignedInt(getcurtime());
+            SendMsg(ba);
+        }
+
+        public void Fly(string maptag, int newx, int newy, int level = 1, string npcname = "", int type = 0)
+        {
+            ByteArray ba = BuildBA(16273);
+            writeString(ba, maptag);
+            ba.writeInt(newx);
+            ba.writeInt(newy);
+            ba.writeInt(level);
+            writeString(ba, npcname);
+            ba.writeInt(type);
+            SendMsg(ba);
+        }
+
+        public void UseSkill(int skill_type, int paramX, int paramY, uint paramID, int auto = 0)
+        {
+            if (skill_type == 0)
+            {
+                skill_type = 100;
+            }
+
+            if (skill_type == 105)
+            {
+                Time_YeManChongZhuang = getcurtime();
+            }
+
+            if (mSkillTimeRecord.ContainsKey(skill_type))
+            {
+                if (InterSkill.IsNearSkill(skill_type))
+                {
+                    if (getcurtime() - mSkillTimeRecord[skill_type] < 600)
+                        return;
+                }
+                else
+                    if (getcurtime() - mSkillTimeRecord[skill_type] < 1000)
+                        return;
+            }
+            mSkillTimeRecord[skill_type] = getcurtime();
+            mSkillSendTag++;
+            ByteArray ba = BuildBA(12880);
+            ba.writeInt(skill_type); ba.writeInt(paramX); ba.writeInt(paramY);
+            ba.writeUnsignedInt(paramID); ba.writeInt(mSkillSendTag);
+            ba.writeUnsignedInt(getcurtime()); ba.writeInt(auto); SendMsg(ba);
+        }
+
+        public void CollectPlant(uint paramID)
+        {
+            ByteArray ba = BuildBA(12976);
+            ba.writeUnsignedInt(paramID);
+            SendMsg(ba);
+        }
+
+        public void NpcTalk(int npcid, string param)
+        {
+            ByteArray ba = BuildBA(13312); ba.writeUnsignedInt((uint)npcid);
+            writeString(ba, param); SendMsg(ba);
+        }
+
+        public void IconTalk(string npcname, string map, string param)
+        {
+            ByteArray ba = BuildBA(13316); writeString(ba, npcname);
+            writeString(ba, map); writeString(ba, param); SendMsg(ba);
+        }
+
+        public void LeaveGuild()
+        {
+            ByteArray ba = BuildBA(14256);
+            SendMsg(ba);
+        }
+
+        public void ItemTalk(int item_id, int seed, string param)
+        {
+            ByteArray ba = BuildBA(13920);
+            ba.writeInt(item_id); ba.writeInt(seed); writeString(ba, param); SendMsg(ba);
+        }
+
+
+        public void NpcShop(uint npcid, int page)
+        {
+            ByteArray ba = BuildBA(13328); ba.writeUnsignedInt(npcid);
+            ba.writeInt(page); SendMsg(ba);
+        }
+
+        public void NpcBuy(uint npcid, int page, int pos, int good_id, int type_id, int num)
+        {
+            ByteArray ba = BuildBA(13360); ba.writeUnsignedInt(npcid);
+            ba.writeInt(page); ba.writeInt(pos); ba.writeInt(good_id);
+            ba.writeInt(type_id); ba.writeInt(num); SendMsg(ba);
+        }
+
+        public void InfoPlayer(string player_name)
+        {
+            if (mTargetEquipWindow.ContainsKey(0))
+                mTargetEquipWindow[0].Clear();
+            System.Threading.Monitor.Enter(mMap.mMiniGhosts);
+            try
+            {
+                foreach (object key in mMap.mMiniGhosts.Keys)
+                {
+                    InterGhost g = (InterGhost)mMap.mMiniGhosts[key];
+                    if (g.mName == player_name || (uint)key == 0)
+                    {
+                        g.mInfoItems.Clear();
+                    }
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(mMap.mMiniGhosts);
+            }
+            {
+                ByteArray ba = BuildBA(12944);
+                writeString(ba, player_name);
+                SendMsg(ba);
+            }
+        }
+
+        public void NpcRepair(uint npcid, int pos, int type_id, int flags)
+        {
+            ByteArray ba = BuildBA(13344); ba.writeUnsignedInt(npcid);
+            ba.writeInt(pos); ba.writeInt(type_id); ba.writeInt(flags); SendMsg(ba);
+        }
+
+        public void PickUp(uint itemid)
+        {
+            ByteArray ba = BuildBA(12864); ba.writeUnsignedInt(itemid); SendMsg(ba);
+        }
+
+        public void UpdateChinaLimit(string id, string name, int type)
+        {
+            ByteArray ba = BuildBA(15152);
+            writeString(ba, id);
+            writeString(ba, name);
+            ba.writeInt(type);
+            SendMsg(ba);
+        }
+
+        public void EquipPrayerUpgrade(int posEquip, int type)
+        {
+            ByteArray ba = BuildBA(13497);
+            ba.writeInt(posEquip);
+            ba.writeInt(type);
+            SendMsg(ba);
+        }
+
+        public void SwithSlaveAIMode()
+        {
+            ByteArray ba = BuildBA(13184);
+            SendMsg(ba);
+        }
+
+        public void GroupChat(string msg, int pos)
+        {
+            ByteArray ba = BuildBA(12592); if (msg.Length > 511) msg = msg.Substring(0, 511);
+            writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
+        }
+
+        public void BagUseItem(int position, int type_id, int use_count = 1)
+        {
+            ByteArray ba = BuildBA(13824);
+            ba.writeInt(position);
+            ba.writeInt(type_id);
+            ba.writeInt(use_count);
+            mUseItemSendTag++;
+            ba.writeInt(mUseItemSendTag);
+            SendMsg(ba);
+        }
+
+        public void SortItem(int flags)
+        {
+            ByteArray ba = BuildBA(13904);
+            ba.writeInt(flags);
+            SendMsg(ba);
+        }
+
+        public void UpgradeEquip(int posEquip, int fupos, int typeid)
+        {
+            ByteArray ba = BuildBA(14864);
+            ba.writeInt(posEquip);
+            ba.writeInt(fupos);
+            ba.writeInt(typeid);
+            SendMsg(ba);
+        }
+
+        public void DoGemStoneFusion(int gemPosOne, int gemPosTwo, int gemPosThree, int gemPosFour, int gemPosCenter, int gemPosProbItem, int autoBuyProb)
+        {
+            ByteArray ba = BuildBA(14866);
+            ba.writeInt(gemPosOne);
+            ba.writeInt(gemPosTwo);
+            ba.writeInt(gemPosThree);
+            ba.writeInt(gemPosFour);
+            ba.writeInt(gemPosCenter);
+            ba.writeInt(gemPosProbItem);
+            ba.writeInt(autoBuyProb);
+            SendMsg(ba);
+        }
+
+        public void DoGemStoneInlay(int stone1pos, int stone2pos, int stone3pos, int stone4pos, int equiptPos)
+        {
+            ByteArray ba = BuildBA(14868);
+            ba.writeInt(stone1pos);
+            ba.writeInt(stone2pos);
+            ba.writeInt(stone3pos);
+            ba.writeInt(stone4pos);
+            ba.writeInt(equiptPos);
+            SendMsg(ba);
+        }
+
+        public void DestoryItem(int position, int type_id)
+        {
+            ByteArray ba = BuildBA(13888); ba.writeInt(position); ba.writeInt(type_id); SendMsg(ba);
+        }
+
+        public void ItemPositionExchange(int _from, int to)
+        {
+            ByteArray ba = BuildBA(13856); ba.writeInt(_from); ba.writeInt(to); SendMsg(ba);
+        }
+
+        public void ListGuild(int flags)
+        {
+            ByteArray ba = BuildBA(14080);
+            ba.writeInt(flags);
+            SendMsg(ba);
+        }
+
+        public void SetGuildInfo(string guild_name, string desp, string notice)
+        {
+            ByteArray ba = BuildBA(14144);
+            writeString(ba, guild_name); writeString(ba, desp); writeString(ba, notice); SendMsg(ba);
+        }
+
+        public void ChangeGuildSet(string guild_name, uint opera)
+        {
+            ByteArray ba = BuildBA(16387);
+            writeString(ba, guild_name); ba.writeUnsignedInt(opera); SendMsg(ba);
+        }
+
+        public void Ping(object source, ElapsedEventArgs e)
+        {
+            mPingTick = getcurtime();
+            mPingWatchDog++;
+            if (mPingWatchDog > 30)
+            {
+                InterClientEvent.Call_NOTIFY_DISCONNECT("Ping");
+                pingTimer.Stop();
+            }
+
+            ByteArray ba = BuildBA(15120);
+            SendMsg(ba);
+        }
+
+        public void GetGuildInfo(string guild_name, int flags)
+        {
+            ByteArray ba = BuildBA(14096);
+            writeString(ba, guild_name);
+            ba.writeInt(flags);
+            SendMsg(ba);
+        }
+
+        public void FriendChange(string name, int title)
+        {
+            ByteArray ba = BuildBA(14592);
+            writeString(ba, name);
+            ba.writeInt(title);
+            SendMsg(ba);
+        }
+
+        public void FriendFresh()
+        {
+            ByteArray ba = BuildBA(14608);
+            SendMsg(ba);
+        }
+
+        public void JoinGuild(string guild_name, int flags)
+        {
+            ByteArray ba = BuildBA(14128);
+            writeString(ba, guild_name);
+            ba.writeInt(flags);
+            SendMsg(ba);
+        }
+
+        public void CreateGuild(string guild_name, int flags)
+        {
+            ByteArray ba = BuildBA(14112);
+            writeString(ba, guild_name);
+            ba.writeInt(flags);
+            SendMsg(ba);
+        }
+
+        public void ServerScript(string param)
+        {
+            ByteArray ba = BuildBA(15200);
+            writeString(ba, param);
+            SendMsg(ba);
+        }
+
+        public void ListGuildMember(string guild_name, int list_type)
+        {
+            ByteArray ba = BuildBA(14160);
+            writeString(ba, guild_name);
+            ba.writeInt(list_type);
+            SendMsg(ba);
+        }
+
+        public void ChangeGuildMemberTitle(string guild_name, string nick_name, int dir)
+        {
+            ByteArray ba = BuildBA(14208);
+            writeString(ba, guild_name);
+            writeString(ba, nick_name);
+            ba.writeInt(dir);
+            SendMsg(ba);
+        }
+
+        public void UndressItem(int position)
+        {
+            ByteArray ba = BuildBA(13840);
+            ba.writeInt(position);
+            SendMsg(ba);
+        }
+
+        public void NPCSell(uint npc_id, int pos, int type_id)
+        {
+            ByteArray ba = BuildBA(13376);
+            ba.writeUnsignedInt(npc_id);
+            ba.writeInt(pos);
+            ba.writeInt(type_id);
+            SendMsg(ba);
+        }
+
+        public void BatchNpcSell(uint npc_id, int[] sellPos)
+        {
+            ByteArray ba = BuildBA(16383);
+            ba.writeUnsignedInt(npc_id);
+
+            int length = sellPos.Length;
+            for (int i = 0; i < length; i++)
+            {
+                ba.writeInt(sellPos[i]);
+            }
+            SendMsg(ba);
+        }
+
+        public void ExtractUpgradeStone(int posEquipt, int posProbItem, int autoBuyItemTypeId)
+        {
+            ByteArray ba = BuildBA(16384);
+
+            ba.writeInt(posEquipt);
+            ba.writeInt(posProbItem);
+            ba.writeInt(autoBuyItemTypeId);
+
+            SendMsg(ba);
+        }
+
+        public void GetSkillDesp(int iSkillID, int iLevel)
+        {
+            ByteArray ba = BuildBA(16385);
+
+            ba.writeInt(iSkillID);
+            ba.writeInt(iLevel);
+
+            SendMsg(ba);
+        }
+
+        public void DropItem(int pos, int type_id)
+        {
+            ByteArray ba = BuildBA(13872); ba.writeInt(pos); ba.writeInt(type_id); SendMsg(ba);
+        }
+
+        public void ChangeAttackMode(int attack_mode)
+        {
+            ByteArray ba = BuildBA(13056);
+            ba.writeInt(attack_mode);
+            SendMsg(ba);
+        }
+
+        public void Relive(int type, int cost = 100)
+        {
+            ByteArray ba = BuildBA(12912);
+            ba.writeInt(type);
+            ba.writeInt(cost);
+            SendMsg(ba);
+        }
+
+        public void CreateGroup(int flags)
+        {
+            ByteArray ba = BuildBA(14336); ba.writeInt(flags); SendMsg(ba);
+        }
+
+        public void LeaveGroup()
+        {
+            ByteArray ba = BuildBA(14352); SendMsg(ba);
+        }
+
+        public void JoinGroup(int group_id)
+        {
+            ByteArray ba = BuildBA(14368); ba.writeInt(group_id); SendMsg(ba);
+        }
+
+        // vcoin
+        public void FreshVcoin()
+        {
+            ByteArray ba = BuildBA(13680); SendMsg(ba);
+        }
+
+        public void AgreeJoinGroup(string player_name)
+        {
+            ByteArray ba = BuildBA(14384); writeString(ba, player_name); SendMsg(ba);
+        }
+
+        public void AgreeInviteGroup(string player_name, int group_id)
+        {
+            ByteArray ba = BuildBA(14416); writeString(ba, player_name); ba.writeInt(group_id); SendMsg(ba);
+        }
+
+        public void GroupSetLeader(string player_name)
+        {
+            ByteArray ba = BuildBA(14432); writeString(ba, player_name); SendMsg(ba);
+        }
+
+        public void RebornAttributeChange(int type, int mDCReb = 0, int mMCReb = 0, int mSCReb = 0, int mACReb = 0, int mMACReb = 0,
+            int mAccuracyReb = 0, int mDodgeReb = 0, int mHPReb = 0, int mMPReb = 0)
+        {
+            ByteArray ba = BuildBA(16265);
+            ba.writeInt(type);
+            ba.writeInt(mDCReb);
+            ba.writeInt(mMCReb);
+            ba.writeInt(mSCReb);
+            ba.writeInt(mACReb);
+            ba.writeInt(mMACReb);
+            ba.writeInt(mAccuracyReb);
+            ba.writeInt(mDodgeReb);
+            ba.writeInt(mHPReb);
+            ba.writeInt(mMPReb);
+            SendMsg(ba);
+        }
+
+        public void RebornUpdate(int type, int times)
+        {
+            ByteArray ba = BuildBA(16272);
+            ba.writeInt(type);
+            ba.writeInt(times);
+            SendMsg(ba);
+        }
+
+        public void GetFromTreasuresDepot(int getNum = 0)
+        {
+            ByteArray ba = BuildBA(13456);
+            ba.writeInt(getNum);
+            SendMsg(ba);
+        }
+
+        public void RecoverEquipmentFromTreasuresDepot()
+        {
+            ByteArray ba = BuildBA(13461);
+            SendMsg(ba);
+        }
+
+        public void ReqToDraw(int type1, int type2, int type3)
+        {
+            ByteArray ba = BuildBA(16271);
+            ba.writeInt(type1);
+            ba.writeInt(type2);
+            ba.writeInt(type3);
+            SendMsg(ba);
+        }
+
+        public void ReqToBuyVip(int type)
+        {
+            ByteArray ba = BuildBA(16269);
+            ba.writeInt(type);
+            SendMsg(ba);
+        }
+
+        public void BeautyOverReqest(int type)
+        {
+            ByteArray ba = BuildBA(16302);
+            ba.writeInt(type);
+            SendMsg(ba);
+        }
+
+        private ByteArray BuildBA(int msgtype)
+        {
+            ByteArray ba = new ByteArray();
+            ba.endian = Endian.LITTLE_ENDIAN;
+            ba.writeShort(msgtype);
+            return ba;
+        }
+
+        private void SendMsg(ByteArray ba)
+        {
+            ByteArray tmp_ba = new ByteArray();
+            tmp_ba.endian = Endian.LITTLE_ENDIAN;
+            sendMutex.WaitOne();
+            try
+            {
+                if (mSock == null || (!mSock.Connected))
+                {
+                    sendMutex.ReleaseMutex();
+                    return;
+                }
+
+                // ~len
+                int len = ba.length + 4;
+                tmp_ba.length = 0;
+                tmp_ba.writeShort(len);
+                tmp_ba.writeShort((int)(~len));
+                tmp_ba.position = 0;
+                int head = tmp_ba.readInt();
+
+                head = (int)(head ^ 0xc6213aff);
+                tmp_ba.length = 0;
+                tmp_ba.writeInt(head);
+                tmp_ba.position = 0;
+
+                int swap1 = tmp_ba.readByte();
+                int swap2 = tmp_ba.readByte();
+                int swap3 = tmp_ba.readByte();
+                int swap4 = tmp_ba.readByte();
+
+                tmp_ba.length = 0;
+                tmp_ba.writeByte(swap4);
+                tmp_ba.writeByte(swap1);
+                tmp_ba.writeByte(swap2);
+                tmp_ba.writeByte(swap3);
+                tmp_ba.position = 0;
+                tmp_ba.readInt();
+
+                List<byte> bytes_to_send = new List<byte>();
+                bytes_to_send.AddRange(tmp_ba.bytes);
+
+                tmp_ba.length = 0;
+
+                for (int i = ba.length / 4 - 1; i >= 0; i--)
+                {
+                    ba.position = i * 4;
+                    int RecvData = ba.readInt();
+                    if (i % 4 == 0)
+                    {
+                        tmp_ba.writeInt((int)(RecvData ^ 0x39bbecc8));
+                    }
+                    else if (1 == i % 4)
+                    {
+                        tmp_ba.writeInt((int)(RecvData ^ 0xe8ac777d));
+                    }
+                    else if (2 == i % 4)
+                    {
+                        tmp_ba.writeInt((int)(RecvData ^ 0xa82306ad));
+                    }
+                    else
+                    {
+                        tmp_ba.writeInt((int)(RecvData ^ 0x6ed0d299));
+                    }
+
+                }
+
+                for (int i = ba.length % 4; i > 0; i--)
+                {
+                    ba.position = ba.length - i;
+                    int RecvData = ba.readByte();
+                    if (i % 3 == 0)
+                    {
+                        tmp_ba.writeByte(RecvData ^ 0xa8);
+                    }
+                    else if (1 == i % 3)
+                    {
+                        tmp_ba.writeByte(RecvData ^ 0x3e);
+                    }
+                    else
+                    {
+                        tmp_ba.writeByte(RecvData ^ 0x73);
+                    }
+                }
+
+                tmp_ba.position = 0;
+
+                foreach (byte bite in tmp_ba.bytes)
+                {
+                    bytes_to_send.Add(bite);
+                }
+
+                mSock.BeginSend(bytes_to_send.ToArray(), 0, bytes_to_send.ToArray().Length, SocketFlags.None, sendCallback, mSock);
+            }
+            catch
+            {
+                InterClientEvent.Call_NOTIFY_DISCONNECT("SendMsg");
+                pingTimer.Stop();
+            }
+
+            sendMutex.ReleaseMutex();
+        }
+
+        private void writeString(ByteArray ba, string str)
+        {
+            ba.writeMultiByte(str, "utf-8");
+            ba.writeByte(0);
+        }
+
+        private string readString(ByteArray ba)
+        {
+            ByteArray tmp_ba = new ByteArray();
+            int ch;
+
+            int len = 0;
+
+            for (int i = 0; i < 8192; i++)
+            {
+                ch = ba.readByte();
+
+                if (ch == 0)
+                    break;
+                tmp_ba.writeByte(ch);
+                len++;
+            }
+
+            tmp_ba.position = 0;
+
+            if (len <= 0)
+                return "";
+
+            return tmp_ba.readMultiByte(len, "utf-8");
+
+        }
+
+        private void processRecv()
+        {
+            ByteArray ba = new ByteArray();
+            ba.endian = Endian.LITTLE_ENDIAN;
+
+            while (threadRecflag)
+            {
+                try
+                {
+                    byte[] bytes_read = new byte[0];
+                    if (mSock != null && mSock.Poll(20000, SelectMode.SelectRead))
+                    {
+                        mSock.Receive(bytes_read);
+                        while (mSock != null && (mSock.Available > HEAD_Length || mMsgLengthReaded))
+                        {
+                            if (!mMsgLengthReaded)
+                            {
+                                int len = 0;
+                                int _len = 0;
+                                byte[] headBuffer = readByteBySocket(mSock, 4);
+                                int tmp = (int)headBuffer[0];
+                                int tmp2 = (int)headBuffer[1];
+                                int tmp3 = (int)headBuffer[2];
+                                int tmp4 = (int)headBuffer[3];
+
+                                ba.length = 0;
+                                ba.writeByte(tmp2);
+                                ba.writeByte(tmp3);
+                                ba.writeByte(tmp4);
+                                ba.writeByte(tmp);
+                                ba.position = 0;
+                                int head1 = ba.readInt();
+                                head1 = (int)(head1 ^ 0xc6213aff);
+                                ba.length = 0;
+                                ba.writeInt(head1);
+                                ba.position = 0;
+                                len = ba.readShort();
+                                _len = ba.readShort();
+
+                                if (~len == _len && len != 0)
+                                {
+                                    mMsgLength = len - HEAD_Length;
+                                    mMsgLengthReaded = true;
+                                }
+                                else
+                                {
+                                    byte[] buf2 = new byte[mSock.Available];
+                                    mSock.Receive(buf2, 0, mSock.Available, SocketFlags.None);
+                                    mMsg = (ByteArray)(buf2);
+                                    break;
+                                }
+                            }
+                            if (mMsgLengthReaded && mSock.Available >= mMsgLength)
+                            {
+                                ba.length = 0;
+                                ba.position = 0;
+                                byte[] packetBytes = readByteBySocket(mSock, mMsgLength);
+                                ba = (ByteArray)packetBytes;
+                                mMsg.position = 0;
+                                mMsg.length = 0;
+
+                                for (int i = ba.length / 4 - 1; i >= 0; i--)
+                                {
+                                    ba.position = i * 4;
+                                    int tmp = ba.readInt();
+                                    if (i % 4 == 0)
+                                    {
+                                        mMsg.writeInt(tmp ^ 0x39bbecc8);
+                                    }
+                                    else if (1 == i % 4)
+                                    {
+                                        mMsg.writeInt((int)(tmp ^ 0xe8ac777d));
+                                    }
+                                    else if (2 == i % 4)
+                                    {
+                                        mMsg.writeInt((int)(tmp ^ 0xa82306ad));
+                                    }
+                                    else
+                                    {
+                                        mMsg.writeInt(tmp ^ 0x6ed0d299);
+                                    }
+                                }
+                                for (int i = ba.length % 4; i > 0; i--)
+                                {
+                                    ba.position = ba.length - i;
+                                    int tmp = ba.readByte();
+                                    if (i % 3 == 0)
+                                    {
+                                        mMsg.writeByte(tmp ^ 0xa8);
+                                    }
+                                    else if (1 == i % 3)
+                                    {
+                                        mMsg.writeByte(tmp ^ 0x3e);
+                                    }
+                                    else
+                                    {
+                                        mMsg.writeByte(tmp ^ 0x73);
+                                    }
+                                }
+
+                                mMsg.position = 0;
+                                while (mMsg.length - mMsg.position > 2)
+                                {
+                                    ParseMsg();
+                                    if (mMsg == null)
+                                        break;
+                                    short msgType = (short)mMsg.readShort();
+                                    if (msgType != 0x303)
+                                        break;
+                                }
+                                mMsgLengthReaded = false;
+                                mMsgLength = 0;
+                            }
+                            else
+                            {
+                                break;
+                            }
+
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    InterClientEvent.debug(ex);
+                    InterClientEvent.Call_NOTIFY_DISCONNECT("processRecv");
+                    pingTimer.Stop();
+                    while (threadRecflag)
+                        System.Threading.Thread.Sleep(500);
+                    break;
+                }
+            }
+        }
+
+        private void processDelayTimerSafe(object source, ElapsedEventArgs e)
+        {
+            System.Threading.Monitor.Enter(mDelayMsg);
+            try
+            {
+                processDelayTimer(source, e);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(mDelayMsg);
+            }
+        }
+
+        private void processDelayTimer(object source, ElapsedEventArgs e)
+        {
+            uint curtime = getcurtime();
+            bool process_in = true;
+            for (int i = 0; i < mDelayMsg.Count; )
+            {
+                Dictionary<object, object> msg = (Dictionary<object, object>)(mDelayMsg[i]);
+                if (msg != null && (int)msg["tttime"] < curtime)
+                {
+                    process_in = true;
+                    int msgtype = (int)msg["msgid"];
+
+                    switch (msgtype)
+                    {
+                        case ((int)MessageType.SM_INJURY):
+                            System.Threading.Monitor.Enter(mMap.mGhosts);
+                            try
+                            {
+                                if (mMap.mGhosts.ContainsKey(msg["srcid"].ToString()))
+                                {
+                                    if ((int)msg["change"] < 0)
+                                    {
+                                        if ((int)msg["newhp"] < mMap.mGhosts[msg["srcid"].ToString()].mHp)
+                                        {
+                                            mMap.mGhosts[msg["srcid"].ToString()].mHp = (int)msg["newhp"];
+                                            if (mMap.mGhosts[msg["srcid"].ToString()].mDead != 0)
+                                                mMap.mGhosts[msg["srcid"].ToString()].mHp = 0;
+                                        }
+                                        else
+                                        {
+                                            msg["newhp"] = mMap.mGhosts[msg["srcid"].ToString()].mHp + (int)msg["change"];
+                                        }
+                                    }
+                                    else
+                                    {
+                                        mMap.mGhosts[msg["srcid"].ToString()].mHp = (int)msg["newhp"];
+                                        if (mMap.mGhosts[msg["srcid"].ToString()].mDead != 0)
+                                            mMap.mGhosts[msg["srcid"].ToString()].mHp = 0;
+                                    }
+                                }
+                            }
+                            finally
+                            {
+                                System.Threading.Monitor.Exit(mMap.mGhosts);
+                            }
+                            freshHPMP();
+                            System.Threading.Monitor.Enter(mMap.mGhosts);
+                            try
+                            {
+                                if (mMap.mGhosts.ContainsKey(msg["srcid"].ToString()))
+                                {
+                                    if (mMap.mGhosts[msg["srcid"].ToString()].mHp < 0)
+                                        mMap.mGhosts[msg["srcid"].ToString()].mHp = 0;
+                                }
+                            }
+                            finally
+                            {
+                                System.Threading.Monitor.Exit(mMap.mGhosts);
+                            }
+
+                            if (process_in)
+                                InterClientEvent.Call_INJURY(msg);
+
+                            break;
+                        case ((int)MessageType.SM_DIE):
+                            msg["change"] = 0;
+                            System.Threading.Monitor.Enter(mMap.mGhosts);
+                            try
+                            {
+                                if (mMap.mGhosts.ContainsKey(msg["srcid"].ToString()))
+                                {
+                                    msg["change"] = -mMap.mGhosts[msg["srcid"].ToString()].mHp;
+                                    mMap.mGhosts[msg["srcid"].ToString()].mHp = 0;
+                                    mMap.mGhosts[msg["srcid"].ToString()].mDead = 1;
+                                }
+                            }
+                            finally
+                            {
+                                System.Threading.Monitor.Exit(mMap.mGhosts);
+                            }
+                            InterClientEvent.Call_DIE(msg);
+                            break;
+                        default:
+                            break;
+                    }
+                    mDelayMsg.RemoveRange(i, 1);
+                }
+                else
+                {
+                    i++;
+                }
+            }
+        }
+	}
+}
