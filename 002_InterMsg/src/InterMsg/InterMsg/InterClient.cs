@@ -289,7 +289,7 @@ namespace InterMsg
             {
                 foreach (object key in mMap.mMiniGhosts.Keys)
                 {
-                    InterGhost g = (InterGhost)mMap.mMiniGhosts[key];
+                    InterGhost g = (InterGhost)mMap.mMiniGhosts[(uint)key];
                     if (g.mName == player_name || (uint)key == 0)
                     {
                         g.mInfoItems.Clear();
@@ -680,8 +680,6 @@ namespace InterMsg
 
         private void SendMsg(ByteArray ba)
         {
-            ByteArray tmp_ba = new ByteArray();
-            tmp_ba.endian = Endian.LITTLE_ENDIAN;
             sendMutex.WaitOne();
             try
             {
@@ -691,86 +689,9 @@ namespace InterMsg
                     return;
                 }
 
-                // ~len
-                int len = ba.length + 4;
-                tmp_ba.length = 0;
-                tmp_ba.writeShort(len);
-                tmp_ba.writeShort((int)(~len));
-                tmp_ba.position = 0;
-                int head = tmp_ba.readInt();
+                byte[] bytes_to_send = InterFrame.EncodeRequest(ba);
 
-                head = (int)(head ^ 0xc6213aff);
-                tmp_ba.length = 0;
-                tmp_ba.writeInt(head);
-                tmp_ba.position = 0;
-
-                int swap1 = tmp_ba.readByte();
-                int swap2 = tmp_ba.readByte();
-                int swap3 = tmp_ba.readByte();
-                int swap4 = tmp_ba.readByte();
-
-                tmp_ba.length = 0;
-                tmp_ba.writeByte(swap4);
-                tmp_ba.writeByte(swap1);
-                tmp_ba.writeByte(swap2);
-                tmp_ba.writeByte(swap3);
-                tmp_ba.position = 0;
-                tmp_ba.readInt();
-
-                List<byte> bytes_to_send = new List<byte>();
-                bytes_to_send.AddRange(tmp_ba.bytes);
-
-                tmp_ba.length = 0;
-
-                for (int i = ba.length / 4 - 1; i >= 0; i--)
-                {
-                    ba.position = i * 4;
-                    int RecvData = ba.readInt();
-                    if (i % 4 == 0)
-                    {
-                        tmp_ba.writeInt((int)(RecvData ^ 0x39bbecc8));
-                    }
-                    else if (1 == i % 4)
-                    {
-                        tmp_ba.writeInt((int)(RecvData ^ 0xe8ac777d));
-                    }
-                    else if (2 == i % 4)
-                    {
-                        tmp_ba.writeInt((int)(RecvData ^ 0xa82306ad));
-                    }
-                    else
-                    {
-                        tmp_ba.writeInt((int)(RecvData ^ 0x6ed0d299));
-                    }
-
-                }
-
-                for (int i = ba.length % 4; i > 0; i--)
-                {
-                    ba.position = ba.length - i;
-                    int RecvData = ba.readByte();
-                    if (i % 3 == 0)
-                    {
-                        tmp_ba.writeByte(RecvData ^ 0xa8);
-                    }
-                    else if (1 == i % 3)
-                    {
-                        tmp_ba.writeByte(RecvData ^ 0x3e);
-                    }
-                    else
-                    {
-                        tmp_ba.writeByte(RecvData ^ 0x73);
-                    }
-                }
-
-                tmp_ba.position = 0;
-
-                foreach (byte bite in tmp_ba.bytes)
-                {
-                    bytes_to_send.Add(bite);
-                }
-
-                mSock.BeginSend(bytes_to_send.ToArray(), 0, bytes_to_send.ToArray().Length, SocketFlags.None, sendCallback, mSock);
+                mSock.BeginSend(bytes_to_send, 0, bytes_to_send.Length, SocketFlags.None, sendCallback, mSock);
             }
             catch
             {
@@ -830,29 +751,10 @@ namespace InterMsg
                         {
                             if (!mMsgLengthReaded)
                             {
-                                int len = 0;
-                                int _len = 0;
                                 byte[] headBuffer = readByteBySocket(mSock, 4);
-                                int tmp = (int)headBuffer[0];
-                                int tmp2 = (int)headBuffer[1];
-                                int tmp3 = (int)headBuffer[2];
-                                int tmp4 = (int)headBuffer[3];
+                                int len = InterFrame.DecodeHead(headBuffer);
 
-                                ba.length = 0;
-                                ba.writeByte(tmp2);
-                                ba.writeByte(tmp3);
-                                ba.writeByte(tmp4);
-                                ba.writeByte(tmp);
-                                ba.position = 0;
-                                int head1 = ba.readInt();
-                                head1 = (int)(head1 ^ 0xc6213aff);
-                                ba.length = 0;
-                                ba.writeInt(head1);
-                                ba.position = 0;
-                                len = ba.readShort();
-                                _len = ba.readShort();
-
-                                if (~len == _len && len != 0)
+                                if (len != 0)
                                 {
                                     mMsgLength = len - HEAD_Length;
                                     mMsgLengthReaded = true;
@@ -867,51 +769,8 @@ namespace InterMsg
                             }
                             if (mMsgLengthReaded && mSock.Available >= mMsgLength)
                             {
-                                ba.length = 0;
-                                ba.position = 0;
                                 byte[] packetBytes = readByteBySocket(mSock, mMsgLength);
-                                ba = (ByteArray)packetBytes;
-                                mMsg.position = 0;
-                                mMsg.length = 0;
-
-                                for (int i = ba.length / 4 - 1; i >= 0; i--)
-                                {
-                                    ba.position = i * 4;
-                                    int tmp = ba.readInt();
-                                    if (i % 4 == 0)
-                                    {
-                                        mMsg.writeInt(tmp ^ 0x39bbecc8);
-                                    }
-                                    else if (1 == i % 4)
-                                    {
-                                        mMsg.writeInt((int)(tmp ^ 0xe8ac777d));
-                                    }
-                                    else if (2 == i % 4)
-                                    {
-                                        mMsg.writeInt((int)(tmp ^ 0xa82306ad));
-                                    }
-                                    else
-                                    {
-                                        mMsg.writeInt(tmp ^ 0x6ed0d299);
-                                    }
-                                }
-                                for (int i = ba.length % 4; i > 0; i--)
-                                {
-                                    ba.position = ba.length - i;
-                                    int tmp = ba.readByte();
-                                    if (i % 3 == 0)
-                                    {
-                                        mMsg.writeByte(tmp ^ 0xa8);
-                                    }
-                                    else if (1 == i % 3)
-                                    {
-                                        mMsg.writeByte(tmp ^ 0x3e);
-                                    }
-                                    else
-                                    {
-                                        mMsg.writeByte(tmp ^ 0x73);
-                                    }
-                                }
+                                InterFrame.DecodeReplyBody(packetBytes, mMsg);
 
                                 mMsg.position = 0;
                                 while (mMsg.length - mMsg.position > 2)

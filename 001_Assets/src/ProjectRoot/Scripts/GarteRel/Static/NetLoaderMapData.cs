@@ -27,7 +27,7 @@ namespace GarteRel
 				mapdata = new DisplayMapData();
 				ByteArray data = (ByteArray)bytes;
 				
-				data.endian = Endian.BIG; 
+				data.endian = Endian.BIG_ENDIAN; 
 				data.position = 20;
 				mapdata.mLogicWidth = data.readUnsignedShort();
 				mapdata.mLogicHeight = data.readUnsignedShort();
@@ -40,7 +40,7 @@ namespace GarteRel
 				data.position += 12;
 				data.readBytes(out mdata,len);
 				mdata.uncompress();
-				mdata.endian = Endian.BIG; 
+				mdata.endian = Endian.BIG_ENDIAN; 
 				
 				mapdata.mBkAreaData = new int[mapdata.mLogicWidth,mapdata.mLogicHeight];
 				mapdata.mBkImgData = new int[mapdata.mLogicWidth,mapdata.mLogicHeight];

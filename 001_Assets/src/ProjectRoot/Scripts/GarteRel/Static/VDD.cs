@@ -42,7 +42,7 @@ namespace GarteRel
 		
 		public void TheInitAF(ByteArray data,string url,bool local = false)
 		{
-			data.endian = Endian.BIG;
+			data.endian = Endian.BIG_ENDIAN;
 			if(data.length < 12)
 			{
 				return;
@@ -139,7 +139,7 @@ namespace GarteRel
 		
 		public void TheInitVDD(ByteArray data)
 		{
-			data.endian = Endian.BIG;
+			data.endian = Endian.BIG_ENDIAN;
 			
 			int[] vIndices;
 			int _imgLen,mtype,msize,_mx,_my;

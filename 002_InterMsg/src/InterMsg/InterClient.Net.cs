@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace InterMsg
+{
+	// InterClient: connection life cycle, the receive dispatcher and the requests no other piece declares.
+	public partial class InterClient
+	{
+		private const int CONNECT_TIMEOUT = 5000;
+		private const int DELAY_TICK = 50;
+		private static readonly Stopwatch sClock = Stopwatch.StartNew();
+
+		// connects, then starts the receive thread, the ping timer and the delay timer
+		public void TheInit(string ip, int port)
+		{
+			try
+			{
+				mSock = new Socket(SocketType.Stream, ProtocolType.Tcp);
+				IAsyncResult ar = mSock.BeginConnect(ip, port, null, null);
+				if (!ar.AsyncWaitHandle.WaitOne(CONNECT_TIMEOUT))
+					throw new SocketException((int)SocketError.TimedOut);
+				mSock.EndConnect(ar);
+			}
+			catch (Exception ex)
+			{
+				InterClientEvent.debug(ex);
+				if (mSock != null)
+					mSock.Close();
+				mSock = null;
+				return;
+			}
+
+			mMsg = NewMsg();
+			mMsgLengthReaded = false;
+			mPingWatchDog = 0;
+			threadRecflag = true;
+			mRecvThread = new Thread(processRecv);
+			mRecvThread.IsBackground = true;
+			mRecvThread.Start();
+
+			pingTimer = new System.Timers.Timer(mPingInterval);
+			pingTimer.Elapsed += Ping;
+			pingTimer.Start();
+			delayTimer = new System.Timers.Timer(DELAY_TICK);
+			delayTimer.Elapsed += processDelayTimerSafe;
+			delayTimer.Start();
+		}
+
+		// stops the timers and the receive thread, closes the connection
+		public void DestroyTheEnd()
+		{
+			threadRecflag = false;
+			if (pingTimer != null)
+				pingTimer.Stop();
+			if (delayTimer != null)
+				delayTimer.Stop();
+			if (mRecvThread != null && mRecvThread != Thread.CurrentThread)
+				mRecvThread.Join(2000);
+			mRecvThread = null;
+
+			sendMutex.WaitOne();
+			try
+			{
+				if (mSock != null)
+				{
+					try
+					{
+						mSock.Shutdown(SocketShutdown.Both);
+					}
+					catch (SocketException)
+					{
+					}
+					mSock.Close();
+					mSock = null;
+				}
+			}
+			finally
+			{
+				sendMutex.ReleaseMutex();
+			}
+		}
+
+		// reads one server message from mMsg; processRecv calls it for each message of a frame
+		private void ParseMsg()
+		{
+			int msgtype = mMsg.readShort();
+			switch (msgtype)
+			{
+				case (int)MessageType.SM_PING:
+					mMsg.readInt(); // server time
+					mPingWatchDog = 0;
+					break;
+				case (int)MessageType.SM_INJURY:
+					{
+						Dictionary<object, object> msg = new Dictionary<object, object>();
+						msg["msgid"] = msgtype;
+						msg["srcid"] = mMsg.readUnsignedInt();
+						msg["newhp"] = mMsg.readInt();
+						msg["change"] = mMsg.readInt();
+						msg["tttime"] = (int)(getcurtime() + mMsg.readInt());
+						AddDelayMsg(msg);
+						break;
+					}
+				case (int)MessageType.SM_DIE:
+					{
+						Dictionary<object, object> msg = new Dictionary<object, object>();
+						msg["msgid"] = msgtype;
+						msg["srcid"] = mMsg.readUnsignedInt();
+						msg["tttime"] = (int)(getcurtime() + mMsg.readInt());
+						AddDelayMsg(msg);
+						break;
+					}
+				case (int)MessageType.SM_ITEM_STRONG_INFO:
+					netNotifyItemStrongInfo(mMsg);
+					break;
+				default:
+					// unknown: its length is unknown too, drop the rest of the frame
+					InterClientEvent.debug("ParseMsg: unknown message " + msgtype);
+					mMsg.position = mMsg.length;
+					break;
+			}
+		}
+
+		private void AddDelayMsg(Dictionary<object, object> msg)
+		{
+			lock (mDelayMsg)
+				mDelayMsg.Add(msg);
+		}
+
+		private static ByteArray NewMsg()
+		{
+			ByteArray ba = new ByteArray();
+			ba.endian = Endian.LITTLE_ENDIAN;
+			return ba;
+		}
+
+		// milliseconds since the library started
+		private uint getcurtime()
+		{
+			return (uint)sClock.ElapsedMilliseconds;
+		}
+
+		private byte[] readByteBySocket(Socket sock, int count)
+		{
+			byte[] buf = new byte[count];
+			int read = 0;
+			while (read < count)
+			{
+				int n = sock.Receive(buf, read, count - read, SocketFlags.None);
+				if (n <= 0)
+					throw new SocketException((int)SocketError.ConnectionReset);
+				read += n;
+			}
+			return buf;
+		}
+
+		private void sendCallback(IAsyncResult ar)
+		{
+			try
+			{
+				((Socket)ar.AsyncState).EndSend(ar);
+			}
+			catch (Exception ex)
+			{
+				InterClientEvent.debug(ex);
+				if (threadRecflag)
+					InterClientEvent.Call_NOTIFY_DISCONNECT("sendCallback");
+			}
+		}
+
+		public string SessionID()
+		{
+			return mSessionID;
+		}
+
+		// ---- requests ----
+
+		public void Authenticate(int auth_type, string auth_key, int version, int flags)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_AUTHENTICATE);
+			ba.writeInt(auth_type);
+			writeString(ba, auth_key);
+			ba.writeInt(version);
+			ba.writeInt(flags);
+			SendMsg(ba);
+		}
+
+		public void ListCharacter(int game_area)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_LIST_CHARACTER);
+			ba.writeInt(game_area);
+			SendMsg(ba);
+		}
+
+		public void CreateCharacter(string name, int job, int gender, int area, string param)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_CREATE_CHARACTER);
+			writeString(ba, name);
+			ba.writeInt(job);
+			ba.writeInt(gender);
+			ba.writeInt(area);
+			writeString(ba, param);
+			SendMsg(ba);
+		}
+
+		public void DeleteCharacter(string name)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_DELETE_CHARACTER);
+			writeString(ba, name);
+			SendMsg(ba);
+		}
+
+		public void NormalChat(string msg, int pos)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_NORMAL_CHAT);
+			if (msg.Length > 511) msg = msg.Substring(0, 511);
+			writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
+		}
+
+		public void PlayerTalk(int seed, string param)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_PLAYER_TALK);
+			ba.writeInt(seed); writeString(ba, param); SendMsg(ba);
+		}
+
+		public void GroupKickMember(string player_name)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_GROUP_KICK_MEMBER); writeString(ba, player_name); SendMsg(ba);
+		}
+
+		public void ShowPanel(int panel)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_SHOW_PANEL);
+			ba.writeInt(panel);
+			SendMsg(ba);
+		}
+
+		public void GetGift(int type)
+		{
+			ByteArray ba = BuildBA((int)MessageType.CM_GET_GIFT);
+			ba.writeInt(type);
+			SendMsg(ba);
+		}
+
+		public void GetItemDesp(int item_id)
+		{
+			GetItemDesp(item_id, string.Empty);
+		}
+
+		public void VcoinShopList(int shop_id)
+		{
+			VcoinShopList(shop_id, 0);
+		}
+	}
+}
