@@ -458,7 +458,7 @@ public class RankingScroll : MonoBehaviour {
 	void Start () {
 		Scroll = GetComponent<UIScrollBar>();
 		Scroll.barSize = 0.13133f;
-		Scroll.Karl_IsChange = true;
+		Scroll.Velvovan_IsChange = true;
 		Scroll.foregroundWidget.transform.localScale = Vector3.one;
 	}
 	public void ReSetBarValue()

@@ -8,6 +8,7 @@ public class AutoFightState
     public const int AUTO_NONE = 0;
     public const int AUTO_HOOKING = 1;
     public const int AUTO_FIGHTING = 2;
+    public const int NO = AUTO_NONE; // 空闲 (UIMsgReceive 清数据时用)
 }
 
 public class HookPanel : MonoBehaviour {

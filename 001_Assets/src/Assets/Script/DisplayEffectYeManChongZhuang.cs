@@ -11,7 +11,7 @@ public class DisplayEffectYeManChongZhuang : DisplayEffectMC
         Display_EffectMC(param, 1);
     }
 
-    public void TheInit()
+    public override void TheInit()
     {
         base.TheInit();
         DisplayObjectPlayer objOwn = DisplayMap.mLayerMid.find_object(this.mParam.ownerID) as DisplayObjectPlayer;

@@ -62,7 +62,7 @@ public class XiangQian : MonoBehaviour {
 		EquipEffect.spriteName = "";
 
 		mScrollBar.barSize = 0.1348314f;
-		mScrollBar.Karl_IsChange=true;
+		mScrollBar.Velvovan_IsChange=true;
 		mScrollBar.foregroundWidget.transform.localScale = Vector3.one;
 		
 		ClearInlayTask();

@@ -10,6 +10,11 @@ public class EquipUtil
         helper.HelpGetDesp(typeID, callback, param);
     }
 
+    public static void GetDesp(int typeID, EquipUtilHelper.GetDespCallBack callback)
+    {
+        GetDesp(typeID, callback, null);
+    }
+
     public static void GetDesp(string name, EquipUtilHelper.GetDespCallBack callback, object param)
     {
         helper.HelpGetDesp(name, callback, param);

@@ -2275,7 +2275,7 @@ public class HeCheng : MonoBehaviour
 	public void ReSetScroll()
 	{
 		mScroll.barSize = 0.16667f;
-		mScroll.Karl_IsChange = true;
+		mScroll.Velvovan_IsChange = true;
 		mScroll.foregroundWidget.transform.localScale = Vector3.one;
 	}
 

@@ -1549,7 +1549,7 @@ public class QiangHua : MonoBehaviour
                 else
                 {
                     Global.mInterClient.GetItemDesp(12000 + ShowFromLevel);
-                    Dictionary<String, Object> param = new Dictionary<String, Object>();
+                    Dictionary<String, System.Object> param = new Dictionary<String, System.Object>();
                     param.Add("typeid", 12000 + ShowFromLevel);
                     param.Add("nextaddpoint", nextaddpoint);
                     StartCoroutine("UpdataNextItemDef", param);
@@ -1613,7 +1613,7 @@ public class QiangHua : MonoBehaviour
                 else
                 {
                     Global.mInterClient.GetItemDesp(12000 + MinLevel);
-                    Dictionary<String, Object> param = new Dictionary<String, Object>();
+                    Dictionary<String, System.Object> param = new Dictionary<String, System.Object>();
                     param.Add("typeid", 12000 + MinLevel);
                     param.Add("addpoint", addpoint);
                     StartCoroutine("UpdataCurItemDef", param);
@@ -1642,7 +1642,7 @@ public class QiangHua : MonoBehaviour
                 else
                 {
                     Global.mInterClient.GetItemDesp(12001 + MinLevel);
-                    Dictionary<String, Object> param = new Dictionary<String, Object>();
+                    Dictionary<String, System.Object> param = new Dictionary<String, System.Object>();
                     param.Add("typeid", 12001 + MinLevel);
                     param.Add("nextaddpoint", nextaddpoint);
                     StartCoroutine("UpdataNextItemDef", param);

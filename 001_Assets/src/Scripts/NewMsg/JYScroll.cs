@@ -7,7 +7,7 @@ public class JYScroll:MonoBehaviour
 	{
 		Scroll = GetComponent<UIScrollBar>();
 		Scroll.barSize = 0.125f;
-		Scroll.Karl_IsChange = true;
+		Scroll.Velvovan_IsChange = true;
 		Scroll.foregroundWidget.transform.localScale = Vector3.one;
 	}
 }

@@ -16,7 +16,7 @@ public class AttributeScroll : MonoBehaviour {
         {
             Scroll.barSize = 0.2f;
         }
-        Scroll.Karl_IsChange = true;
+        Scroll.Velvovan_IsChange = true;
     }
 
 }

@@ -178,7 +178,7 @@ public class IHCharacter : MonoBehaviour
 		this.targetName = null;
 	}
 
-	private void LoadCharacter(object player, Action charLoadCompleted)
+	private void LoadCharacter(object player, System.Action charLoadCompleted)
 	{
 		InterGhost passivePlayer = player as InterGhost;
 		if (passivePlayer == null)

@@ -113,7 +113,7 @@ public class JYLPanel : MonoBehaviour
 	{
 		uiMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
 		slider.barSize = 0.4f;
-		slider.Karl_IsChange = true;
+		slider.Velvovan_IsChange = true;
 		
 		RefreshView();
 	}

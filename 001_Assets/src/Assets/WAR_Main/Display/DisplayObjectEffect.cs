@@ -11,6 +11,11 @@ public class DisplayObjectEffect : DisplayPixesObject
         base.DestroyTheEnd(_destroy);
     }
 
+    public void DestroyTheEnd()
+    {
+        DestroyTheEnd(true);
+    }
+
     public override void render()
     {
         if (mEffect != null)

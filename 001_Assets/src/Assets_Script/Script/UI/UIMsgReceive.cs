@@ -6,8 +6,6 @@ using UI;
 
 public partial class UIMsgReceive : MonoBehaviour
 {
-    private Queue<Msgparam> queue = new Queue<Msgparam>();
-
     private void loadLoading(Object prefab, object param)
     {
         if (loadingPanel == null)
@@ -33,13 +31,13 @@ public partial class UIMsgReceive : MonoBehaviour
             //检查是否有其他界面需要清缓存
             switch (this.mBackState)
             {
-                case (int)BackState.TOLOGIN://从游戏回到登陆界面
+                case BackStateFromGame.BACK_STATE_LOGIN://从游戏回到登陆界面
                     CleanLoginData();
                     break;
-                case (int)BackState.TOSELECTCHAR://从游戏回到选人界面
+                case BackStateFromGame.BACK_STATE_SELECTCHAR://从游戏回到选人界面
                     CleanSelectCharData();
                     break;
-                case (int)BackState.TOOTHER://从开始界面回到游戏中
+                case BackStateFromGame.BACK_STATE_CONNECTAGAIN://从开始界面回到游戏中
                     break;
             }
         }
@@ -102,9 +100,9 @@ public partial class UIMsgReceive : MonoBehaviour
 
             _LoginController.mCheckNet = false;
 
-            this.mBgState = (int)BgState.CONNECTAGAIN;
+            this.mBgState = BgState.STATE_NONETWORKTIPS;
             Msgparam msg = new Msgparam();
-            msg.msgType = (int)tarCode.UI_MSG_LOADING_CHANGEPROCESS;
+            msg.msgType = UIMsgType.BGPANEL;
             uiToui(msg);
         }
     }
@@ -321,8 +319,6 @@ public partial class UIMsgReceive : MonoBehaviour
         }
     }
 
-    private delegate void ClearDataEventHandler();
-    private ClearDataEventHandler _ClearData;
     //清除所有EventTrigger
     private void ClearEventTrigger()
     {
@@ -391,10 +387,10 @@ public partial class UIMsgReceive : MonoBehaviour
         GameCameraEffect.DestroyMapLoading();
         _LoginController.mCheckNet = false;
         mDelayDialog = false;
-        this.mBackState = (int)BackState.TOLOGIN;
-        mBgState = (int)BgState.LOGIN;
+        this.mBackState = BackStateFromGame.BACK_STATE_LOGIN;
+        mBgState = BgState.STATE_LOGIN;
         Msgparam msg = new Msgparam();
-        msg.msgType = (int)tarCode.UI_MSG_APP_BACK_TO_LOGIN;
+        msg.msgType = UIMsgType.QUITRELIVEPANEL;
         uiToui(msg);
         if (mDisposeFlag != null)
         {
@@ -458,7 +454,7 @@ public partial class UIMsgReceive : MonoBehaviour
         DisplayMap.mIsAutoLogin = false;
         if (newPlayerTipsPanel != null)
         {
-            msg.msgType = (int)UItarCode.NEWPLAYERTIPS_TO_UI_CLOSE;
+            msg.msgType = UIMsgType.QUITNEWPLAYERTIPS;
             uiToui(msg);
         }
         Global.mInterClient.DestroyTheEnd();
@@ -604,7 +600,7 @@ public partial class UIMsgReceive : MonoBehaviour
         DieExp.SetActive(false);
 
         CloseTips();
-        msg.msgType = (int)tarCode.UI_MSG_DESTROY_ALL_GAME_OBJ;
+        msg.msgType = UIMsgType.SHORTCUTBAR;
         uiToui(msg);
 
         DisplayMap.CouldUseFeiXie = false;//gamemsgreceive.cs里用了，不置为false开始游戏下次进入会出错
@@ -650,12 +646,12 @@ public partial class UIMsgReceive : MonoBehaviour
         ClearEventTrigger();
         _LoginController.mCheckNet = false;
         mDelayDialog = false;
-        this.mBackState = (int)BackState.TOSELECTCHAR;
-        mBgState = (int)BgState.SELECTCHAR;
+        this.mBackState = BackStateFromGame.BACK_STATE_SELECTCHAR;
+        mBgState = BgState.STATE_SELECTCHAR;
         Msgparam msg = new Msgparam();
-        msg.msgType = (int)tarCode.UI_MSG_LOADING_BACK_TO_CHARACTER;
+        msg.msgType = UIMsgType.LOADINGPANEL;
         uiToui(msg);
-        msg.msgType = (int)tarCode.UI_MSG_APP_BACK_TO_LOGIN;
+        msg.msgType = UIMsgType.QUITRELIVEPANEL;
         uiToui(msg);
         if (mDisposeFlag != null)
         {
@@ -676,7 +672,7 @@ public partial class UIMsgReceive : MonoBehaviour
         GameCameraEffect.InMap();
         Msgparam msg = new Msgparam();
 
-        msg.msgType = (int)tarCode.UI_MSG_LOADING_CHANGEPROCESS;
+        msg.msgType = UIMsgType.BGPANEL;
         uiToui(msg);
         GameMsgReceive.ClearAttackEffectList();
         if (mNewFunctionTipsSpecial != null)
@@ -706,7 +702,7 @@ public partial class UIMsgReceive : MonoBehaviour
 
         if (newPlayerTipsPanel != null)
         {
-            msg.msgType = (int)UItarCode.NEWPLAYERTIPS_TO_UI_CLOSE;
+            msg.msgType = UIMsgType.QUITNEWPLAYERTIPS;
             uiToui(msg);
         }
 
@@ -859,7 +855,7 @@ public partial class UIMsgReceive : MonoBehaviour
 
         _LoginController.EnterGame();
 
-        msg.msgType = (int)tarCode.UI_MSG_DESTROY_ALL_GAME_OBJ;
+        msg.msgType = UIMsgType.SHORTCUTBAR;
         uiToui(msg);
 
         DisplayMap.CouldUseFeiXie = false;//gamemsgreceive.cs里用了，不置为false开始游戏下次进入会出错

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using GarteRel;
 using System.Net.NetworkInformation;
+using mUIState = UIMsgReceive; // 面板状态即 UIMsgReceive 的面板常量
 
 public partial class UIMsgReceive : MonoBehaviour
 {
@@ -59,7 +60,7 @@ public partial class UIMsgReceive : MonoBehaviour
                     newPlayerTipsPanel.transform.parent = Login.transform;
                     newPlayerTipsPanel.transform.localScale = Vector3.one;
                     newPlayerTipsPanel.transform.localPosition = Vector3.zero;
-                    UIMsgReceive.SetDepth(newPlayerTipsPanel, 50, 0);
+                    SetDepth(newPlayerTipsPanel, 50, 0);
                     NewPlayerTips ctr = newPlayerTipsPanel.GetComponent<NewPlayerTips>();
                     ctr._UIMsgReceive = this;
                 }
@@ -2398,7 +2399,7 @@ public partial class UIMsgReceive : MonoBehaviour
             case (int)UIMessage.FCM_OPEN:
                 mChinaLimitTipsLab.text = (string)param.param;
 
-                UIMsgReceive.SetDepth(FCM, 50, 0);
+                SetDepth(FCM, 50, 0);
                 FCM.SetActive(true);
                 break;
 

@@ -37,6 +37,13 @@ public class Fuli : MonoBehaviour {
     public const int DENGJILIBAO = 0;
     public const int JIHUOMADUIHUAN = 1;
     public const int ONLINE = 2;
+
+    // 引导打开的奖励页 (即 State)
+    public enum Reward_Type
+    {
+        LevelGift = DENGJILIBAO,
+        OnLineGift = ONLINE
+    }
 	
 	public UIMsgReceive _UIMsgReceive;
 

@@ -1879,6 +1879,16 @@ public class DisplayObjectPlayer : DisplayPixesObject {
 		return true;
 	}
 	
+	public Vector2 NextPosition (int dir)
+	{
+		return NextPosition (dir, 1, true);
+	}
+	
+	public Vector2 NextPosition (int dir, int step)
+	{
+		return NextPosition (dir, step, true);
+	}
+	
 	public Vector2 NextPosition (int dir, int step, bool checkobj)
 	{
 		int x = MoveX ();

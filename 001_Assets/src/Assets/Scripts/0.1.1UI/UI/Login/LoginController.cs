@@ -107,9 +107,9 @@ public class LoginController : MonoBehaviour
         BullentinBGCollider.size = new Vector3(_uiMsgRec.rightAnchor.transform.localPosition.x - _uiMsgRec.leftAnchor.transform.localPosition.x, _uiMsgRec.TopAnchor.transform.localPosition.y - _uiMsgRec.DownAnchor.transform.localPosition.y, 0);
         Invoke("CheckIsNoNetwork", 2.0f);
         GGScrollBar.barSize = 0.1556f;
-        GGScrollBar.Karl_IsChange = true;
+        GGScrollBar.Velvovan_IsChange = true;
         DetailScrollBar.barSize = 0.2336f;
-        DetailScrollBar.Karl_IsChange = true;
+        DetailScrollBar.Velvovan_IsChange = true;
         GGDrag = BullentinTran.GetComponent<UIScrollView>();
         DetailDrag = DetailDespTran.GetComponent<UIScrollView>();
         AboutGameDrag = AboutandFAQDesp.transform.parent.GetComponent<UIScrollView>();

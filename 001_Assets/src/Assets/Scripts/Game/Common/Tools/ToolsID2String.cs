@@ -33,4 +33,10 @@ public class ToolsID2String
 				return ("0000"+ID);
 			}
 		}
+
+		// 无符号编号 (物品表里的 uint 编号)
+		public static string tran(uint ID)
+		{
+			return tran((int)ID);
+		}
 }

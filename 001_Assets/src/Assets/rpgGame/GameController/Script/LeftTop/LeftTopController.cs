@@ -12,7 +12,6 @@ using GarteRel;
 using UnityEngine.SceneManagement;
 using MapEditor;
 
-using UnityFunction = Client.UnityFunction;
 
 public class LeftTopController : MonoBehaviour 
 {

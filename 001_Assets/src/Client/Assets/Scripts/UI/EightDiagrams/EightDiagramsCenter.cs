@@ -27,7 +27,7 @@ public class EightDiagramsCenter : MonoBehaviour
 
     float time;
     int index = 0;
-    Action playCompleted;
+    System.Action playCompleted;
 
     float waitDisappear = -1f;
     bool hasIcon;
@@ -124,7 +124,7 @@ public class EightDiagramsCenter : MonoBehaviour
         Invoke("RealShowGift", 0.1f);
     }
 
-    public void ShowGift(Texture2D tex, string name, Action playCompleted)
+    public void ShowGift(Texture2D tex, string name, System.Action playCompleted)
     {
         this.playCompleted = playCompleted;
         this.giftName = name;

@@ -43,7 +43,7 @@ public class EightDiagramsMsg : MonoBehaviour
     int giftType = 0;               // 0表示八卦，1表示勾玉
     int preCheckTime = 0;           // 预加载的检测时间
     Queue<string> msgBuffer = new Queue<string>();
-    private Action textureLoadCompleted;
+    private System.Action textureLoadCompleted;
 
     public void SendMsg(string msg)
     {
@@ -346,7 +346,7 @@ public class EightDiagramsMsg : MonoBehaviour
     /// 查询服务器信息确认服务器物品信息是否包含该图标
     /// </summary>
     /// <param name="idArrays"></param>
-    void CheckContains(int[] idArrays, Action complete)
+    void CheckContains(int[] idArrays, System.Action complete)
     {
         lock (Global.mInterClient.mItemDesp2)
         {
@@ -391,7 +391,7 @@ public class EightDiagramsMsg : MonoBehaviour
         }
     }
 
-    IEnumerator RefreshCheckContains(int[] idArrays, Action complete)
+    IEnumerator RefreshCheckContains(int[] idArrays, System.Action complete)
     {
         yield return new WaitForSeconds(0.2f);
         CheckContains(idArrays, complete);
@@ -400,7 +400,7 @@ public class EightDiagramsMsg : MonoBehaviour
     /// 开始取得图片资源
     /// </summary>
     /// <param name="idArrays"></param>
-    void StartLoadTexture(int[] idArrays, Action loadComplete)
+    void StartLoadTexture(int[] idArrays, System.Action loadComplete)
     {
         if (idArrays == null || idArrays.Length <= 0)
         {
@@ -417,7 +417,7 @@ public class EightDiagramsMsg : MonoBehaviour
         CheckContains(idArrays, loadComplete);
     }
 
-    void LoadTexture(Action complete)
+    void LoadTexture(System.Action complete)
     {
         textureLoadCompleted = complete;
         for (int i = 0; i < textureList.Count; i++)

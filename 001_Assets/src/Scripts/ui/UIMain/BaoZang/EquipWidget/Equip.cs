@@ -221,7 +221,7 @@ public class Equip : MonoBehaviour
 		mSliderShower = ArrangeButton.GetComponent<SliderShower>();
 		Scroll.barSize = 0.17143f;
 		Scroll.value = 0f;
-		Scroll.Karl_IsChange = true;
+		Scroll.Velvovan_IsChange = true;
 		Scroll.foregroundWidget.transform.localScale = Vector3.one;
 	}
 

@@ -445,7 +445,7 @@ public class BoLi : MonoBehaviour
 				{
 					if (it.mPosition < 0 || (it.mPosition >= 0 && it.mPosition < 50))
 					{
-						if (Engine.Utility.EquipUtil.IsHeroEquip(it.mTypeID) && it.mUpgradeCount > 3 && !mEquip.ContainsKey(it.mPosition))
+						if (EquipUtil.IsHeroEquip(it.mTypeID) && it.mUpgradeCount > 3 && !mEquip.ContainsKey(it.mPosition))
 						{
 							AllmEquip.Add(it);//添入所有装备集合
 						}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.Application, lets the project's code run here.
+// The Player sets the data folders and the reachability; they default to folders under the temp folder.
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		static string sPersistent, sStreaming;
+
+		public static string persistentDataPath
+		{
+			get { return sPersistent ?? (sPersistent = Folder("persistent")); }
+			set { sPersistent = value; }
+		}
+
+		public static string streamingAssetsPath
+		{
+			get { return sStreaming ?? (sStreaming = Folder("streaming")); }
+			set { sStreaming = value; }
+		}
+
+		public static string productName = "Game";
+		public static int targetFrameRate = -1;
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		static string Folder(string name)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "unity-standin", name);
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+	}
+}

@@ -1,0 +1,78 @@
+// Stand-in for UnityEngine.AssetBundle and its load requests, lets the project's code run here.
+// A bundle is a placeholder: its main asset is a blank prefab named after the bundle (the file
+// name of its address, or, for bundles made from bytes, the bytes read as the UTF-8 name).
+using System;
+using System.Text;
+
+namespace UnityEngine
+{
+	public sealed class AssetBundle : Object
+	{
+		Object mMain;
+
+		AssetBundle(string assetName)
+		{
+			name = assetName;
+		}
+
+		// the bundle a WWW download gives: named after the file of the address
+		internal static AssetBundle FromUrl(string url)
+		{
+			return new AssetBundle(Resources.AssetName(url ?? ""));
+		}
+
+		public static AssetBundle LoadFromMemory(byte[] binary)
+		{
+			return new AssetBundle(NameOf(binary));
+		}
+
+		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
+		{
+			return new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) };
+		}
+
+		static string NameOf(byte[] binary)
+		{
+			if (binary == null || binary.Length == 0 || binary.Length > 256) return "";
+			foreach (byte b in binary)
+				if (b < 0x20) return "";
+			try
+			{
+				return Resources.AssetName(new UTF8Encoding(false, true).GetString(binary).Trim());
+			}
+			catch (ArgumentException)
+			{
+				return "";
+			}
+		}
+
+		public Object mainAsset
+		{
+			get
+			{
+				if (!mMain) mMain = Placeholder.NewAsset(name);
+				return mMain;
+			}
+		}
+
+		public AssetBundleRequest LoadAllAssetsAsync()
+		{
+			return new AssetBundleRequest { allAssets = new Object[] { mainAsset } };
+		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects && mMain) DestroyImmediate(mMain);
+		}
+	}
+
+	public class AssetBundleCreateRequest : AsyncOperation
+	{
+		public AssetBundle assetBundle { get; internal set; }
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object[] allAssets { get; internal set; }
+	}
+}

@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine.Random, lets the project's code run here.
+// Seeded from the clock; InitState / seed make it repeatable (tests, the Player's setting).
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static readonly object sLock = new object();
+		static int sSeed = System.Environment.TickCount;
+		static System.Random sRng = new System.Random(sSeed);
+
+		public static void InitState(int seed)
+		{
+			lock (sLock) { sSeed = seed; sRng = new System.Random(seed); }
+		}
+
+		public static int seed
+		{
+			get { return sSeed; }
+			set { InitState(value); }
+		}
+
+		// max exclusive; when max <= min answers min
+		public static int Range(int min, int max)
+		{
+			if (max <= min) return min;
+			lock (sLock) return sRng.Next(min, max);
+		}
+
+		// both ends inclusive
+		public static float Range(float min, float max)
+		{
+			return min + (max - min) * value;
+		}
+
+		public static float value
+		{
+			get { lock (sLock) return (float)sRng.Next(0, 16777217) / 16777216f; }
+		}
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.Texture, lets the project's code run here (holds values, draws nothing).
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		protected int mWidth;
+		protected int mHeight;
+
+		protected Texture() { }
+
+		public virtual int width { get { return mWidth; } set { mWidth = value; } }
+		public virtual int height { get { return mHeight; } set { mHeight = value; } }
+		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
+	}
+}
