@@ -6,7 +6,8 @@ using System.Threading;
 
 namespace InterMsg
 {
-	// InterClient: connection life cycle, the receive dispatcher and the requests no other piece declares.
+	// InterClient: connection life cycle, the receive dispatcher and the requests no other piece declares
+	// (the login replies are read in InterClient.Login).
 	public partial class InterClient
 	{
 		private const int CONNECT_TIMEOUT = 5000;
@@ -30,6 +31,8 @@ namespace InterMsg
 				if (mSock != null)
 					mSock.Close();
 				mSock = null;
+				SocketException se = ex as SocketException;
+				InterClientEvent.Call_CONNECT(se != null && se.ErrorCode != 0 ? se.ErrorCode : -1);
 				return;
 			}
 
@@ -47,6 +50,7 @@ namespace InterMsg
 			delayTimer = new System.Timers.Timer(DELAY_TICK);
 			delayTimer.Elapsed += processDelayTimerSafe;
 			delayTimer.Start();
+			InterClientEvent.Call_CONNECT(0);
 		}
 
 		// stops the timers and the receive thread, closes the connection
@@ -115,6 +119,39 @@ namespace InterMsg
 					}
 				case (int)MessageType.SM_ITEM_STRONG_INFO:
 					netNotifyItemStrongInfo(mMsg);
+					break;
+				case (int)MessageType.SM_AUTHENTICATE:
+					netAuthenticate(mMsg);
+					break;
+				case (int)MessageType.SM_SESSION_CLOSED:
+					netSessionClosed(mMsg);
+					break;
+				case (int)MessageType.SM_LIST_CHARACTER:
+					netListCharacter(mMsg);
+					break;
+				case (int)MessageType.SM_CREATE_CHARACTER:
+					netCreateCharacter(mMsg);
+					break;
+				case (int)MessageType.SM_DELETE_CHARACTER:
+					netDeleteCharacter(mMsg);
+					break;
+				case (int)MessageType.SM_MAIN_CHARACTER:
+					netMainCharacter(mMsg);
+					break;
+				case (int)MessageType.SM_MAP_ENTER:
+					netMapEnter(mMsg);
+					break;
+				case (int)MessageType.SM_ITEM_LIST:
+					netItemList(mMsg);
+					break;
+				case (int)MessageType.SM_SKILL_LIST:
+					netSkillList(mMsg);
+					break;
+				case (int)MessageType.SM_ITEM_DESP:
+					netItemDesp(mMsg);
+					break;
+				case (int)MessageType.SM_ENTER_GAME:
+					netEnterGame(mMsg);
 					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame

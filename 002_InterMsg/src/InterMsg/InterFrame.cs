@@ -207,6 +207,21 @@ namespace InterMsg
 			ba.writeByte(0);
 		}
 
+		// a string of a reply, read as InterClient.readString does (the bytes as they are, unlike a request's
+		// string, which writeMultiByte stores in reversed groups of 4)
+		public static string ReadReplyString(ByteArray ba)
+		{
+			ByteArray tmp_ba = new ByteArray();
+			int len = 0;
+			for (int ch = ba.readByte(); ch != 0 && len < 8192; ch = ba.readByte())
+			{
+				tmp_ba.writeByte(ch);
+				len++;
+			}
+			tmp_ba.position = 0;
+			return len > 0 ? tmp_ba.readMultiByte(len, "utf-8") : "";
+		}
+
 		// the body of a reply frame into mMsg (processRecv)
 		public static void DecodeReplyBody(byte[] packetBytes, ByteArray mMsg)
 		{

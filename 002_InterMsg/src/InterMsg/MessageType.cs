@@ -14,6 +14,7 @@ namespace InterMsg
 		CM_LIST_CHARACTER = 12304,      // 0x3010
 		CM_CREATE_CHARACTER = 12320,    // 0x3020
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
+		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
 		CM_PLAYER_TALK = 13320,         // 0x3408, after NpcTalk 0x3400 and IconTalk 0x3404
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
@@ -23,6 +24,18 @@ namespace InterMsg
 		CM_GET_GIFT = 16389,
 
 		// ---- server -> client ----
+		// login (payloads: InterPayload; result codes: InterResult)
+		SM_AUTHENTICATE = 12289,        // int result, string session id
+		SM_SESSION_CLOSED = 12290,      // string reason: the server ends the session (account signed in elsewhere)
+		SM_LIST_CHARACTER = 12305,      // int count, count x InterPayload.Char
+		SM_CREATE_CHARACTER = 12321,    // int result, InterPayload.Char (the new character, or the name asked for)
+		SM_DELETE_CHARACTER = 12337,    // int result, string name
+		SM_ENTER_GAME = 12353,          // int result; sent after the messages below when the game is entered
+		SM_MAIN_CHARACTER = 12354,      // InterPayload.MainCharacter
+		SM_MAP_ENTER = 12355,           // InterPayload.Map
+		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
+		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values

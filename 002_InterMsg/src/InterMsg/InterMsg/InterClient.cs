@@ -746,6 +746,9 @@ namespace InterMsg
                     byte[] bytes_read = new byte[0];
                     if (mSock != null && mSock.Poll(20000, SelectMode.SelectRead))
                     {
+                        // readable with nothing to read: the server closed the connection
+                        if (mSock.Available == 0)
+                            throw new SocketException((int)SocketError.ConnectionReset);
                         mSock.Receive(bytes_read);
                         while (mSock != null && (mSock.Available > HEAD_Length || mMsgLengthReaded))
                         {

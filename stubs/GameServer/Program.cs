@@ -1,0 +1,79 @@
+// Stand-in for the game server, lets the project's code run here: starts GameServerHost on 127.0.0.1.
+// Settings: --port N (TCP, default 7867, or GAMESERVER_PORT), --http-port N (default 7868, or
+// GAMESERVER_HTTP_PORT), --world FILE (default data/world.json), --www DIR (default www/).
+// Typed lines: "drop" closes every client connection, "pings off" / "pings on", "quit".
+using System;
+using System.Threading;
+
+namespace GameServer
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			int port = Setting(args, "--port", "GAMESERVER_PORT", 7867);
+			int httpPort = Setting(args, "--http-port", "GAMESERVER_HTTP_PORT", 7868);
+			string world = Arg(args, "--world") ?? GameServerHost.DefaultWorldPath;
+			string www = Arg(args, "--www") ?? GameServerHost.DefaultWwwRoot;
+
+			GameServerHost host = new GameServerHost(World.Load(world), www);
+			host.Start(port, httpPort);
+			GameServerHost.Log("tcp " + GameServerHost.HOST + ":" + host.TcpPort + ", http " + host.ResUrl + ", world " + world);
+
+			ManualResetEventSlim quit = new ManualResetEventSlim();
+			Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => quit.Set();
+			Thread input = new Thread(() => ReadCommands(host, quit));
+			input.IsBackground = true;
+			input.Start();
+			quit.Wait();
+			host.Stop();
+			GameServerHost.Log("stopped");
+			return 0;
+		}
+
+		// without standard input (started in the background) the server runs until stopped
+		private static void ReadCommands(GameServerHost host, ManualResetEventSlim quit)
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				switch (line.Trim())
+				{
+					case "drop":
+						host.DropClients();
+						GameServerHost.Log("connections closed");
+						break;
+					case "pings off":
+						host.AnswerPings = false;
+						GameServerHost.Log("pings not answered");
+						break;
+					case "pings on":
+						host.AnswerPings = true;
+						GameServerHost.Log("pings answered");
+						break;
+					case "quit":
+						quit.Set();
+						return;
+				}
+			}
+		}
+
+		private static string Arg(string[] args, string name)
+		{
+			for (int i = 0; i + 1 < args.Length; i++)
+			{
+				if (args[i] == name)
+					return args[i + 1];
+			}
+			return null;
+		}
+
+		private static int Setting(string[] args, string name, string env, int fallback)
+		{
+			int v;
+			string s = Arg(args, name) ?? Environment.GetEnvironmentVariable(env);
+			return s != null && int.TryParse(s, out v) ? v : fallback;
+		}
+	}
+}
