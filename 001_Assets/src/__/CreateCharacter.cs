@@ -254,10 +254,11 @@ public class CreateCharacter : MonoBehaviour {
         #region 初始化命名
         // 界面初始化命名
         int a = Random.Range(0, mSurnameList.Count);
-        int g = Random.Range(0, mForenameList_Man.Count);
+        List<string> forenames = CurShowSex == 200 ? mForenameList_Man : mForenameList_Woman;   // 按随机的性别
+        int g = Random.Range(0, forenames.Count);
 
         // 组合姓名
-        string fullName = mSurnameList[a] + mForenameList_Man[g];
+        string fullName = mSurnameList[a] + forenames[g];
         mCreateNameLabel.text = NameInput.value = fullName;
         #endregion
     }

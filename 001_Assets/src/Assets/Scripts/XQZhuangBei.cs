@@ -20,7 +20,7 @@ public class XQZhuangBei : MonoBehaviour
 	
     public InterItem Item;
 	public InterItemDef ItemDef;
-	public int Pos; 
+	public int Pos = int.MaxValue; 
 	
 	// Use this for initialization
 	void Start()
@@ -95,6 +95,18 @@ public class XQZhuangBei : MonoBehaviour
 	public void EquipClick()
 	{	
 		mTarget.SendMessage("Equip_Click", this);
+	}
+	
+	// NGUI 点击: 装备格子选中装备, 没有位置的是标志格
+	private void OnClick()
+	{
+		if (mTarget != null)
+		{
+			if (Pos != int.MaxValue)
+				mTarget.SendMessage("Equip_Click", this, SendMessageOptions.DontRequireReceiver);
+			else
+				mTarget.SendMessage("EquipLogoClick", null, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 	
 	// 音效

@@ -309,9 +309,9 @@ public class SelectServer : MonoBehaviour {
     //生成全部服务器页
     private void GenerateServers()
     {
-        if (PlayerPrefs.HasKey("lastserver_id"))
+        if (PlayerPrefs.HasKey("server_id"))
         {
-            string server_id = PlayerPrefs.GetString("lastserver_id");
+            string server_id = PlayerPrefs.GetString("server_id");
             ServerData serverData = FindServer(server_id);
             if (serverData != null)
             {

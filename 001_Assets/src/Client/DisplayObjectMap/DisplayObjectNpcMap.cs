@@ -668,8 +668,8 @@ public class DisplayObjectNpcMap : DisplayPixesObject
             ByteArray buff = (ByteArray)getData.bytes;
             buff.endian = Endian.BIG_ENDIAN;
             buff.position = 20;
-            mVDM.mLogicWidth = buff.readUnsignedShort();
-            mVDM.mLogicHeight = buff.readUnsignedShort();
+            mVDM.mLogicWidth = (int)buff.readUnsignedShort();
+            mVDM.mLogicHeight = (int)buff.readUnsignedShort();
             buff.position += 8;
             int len = buff.readInt();
             ByteArray buf = new ByteArray();

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using InterMsg;
 
 public class AddPoint:MonoBehaviour
 {

@@ -125,6 +125,7 @@ public class DisplayMap {
     public static string mUIToNotice = string.Empty;
     public static bool mIsConnectAgain = false;
     public static int mConnectState = 0;
+    public const int CONNECT_ENTER_SCENE = 5;//选人/建角后正在进入场景
     public static bool mIsAutoLogin = false;
     public static bool mIsDoingTask = false;
     public static bool mIsFirstInGame = false;

@@ -50,6 +50,8 @@ public class RotaryContrillers : MonoBehaviour
 	}
 	
 	public static Dir JoyDir;
+	// 技能盘转过90度 (JoyDir为Right) 时, 上下滑变成左右滑
+	public const Dir JoyControllVertical = Dir.Right;
 	public static bool isAllTargetReady = false;
 	
 	private string ImageFormat = ".jpg";

@@ -246,6 +246,18 @@ public class Team : MonoBehaviour {
             }
         }
     }
+    //点选队员 (teamData.Player_Click): 只高亮这一行
+    private void TeamMember_Click(teamData member)
+    {
+        foreach (Transform child in TeamItem.transform)
+        {
+            teamData th = child.gameObject.GetComponent<teamData>();
+            if (th != null && th.Selected != null)
+            {
+                th.Selected.SetActive(th == member);
+            }
+        }
+    }
     private void Pitch_On(Getnameandpos doteam)
     {
         if (OperationState == 0)

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using InterMsg;
 using GarteRel;
+using LitJson;
 
 public class Fuli : MonoBehaviour {
 	

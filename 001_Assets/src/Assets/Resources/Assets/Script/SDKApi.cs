@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using LitJson;
 
 /// <summary>
 /// 对JAVA 的功能接口 的封装

@@ -29,8 +29,8 @@ namespace GarteRel
 				
 				data.endian = Endian.BIG_ENDIAN; 
 				data.position = 20;
-				mapdata.mLogicWidth = data.readUnsignedShort();
-				mapdata.mLogicHeight = data.readUnsignedShort();
+				mapdata.mLogicWidth = (int)data.readUnsignedShort();
+				mapdata.mLogicHeight = (int)data.readUnsignedShort();
 				data.position += 8;
 				int len = data.readInt();
 				ByteArray mdata = new ByteArray();

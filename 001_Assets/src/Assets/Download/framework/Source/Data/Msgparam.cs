@@ -14,5 +14,11 @@ namespace GarteRel
 		{
 			this.msgType=msgType;
 		}
+		
+		// msgDirection: how a panel is entered
+		public enum MsgDirection
+		{
+			EnterUiMsg = 1		// from another UI (an NPC's shop window)
+		}
 	}
 }

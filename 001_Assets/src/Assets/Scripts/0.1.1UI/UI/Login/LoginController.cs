@@ -6,6 +6,7 @@ using System.Collections;
 using System.IO;
 using System.Collections.Generic;
 using InterMsg;
+using LitJson;
 
 public class LoginController : MonoBehaviour
 {

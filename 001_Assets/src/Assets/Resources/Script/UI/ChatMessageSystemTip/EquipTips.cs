@@ -1,0 +1,80 @@
+using UnityEngine;
+using InterMsg;
+/// <summary>
+/// 说明：装备提示. 背包里来了更好的装备 (EQTIPS, 参数为该 InterItem) 时提示, 点击装备即穿上
+/// </summary>
+public class EquipTips : MonoBehaviour
+{
+	public Shader Item_Shader;
+	public UILabel NAME;
+	public UILabel ZHANDOULI;
+	public UITexture ItemTex;
+
+	private InterItem It;
+
+	/// <summary>
+	/// 显示要提示的装备
+	/// </summary>
+	public void ShowEquipTips(object param)
+	{
+		It = param as InterItem;
+		if (It == null)
+		{
+			return;
+		}
+		ZHANDOULI.text = "+" + EquipUtil.GetMaxPower(It);
+		InterItemDef def = null;
+		lock (Global.mInterClient.mItemDesp2)
+		{
+			Global.mInterClient.mItemDesp2.TryGetValue(It.mTypeID, out def);
+		}
+		if (def == null)
+		{
+			NAME.text = string.Empty;
+			Global.mInterClient.GetItemDesp(It.mTypeID, string.Empty);
+			return;
+		}
+		NAME.text = def.mName;
+		NAME.color = EquipUtil.GetEffectLabelColor(def.mQuality);
+		string url = "data/i/" + ToolsID2String.tran(def.mIconID) + ".png";
+		byte[] data = Global.netload.LoadData(url, (int)Global.ELocalFileType.elft_ItemType);
+		Texture2D tex = data != null ? Global.byte2texture(data) : null;
+		if (tex != null)
+		{
+			Material mat = new Material(Item_Shader);
+			mat.mainTexture = tex;
+			ItemTex.material = mat;
+		}
+	}
+
+	/// <summary>
+	/// 穿上提示的装备
+	/// </summary>
+	public void Equip_Click()
+	{
+		Global.OpenCloseSound();
+		if (It != null)
+		{
+			Global.mInterClient.BagUseItem(It.mPosition, It.mTypeID, 1);
+		}
+		CloseShowEquipTips();
+	}
+
+	public void Close_Click()
+	{
+		Global.OpenCloseSound();
+		CloseShowEquipTips();
+	}
+
+	/// <summary>
+	/// 关闭提示
+	/// </summary>
+	public void CloseShowEquipTips(bool gc_clean = true)
+	{
+		It = null;
+		GarteRel.Msgparam msg = new GarteRel.Msgparam();
+		msg.msgType = (int)UIMessage.EQTIPS_OUT;
+		msg.param = gc_clean;
+		Global.mUIReceive.SendMessage("uiToui", msg);
+	}
+}

@@ -1,0 +1,355 @@
+using UnityEngine;
+using System.Collections.Generic;
+using GarteRel;
+using InterMsg;
+
+// On "Game": the game side of the messages. The UI sends it its requests (uiTogame: the joystick, entering
+// the game); the map sends it scene jobs (SetPlayerTitle, interTogame); it keeps what the scene shares:
+// the pool of attack effects, the shadows, the war god's title, the buff bar and the hook controller.
+public class GameMsgReceive : MonoBehaviour
+{
+    // uiTogame numbers of the joystick (UIJoystick)
+    const int UI_JOYSTICK_MOVE = 261;           // msgDirection: direction 0..7, -1 stop
+    const int UI_JOYSTICK_UP = 258;
+
+    const int SKILL_LINGLIHUDUN = 412;          // 灵力护盾: the magic shield's effect
+    const int STATUS_PARALYSIS = 2;             // InterGhost.mStatus key of petrification (0 is the shield)
+
+    public HookController _hookController;
+    public UIMsgReceive mUIMsgRec;
+    public BuffBar Buff;
+    public GameObject Res_AttackEffect;         // prefab of the effect sprites the DisplayEffect* borrow
+    public GameObject Res_DieEffect;
+    public GameObject Res_ZhanShenTitle;
+    public GameObject Res_ParalysisEffect;      // prefab with DisplayParalysis
+    public GameObject Res_MountEffect;          // puff when a player gets on or off a mount
+
+    public GameObject Crit;                     // the last critical-hit text (DisplayObjectPlayer keeps one)
+    public List<uint> MeetList = new List<uint>();  // ids of the ghosts met on this map
+
+    // the npc the player walks to talk with
+    public bool TalkToNpc = false;
+    public string LastFindNpcName = string.Empty;
+    public uint LastFindNpcID = 0;
+    public DisplayObjectPlayer mTalkNpc;
+
+    public static string ZhanShenName = string.Empty;  // the war god (战神) and his title
+    public static uint ZhanShenID = 0;
+    public static GameObject ZhanShenTitle;
+    public static Transform ShadowPool;
+
+    static GameMsgReceive sInstance;
+    static List<GameObject> sAttackEffects = new List<GameObject>();    // lent out
+    static List<GameObject> sFreeAttackEffects = new List<GameObject>();
+
+    void Awake()
+    {
+        sInstance = this;
+        Global.mGameReceive = gameObject;
+        if (_hookController == null)
+            _hookController = GetComponent<HookController>();
+        if (mUIMsgRec == null)
+            mUIMsgRec = GetComponent<UIMsgReceive>();
+        if (ShadowPool == null)
+        {
+            GameObject pool = new GameObject("ShadowPool");
+            pool.transform.parent = transform;
+            ShadowPool = pool.transform;
+        }
+
+        // InterClientEvent subscriptions: each event becomes a Msgparam with its StateCode for
+        // UIMsgReceive.interToui, whose queue UIMsgReceive.Update empties on the main thread
+        InterClientEvent.CONNECT += OnConnect;
+        InterClientEvent.AUTHENTICATE += OnAuthenticate;
+        InterClientEvent.LIST_CHARACTER += OnListCharacter;
+        InterClientEvent.CREATE_CHARACTER += OnCreateCharacter;
+        InterClientEvent.DELETE_CHARACTER += OnDeleteCharacter;
+        InterClientEvent.ENTER_GAME += OnEnterGame;
+        InterClientEvent.NOTIFY_DISCONNECT += OnDisconnect;
+        InterClientEvent.SESSION_CLOSED += OnSessionClosed;
+    }
+
+    void OnDestroy()
+    {
+        InterClientEvent.CONNECT -= OnConnect;
+        InterClientEvent.AUTHENTICATE -= OnAuthenticate;
+        InterClientEvent.LIST_CHARACTER -= OnListCharacter;
+        InterClientEvent.CREATE_CHARACTER -= OnCreateCharacter;
+        InterClientEvent.DELETE_CHARACTER -= OnDeleteCharacter;
+        InterClientEvent.ENTER_GAME -= OnEnterGame;
+        InterClientEvent.NOTIFY_DISCONNECT -= OnDisconnect;
+        InterClientEvent.SESSION_CLOSED -= OnSessionClosed;
+        if (sInstance == this)
+            sInstance = null;
+    }
+
+    #region inter to ui
+    // the events come on the network and timer threads: only interToui (a locked Enqueue) is called here
+    void ToUI(int code, object param)
+    {
+        if (this == null)
+            return;
+        UIMsgReceive ui = mUIMsgRec;
+        if (ui == null)
+            ui = UIMsgReceive.instance;
+        if (ui == null)
+            return;
+        Msgparam msg = new Msgparam(code);
+        msg.param = param;
+        ui.interToui(msg);
+    }
+
+    // 0 connected (LoginController.Connect fetches the key), else the socket error (DisconnectNet)
+    void OnConnect(int result) { ToUI(StateCode.OPEN_CONNECTION, result); }
+
+    // TOKEN_ER (100) lists the characters; 101-105 and FULL_SERVER_ERROE show their tips
+    void OnAuthenticate(int result) { ToUI(StateCode.OPEN_CONNECTION_ERROR, result); }
+
+    // the list is in mCharList: the select-character (or login) panel opens, or an automatic login enters
+    void OnListCharacter() { ToUI(StateCode.CONNECTION_ERROR, null); }
+
+    // "result", "resname"
+    void OnCreateCharacter(Dictionary<string, object> info) { ToUI(StateCode.CREATE_CHARACTER, info); }
+
+    void OnDeleteCharacter(int result) { ToUI(StateCode.DELETE_CHARACTER, result); }
+
+    void OnEnterGame(int result) { ToUI(StateCode.ENTER_GAME, result); }
+
+    // the connection is lost: DisconnectNet
+    void OnDisconnect(string where) { ToUI(StateCode.CLIENT_CLOSED, where); }
+
+    // the server ended the session: back to login with the reason as the tip
+    void OnSessionClosed(string reason) { ToUI(StateCode.RETURN_NET_LOST, reason); }
+    #endregion
+
+    #region uiTogame
+    public void uiTogame(object obj)
+    {
+        Msgparam param = obj as Msgparam;
+        if (param == null)
+            return;
+        switch (param.msgType)
+        {
+            case (int)MsgTYPE.MsgTYPE_COMBAT:   // LoginController.StartGame: enter with this character
+                Global.mInterClient.EnterGame((string)param.param);
+                break;
+            case UI_JOYSTICK_MOVE:
+                DisplayMap.mRundir = param.msgDirection;
+                if (param.msgDirection >= 0 && DisplayMap.mTarget != null)
+                    DisplayMap.mTarget.walk(param.msgDirection);   // walks when standing; UpdateActionEnd goes on
+                break;
+            case UI_JOYSTICK_UP:
+                DisplayMap.mRundir = -1;
+                break;
+        }
+    }
+    #endregion
+
+    #region interTogame
+    // game jobs the scene sends (numbers of InterRecEvent)
+    public void interTogame(object obj)
+    {
+        Msgparam param = obj as Msgparam;
+        if (param == null)
+            return;
+        switch (param.msgType)
+        {
+            case InterRecEvent.PLAYER_BUFF:     // param: id of a player under the magic shield
+                StartMoFaDun((uint)param.param);
+                break;
+        }
+    }
+
+    void StartMoFaDun(uint id)
+    {
+        if (DisplayMap.mLayerMid == null || DisplayMap.mLayerMid.find_object(id) == null)
+            return;
+        Eff eff = new Eff();
+        eff.skill_type = SKILL_LINGLIHUDUN;
+        eff.ownerID = id;
+        eff.paramID = id;
+        DisplayEffectMoFaDun shield = new DisplayEffectMoFaDun();
+        shield.Display_EffectMoFaDun(eff, SKILL_LINGLIHUDUN);
+        shield.start();
+    }
+    #endregion
+
+    // LoginController's list of characters has come (not an automatic login): the scene starts clean
+    public void InitObjBegin()
+    {
+        DisplayMap.mRundir = -1;
+        TalkToNpc = false;
+        LastFindNpcName = string.Empty;
+        LastFindNpcID = 0;
+        mTalkNpc = null;
+        MeetList.Clear();
+        ClearAttackEffectList();
+        CleanPlayerItem();
+        if (Buff != null)
+            Buff.RemoveAllBuffItem();
+    }
+
+    // other players' things: the war god's title, the crit text, the shadows
+    public void CleanPlayerItem()
+    {
+        if (ZhanShenTitle != null)
+            Destroy(ZhanShenTitle);
+        ZhanShenTitle = null;
+        ZhanShenID = 0;
+        if (Crit != null)
+            Destroy(Crit);
+        Crit = null;
+        if (ShadowPool != null)
+        {
+            foreach (Transform shadow in ShadowPool)
+                Destroy(shadow.gameObject);
+        }
+    }
+
+    #region war god
+    // the player of this id (the main player, when he is the war god) gets the title above his name
+    public void SetPlayerTitle(uint id)
+    {
+        DisplayObjectPlayer player = DisplayMap.mLayerMid == null ? null : DisplayMap.mLayerMid.find_object(id) as DisplayObjectPlayer;
+        if (player == null)
+            return;
+        if (ZhanShenTitle != null)
+            Destroy(ZhanShenTitle);
+        GameObject res = Res_ZhanShenTitle;
+        if (res == null)
+            res = Resources.Load("ZhanShenTitle", typeof(GameObject)) as GameObject;
+        ZhanShenTitle = Instantiate(res) as GameObject;
+        ZhanShenTitle.name = "ZhanShenTitle(Clone)";
+        ZhanShenTitle.transform.parent = player.transform;
+        ZhanShenTitle.transform.localScale = Vector3.one;
+        ZhanShenID = id;
+        ZhanShenTitlePos(id, ZhanShenTitle.transform);
+    }
+
+    // the title sits above the player's name
+    public static void ZhanShenTitlePos(uint id, Transform title)
+    {
+        if (title == null || DisplayMap.mLayerMid == null)
+            return;
+        DisplayObjectPlayer player = DisplayMap.mLayerMid.find_object(id) as DisplayObjectPlayer;
+        if (player == null || player.mTextName == null)
+            return;
+        Vector3 name = player.mTextName.transform.localPosition;
+        title.localPosition = new Vector3(name.x, name.y + 30f, name.z);
+    }
+    #endregion
+
+    #region attack effects
+    public static GameObject CloneAttackEffect()
+    {
+        GameObject go;
+        if (sFreeAttackEffects.Count > 0)
+        {
+            go = sFreeAttackEffects[sFreeAttackEffects.Count - 1];
+            sFreeAttackEffects.RemoveAt(sFreeAttackEffects.Count - 1);
+        }
+        else if (sInstance != null && sInstance.Res_AttackEffect != null)
+        {
+            go = Instantiate(sInstance.Res_AttackEffect) as GameObject;
+        }
+        else
+        {
+            go = new GameObject("AttackEffect");
+            go.AddComponent<tk2dSprite>();
+        }
+        go.SetActive(true);
+        sAttackEffects.Add(go);
+        return go;
+    }
+
+    // back to the pool
+    public static void DestroyAttackEffect(GameObject go)
+    {
+        if (go == null)
+            return;
+        sAttackEffects.Remove(go);
+        go.SetActive(false);
+        if (sInstance != null)
+            go.transform.parent = sInstance.transform;
+        if (!sFreeAttackEffects.Contains(go))
+            sFreeAttackEffects.Add(go);
+    }
+
+    public static void ClearAttackEffectList()
+    {
+        foreach (GameObject go in sAttackEffects)
+        {
+            if (go != null)
+                Destroy(go);
+        }
+        foreach (GameObject go in sFreeAttackEffects)
+        {
+            if (go != null)
+                Destroy(go);
+        }
+        sAttackEffects.Clear();
+        sFreeAttackEffects.Clear();
+    }
+    #endregion
+
+    #region states
+    // a player under petrification shows the paralysis effect and cannot move
+    public void CheckParalysis(DisplayObjectPlayer player)
+    {
+        if (player == null)
+            return;
+        bool paralysed = false;
+        InterGhost ghost;
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            if (Global.mInterClient.mMap.mGhosts.TryGetValue(player.mParam.ToString(), out ghost))
+                paralysed = ghost.mStatus.ContainsKey(STATUS_PARALYSIS);
+        }
+        player.mPetrifaction = paralysed;
+        if (paralysed && player.ParalysisStat == null && Res_ParalysisEffect != null)
+        {
+            GameObject go = Instantiate(Res_ParalysisEffect) as GameObject;
+            go.transform.parent = player.transform;
+            go.transform.localPosition = new Vector3(0f, 0f, -0.02f);
+            go.transform.localScale = Vector3.one;
+            player.ParalysisStat = go.GetComponent<tk2dSprite>();
+        }
+        else if (!paralysed && player.ParalysisStat != null)
+        {
+            Destroy(player.ParalysisStat.gameObject);
+            player.ParalysisStat = null;
+        }
+    }
+
+    // the buff bar shows the main player's states
+    public void CheckRingBuff()
+    {
+        if (Buff == null || Global.mInterClient == null || Global.mInterClient.mMainCharacter == null)
+            return;
+        Buff.ShowBuffs(Global.mInterClient.mMainCharacter.mStatus.Keys);
+    }
+
+    // a player got on or off his mount
+    public void processLaunchedMount(uint id)
+    {
+        if (Res_MountEffect == null || DisplayMap.mLayerMid == null)
+            return;
+        DisplayPixesObject player = DisplayMap.mLayerMid.find_object(id);
+        if (player == null)
+            return;
+        GameObject go = Instantiate(Res_MountEffect) as GameObject;
+        go.transform.parent = player.transform;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localScale = Vector3.one;
+        Destroy(go, 1f);
+    }
+    #endregion
+
+    // the joystick moved: stop picking up items
+    public void StopPicking()
+    {
+        DisplayMap.mIsPickUpItem = (int)PickUpItemType.None;
+        DisplayMap.mPickUpItemID = 0;
+        XmlDataParse.BeginPickUp = false;
+    }
+}

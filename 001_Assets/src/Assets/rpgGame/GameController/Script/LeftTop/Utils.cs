@@ -1,0 +1,4 @@
+// Namespace that LeftTopController imports; the project declares no type in it.
+namespace Utils
+{
+}

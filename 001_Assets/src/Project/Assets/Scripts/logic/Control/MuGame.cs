@@ -1,0 +1,4 @@
+// Namespace that LoadingPanel imports; the project declares no type in it.
+namespace MuGame
+{
+}
