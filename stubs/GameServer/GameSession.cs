@@ -148,9 +148,7 @@ namespace GameServer
 								chars.Add(mHost.mWorld.ToChar(c));
 						}
 						InterPayload p = Msg(MessageType.SM_LIST_CHARACTER);
-						p.Count(chars.Count);
-						foreach (InterChar c in chars)
-							p.Char(c);
+						p.List(chars, p.Char);
 						Send(p);
 						GameServerHost.Log("ListCharacter: " + chars.Count);
 						break;

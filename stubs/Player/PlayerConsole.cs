@@ -31,6 +31,8 @@ namespace Player
 
 		// frames a second of wall clock; 0 runs frames as fast as they go (tests)
 		public int Fps = 50;
+		// Run writes each line it takes (input from a file reads as a transcript)
+		public bool Echo;
 
 		public PlayerConsole(TextReader input, TextWriter output)
 		{
@@ -54,14 +56,15 @@ namespace Player
 
 			while (true)
 			{
+				Frames(1);
 				string line;
 				if (lines.TryTake(out line))
 				{
+					if (Echo) mOutput.WriteLine("> " + line);
 					if (!Execute(line)) break;
 				}
 				else if (lines.IsCompleted)
 					break;
-				Frames(1);
 			}
 			PlayerScene.Quit();
 		}

@@ -1,17 +1,22 @@
 // Stand-in for the Unity player's loading of the first scene, lets the project's code run here.
 // The scene file is an asset that is not in the project, so its objects are placeholders (see the
 // engine's Placeholder: a child the scene had is reached by Transform.Find, a component by
-// GetComponent, and the engine/NGUI fields of a script get blank children). What the start code finds
-// by name is built here with the game's scripts on it, and the scripts' inspector links are set:
-// a field of a game script type points at the scene's one script of that type, and the fields below
-// point at the anchors, cameras, panels and sounds the scripts share.
+// GetComponent). What the start code finds by name is built here with the game's scripts on it, and
+// the scripts' inspector links are set as loading a scene sets them: the links below by hand; then
+// each serialized field that no method of the game ever sets (so the scene must have) is linked:
+// a game script type to the scene's one script of that type (where there is none, or several, to a
+// child named after the field holding that script), an engine / NGUI object to a blank child or asset
+// named after the field. Serialized strings, arrays and lists are never null after a load.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using com.brivania.library;
 using UnityEngine;
 using Object = UnityEngine.Object;
+
+#pragma warning disable SYSLIB0050 // the Serializable / NonSerialized flags are what Unity reads
 
 namespace Player
 {
@@ -29,7 +34,7 @@ namespace Player
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
 			GameObject af = Root("AF_Recieve");
-			Recieve recieve = Add<Recieve>(af);
+			Add<Recieve>(af);
 			Add<AfAssetLoader>(af);
 			Add<AndroidNotification>(af);
 
@@ -42,7 +47,8 @@ namespace Player
 			Add<Camera>(gameCamera);
 			DisplayGround ground = Add<DisplayGround>(gameCamera);
 			Add<CameraEffect>(gameCamera);
-			ground.mMapconn = Resources.Load<DisplayObjectConn>("Scene/MapConn");	// prefab of the exits
+			ground.mMapconn = Resources.Load<DisplayObjectConn>("Scene/MapConn");	// prefabs: the exits, the map
+			ground.mMap = Resources.Load<MmsMap>("Scene/MmsMap");
 
 			// sounds: background music and effects (each plays on its object's AudioSource)
 			GameObject sound = Root("Sound");
@@ -79,7 +85,8 @@ namespace Player
 			Add<BGController>(bg);
 			Add<ItemTipPanel>(Child(center.gameObject, "ItemTipPanel", false));
 			Add<ConfirmWindow>(Child(center.gameObject, "ConfirmWindow", false));
-			Add<DialogController>(Child(center.gameObject, "DialogPanel", false));
+			DialogController dialog = Add<DialogController>(Child(center.gameObject, "DialogPanel", false));
+			dialog.mRewardImgPref = Resources.Load<RewardItem>("Scene/RewardItem");	// prefab
 			GameObject leftPanel = Child(left.gameObject, "LeftPanel");
 
 			// the game's interface, shown once a character is in the game (LoginController.InGame)
@@ -108,29 +115,30 @@ namespace Player
 			XmlDataParse xml = Add<XmlDataParse>(game);
 			Add<HookController>(game);
 
-			LinkByType();
-
-			Link(uimr, ref uimr.CenterAnchor, center);
-			Link(uimr, ref uimr.leftAnchor, left);
-			Link(uimr, ref uimr.rightAnchor, right);
-			Link(uimr, ref uimr.TopAnchor, top);
-			Link(uimr, ref uimr.DownAnchor, down);
-			Link(uimr, ref uimr.Login, login.transform);
-			Link(uimr, ref uimr.LeftPanel, leftPanel.transform);
-			Link(uimr, ref uimr.Windows, windows);
-			Link(uimr, ref uimr.Windows_BG, windowsBg.transform);
-			Link(uimr, ref uimr.BGController, bg);
-			Link(uimr, ref uimr.LeftTaskPanel, taskPanel);
-			Link(uimr, ref uimr.DieExp, dieExp);
-			Link(uimr, ref uimr._Camera, uiCam);
-			Link(uimr, ref uimr._UICamera, uiCamScript);
-			Link(uimr, ref uimr.mDengLuSound, dengLu.GetComponent<AudioSource>());
+			uimr.CenterAnchor = center;
+			uimr.leftAnchor = left;
+			uimr.rightAnchor = right;
+			uimr.TopAnchor = top;
+			uimr.DownAnchor = down;
+			uimr.Login = login.transform;
+			uimr.LeftPanel = leftPanel.transform;
+			uimr.Windows = windows;
+			uimr.Windows_BG = windowsBg.transform;
+			uimr.BGController = bg;
+			uimr.LeftTaskPanel = taskPanel;
+			uimr.DieExp = dieExp;
+			uimr._Camera = uiCam;
+			uimr._UICamera = uiCamScript;
+			uimr.mDengLuSound = dengLu.GetComponent<AudioSource>();
 			// music fades with GameMusic (SmelterTips lowers [1], the loop); effects with IncidentalMusic ([7]: the smelter's)
 			uimr.GameMusic = Sources(sceneSound, tenLoop, dengLu);
 			uimr.IncidentalMusic = Sources(game.transform, attack, skill, hero, monster, npcTalk, useItem, smelterTips, levelUp);
-			Link(loginController, ref loginController.GameCon, gameCon);
-			Link(loginController, ref loginController.LittleMap, littleMap);
-			Link(xml, ref xml.mNpcTalkSound, npcTalk.gameObject);
+			loginController.GameCon = gameCon;
+			loginController.LittleMap = littleMap;
+			xml.mNpcTalkSound = npcTalk.gameObject;
+
+			for (int i = 0; i < sScripts.Count; i++)
+				FillLinks(sScripts[i]);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -141,9 +149,8 @@ namespace Player
 		static void Apply(PlayerSettings s)
 		{
 			Directory.CreateDirectory(s.PersistentPath);
-			Directory.CreateDirectory(s.StreamingPath);
 			Application.persistentDataPath = s.PersistentPath;
-			Application.streamingAssetsPath = new Uri(s.StreamingPath).AbsoluteUri;	// a URL, as on Android
+			Application.streamingAssetsPath = s.StreamingUrl;	// a URL, as on Android
 			PlayerPrefs.FilePath = s.PrefsFile;
 			WWW.UrlMap = s.MapUrl;
 
@@ -184,9 +191,11 @@ namespace Player
 		static void Broadcast(string message, object value)
 		{
 			foreach (GameObject root in EngineLoop.Roots())
-				if (root && root.activeSelf)
-					if (value == null) root.BroadcastMessage(message, SendMessageOptions.DontRequireReceiver);
-					else root.BroadcastMessage(message, value, SendMessageOptions.DontRequireReceiver);
+			{
+				if (!root || !root.activeSelf) continue;
+				if (value == null) root.BroadcastMessage(message, SendMessageOptions.DontRequireReceiver);
+				else root.BroadcastMessage(message, value, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 
 		// scene building
@@ -209,7 +218,12 @@ namespace Player
 
 		static T Add<T>(GameObject go) where T : Component
 		{
-			T c = go.GetComponent<T>();
+			return (T)Add(go, typeof(T));
+		}
+
+		static Component Add(GameObject go, Type type)
+		{
+			Component c = go.AddComponent(type);
 			sScripts.Add(c);
 			return c;
 		}
@@ -226,45 +240,113 @@ namespace Player
 		{
 			UIAnchor a = Add<UIAnchor>(Child(parent, name));
 			a.side = side;
-			Link(a, ref a.uiCamera, cam);
+			a.uiCamera = cam;
 			return a;
 		}
 
-		// a field of a game script type points at the scene's one script of that type
-		static void LinkByType()
+		// the serialized fields of a game script that the scene sets (see the top)
+		static void FillLinks(Component c)
 		{
 			Assembly game = typeof(UIMsgReceive).Assembly;
-			foreach (Component c in sScripts)
+			if (c.GetType().Assembly != game) return;
+			List<FieldInfo> fields = new List<FieldInfo>();
+			for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+						fields.Add(f);
+			foreach (FieldInfo f in fields)
 			{
-				if (c.GetType().Assembly != game) continue;
-				for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-						if (f.FieldType.Assembly != game || !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
-						if ((Object)f.GetValue(c) != null) continue;
-						Component only = null;
-						foreach (Component s in sScripts)
-							if (f.FieldType.IsInstanceOfType(s))
-							{
-								if (only != null) { only = null; break; }
-								only = s;
-							}
-						if (only != null) f.SetValue(c, only);
-					}
+				object value = f.GetValue(c);
+				if (value is Object ? (bool)(Object)value : value != null) continue;
+				Type ft = f.FieldType;
+				if (ft == typeof(string))
+					f.SetValue(c, "");
+				else if (ft.IsArray && ft.GetArrayRank() == 1 && !ft.GetElementType().IsArray)
+					f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					f.SetValue(c, Activator.CreateInstance(ft));
+				else if (typeof(Object).IsAssignableFrom(ft))
+				{
+					if (CodeSets().Contains(f)) continue;
+					// several fields of one game type on a script: each its own object (buttons of a bar ...)
+					bool own = fields.FindAll(g => g.FieldType == ft).Count > 1;
+					f.SetValue(c, SceneObject(c, f.Name, ft, game, own));
+				}
+				else if (ft.IsClass && ft.IsSerializable && ft.Assembly == game && ft.GetConstructor(Type.EmptyTypes) != null)
+					f.SetValue(c, Activator.CreateInstance(ft));
 			}
 		}
 
-		// sets a link; the blank the placeholder made for that field goes
-		static void Link<T>(Component owner, ref T field, T value) where T : Object
+		// what the scene links to a field of type ft, named after the field: for a game type the scene's
+		// one script of that type (else a child with that script), for an engine / NGUI object a blank
+		// child or asset
+		static Object SceneObject(Component owner, string name, Type ft, Assembly game, bool own)
 		{
-			Object old = field;
-			if (old && old != value)
+			if (ft.Assembly == game)
 			{
-				GameObject blank = old as GameObject ?? (old is Component ? ((Component)old).gameObject : null);
-				if (blank && blank.transform.parent == owner.transform) Object.DestroyImmediate(blank);
+				Component only = null;
+				if (!own)
+					foreach (Component s in sScripts)
+						if (ft.IsInstanceOfType(s))
+						{
+							if (only != null) { only = null; break; }
+							only = s;
+						}
+				if (only != null || ft.IsAbstract) return only;
+				return Add(owner.transform.Find(name).gameObject, ft);
 			}
-			field = value;
+			if (ft == typeof(GameObject) || ft == typeof(Object)) return owner.transform.Find(name).gameObject;
+			if (ft == typeof(Transform)) return owner.transform.Find(name);
+			if (typeof(Component).IsAssignableFrom(ft)) return owner.transform.Find(name).GetComponent(ft);
+			return Resources.Load("Scene/" + name, ft);
+		}
+
+		static HashSet<FieldInfo> sCodeSets;
+
+		// the instance fields that some method of the game (not a constructor) stores to or takes the
+		// address of: the code links those itself, the scene leaves them empty
+		static HashSet<FieldInfo> CodeSets()
+		{
+			if (sCodeSets != null) return sCodeSets;
+			Dictionary<short, OpCode> codes = new Dictionary<short, OpCode>();
+			foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+			{
+				OpCode op = (OpCode)f.GetValue(null);
+				codes[op.Value] = op;
+			}
+			HashSet<FieldInfo> set = new HashSet<FieldInfo>();
+			foreach (Type t in typeof(UIMsgReceive).Assembly.GetTypes())
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					MethodBody body = m.GetMethodBody();
+					byte[] il = body == null ? null : body.GetILAsByteArray();
+					if (il == null) continue;
+					for (int i = 0; i < il.Length;)
+					{
+						short value = il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i];
+						i += il[i] == 0xFE ? 2 : 1;
+						OpCode op;
+						if (!codes.TryGetValue(value, out op)) break;
+						if (op == OpCodes.Stfld || op == OpCodes.Ldflda)
+						{
+							try { set.Add(m.Module.ResolveField(BitConverter.ToInt32(il, i))); }
+							catch (ArgumentException) { }	// a field of a generic type
+						}
+						switch (op.OperandType)
+						{
+							case OperandType.InlineNone: break;
+							case OperandType.ShortInlineBrTarget:
+							case OperandType.ShortInlineI:
+							case OperandType.ShortInlineVar: i += 1; break;
+							case OperandType.InlineVar: i += 2; break;
+							case OperandType.InlineI8:
+							case OperandType.InlineR: i += 8; break;
+							case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+							default: i += 4; break;
+						}
+					}
+				}
+			return sCodeSets = set;
 		}
 	}
 }

@@ -16,11 +16,22 @@ namespace Player
 		public string WebUrl = "http://127.0.0.1:7868/";	// login / resource web server (HTTP)
 		public string UserId = "test";				// the account the SDK stand-in signs in ("": sign-in fails)
 		public string DataFolder = Path.Combine(Path.GetTempPath(), "game-player");	// persistentDataPath and PlayerPrefs under it
-		public string StreamingFolder;				// streamingAssetsPath; null: DataFolder/streaming
+		// the app's packaged assets (streamingAssetsPath, read through WWW as on Android): a folder or a URL;
+		// null: WebUrl + "streaming", where the web stand-in serves the project's data files and blank art
+		public string Streaming;
 
 		public string PersistentPath { get { return Path.Combine(Path.GetFullPath(DataFolder), "persistent"); } }
-		public string StreamingPath { get { return Path.GetFullPath(StreamingFolder ?? Path.Combine(DataFolder, "streaming")); } }
 		public string PrefsFile { get { return Path.Combine(PersistentPath, "PlayerPrefs.json"); } }
+
+		public string StreamingUrl
+		{
+			get
+			{
+				if (Streaming == null) return WebUrl + "streaming";
+				if (Streaming.Contains("://")) return Streaming.TrimEnd('/');
+				return new Uri(Path.GetFullPath(Streaming)).AbsoluteUri.TrimEnd('/');
+			}
+		}
 
 		// the settings of this run: the environment, then the command line over it
 		public static PlayerSettings From(string[] args, IDictionary env)
@@ -48,7 +59,7 @@ namespace Player
 			return s;
 		}
 
-		public const string Usage = "options: --server HOST:PORT  --web URL  --user ID  --data FOLDER  --streaming FOLDER";
+		public const string Usage = "options: --server HOST:PORT  --web URL  --user ID  --data FOLDER  --streaming FOLDER|URL";
 
 		bool Set(string name, string value)
 		{
@@ -71,7 +82,7 @@ namespace Player
 					return true;
 				case "--user": UserId = value; return true;
 				case "--data": DataFolder = value; return true;
-				case "--streaming": StreamingFolder = value; return true;
+				case "--streaming": Streaming = value; return true;
 			}
 			return false;
 		}

@@ -22,7 +22,9 @@ namespace Player
 			Console.WriteLine("player: game server " + settings.ServerHost + ":" + settings.ServerPort + ", web " + settings.WebUrl
 				+ ", user " + settings.UserId + ", data " + settings.DataFolder);
 			PlayerScene.Build(settings);
-			new PlayerConsole(Console.In, Console.Out).Run();
+			PlayerConsole console = new PlayerConsole(Console.In, Console.Out);
+			console.Echo = Console.IsInputRedirected;
+			console.Run();
 			// the network threads of the game end with the program
 			Environment.Exit(0);
 			return 0;

@@ -51,6 +51,8 @@ namespace UnityEngine
 			if (t == null) return null;
 			Component c = go.AddComponentCore(t, false);
 			if (depth < 2) FillFields(c, depth);
+			Renderer r = c as Renderer;     // a prefab's renderer comes with its material
+			if (r != null && r.sharedMaterial == null) r.sharedMaterial = (Material)Blank(typeof(Material), go.name);
 			EngineLoop.Refresh(c);
 			return c;
 		}

@@ -36,14 +36,8 @@ namespace InterMsg
 		private void netListCharacter(ByteArray msg)
 		{
 			InterPayload p = InterPayload.Reader(msg);
-			int n = p.Count(0);
 			List<InterChar> chars = new List<InterChar>();
-			for (int i = 0; i < n; i++)
-			{
-				InterChar c = new InterChar();
-				p.Char(c);
-				chars.Add(c);
-			}
+			p.List(chars, p.Char);
 			lock (mCharList)
 			{
 				mCharList.Clear();

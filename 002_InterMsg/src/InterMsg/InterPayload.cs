@@ -55,6 +55,19 @@ namespace InterMsg
 				v = InterFrame.ReadReplyString(mBa);
 		}
 
+		// a list: its count, then each element's fields (a read element is new and added to the list)
+		public void List<T>(System.Collections.Generic.List<T> list, System.Action<T> fields) where T : new()
+		{
+			int n = Count(list.Count);
+			for (int i = 0; i < n; i++)
+			{
+				T x = mWrite ? list[i] : new T();
+				fields(x);
+				if (!mWrite)
+					list.Add(x);
+			}
+		}
+
 		// a count before a list: writes n, or reads and answers it
 		public int Count(int n)
 		{
@@ -134,27 +147,19 @@ namespace InterMsg
 			I(ref m.mSafeareaX);
 			I(ref m.mSafeareaY);
 			I(ref m.mSafeareaSize);
-			int n = Count(m.mConn.Count);
-			for (int i = 0; i < n; i++)
+			List(m.mConn, c =>
 			{
-				InterMapConn c = mWrite ? m.mConn[i] : new InterMapConn();
 				S(ref c.mDesMapID);
 				S(ref c.mDesMapName);
 				I(ref c.mFromX);
 				I(ref c.mFromY);
-				if (!mWrite)
-					m.mConn.Add(c);
-			}
-			n = Count(m.mMiniNpc.Count);
-			for (int i = 0; i < n; i++)
+			});
+			List(m.mMiniNpc, npc =>
 			{
-				InterMapMiniNpc npc = mWrite ? m.mMiniNpc[i] : new InterMapMiniNpc();
 				S(ref npc.mNpcName);
 				I(ref npc.mX);
 				I(ref npc.mY);
-				if (!mWrite)
-					m.mMiniNpc.Add(npc);
-			}
+			});
 		}
 
 		// an item of the bag (position 0..) or worn (negative position)

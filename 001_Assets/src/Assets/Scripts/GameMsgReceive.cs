@@ -170,6 +170,7 @@ public class GameMsgReceive : MonoBehaviour
         eff.paramID = id;
         DisplayEffectMoFaDun shield = new DisplayEffectMoFaDun();
         shield.Display_EffectMoFaDun(eff, SKILL_LINGLIHUDUN);
+        shield.TheInit();
         shield.start();
     }
     #endregion
@@ -254,10 +255,15 @@ public class GameMsgReceive : MonoBehaviour
         }
         else
         {
+            // what the effect prefab holds: the sprite, its renderer and the fly driver
             go = new GameObject("AttackEffect");
-            go.AddComponent<tk2dSprite>();
+            go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent"));
+            go.AddComponent<DisplayEffectMapFly>().mSprite = go.AddComponent<tk2dSprite>();
         }
         go.SetActive(true);
+        DisplayEffectMapFly fly = go.GetComponent<DisplayEffectMapFly>();
+        if (fly != null && fly.mSprite != null)
+            fly.Init();
         sAttackEffects.Add(go);
         return go;
     }

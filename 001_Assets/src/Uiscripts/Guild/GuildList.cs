@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using InterMsg;
 using UnityEngine;
 
@@ -60,42 +59,21 @@ public class GuildList : MonoBehaviour
     /// </summary>
     public void GuildSearch(string temp)
     {
-        List<GuildType> arrsearch = new List<GuildType>();
-        foreach (GuildType guild in arr)
-        {
-            if (ShortName(guild.Name).Contains(temp))
-            {
-                arrsearch.Add(guild);
-            }
-        }
-        ShowList(arrsearch);
+        ShowList(GuildListTools.Search(arr, g => g.Name, temp));
     }
 
     private void ShowList(List<GuildType> list)
     {
-        foreach (Transform t in GuildListGrid.transform)
+        GuildListTools.ShowList(GuildListGrid, GuildListPref, DUQUZHONG, list, g => g.Name, (guild, item) =>
         {
-            Destroy(t.gameObject);
-        }
-        DUQUZHONG.SetActive(true);
-        foreach (GuildType guild in list)
-        {
-            GameObject item = (GameObject)GameObject.Instantiate(GuildListPref);
-            item.name = guild.Name;
-            item.transform.parent = GuildListGrid.transform;
-            item.transform.localScale = Vector3.one;
             SetLabel(item, "paiming", guild.Paiming.ToString());
-            SetLabel(item, "name", ShortName(guild.Name));
+            SetLabel(item, "name", GuildListTools.ShortName(guild.Name));
             SetLabel(item, "level", guild.Level.ToString());
             SetLabel(item, "renshu", guild.Renshu.ToString() + "/" + guild.MaxRenshu.ToString());
-            SetLabel(item, "master", ShortName(guild.Mastername));
+            SetLabel(item, "master", GuildListTools.ShortName(guild.Mastername));
             SetLabel(item, "fanrong", guild.Fanrong.ToString());
             UIEventListener.Get(item).onClick = ReqJoin;
-        }
-        UIGrid grid = GuildListGrid.GetComponent<UIGrid>();
-        grid.repositionNow = true;
-        grid.Reposition();
-        DUQUZHONG.SetActive(false);
+        });
     }
 
     //申请加入点击的公会
@@ -116,16 +94,5 @@ public class GuildList : MonoBehaviour
         {
             t.GetComponent<UILabel>().text = text;
         }
-    }
-
-    //去掉 "【n区】"
-    private static string ShortName(string name)
-    {
-        if (string.IsNullOrEmpty(name))
-        {
-            return string.Empty;
-        }
-        Match m = Regex.Match(name, "【(.*?)区】");
-        return m.Success ? name.Replace(m.Value, string.Empty) : name;
     }
 }

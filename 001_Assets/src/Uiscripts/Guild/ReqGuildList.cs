@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using InterMsg;
 using UnityEngine;
 
@@ -53,31 +52,14 @@ public class ReqGuildList : MonoBehaviour
     /// </summary>
     public void ReqSearch(string temp)
     {
-        List<MemberType> arrsearch = new List<MemberType>();
-        foreach (MemberType mtemp in arr)
-        {
-            if (ShortName(mtemp.Name).Contains(temp))
-            {
-                arrsearch.Add(mtemp);
-            }
-        }
-        ShowList(arrsearch);
+        ShowList(GuildListTools.Search(arr, m => m.Name, temp));
     }
 
     private void ShowList(List<MemberType> list)
     {
-        foreach (Transform t in ReqListGrid.transform)
+        GuildListTools.ShowList(ReqListGrid, ReqListPref, DUQUZHONG, list, m => m.Name, (mtemp, item) =>
         {
-            Destroy(t.gameObject);
-        }
-        DUQUZHONG.SetActive(true);
-        foreach (MemberType mtemp in list)
-        {
-            GameObject item = (GameObject)GameObject.Instantiate(ReqListPref);
-            item.name = mtemp.Name;
-            item.transform.parent = ReqListGrid.transform;
-            item.transform.localScale = Vector3.one;
-            item.transform.Find("name").GetComponent<UILabel>().text = ShortName(mtemp.Name);
+            item.transform.Find("name").GetComponent<UILabel>().text = GuildListTools.ShortName(mtemp.Name);
             string level = mtemp.Level.ToString();
             if (mtemp.RebornLevel != 0)
             {
@@ -86,11 +68,7 @@ public class ReqGuildList : MonoBehaviour
             item.transform.Find("level").GetComponent<UILabel>().text = level;
             UIEventListener.Get(item.transform.Find("agree").gameObject).onClick = Agree;
             UIEventListener.Get(item.transform.Find("refuse").gameObject).onClick = Refuse;
-        }
-        UIGrid grid = ReqListGrid.GetComponent<UIGrid>();
-        grid.repositionNow = true;
-        grid.Reposition();
-        DUQUZHONG.SetActive(false);
+        });
     }
 
     //批准: 升为会员
@@ -111,12 +89,5 @@ public class ReqGuildList : MonoBehaviour
         string name = button.transform.parent.name;
         Global.mInterClient.ChangeGuildMemberTitle(GuildName, name, dir);
         Global.mInterClient.ListGuildMember(GuildName, 100);
-    }
-
-    //去掉 "【n区】"
-    private static string ShortName(string name)
-    {
-        Match m = Regex.Match(name, "【(.*?)区】");
-        return m.Success ? name.Replace(m.Value, string.Empty) : name;
     }
 }

@@ -158,6 +158,20 @@ public static class Global
         return serverIP;
     }
 
+    // the server's html of a tip as NGUI text (line breaks, colours)
+    public static string TipStringFilter(string desp)
+    {
+        if (!string.IsNullOrEmpty(desp))
+        {
+            desp = desp.Replace("<br>", "\n");
+            desp = desp.Replace("</br>", string.Empty);
+            desp = desp.Replace("<font color='#", "[");
+            desp = desp.Replace("'>", "]");
+            desp = desp.Replace("</font>", "[-]");
+        }
+        return desp;
+    }
+
     public static bool IsBagFull()
     {
         if (mInterClient == null || mInterClient.mMainCharacter == null)

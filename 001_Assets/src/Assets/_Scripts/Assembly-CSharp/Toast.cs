@@ -18,7 +18,7 @@ public class Toast : MonoBehaviour
     public void setData(string msg, uint srcid)
     {
         mSrcID = srcid;
-        mContent.text = TipStringHander(msg);
+        mContent.text = Global.TipStringFilter(msg);
     }
 
     //点击内容里的链接
@@ -31,18 +31,5 @@ public class Toast : MonoBehaviour
         }
         XmlDataParse.mInstance.mCurNpcID = mSrcID;
         XmlDataParse.mInstance.ParseLinkText(url, mContent.text);
-    }
-
-    private string TipStringHander(string desp)
-    {
-        if (!string.IsNullOrEmpty(desp))
-        {
-            desp = desp.Replace("<br>", "\n");
-            desp = desp.Replace("</br>", string.Empty);
-            desp = desp.Replace("<font color='#", "[");
-            desp = desp.Replace("'>", "]");
-            desp = desp.Replace("</font>", "[-]");
-        }
-        return desp;
     }
 }

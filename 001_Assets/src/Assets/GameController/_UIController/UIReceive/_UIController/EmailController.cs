@@ -105,10 +105,7 @@ public class EmailController : MonoBehaviour
     /// </summary>
     public void GetEmailTitle(object param)
     {
-        Dictionary<object, object> dic = param as Dictionary<object, object>;
-        if (dic == null)
-            return;
-        EmailData data = Find((int)dic["index"]);
+        EmailData data = Find(param, out Dictionary<object, object> dic);
         if (data == null)
             return;
         data.title = (string)dic["title"];
@@ -122,10 +119,7 @@ public class EmailController : MonoBehaviour
     /// </summary>
     public void GetEmailContent(object param)
     {
-        Dictionary<object, object> dic = param as Dictionary<object, object>;
-        if (dic == null)
-            return;
-        EmailData data = Find((int)dic["index"]);
+        EmailData data = Find(param, out Dictionary<object, object> dic);
         if (data == null)
             return;
         data.content = (string)dic["content"];
@@ -164,17 +158,11 @@ public class EmailController : MonoBehaviour
     /// </summary>
     public void DeleteEmail(object param)
     {
-        Dictionary<object, object> dic = param as Dictionary<object, object>;
-        if (dic == null)
-            return;
-        EmailData data = Find((int)dic["index"]);
+        EmailData data = Find(param, out _);
         if (data == null)
             return;
         if (mSelect == data)
-        {
-            mSelect = null;
-            mContentPanel.SetActive(false);
-        }
+            CloseContent_Click();
         RemoveRow(data);
         mEmailGrid.Reposition();
     }
@@ -184,10 +172,7 @@ public class EmailController : MonoBehaviour
     /// </summary>
     public void SuccessLingqu(object param)
     {
-        Dictionary<object, object> dic = param as Dictionary<object, object>;
-        if (dic == null)
-            return;
-        EmailData data = Find((int)dic["index"]);
+        EmailData data = Find(param, out _);
         if (data == null)
             return;
         data.item = 0;
@@ -252,6 +237,13 @@ public class EmailController : MonoBehaviour
                 return data;
         }
         return null;
+    }
+
+    //参数 (Dictionary) 的 "index" 所指的服务器邮件
+    EmailData Find(object param, out Dictionary<object, object> dic)
+    {
+        dic = param as Dictionary<object, object>;
+        return dic == null ? null : Find((int)dic["index"]);
     }
 
     void AddRow(EmailData data)

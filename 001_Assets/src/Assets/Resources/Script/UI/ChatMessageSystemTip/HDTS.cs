@@ -21,7 +21,7 @@ public class HDTS : MonoBehaviour
 	public void SetDate(string msg, int seed)
 	{
 		ID = seed;
-		mMsg = TipStringFilter(msg);
+		mMsg = Global.TipStringFilter(msg);
 		label.text = mMsg;
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one, "time", 0.3f, "easeType", iTween.EaseType.linear, "islocal", true));
 		if (_LevelUpHDTSSound != null)
@@ -66,19 +66,5 @@ public class HDTS : MonoBehaviour
 		msg.msgType = (int)UIMessage.HDTSMSG_OUT;
 		msg.param = true;
 		mUIMsg.uiToui(msg);
-	}
-
-	//过滤描述内容
-	private string TipStringFilter(string desp)
-	{
-		if (!string.IsNullOrEmpty(desp))
-		{
-			desp = desp.Replace("<br>", "\n");
-			desp = desp.Replace("</br>", string.Empty);
-			desp = desp.Replace("<font color='#", "[");
-			desp = desp.Replace("'>", "]");
-			desp = desp.Replace("</font>", "[-]");
-		}
-		return desp;
 	}
 }

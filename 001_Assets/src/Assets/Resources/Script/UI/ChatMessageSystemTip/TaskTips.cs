@@ -17,7 +17,7 @@ public class TaskTips : MonoBehaviour
 	/// </summary>
 	public void AddTaskTips(object msg)
 	{
-		label.text = TipStringFilter(msg as string);
+		label.text = Global.TipStringFilter(msg as string);
 		time = 0f;
 		panel.alpha = 1f;
 	}
@@ -41,19 +41,5 @@ public class TaskTips : MonoBehaviour
 				Global.mUIReceive.SendMessage("uiToui", msg);
 			}
 		}
-	}
-
-	//过滤描述内容
-	private string TipStringFilter(string desp)
-	{
-		if (!string.IsNullOrEmpty(desp))
-		{
-			desp = desp.Replace("<br>", "\n");
-			desp = desp.Replace("</br>", string.Empty);
-			desp = desp.Replace("<font color='#", "[");
-			desp = desp.Replace("'>", "]");
-			desp = desp.Replace("</font>", "[-]");
-		}
-		return desp;
 	}
 }
