@@ -10,14 +10,6 @@ public class GrayscaleEffect : MonoBehaviour
 
     private Material mMaterial;
 
-    /// <summary>
-    /// 渲染画面用的材质 (启用时才有)
-    /// </summary>
-    public Material material
-    {
-        get { return mMaterial; }
-    }
-
     void OnEnable()
     {
         if (shader == null)

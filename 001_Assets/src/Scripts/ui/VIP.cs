@@ -1,16 +1,12 @@
 using UnityEngine;
 
-// 会员面板: 剩余会员时间, 购买会员, 领取每日会员奖励
+// 会员面板: 剩余会员时间, 领取每日会员奖励
 public class VIP : MonoBehaviour {
-
-    public const int VIP_PRICE = 360;          // 购买会员所需元宝 (与 Equip.BuyVip 相同)
 
     public UILabel mTimeLabel;                 // 剩余时间
     public UILabel mStateLabel;                // 会员状态
-    public GameObject mBuyButton;
     public GameObject mDrawButton;             // 领取按钮
     public UISprite mDrawButtonBG;
-    public GameObject mRechargeTip;            // 元宝不足提示
 
     public int mFromID = -1;                   // 从哪里打开 (关闭时 VIPPANEL_OUT 据此返回)
 
@@ -20,8 +16,6 @@ public class VIP : MonoBehaviour {
 
     void Start()
     {
-        if (mRechargeTip != null)
-            mRechargeTip.SetActive(false);
         setTime(UIMsgReceive.VIPTIME);
         // 向服务器要会员时间和领取状态 (回 VIP_RECEIVE_STAMP / VIP_RECEIVE_DRAW)
         Global.mInterClient.GetVipinfo(((InterMsg.InterGhost)Global.mInterClient.mMainCharacter).mVip);
@@ -58,7 +52,6 @@ public class VIP : MonoBehaviour {
             mTimeLabel.text = "0天0小时0分";
             mStateLabel.text = "[ff0000]未开通[-]";
         }
-        mBuyButton.SetActive(true);
         setDrawStatus(mDrawStatus);
     }
 
@@ -73,37 +66,12 @@ public class VIP : MonoBehaviour {
         mDrawButtonBG.spriteName = canDraw ? "lingqu" : "yilingqu";
     }
 
-    void BuyVip_Click()
-    {
-        Global.OpenCloseSound();
-        if (Global.mInterClient.mMainCharacter.mVCoin >= VIP_PRICE)
-        {
-            Global.mInterClient.ReqToBuyVip(0);
-        }
-        else if (mRechargeTip != null)
-        {
-            mRechargeTip.SetActive(true);
-        }
-    }
-
+    // 领取每日会员奖励 (回 VIP_RECEIVE_DRAW)
     void Draw_Click()
     {
         Global.OpenCloseSound();
         if (mVipTime <= 0 || mDrawStatus != 0)
             return;
         Global.mInterClient.ReqToDraw(0, 0, 0);
-    }
-
-    void Recharge_Click()
-    {
-        Global.OpenCloseSound();
-        GarteRel.Msgparam param = new GarteRel.Msgparam();
-        param.msgType = 5890;
-        Global.mUIReceive.SendMessage("uiToui", param);
-    }
-
-    void CloseTip_Click()
-    {
-        mRechargeTip.SetActive(false);
     }
 }

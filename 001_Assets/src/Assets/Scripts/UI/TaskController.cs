@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 任务面板: 列出身上的任务 (XmlDataParse.mTaskMap), 点一个显示它的说明, 说明里的链接点击后去做.
+/// 任务面板: 列出身上的任务 (XmlDataParse.mTaskMap), 点一个显示它的说明.
 /// 任务变化时 UIMsgReceive 调 UpdateTaskUI; 刚接了任务 (IsWaitForNewTask) 时新来的任务被选中
 /// </summary>
 public class TaskController : MonoBehaviour
@@ -86,16 +86,6 @@ public class TaskController : MonoBehaviour
         else
         {
             mDespLabel.text = string.Empty;
-        }
-    }
-
-    //点击说明里的链接: 去做任务
-    void OnDespLabelClick()
-    {
-        string url = mDespLabel.GetUrlAtPosition(UICamera.lastWorldPosition);
-        if (!string.IsNullOrEmpty(url))
-        {
-            XmlDataParse.mInstance.ParseLinkText(url, mDespLabel.text);
         }
     }
 }

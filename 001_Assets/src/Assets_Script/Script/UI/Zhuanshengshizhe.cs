@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// 转生使者面板: 显示转生使者的对话 (XmlDataParse 收到的 NPC 对话) 与转生奖励物品.
-/// 对话里的链接 (转生) 点击后交给 XmlDataParse; 奖励图标从网上取回后 (标记 15872) SetItemTexture 补上
+/// 奖励图标从网上取回后 (标记 15872) SetItemTexture 补上
 /// </summary>
 public class Zhuanshengshizhe : MonoBehaviour
 {
@@ -14,7 +14,6 @@ public class Zhuanshengshizhe : MonoBehaviour
     public UILabel[] mItemNum;          //奖励物品数量
     public Shader Item_Shader;
 
-    private XmlDataParse mXml;
     private List<string> mItemUrls = new List<string>();
 
     /// <summary>
@@ -22,7 +21,6 @@ public class Zhuanshengshizhe : MonoBehaviour
     /// </summary>
     public void setMessage(XmlDataParse xml)
     {
-        mXml = xml;
         if (xml == null)
         {
             return;
@@ -62,15 +60,6 @@ public class Zhuanshengshizhe : MonoBehaviour
             Material mat = new Material(Item_Shader);
             mat.mainTexture = tex;
             mItemTex[index].material = mat;
-        }
-    }
-
-    //点击对话中的链接
-    void OnDespLabelClick()
-    {
-        if (mXml != null)
-        {
-            mXml.ParseLinkText(mDespLabel.GetUrlAtPosition(UICamera.lastWorldPosition), mDespLabel.text);
         }
     }
 

@@ -100,14 +100,6 @@ public class Spirit : MonoBehaviour
 			_UIMsgReceive.itemTipPanel.Init(it, it.mTypeID, string.Empty);
 	}
 
-	/// <summary>
-	/// 提升元神
-	/// </summary>
-	void LevelUp_Click()
-	{
-		Global.OpenCloseSound();
-		Global.mInterClient.IconTalk("ys", string.Empty, "key");
-	}
 
 	private SpiritEquipItem FindSlot(int position)
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using InterMsg;
 
 /// <summary>
-/// 充值礼包面板 (首充, 超值豪礼, 特惠) 的共同部分: 去充值按钮打开充值界面.
+/// 充值礼包面板 (首充, 超值豪礼, 特惠) 的共同部分.
 /// 面板显示的奖励物品 (mItemIDs, 与 mItemTex 一一对应) 的图标在 Start 时载入, 网上取回后 (标记 IconTag) Update_Icon 补上
 /// </summary>
 public abstract class ChongZhiLiBao : MonoBehaviour
@@ -84,16 +84,5 @@ public abstract class ChongZhiLiBao : MonoBehaviour
 			mat.mainTexture = tex;
 			mItemTex[index].material = mat;
 		}
-	}
-
-	/// <summary>
-	/// 去充值
-	/// </summary>
-	void Recharge_Click()
-	{
-		Global.OpenCloseSound();
-		GarteRel.Msgparam msg = new GarteRel.Msgparam();
-		msg.msgType = (int)UIMessage.BUYMORE;
-		Global.mUIReceive.SendMessage("uiToui", msg);
 	}
 }

@@ -12,15 +12,4 @@ public class JiJin : MonoBehaviour
 	{
 		mLevelLabel.text = Global.mInterClient.mMainCharacter.mLevel.ToString();
 	}
-
-	/// <summary>
-	/// 去充值
-	/// </summary>
-	void Recharge_Click()
-	{
-		Global.OpenCloseSound();
-		GarteRel.Msgparam msg = new GarteRel.Msgparam();
-		msg.msgType = (int)UIMessage.BUYMORE;
-		Global.mUIReceive.SendMessage("uiToui", msg);
-	}
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// 首充礼包面板: 首次充值送的奖励, 去充值按钮打开充值界面.
+/// 首充礼包面板: 首次充值送的奖励.
 /// 奖励物品图标网上取回后 (标记 1048) Update_Icon 补上
 /// </summary>
 public class ShouChong : ChongZhiLiBao

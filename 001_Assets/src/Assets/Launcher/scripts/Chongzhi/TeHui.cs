@@ -1,5 +1,5 @@
 /// <summary>
-/// 特惠礼包面板 (开服有礼): 特惠出售的礼包物品, 去充值按钮打开充值界面.
+/// 特惠礼包面板 (开服有礼): 特惠出售的礼包物品.
 /// 奖励物品图标网上取回后 (标记 4150) Update_RoleIcon 补上
 /// </summary>
 public class TeHui : ChongZhiLiBao

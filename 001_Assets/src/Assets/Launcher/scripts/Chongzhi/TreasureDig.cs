@@ -12,9 +12,7 @@ public class TreasureDig : MonoBehaviour
 
 	public GameObject BonusPanel;			//挖宝页
 	public GameObject mGoodPanel;			//兑换页
-	public GameObject mHelpPanel;			//说明页
 	public UISprite OneDigType;				//挖一次按钮
-	public UISprite TenDigType;				//挖十次按钮
 	public Transform mDepotButton;			//宝藏仓库按钮
 	public UILabel mDigNumLabel;			//拥有的洛阳铲
 	public UILabel mNeedDigNumLabel;		//每次需要的洛阳铲
@@ -106,30 +104,12 @@ public class TreasureDig : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 兑换按钮: 向服务器要兑换商店 (回来的是 "treasureshop" 商店消息)
-	/// </summary>
-	public void Exchange_Click()
-	{
-		Global.OpenCloseSound();
-		Global.mInterClient.IconTalk("TreasureDig", string.Empty, "shop");
-	}
-
-	/// <summary>
 	/// 切到兑换页
 	/// </summary>
 	public void DuiHuan_Click()
 	{
 		BonusPanel.SetActive(false);
-		mHelpPanel.SetActive(false);
 		mGoodPanel.SetActive(true);
-	}
-
-	public void Help_Click()
-	{
-		Global.OpenCloseSound();
-		BonusPanel.SetActive(false);
-		mGoodPanel.SetActive(false);
-		mHelpPanel.SetActive(true);
 	}
 
 	/// <summary>
@@ -138,7 +118,6 @@ public class TreasureDig : MonoBehaviour
 	public void BackToBonusPanel()
 	{
 		mGoodPanel.SetActive(false);
-		mHelpPanel.SetActive(false);
 		BonusPanel.SetActive(true);
 	}
 
@@ -167,32 +146,11 @@ public class TreasureDig : MonoBehaviour
 			item.transform.parent = mGoodGrid;
 			item.transform.localScale = Vector3.one;
 			item.transform.localPosition = new Vector3((i % 4) * 120, -(i / 4) * 150, 0);
-			item.gameObject.name = i.ToString();
-			UIButtonMessage message = item.GetComponent<UIButtonMessage>();
-			if (message != null)
-			{
-				message.target = gameObject;
-				message.functionName = "Good_Click";
-			}
 			item.mLoadType = 1045;
 			string url = "data/i/" + ToolsID2String.tran(def.mIconID) + ".png";
 			item.SetData(url, EquipUtil.GetEffectColor(def.mQuality), def.mName, goods[i].price.ToString(), def.mTypeID);
 			mGoodItems.Add(item);
 		}
-	}
-
-	/// <summary>
-	/// 兑换一个商品
-	/// </summary>
-	void Good_Click(GameObject sender)
-	{
-		int index = -1;
-		int.TryParse(sender.name, out index);
-		List<InterGoods> goods = Global.mInterClient.mVcoinShopNpc.mNpcGoods;
-		if (index < 0 || index >= goods.Count)
-			return;
-		InterGoods good = goods[index];
-		Global.mInterClient.NpcBuy(Global.mInterClient.mVcoinShopNpcID, Global.mInterClient.mVcoinShopNpc.mNpcGoodPage, good.pos, good.good_id, good.type_id, 1);
 	}
 
 	/// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using InterMsg;
 /// <summary>
-/// 说明：装备提示. 背包里来了更好的装备 (EQTIPS, 参数为该 InterItem) 时提示, 点击装备即穿上
+/// 说明：装备提示. 背包里来了更好的装备 (EQTIPS, 参数为该 InterItem) 时提示
 /// </summary>
 public class EquipTips : MonoBehaviour
 {
@@ -10,28 +10,26 @@ public class EquipTips : MonoBehaviour
 	public UILabel ZHANDOULI;
 	public UITexture ItemTex;
 
-	private InterItem It;
-
 	/// <summary>
 	/// 显示要提示的装备
 	/// </summary>
 	public void ShowEquipTips(object param)
 	{
-		It = param as InterItem;
-		if (It == null)
+		InterItem it = param as InterItem;
+		if (it == null)
 		{
 			return;
 		}
-		ZHANDOULI.text = "+" + EquipUtil.GetMaxPower(It);
+		ZHANDOULI.text = "+" + EquipUtil.GetMaxPower(it);
 		InterItemDef def = null;
 		lock (Global.mInterClient.mItemDesp2)
 		{
-			Global.mInterClient.mItemDesp2.TryGetValue(It.mTypeID, out def);
+			Global.mInterClient.mItemDesp2.TryGetValue(it.mTypeID, out def);
 		}
 		if (def == null)
 		{
 			NAME.text = string.Empty;
-			Global.mInterClient.GetItemDesp(It.mTypeID, string.Empty);
+			Global.mInterClient.GetItemDesp(it.mTypeID, string.Empty);
 			return;
 		}
 		NAME.text = def.mName;
@@ -48,30 +46,10 @@ public class EquipTips : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 穿上提示的装备
-	/// </summary>
-	public void Equip_Click()
-	{
-		Global.OpenCloseSound();
-		if (It != null)
-		{
-			Global.mInterClient.BagUseItem(It.mPosition, It.mTypeID, 1);
-		}
-		CloseShowEquipTips();
-	}
-
-	public void Close_Click()
-	{
-		Global.OpenCloseSound();
-		CloseShowEquipTips();
-	}
-
-	/// <summary>
 	/// 关闭提示
 	/// </summary>
 	public void CloseShowEquipTips(bool gc_clean = true)
 	{
-		It = null;
 		GarteRel.Msgparam msg = new GarteRel.Msgparam();
 		msg.msgType = (int)UIMessage.EQTIPS_OUT;
 		msg.param = gc_clean;

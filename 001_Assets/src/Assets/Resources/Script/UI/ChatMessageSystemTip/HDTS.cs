@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// 说明：活动提示 (系统消息里带 &lt;HDTS&gt; 的). 弹出显示内容, 点击内容里的链接或"前往"交给 XmlDataParse 后关闭
+/// 说明：活动提示 (系统消息里带 &lt;HDTS&gt; 的). 弹出显示内容, 点击内容里的链接交给 XmlDataParse 后关闭
 /// </summary>
 public class HDTS : MonoBehaviour
 {
@@ -11,8 +11,6 @@ public class HDTS : MonoBehaviour
 
 	public int ID = -1;				//提示的编号 (服务器的 seed, 系统消息为 -1)
 
-	private string mMsg = string.Empty;
-
 	/// <summary>
 	/// 显示提示
 	/// </summary>
@@ -21,8 +19,7 @@ public class HDTS : MonoBehaviour
 	public void SetDate(string msg, int seed)
 	{
 		ID = seed;
-		mMsg = Global.TipStringFilter(msg);
-		label.text = mMsg;
+		label.text = Global.TipStringFilter(msg);
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one, "time", 0.3f, "easeType", iTween.EaseType.linear, "islocal", true));
 		if (_LevelUpHDTSSound != null)
 		{
@@ -36,28 +33,9 @@ public class HDTS : MonoBehaviour
 		string url = label.GetUrlAtPosition(UICamera.lastWorldPosition);
 		if (!string.IsNullOrEmpty(url))
 		{
-			GoTo(url);
-		}
-	}
-
-	//前往: 内容里的第一个链接
-	void Go_Click()
-	{
-		int start = mMsg.IndexOf("[url=");
-		if (start < 0)
-		{
+			_Xml.ParseLinkText(url, label.text, false, ID);
 			Close_Click();
-			return;
 		}
-		start += "[url=".Length;
-		int end = mMsg.IndexOf(']', start);
-		GoTo(end < 0 ? mMsg.Substring(start) : mMsg.Substring(start, end - start));
-	}
-
-	void GoTo(string url)
-	{
-		_Xml.ParseLinkText(url, label.text, false, ID);
-		Close_Click();
 	}
 
 	void Close_Click()
