@@ -1,10 +1,13 @@
 // Stand-in for the login and resource web server, lets the project's code run here: game_login2.php (the
 // authentication key), check.html, the address list, the server list and notice board (server/getjson.php),
 // update.php, role.php/player.php, newgetgift.php, and the files under the www folder; art it does not
-// have is answered with a blank picture. HttpListener on 127.0.0.1 only.
+// have is answered with a blank picture, a panel bundle with a placeholder bundle named after it, a map's
+// data file (.vdm) with an open map of the world's size.
+// HttpListener on 127.0.0.1 only.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -123,7 +126,33 @@ namespace GameServer
 					ok = mHost.mWorld.TakeGift(Field(form, "name"), Field(form, "code"));
 				return Json(new Dictionary<string, object> { { "code", ok ? 1 : 0 }, { "msg", ok ? "领取成功" : "礼包码无效或已领取" } });
 			}
+			if (p.EndsWith(".vdm"))
+				return MapData(Path.GetFileNameWithoutExtension(p));
 			return StaticFile(path);
+		}
+
+		// the data file of a world map (NetLoaderMapData reads it): its size in cells and pixels, then the
+		// zlib-packed cells, 16 bytes each (all open ground: no block, no cover)
+		private byte[] MapData(string file)
+		{
+			WorldMap map;
+			lock (mHost.mWorld)
+				map = mHost.mWorld.maps.Find(m => m.file.ToLowerInvariant() == file);
+			if (map == null)
+				return null;
+			MemoryStream packed = new MemoryStream();
+			using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
+				z.Write(new byte[map.width * map.height * 16]);
+			byte[] head = new byte[56];
+			BitConverter.GetBytes((ushort)map.width).CopyTo(head, 20);
+			BitConverter.GetBytes((ushort)map.height).CopyTo(head, 22);
+			BitConverter.GetBytes((int)packed.Length).CopyTo(head, 32);
+			BitConverter.GetBytes(map.width * 48).CopyTo(head, 36);
+			BitConverter.GetBytes(map.height * 32).CopyTo(head, 40);
+			MemoryStream all = new MemoryStream();
+			all.Write(head);
+			packed.WriteTo(all);
+			return all.ToArray();
 		}
 
 		// the authentication key for a known user whose sign checks, a short error otherwise
@@ -210,9 +239,20 @@ namespace GameServer
 				return null;
 			if (System.IO.File.Exists(full))
 				return System.IO.File.ReadAllBytes(full);
+			if (Path.GetExtension(full).ToLowerInvariant() == ".assetbundle")
+				return Bundle(Path.GetFileNameWithoutExtension(full));
 			if (Array.IndexOf(sArt, Path.GetExtension(full).ToLowerInvariant()) >= 0)
 				return sBlankPng;
 			return null;
+		}
+
+		// a placeholder bundle: its name, coded as AfDecode.decryptData undoes (byte i less (i >> 9) + 1)
+		private static byte[] Bundle(string name)
+		{
+			byte[] b = Encoding.UTF8.GetBytes(name);
+			for (int i = 0; i < b.Length; i++)
+				b[i] = (byte)(b[i] + (i >> 9) + 1);
+			return b;
 		}
 
 		private static Dictionary<string, string> ReadForm(HttpListenerRequest req)

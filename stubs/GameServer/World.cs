@@ -262,6 +262,7 @@ namespace GameServer
 	public class WorldMap
 	{
 		public string id = "", name = "", file = "";
+		public int width = 100, height = 100;		// in cells (48 x 32 pixels)
 		public int noMount, safeX, safeY, safeSize;
 		public List<WorldConn> conns = new List<WorldConn>();
 		public List<WorldNpc> npcs = new List<WorldNpc>();

@@ -6,8 +6,12 @@
 // each serialized field that no method of the game ever sets (so the scene must have) is linked:
 // a game script type to the scene's one script of that type (where there is none, or several, to a
 // child named after the field holding that script), an engine / NGUI object to a blank child or asset
-// named after the field. Serialized strings, arrays and lists are never null after a load.
+// named after the field. Serialized strings, arrays and lists are never null after a load; a list or
+// array of objects holds the entries the code reads at fixed places. The panel prefabs whose loading
+// code does not look up their script get it (AssetBundle.PrefabScripts), linked by the same rule with
+// children of the prefab in place of the scene's scripts.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -31,6 +35,14 @@ namespace Player
 			EngineLoop.Reset();
 			sScripts.Clear();
 			Apply(settings);
+
+			// the scripts on the panel prefabs whose loading code (UIMsgReceive.load*) does not look them up
+			AssetBundle.PrefabScripts["loginpanel"] = new[] { typeof(Login) };
+			AssetBundle.PrefabScripts["selectserver"] = new[] { typeof(SelectServer) };
+			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
+			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
+			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
 			GameObject af = Root("AF_Recieve");
@@ -94,14 +106,21 @@ namespace Player
 			Add<GamePanelController>(Child(gameCon, "GamePanel"));
 			Add<GamePanelOut>(Child(gameCon, "GamePanelOut"));
 			Add<BuffBar>(Child(gameCon, "Buff"));
-			Add<LeftTopController>(Child(gameCon, "LeftTop"));
+			LeftTopController leftTop = Add<LeftTopController>(Child(gameCon, "LeftTop"));
+			// the combat power's digits, in its grid (UpdatePower fills one a digit)
+			GameObject powerGrid = Child(leftTop.gameObject, "powerGrid");
+			leftTop.powerSpriteList = new List<UISprite>();
+			for (int i = 0; i < 8; i++)
+				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
 			Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
 			Add<ShortcutBarController>(Child(gameCon, "ShortcutBar"));
 			Add<UIJoystick>(Child(gameCon, "Joystick"));
 			Add<ExpControl>(Child(gameCon, "Exp"));
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
 			GameObject taskPanel = Child(gameCon, "LeftTaskPanel");
-			Add<TaskLabelData>(taskPanel);
+			TaskLabelData taskLabels = Add<TaskLabelData>(taskPanel);
+			taskLabels.arrowControl = Child(taskPanel, "arrowControl");	// the task arrows (ShowArrow / HideAll)
+			Add<ArrowControl>(taskLabels.arrowControl);
 			GameObject littleMap = Child(uiCamera, "LittleMap", false);
 			Add<LittleMap>(littleMap);
 			Add<RightTopIcon>(Child(littleMap, "RightTopIcon"));
@@ -139,6 +158,15 @@ namespace Player
 
 			for (int i = 0; i < sScripts.Count; i++)
 				FillLinks(sScripts[i]);
+			// the notice board's about / FAQ page: its title, and its text in a scroll view (the code reaches
+			// the page and the view through their parents)
+			Transform aboutPage = Child(loginController.BullentinPanel, "AboutFAQ").transform;
+			loginController.AboutandFAQTitle.transform.parent = aboutPage;
+			loginController.AboutandFAQDesp.transform.parent = Child(aboutPage.gameObject, "AboutFAQView").transform;
+			// hidden in the scene until the code shows them: the login tips and the notice board
+			loginController.mAuthenTips.SetActive(false);
+			loginController.mServerFullTips.SetActive(false);
+			loginController.BullentinPanel.SetActive(false);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -244,8 +272,31 @@ namespace Player
 			return a;
 		}
 
-		// the serialized fields of a game script that the scene sets (see the top)
-		static void FillLinks(Component c)
+		// a panel prefab's links: by the rule of the scene's, and by hand the ones the rule cannot tell
+		static void PrefabLinks(Component c)
+		{
+			FillLinks(c, true);
+			// (and hidden until the code shows them: the tips)
+			CreateCharacter create = c as CreateCharacter;
+			if (create != null)
+			{
+				create.NameInput.label = create.mCreateNameLabel;	// the name field shows in the name label
+				create.mFailCreateTips.SetActive(false);
+			}
+			SelectCharacter character = c as SelectCharacter;
+			if (character != null)
+				character.mDelTips.SetActive(false);
+			SelectServer select = c as SelectServer;
+			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
+			{
+				Transform arrows = select.transform.Find("Arrows");
+				select.LeftArrow.transform.parent = arrows;
+				select.RightArrow.transform.parent = arrows;
+			}
+		}
+
+		// the serialized fields of a game script that the scene (or, prefab, its prefab) sets (see the top)
+		static void FillLinks(Component c, bool prefab = false, int depth = 0)
 		{
 			Assembly game = typeof(UIMsgReceive).Assembly;
 			if (c.GetType().Assembly != game) return;
@@ -257,30 +308,67 @@ namespace Player
 			foreach (FieldInfo f in fields)
 			{
 				object value = f.GetValue(c);
-				if (value is Object ? (bool)(Object)value : value != null) continue;
 				Type ft = f.FieldType;
+				if (value is IList && !(value is Array && ((Array)value).Rank != 1))
+				{
+					Entries(c, f, (IList)value, game, prefab);
+					continue;
+				}
+				if (value is Object ? (bool)(Object)value : value != null) continue;
 				if (ft == typeof(string))
 					f.SetValue(c, "");
 				else if (ft.IsArray && ft.GetArrayRank() == 1 && !ft.GetElementType().IsArray)
+				{
 					f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					Entries(c, f, (IList)f.GetValue(c), game, prefab);
+				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+				{
 					f.SetValue(c, Activator.CreateInstance(ft));
+					Entries(c, f, (IList)f.GetValue(c), game, prefab);
+				}
 				else if (typeof(Object).IsAssignableFrom(ft))
 				{
-					if (CodeSets().Contains(f)) continue;
+					if (CodeSets().Contains(f) || (prefab && depth >= 2)) continue;
 					// several fields of one game type on a script: each its own object (buttons of a bar ...)
-					bool own = fields.FindAll(g => g.FieldType == ft).Count > 1;
-					f.SetValue(c, SceneObject(c, f.Name, ft, game, own));
+					bool own = prefab || fields.FindAll(g => g.FieldType == ft).Count > 1;
+					Object o = SceneObject(c, f.Name, ft, game, own, prefab);
+					f.SetValue(c, o);
+					if (prefab && o is Component && ft.Assembly == game)
+						FillLinks((Component)o, true, depth + 1);
 				}
 				else if (ft.IsClass && ft.IsSerializable && ft.Assembly == game && ft.GetConstructor(Type.EmptyTypes) != null)
 					f.SetValue(c, Activator.CreateInstance(ft));
 			}
 		}
 
+		// a list or array of objects holds at least the entries the code reads at fixed places
+		// (AllWuQi[2]: three), each named after the field and its place
+		static void Entries(Component c, FieldInfo f, IList list, Assembly game, bool prefab)
+		{
+			int count;
+			Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+			if (!typeof(Object).IsAssignableFrom(et) || !Indexed().TryGetValue(f, out count) || list.Count >= count) return;
+			if (list is Array)
+			{
+				Array a = Array.CreateInstance(et, count);
+				((Array)list).CopyTo(a, 0);
+				f.SetValue(c, a);
+				list = a;
+			}
+			for (int i = 0; i < count; i++)
+			{
+				if (i < list.Count && list[i] != null) continue;
+				Object o = SceneObject(c, f.Name + i, et, game, true, prefab);
+				if (i < list.Count) list[i] = o;
+				else list.Add(o);
+			}
+		}
+
 		// what the scene links to a field of type ft, named after the field: for a game type the scene's
-		// one script of that type (else a child with that script), for an engine / NGUI object a blank
-		// child or asset
-		static Object SceneObject(Component owner, string name, Type ft, Assembly game, bool own)
+		// one script of that type (else, or on a prefab, a child with that script), for an engine / NGUI
+		// object a blank child or asset
+		static Object SceneObject(Component owner, string name, Type ft, Assembly game, bool own, bool prefab = false)
 		{
 			if (ft.Assembly == game)
 			{
@@ -293,7 +381,8 @@ namespace Player
 							only = s;
 						}
 				if (only != null || ft.IsAbstract) return only;
-				return Add(owner.transform.Find(name).gameObject, ft);
+				GameObject child = owner.transform.Find(name).gameObject;
+				return prefab ? child.GetComponent(ft) : Add(child, ft);
 			}
 			if (ft == typeof(GameObject) || ft == typeof(Object)) return owner.transform.Find(name).gameObject;
 			if (ft == typeof(Transform)) return owner.transform.Find(name);
@@ -302,12 +391,26 @@ namespace Player
 		}
 
 		static HashSet<FieldInfo> sCodeSets;
+		static Dictionary<FieldInfo, int> sIndexed;
 
 		// the instance fields that some method of the game (not a constructor) stores to or takes the
 		// address of: the code links those itself, the scene leaves them empty
 		static HashSet<FieldInfo> CodeSets()
 		{
-			if (sCodeSets != null) return sCodeSets;
+			if (sCodeSets == null) ScanCode();
+			return sCodeSets;
+		}
+
+		// list and array fields read at a fixed place (a field load, then a constant): field -> places
+		static Dictionary<FieldInfo, int> Indexed()
+		{
+			if (sIndexed == null) ScanCode();
+			return sIndexed;
+		}
+
+		static void ScanCode()
+		{
+			Dictionary<FieldInfo, int> indexed = new Dictionary<FieldInfo, int>();
 			Dictionary<short, OpCode> codes = new Dictionary<short, OpCode>();
 			foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
 			{
@@ -332,6 +435,19 @@ namespace Player
 							try { set.Add(m.Module.ResolveField(BitConverter.ToInt32(il, i))); }
 							catch (ArgumentException) { }	// a field of a generic type
 						}
+						if (op == OpCodes.Ldfld && i + 4 < il.Length)
+						{
+							int at = -1, next = il[i + 4];
+							if (next >= 0x16 && next <= 0x1E) at = next - 0x16;		// ldc.i4.0 .. ldc.i4.8
+							else if (next == 0x1F && i + 5 < il.Length) at = (sbyte)il[i + 5];	// ldc.i4.s
+							FieldInfo f = null;
+							if (at >= 0)
+								try { f = m.Module.ResolveField(BitConverter.ToInt32(il, i)); }
+								catch (ArgumentException) { }
+							int n;
+							if (f != null && (f.FieldType.IsArray || f.FieldType.IsGenericType) && (!indexed.TryGetValue(f, out n) || n <= at))
+								indexed[f] = at + 1;
+						}
 						switch (op.OperandType)
 						{
 							case OperandType.InlineNone: break;
@@ -346,7 +462,8 @@ namespace Player
 						}
 					}
 				}
-			return sCodeSets = set;
+			sCodeSets = set;
+			sIndexed = indexed;
 		}
 	}
 }

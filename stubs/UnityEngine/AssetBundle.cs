@@ -2,6 +2,7 @@
 // A bundle is a placeholder: its main asset is a blank prefab named after the bundle (the file
 // name of its address, or, for bundles made from bytes, the bytes read as the UTF-8 name).
 using System;
+using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
@@ -9,6 +10,11 @@ namespace UnityEngine
 	public sealed class AssetBundle : Object
 	{
 		Object mMain;
+
+		// the game's scripts a prefab carries, by prefab (bundle) name: a placeholder made for that name
+		// gets them, and PrefabLinks sets their inspector links (in Unity the prefab holds both; set by the Player)
+		public static readonly Dictionary<string, Type[]> PrefabScripts = new Dictionary<string, Type[]>();
+		public static Action<Component> PrefabLinks;
 
 		AssetBundle(string assetName)
 		{

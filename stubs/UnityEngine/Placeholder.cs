@@ -26,6 +26,13 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name, true);
 			go.mPlaceholder = true;
+			Type[] scripts;
+			if (AssetBundle.PrefabScripts.TryGetValue(name, out scripts))
+				foreach (Type t in scripts)
+				{
+					Component c = AddFor(go, t);
+					if (c != null && AssetBundle.PrefabLinks != null) AssetBundle.PrefabLinks(c);
+				}
 			return go;
 		}
 

@@ -83,6 +83,8 @@ namespace InterMsg
 		{
 			InterMap m = new InterMap();
 			InterPayload.Reader(msg).Map(m);
+			// the main character stands on the map he enters (the display finds him among its ghosts)
+			m.mGhosts[mMainCharacter.mID.ToString()] = mMainCharacter;
 			mMap = m;
 		}
 

@@ -4,7 +4,8 @@ using GarteRel;
 using InterMsg;
 
 // On "Game": the game side of the messages. The UI sends it its requests (uiTogame: the joystick, entering
-// the game); the map sends it scene jobs (SetPlayerTitle, interTogame); it keeps what the scene shares:
+// the game); the map sends it scene jobs (SetPlayerTitle, interTogame), and once in the game it enters the
+// character's map (InterRecEvent.MAP_ENTER, run in Update); it keeps what the scene shares:
 // the pool of attack effects, the shadows, the war god's title, the buff bar and the hook controller.
 public class GameMsgReceive : MonoBehaviour
 {
@@ -41,6 +42,9 @@ public class GameMsgReceive : MonoBehaviour
     static GameMsgReceive sInstance;
     static List<GameObject> sAttackEffects = new List<GameObject>();    // lent out
     static List<GameObject> sFreeAttackEffects = new List<GameObject>();
+
+    Queue<Msgparam> mToGame = new Queue<Msgparam>();    // game jobs from the network threads, run in Update
+    NetLoaderMaster mLoaderMaster;                      // the resource loaders of the map (made once)
 
     void Awake()
     {
@@ -113,7 +117,14 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnDeleteCharacter(int result) { ToUI(StateCode.DELETE_CHARACTER, result); }
 
-    void OnEnterGame(int result) { ToUI(StateCode.ENTER_GAME, result); }
+    // in the game: the UI closes the login panels, the game enters the character's map
+    void OnEnterGame(int result)
+    {
+        ToUI(StateCode.ENTER_GAME, result);
+        if (result == StateCode.SUCCESS)
+            lock (mToGame)
+                mToGame.Enqueue(new Msgparam(InterRecEvent.MAP_ENTER));
+    }
 
     // the connection is lost: DisconnectNet
     void OnDisconnect(string where) { ToUI(StateCode.CLIENT_CLOSED, where); }
@@ -157,7 +168,40 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.PLAYER_BUFF:     // param: id of a player under the magic shield
                 StartMoFaDun((uint)param.param);
                 break;
+            case InterRecEvent.MAP_ENTER:       // the map and the main character are in Global.mInterClient
+                EnterMap();
+                break;
         }
+    }
+
+    void Update()
+    {
+        while (true)
+        {
+            Msgparam msg;
+            lock (mToGame)
+            {
+                if (mToGame.Count == 0)
+                    break;
+                msg = mToGame.Dequeue();
+            }
+            interTogame(msg);
+        }
+    }
+
+    // the main character on his map (DisplayMap loads its data, DisplayGround shows it), and the game's
+    // interface (LoginController.InGame, the level and power on the left top)
+    void EnterMap()
+    {
+        InterCharacter me = Global.mInterClient.mMainCharacter;
+        if (mLoaderMaster == null)
+        {
+            mLoaderMaster = new NetLoaderMaster();
+            mLoaderMaster.TheInit(string.Empty, string.Empty, Global.serverIP);
+        }
+        DisplayMap.entermap(Global.mInterClient.mMap.mMapFile, 0, 0, mLoaderMaster, me.mX, me.mY);
+        mUIMsgRec._LoginController.InGame();
+        mUIMsgRec._DisplayGround._LeftTopController.start();
     }
 
     void StartMoFaDun(uint id)

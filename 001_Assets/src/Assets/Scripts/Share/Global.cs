@@ -102,9 +102,9 @@ public static class Global
 
     public static Texture2D byte2texture(byte[] data)
     {
-        if (data == null || data.Length == 0)
+        if (data == null)
             return null;
-        Texture2D tex = new Texture2D(2, 2, TextureFormatMode, false);
+        Texture2D tex = new Texture2D(2, 2, TextureFormatMode, false);     // blank when data is no image
         tex.LoadImage(data);
         return tex;
     }
@@ -149,12 +149,12 @@ public static class Global
         File.WriteAllBytes(path, data);
     }
 
-    // host[:port] of the web server the data files come from (the scripts build "http://" + it + "/asset/...")
+    // host of the web server the data files come from (the scripts build "http://" + it + "/asset/...")
     public static string GetBestIP()
     {
         Uri uri;
         if (!string.IsNullOrEmpty(serverRes) && Uri.TryCreate(serverRes, UriKind.Absolute, out uri))
-            return uri.IsDefaultPort ? uri.Host : uri.Host + ":" + uri.Port;
+            return uri.Host;       // the callers add the port of the service (":83" for getjson.php)
         return serverIP;
     }
 
