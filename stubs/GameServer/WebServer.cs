@@ -240,16 +240,17 @@ namespace GameServer
 			if (System.IO.File.Exists(full))
 				return System.IO.File.ReadAllBytes(full);
 			if (Path.GetExtension(full).ToLowerInvariant() == ".assetbundle")
-				return Bundle(Path.GetFileNameWithoutExtension(full));
+				return Bundle(Encoding.UTF8.GetBytes(Path.GetFileNameWithoutExtension(full)));
+			if (Path.GetExtension(full).ToLowerInvariant() == ".af")
+				return Bundle((byte[])sBlankPng.Clone());     // a map tile: a bundle holding a blank picture
 			if (Array.IndexOf(sArt, Path.GetExtension(full).ToLowerInvariant()) >= 0)
 				return sBlankPng;
 			return null;
 		}
 
-		// a placeholder bundle: its name, coded as AfDecode.decryptData undoes (byte i less (i >> 9) + 1)
-		private static byte[] Bundle(string name)
+		// a placeholder bundle: its name (or picture), coded as AfDecode.decryptData undoes (byte i less (i >> 9) + 1)
+		private static byte[] Bundle(byte[] b)
 		{
-			byte[] b = Encoding.UTF8.GetBytes(name);
 			for (int i = 0; i < b.Length; i++)
 				b[i] = (byte)(b[i] + (i >> 9) + 1);
 			return b;

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AssetBundle and its load requests, lets the project's code run here.
 // A bundle is a placeholder: its main asset is a blank prefab named after the bundle (the file
-// name of its address, or, for bundles made from bytes, the bytes read as the UTF-8 name).
+// name of its address, or, for bundles made from bytes, the bytes read as the UTF-8 name); a bundle
+// made from the bytes of a picture holds that picture as a texture (a map tile).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -29,6 +30,9 @@ namespace UnityEngine
 
 		public static AssetBundle LoadFromMemory(byte[] binary)
 		{
+			Texture2D picture = new Texture2D(2, 2);
+			if (binary != null && picture.LoadImage(binary))
+				return new AssetBundle("") { mMain = picture };
 			return new AssetBundle(NameOf(binary));
 		}
 
