@@ -117,7 +117,7 @@ namespace GameServer
 				case (int)MessageType.CM_PING:
 					if (mHost.AnswerPings)
 					{
-						ByteArray ba = NewMessage(MessageType.SM_PING);
+						ByteArray ba = InterClient.BuildBA((int)MessageType.SM_PING);
 						ba.writeInt(Environment.TickCount);
 						Send(ba);
 					}
@@ -241,9 +241,7 @@ namespace GameServer
 					p.Map(w.ToMap(map));
 					msgs.Add(p.Buffer);
 					p = Msg(MessageType.SM_ITEM_LIST);
-					p.Count(c.items.Count);
-					foreach (WorldItem it in c.items)
-						p.Item(w.ToItem(it));
+					p.List(c.items.ConvertAll(w.ToItem), p.Item);
 					msgs.Add(p.Buffer);
 					p = Msg(MessageType.SM_SKILL_LIST);
 					p.Count(c.skills.Count);
@@ -273,19 +271,11 @@ namespace GameServer
 			return p.Buffer;
 		}
 
-		// ---- building and sending messages ----
-
-		private static ByteArray NewMessage(MessageType id)
-		{
-			ByteArray ba = new ByteArray();
-			ba.endian = Endian.LITTLE_ENDIAN;
-			ba.writeShort((int)id);
-			return ba;
-		}
+		// ---- building and sending messages (built as the client builds its requests) ----
 
 		private static InterPayload Msg(MessageType id)
 		{
-			return InterPayload.Writer(NewMessage(id));
+			return InterPayload.Writer(InterClient.BuildBA((int)id));
 		}
 
 		private void Send(InterPayload p)
@@ -338,7 +328,7 @@ namespace GameServer
 			return InterFrame.EncodeReply(ba);
 		}
 
-		private static readonly byte[] sJoin = NewMessage((MessageType)JOIN).bytes;
+		private static readonly byte[] sJoin = InterClient.BuildBA(JOIN).bytes;
 
 		public static string Name(int id)
 		{

@@ -92,7 +92,7 @@ namespace GameServer
 			if (account.characters.Count >= maxCharacters || job < JOB_WARRIOR || job > JOB_TAOIST || (gender != MALE && gender != FEMALE))
 				return InterResult.CREATE_REFUSED;
 
-			made = new WorldCharacter { id = mNextID++, name = name, job = job, gender = gender, level = 1, expNext = 100,
+			made = new WorldCharacter { id = mNextID++, name = name, job = job, gender = gender, level = 1, expNext = start.expNext,
 				hp = start.hp, maxHp = start.hp, mp = start.mp, maxMp = start.mp, map = start.map, x = start.x, y = start.y };
 			foreach (WorldItem it in start.items)
 				made.items.Add(new WorldItem { pos = it.pos, type = it.type, count = it.count });
@@ -219,6 +219,7 @@ namespace GameServer
 	{
 		public string map = "";
 		public int x, y, hp, mp;
+		public uint expNext;
 		public List<WorldItem> items = new List<WorldItem>();
 		// job -> skills a new character knows
 		public Dictionary<int, List<int>> skills = new Dictionary<int, List<int>>();

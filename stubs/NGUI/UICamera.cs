@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-	public enum ClickNotification { None, Always, BasedOnDelta }
+	public enum ClickNotification { Always, BasedOnDelta }
 
 	// one finger (or the mouse) on the screen
 	public class MouseOrTouch

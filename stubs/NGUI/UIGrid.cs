@@ -1,15 +1,13 @@
 // Stand-in for NGUI's UIGrid, lets the project's code run here.
-// Reposition lays the active children out in cells, row by row (or column by column),
-// in child order or by name, placed around the grid's pivot.
+// Reposition lays the active children out in cells, row by row, in child order or by name,
+// placed around the grid's pivot.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
 	public enum Sorting { None, Alphabetic }
 
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public Sorting sorting = Sorting.None;
 	public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
 	public int maxPerLine;		// 0: one line
@@ -47,14 +45,7 @@ public class UIGrid : MonoBehaviour
 			cells[i] = new Vector2(x, y);
 			maxX = Mathf.Max(maxX, x);
 			maxY = Mathf.Max(maxY, y);
-			if (arrangement == Arrangement.Horizontal)
-			{
-				if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
-			}
-			else
-			{
-				if (++y >= maxPerLine && maxPerLine > 0) { y = 0; ++x; }
-			}
+			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
 		}
 
 		// the pivot moves the block: TopLeft keeps the first cell at the grid's origin

@@ -7,7 +7,7 @@ public class UILabel : UIWidget
 {
 	public enum Effect { None, Shadow, Outline }
 	public enum Overflow { ShrinkContent, ResizeFreely }
-	public enum Crispness { Never, OnDesktop, Always }
+	public enum Crispness { Never, OnDesktop }
 
 	public UIFont bitmapFont;
 	public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;

@@ -28,11 +28,7 @@ public class UIToggle : MonoBehaviour
 	}
 
 	// the NGUI 2 name of value
-	public bool isChecked
-	{
-		get { return value; }
-		set { this.value = value; }
-	}
+	public bool isChecked { get { return value; } }
 
 	void OnEnable() { sList.Add(this); }
 	void OnDisable() { sList.Remove(this); }

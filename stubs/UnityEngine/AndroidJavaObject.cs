@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.AndroidJavaObject / AndroidJavaClass, lets the project's code run here.
 // There is no Java: calls go to the stand-in registered for the Java class name (IJavaStandIn);
-// a class with no stand-in answers default(T) / null and does nothing. A field read (GetStatic / Get)
+// a class with no stand-in answers default(T) / null and does nothing. A field read (GetStatic)
 // reaches the stand-in as a call of the field's name with no arguments.
 using System;
 using System.Collections.Generic;
@@ -53,7 +53,6 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) { return As<T>(Send(methodName, args)); }
 		public void CallStatic(string methodName, params object[] args) { Send(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return As<T>(Send(methodName, args)); }
-		public T Get<T>(string fieldName) { return As<T>(Send(fieldName, null)); }
 		public T GetStatic<T>(string fieldName) { return As<T>(Send(fieldName, null)); }
 
 		public void Dispose() { }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Application, lets the project's code run here.
-// The Player sets the data folders and the reachability; they default to folders under the temp folder.
+// The Player sets the data folders; they default to folders under the temp folder.
 using System.IO;
 
 namespace UnityEngine

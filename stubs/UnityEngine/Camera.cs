@@ -1,18 +1,15 @@
 // Stand-in for UnityEngine.Camera, lets the project's code run here.
-// Draws nothing; converts points between screen, viewport and world as an orthographic camera does
+// Draws nothing; converts screen points to viewport and world as an orthographic camera does
 // (its transform's position and rotation; the screen size is Screen's).
 namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; } = true;
 		public int cullingMask { get; set; } = -1;
-		public float depth { get; set; }
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
+		public float nearClipPlane { get; } = 0.3f;
 		// viewport part of the screen the camera draws to (0..1)
-		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		public Rect rect { get; } = new Rect(0f, 0f, 1f, 1f);
 
 		// the first enabled camera tagged "MainCamera" in the scene
 		public static Camera main
@@ -33,20 +30,12 @@ namespace UnityEngine
 				return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height);
 			}
 		}
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect { get { Rect p = pixelRect; return p.height > 0f ? p.width / p.height : 1f; } }
 
 		public Vector3 ScreenToViewportPoint(Vector3 p)
 		{
 			Rect r = pixelRect;
 			return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 v)
-		{
-			Rect r = pixelRect;
-			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
 		}
 
 		// z: distance in front of the camera
@@ -56,14 +45,7 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 w)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-			return new Vector3((local.x / (orthographicSize * aspect) + 1f) * 0.5f, (local.y / orthographicSize + 1f) * 0.5f, local.z);
-		}
-
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
-		public Vector3 WorldToScreenPoint(Vector3 w) { return ViewportToScreenPoint(WorldToViewportPoint(w)); }
 
 		public Ray ScreenPointToRay(Vector3 p)
 		{

@@ -1,7 +1,7 @@
-// Part of the engine stand-in: Instantiate's copy of an object tree. Each object and component is
-// copied; component fields are copied as Unity's serialisation would (public or [SerializeField]
-// fields of scripts; all fields of the stand-in components), and links to objects inside the
-// copied tree point at their copies.
+// Stand-in for the Unity engine's Instantiate copy, lets the project's code run here: the copy of
+// an object tree. Each object and component is copied; component fields are copied as Unity's
+// serialisation would (public or [SerializeField] fields of scripts; all fields of the stand-in
+// components), and links to objects inside the copied tree point at their copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;

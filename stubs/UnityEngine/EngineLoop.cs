@@ -1,4 +1,5 @@
-// Part of the engine stand-in: the scene and the frame loop that the Player and tests drive.
+// Stand-in for the Unity engine's scene and frame loop, lets the project's code run here; the
+// Player and tests drive it.
 // A frame: posted actions, Time advances one fixed step, Start (before a script's first Update),
 // FixedUpdate, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then the
 // objects destroyed during the frame go.
@@ -199,7 +200,7 @@ namespace UnityEngine
 				mb.mOn = false;
 				Life(mb, "OnDisable");
 			}
-			if (!live) StopCoroutines(mb, null, null);
+			if (!live) StopCoroutines(mb, null);
 		}
 
 		internal static void DestroyComponent(Component c)
@@ -213,7 +214,7 @@ namespace UnityEngine
 					mb.mOn = false;
 					Life(mb, "OnDisable");
 				}
-				StopCoroutines(mb, null, null);
+				StopCoroutines(mb, null);
 				CancelInvoke(mb, null);
 				if (mb.mAwoken) Life(mb, "OnDestroy");
 			}
@@ -245,13 +246,6 @@ namespace UnityEngine
 		{
 			foreach (InvokeEntry e in sInvokes)
 				if (e.mOwner == (object)mb && (name == null || e.mName == name)) e.mDone = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			foreach (InvokeEntry e in sInvokes)
-				if (!e.mDone && e.mOwner == (object)mb && (name == null || e.mName == name)) return true;
-			return false;
 		}
 
 		static void RunInvokes()
@@ -287,18 +281,11 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb, string methodName, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour mb, string methodName)
 		{
 			foreach (Coroutine c in sCoroutines)
-				if (!c.mDone && c.mOwner == (object)mb
-					&& (methodName == null || c.mMethodName == methodName)
-					&& (routine == null || c.mRoutine == routine))
+				if (!c.mDone && c.mOwner == (object)mb && (methodName == null || c.mMethodName == methodName))
 					c.mDone = true;
-		}
-
-		internal static void StopCoroutine(Coroutine c)
-		{
-			if (c != null) c.mDone = true;
 		}
 
 		// runs the coroutine to its next yield and notes what it waits for

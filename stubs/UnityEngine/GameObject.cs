@@ -51,11 +51,7 @@ namespace UnityEngine
 		}
 
 		[Obsolete]
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
+		public bool active { get { return activeInHierarchy; } }
 
 		// in the scene and active: the life cycle runs
 		internal bool IsLive
@@ -125,8 +121,6 @@ namespace UnityEngine
 			return Cast<T>(GetComponents(typeof(T)));
 		}
 
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			List<Component> list = new List<Component>();
@@ -137,7 +131,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
 		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
 
@@ -149,7 +142,6 @@ namespace UnityEngine
 		}
 
 		public T[] GetComponentsInChildren<T>() { return Cast<T>(GetComponentsInChildren(typeof(T), false)); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
 
 		static bool Collect(GameObject go, Type type, bool includeInactive, List<Component> list, bool first)
 		{
@@ -192,19 +184,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, Messages.NoValue, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, options); }
 
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, Messages.NoValue, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, Messages.NoValue, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool found = false;
-			for (Transform t = mTransform; t != null; t = t.mParent)
-				found |= Messages.Send(t.mGameObject, methodName, value, SendMessageOptions.DontRequireReceiver);
-			if (!found && options == SendMessageOptions.RequireReceiver) Messages.NoReceiver(methodName);
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, Messages.NoValue, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, Messages.NoValue, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{

@@ -39,7 +39,6 @@ namespace UnityEngine
 
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
 		public void SetTexture(string propertyName, Texture texture) { mTextures[propertyName] = texture; }
 		public Texture GetTexture(string propertyName)
@@ -49,11 +48,6 @@ namespace UnityEngine
 		}
 
 		public void SetColor(string propertyName, Color c) { mColors[propertyName] = c; }
-		public Color GetColor(string propertyName)
-		{
-			Color c;
-			return mColors.TryGetValue(propertyName, out c) ? c : Color.white;
-		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) { mOffsets[propertyName] = offset; }
 		public Vector2 GetTextureOffset(string propertyName)

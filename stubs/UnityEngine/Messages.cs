@@ -1,5 +1,6 @@
-// Part of the engine stand-in: finds and calls script methods by name (SendMessage, Invoke,
-// StartCoroutine(string), the life cycle), private ones too, as Unity does.
+// Stand-in for the Unity engine's calls by name, lets the project's code run here: finds and calls
+// script methods by name (SendMessage, Invoke, StartCoroutine(string), the life cycle), private
+// ones too, as Unity does.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -24,11 +24,7 @@ namespace UnityEngine
 			EngineLoop.AddInvoke(this, methodName, time, repeatRate);
 		}
 
-		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
 
 		// coroutines
 
@@ -51,9 +47,7 @@ namespace UnityEngine
 			return routine == null ? null : EngineLoop.StartCoroutine(this, routine, methodName);
 		}
 
-		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, methodName, null); }
-		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, null, routine); }
-		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(routine); }
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null, null); }
+		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, methodName); }
+		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null); }
 	}
 }

@@ -1,4 +1,4 @@
-// Part of the engine stand-in: placeholders for the assets that are not in the project.
+// Stand-in for the assets that are not in the project (placeholders), lets the project's code run here.
 // A placeholder object (a loaded prefab, its copies, its blank children) holds what the code looks
 // up in it: GetComponent<T> adds a T when there is none, Transform.Find makes a blank child of that
 // name, and a component added this way gets a blank child, named after the field, for each null

@@ -14,11 +14,6 @@ namespace UnityEngine
 			mDistance = -Vector3.Dot(mNormal, inPoint);
 		}
 
-		public Vector3 normal { get { return mNormal; } set { mNormal = value; } }
-		public float distance { get { return mDistance; } set { mDistance = value; } }
-
-		public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(mNormal, p) + mDistance; }
-
 		// true when the ray meets the plane in front of its origin; enter = distance along the ray
 		public bool Raycast(Ray ray, out float enter)
 		{

@@ -84,9 +84,7 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
 		public static int GetInt(string key) { return Get(key, 0); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 		public static string GetString(string key) { return Get(key, ""); }
 
 		public static bool HasKey(string key)
@@ -99,15 +97,6 @@ namespace UnityEngine
 			lock (sLock)
 			{
 				if (sValues.Remove(key)) Save();
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			lock (sLock)
-			{
-				sValues.Clear();
-				Save();
 			}
 		}
 	}

@@ -1,23 +1,10 @@
-// Stand-in for UnityEngine.Random, lets the project's code run here.
-// Seeded from the clock; InitState / seed make it repeatable (tests, the Player's setting).
+// Stand-in for UnityEngine.Random, lets the project's code run here (seeded from the clock).
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static readonly object sLock = new object();
-		static int sSeed = System.Environment.TickCount;
-		static System.Random sRng = new System.Random(sSeed);
-
-		public static void InitState(int seed)
-		{
-			lock (sLock) { sSeed = seed; sRng = new System.Random(seed); }
-		}
-
-		public static int seed
-		{
-			get { return sSeed; }
-			set { InitState(value); }
-		}
+		static readonly System.Random sRng = new System.Random();
 
 		// max exclusive; when max <= min answers min
 		public static int Range(int min, int max)

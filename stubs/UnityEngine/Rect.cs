@@ -10,23 +10,11 @@ namespace UnityEngine
 
 		public Rect(float x, float y, float width, float height) { mX = x; mY = y; mWidth = width; mHeight = height; }
 
-		public float x { get { return mX; } set { mX = value; } }
-		public float y { get { return mY; } set { mY = value; } }
-		public float width { get { return mWidth; } set { mWidth = value; } }
-		public float height { get { return mHeight; } set { mHeight = value; } }
-		public float xMin { get { return mX; } set { float m = xMax; mX = value; mWidth = m - mX; } }
-		public float yMin { get { return mY; } set { float m = yMax; mY = value; mHeight = m - mY; } }
-		public float xMax { get { return mX + mWidth; } set { mWidth = value - mX; } }
-		public float yMax { get { return mY + mHeight; } set { mHeight = value - mY; } }
-		public Vector2 position { get { return new Vector2(mX, mY); } set { mX = value.x; mY = value.y; } }
-		public Vector2 size { get { return new Vector2(mWidth, mHeight); } set { mWidth = value.x; mHeight = value.y; } }
-		public Vector2 center { get { return new Vector2(mX + mWidth / 2f, mY + mHeight / 2f); } }
+		public float x { get { return mX; } }
+		public float y { get { return mY; } }
+		public float width { get { return mWidth; } }
+		public float height { get { return mHeight; } }
 
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
-
-		public static bool operator ==(Rect l, Rect r) { return l.Equals(r); }
-		public static bool operator !=(Rect l, Rect r) { return !l.Equals(r); }
 		public bool Equals(Rect o) { return mX.Equals(o.mX) && mY.Equals(o.mY) && mWidth.Equals(o.mWidth) && mHeight.Equals(o.mHeight); }
 		public override bool Equals(object o) { return o is Rect r && Equals(r); }
 		public override int GetHashCode() { return HashCode.Combine(mX, mY, mWidth, mHeight); }

@@ -7,7 +7,6 @@ namespace UnityEngine
 		bool mInstanced;
 
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
 
 		public Material sharedMaterial

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.SystemInfo, lets the project's code run here.
-// The device id comes from the Player's setting; without one it is derived from the machine name.
+// The device id is derived from the machine name.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -21,7 +21,6 @@ namespace UnityEngine
 				}
 				return sDeviceId;
 			}
-			set { sDeviceId = value; }
 		}
 	}
 }

@@ -8,8 +8,8 @@ namespace UnityEngine
 
 		protected Texture() { }
 
-		public virtual int width { get { return mWidth; } set { mWidth = value; } }
-		public virtual int height { get { return mHeight; } set { mHeight = value; } }
+		public int width { get { return mWidth; } }
+		public int height { get { return mHeight; } }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
 	}

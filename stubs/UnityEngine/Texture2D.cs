@@ -20,13 +20,6 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; }
 
-		public Color[] GetPixels()
-		{
-			Color[] p = new Color[mWidth * mHeight];
-			if (mPixels != null) System.Array.Copy(mPixels, p, System.Math.Min(p.Length, mPixels.Length));
-			return p;
-		}
-
 		public void SetPixels(Color[] colors)
 		{
 			if (colors == null || colors.Length != mWidth * mHeight)

@@ -24,16 +24,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.mParent != null) t = t.mParent;
-				return t;
-			}
-		}
-
 		public int childCount { get { return mChildren.Count; } }
 
 		public Transform GetChild(int index) { return mChildren[index]; }
@@ -43,8 +33,6 @@ namespace UnityEngine
 			// a copy, so the loop body may reparent or destroy children
 			return mChildren.ToArray().GetEnumerator();
 		}
-
-		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{

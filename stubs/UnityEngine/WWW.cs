@@ -24,7 +24,6 @@ namespace UnityEngine
 		volatile bool mDone;
 		byte[] mBytes;
 		string mError;
-		Dictionary<string, string> mResponseHeaders = new Dictionary<string, string>();
 		AssetBundle mBundle;
 
 		public WWW(string url) : this(url, null, null) { }
@@ -64,10 +63,6 @@ namespace UnityEngine
 					using (HttpResponseMessage res = await sClient.SendAsync(req, mCancel.Token))
 					{
 						mBytes = await res.Content.ReadAsByteArrayAsync(mCancel.Token);
-						var h = new Dictionary<string, string>();
-						foreach (var kv in res.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
-						foreach (var kv in res.Content.Headers) h[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
-						mResponseHeaders = h;
 						if ((int)res.StatusCode >= 400) mError = (int)res.StatusCode + " " + res.ReasonPhrase;
 					}
 				}
@@ -84,12 +79,8 @@ namespace UnityEngine
 
 		public override bool keepWaiting { get { return !mDone; } }
 
-		public string url { get { return mUrl; } }
-		public bool isDone { get { return mDone; } }
-		public float progress { get { return mDone ? 1f : 0f; } }
 		// null when the request succeeded
 		public string error { get { return mDone ? mError : null; } }
-		public Dictionary<string, string> responseHeaders { get { return mResponseHeaders; } }
 
 		public byte[] bytes { get { return mDone && mBytes != null ? mBytes : new byte[0]; } }
 
@@ -103,18 +94,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 			}
 		}
-
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				t.LoadImage(bytes);
-				return t;
-			}
-		}
-
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 
 		// a placeholder bundle named after the file the address names
 		public AssetBundle assetBundle

@@ -38,7 +38,6 @@ namespace UnityEngine
 		internal bool mDone = true;
 
 		public bool isDone { get { return mDone; } }
-		public float progress { get { return mDone ? 1f : 0f; } }
 	}
 
 	// a running coroutine (what StartCoroutine returns; yield it to wait for it)

@@ -129,7 +129,6 @@ namespace InterMsg
 			InterPayload.Reader(msg).ItemDef(d);
 			lock (mItemDesp2)
 				mItemDesp2[d.mTypeID] = d;
-			InterClientEvent.Call_ITEM_DESP(d.mTypeID);
 		}
 
 		private void netEnterGame(ByteArray msg)

@@ -78,158 +78,16 @@ namespace InterMsg
 		{
 			ByteArray tmp_ba = new ByteArray();
 			tmp_ba.endian = Endian.LITTLE_ENDIAN;
-
-			// ~len
-			int len = ba.length + 4;
-			List<byte> bytes_to_send = new List<byte>();
-			bytes_to_send.AddRange(EncodeHead(len));
-
-			tmp_ba.length = 0;
-
-			for (int i = ba.length / 4 - 1; i >= 0; i--)
-			{
-				ba.position = i * 4;
-				int RecvData = ba.readInt();
-				if (i % 4 == 0)
-				{
-					tmp_ba.writeInt((int)(RecvData ^ 0x39bbecc8));
-				}
-				else if (1 == i % 4)
-				{
-					tmp_ba.writeInt((int)(RecvData ^ 0xe8ac777d));
-				}
-				else if (2 == i % 4)
-				{
-					tmp_ba.writeInt((int)(RecvData ^ 0xa82306ad));
-				}
-				else
-				{
-					tmp_ba.writeInt((int)(RecvData ^ 0x6ed0d299));
-				}
-
-			}
-
-			for (int i = ba.length % 4; i > 0; i--)
-			{
-				ba.position = ba.length - i;
-				int RecvData = ba.readByte();
-				if (i % 3 == 0)
-				{
-					tmp_ba.writeByte(RecvData ^ 0xa8);
-				}
-				else if (1 == i % 3)
-				{
-					tmp_ba.writeByte(RecvData ^ 0x3e);
-				}
-				else
-				{
-					tmp_ba.writeByte(RecvData ^ 0x73);
-				}
-			}
-
-			tmp_ba.position = 0;
-
-			foreach (byte bite in tmp_ba.bytes)
-			{
-				bytes_to_send.Add(bite);
-			}
+			Code(ba, tmp_ba);
+			List<byte> bytes_to_send = new List<byte>(EncodeHead(ba.length + HEAD_Length));
+			bytes_to_send.AddRange(tmp_ba.bytes);
 			return bytes_to_send.ToArray();
 		}
 
-		// server side: the body of a request frame back into the message as BuildBA wrote it
-		// (read it with readShort/readInt/readUnsignedInt and ReadRequestString)
-		public static ByteArray DecodeRequestBody(byte[] body)
+		// the body coding SendMsg and processRecv wrote alike: the words of ba XOR'd and in reverse order, then
+		// the last bytes, into mMsg (a request's body is coded by it, a reply's body decoded)
+		private static void Code(ByteArray ba, ByteArray mMsg)
 		{
-			ByteArray wire = new ByteArray();
-			wire.endian = Endian.LITTLE_ENDIAN;
-			wire.bytes = body;
-			ByteArray msg = new ByteArray();
-			msg.endian = Endian.LITTLE_ENDIAN;
-			int n = body.Length / 4;
-			for (int i = 0; i < n; i++)
-			{
-				wire.position = (n - 1 - i) * 4;
-				msg.writeInt((int)(wire.readInt() ^ WordKey(i)));
-			}
-			for (int i = body.Length % 4; i > 0; i--)
-			{
-				wire.position = body.Length - i;
-				msg.writeByte(wire.readByte() ^ ByteKey(i));
-			}
-			msg.position = 0;
-			return msg;
-		}
-
-		// server side: a string written by InterClient.writeString
-		public static string ReadRequestString(ByteArray ba)
-		{
-			ByteArray tmp_ba = new ByteArray();
-			tmp_ba.endian = Endian.LITTLE_ENDIAN;
-			int len = 0;
-			for (int ch = ba.readByte(); ch != 0; ch = ba.readByte())
-			{
-				tmp_ba.writeByte(ch);
-				len++;
-			}
-			tmp_ba.position = 0;
-			return len > 0 ? tmp_ba.readMultiByte(len, "utf-8") : "";
-		}
-
-		// ---- replies: server -> client ----
-
-		// server side: the whole frame for a message built like BuildBA does (little endian ByteArray,
-		// strings with WriteReplyString)
-		public static byte[] EncodeReply(ByteArray msg)
-		{
-			ByteArray wire = new ByteArray();
-			int n = msg.length / 4;
-			int m = msg.length % 4;
-			for (int i = 0; i < n; i++)
-			{
-				msg.position = (n - 1 - i) * 4;
-				wire.writeInt((int)(msg.readInt() ^ WordKey(i)));
-			}
-			for (int i = m; i > 0; i--)
-			{
-				msg.position = n * 4 + m - i;
-				wire.writeByte(msg.readByte() ^ ByteKey(i));
-			}
-			List<byte> frame = new List<byte>(EncodeHead(msg.length + HEAD_Length));
-			frame.AddRange(wire.bytes);
-			return frame.ToArray();
-		}
-
-		// server side: a string as InterClient.readString reads it
-		public static void WriteReplyString(ByteArray ba, string str)
-		{
-			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(str))
-				ba.writeByte(b);
-			ba.writeByte(0);
-		}
-
-		// a string of a reply, read as InterClient.readString does (the bytes as they are, unlike a request's
-		// string, which writeMultiByte stores in reversed groups of 4)
-		public static string ReadReplyString(ByteArray ba)
-		{
-			ByteArray tmp_ba = new ByteArray();
-			int len = 0;
-			for (int ch = ba.readByte(); ch != 0 && len < 8192; ch = ba.readByte())
-			{
-				tmp_ba.writeByte(ch);
-				len++;
-			}
-			tmp_ba.position = 0;
-			return len > 0 ? tmp_ba.readMultiByte(len, "utf-8") : "";
-		}
-
-		// the body of a reply frame into mMsg (processRecv)
-		public static void DecodeReplyBody(byte[] packetBytes, ByteArray mMsg)
-		{
-			ByteArray ba = (ByteArray)packetBytes;
-			mMsg.position = 0;
-			mMsg.length = 0;
-			mMsg.endian = Endian.LITTLE_ENDIAN;
-
 			for (int i = ba.length / 4 - 1; i >= 0; i--)
 			{
 				ba.position = i * 4;
@@ -268,11 +126,85 @@ namespace InterMsg
 					mMsg.writeByte(tmp ^ 0x73);
 				}
 			}
+		}
 
+		// Code's inverse: word i of the result is word n-1-i of wire XOR'd with the key of i, then the bytes
+		private static void Uncode(ByteArray wire, ByteArray msg)
+		{
+			int n = wire.length / 4;
+			for (int i = 0; i < n; i++)
+			{
+				wire.position = (n - 1 - i) * 4;
+				msg.writeInt((int)(wire.readInt() ^ WordKey(i)));
+			}
+			for (int i = wire.length % 4; i > 0; i--)
+			{
+				wire.position = wire.length - i;
+				msg.writeByte(wire.readByte() ^ ByteKey(i));
+			}
+		}
+
+		// server side: the body of a request frame back into the message as BuildBA wrote it
+		// (read it with readShort/readInt/readUnsignedInt and ReadRequestString)
+		public static ByteArray DecodeRequestBody(byte[] body)
+		{
+			ByteArray wire = new ByteArray();
+			wire.endian = Endian.LITTLE_ENDIAN;
+			wire.bytes = body;
+			ByteArray msg = new ByteArray();
+			msg.endian = Endian.LITTLE_ENDIAN;
+			Uncode(wire, msg);
+			msg.position = 0;
+			return msg;
+		}
+
+		// server side: a string written by InterClient.writeString
+		public static string ReadRequestString(ByteArray ba)
+		{
+			ByteArray tmp_ba = new ByteArray();
+			tmp_ba.endian = Endian.LITTLE_ENDIAN;
+			int len = 0;
+			for (int ch = ba.readByte(); ch != 0; ch = ba.readByte())
+			{
+				tmp_ba.writeByte(ch);
+				len++;
+			}
+			tmp_ba.position = 0;
+			return len > 0 ? tmp_ba.readMultiByte(len, "utf-8") : "";
+		}
+
+		// ---- replies: server -> client ----
+
+		// server side: the whole frame for a message built like BuildBA does (little endian ByteArray,
+		// strings with WriteReplyString)
+		public static byte[] EncodeReply(ByteArray msg)
+		{
+			ByteArray wire = new ByteArray();
+			Uncode(msg, wire);
+			List<byte> frame = new List<byte>(EncodeHead(msg.length + HEAD_Length));
+			frame.AddRange(wire.bytes);
+			return frame.ToArray();
+		}
+
+		// server side: a string as InterClient.readString reads it
+		public static void WriteReplyString(ByteArray ba, string str)
+		{
+			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(str))
+				ba.writeByte(b);
+			ba.writeByte(0);
+		}
+
+		// the body of a reply frame into mMsg (processRecv)
+		public static void DecodeReplyBody(byte[] packetBytes, ByteArray mMsg)
+		{
+			mMsg.position = 0;
+			mMsg.length = 0;
+			mMsg.endian = Endian.LITTLE_ENDIAN;
+			Code((ByteArray)packetBytes, mMsg);
 			mMsg.position = 0;
 		}
 
-		// the keys above, for the inverse codings
+		// the keys of Code, for Uncode
 		private static uint WordKey(int i)
 		{
 			switch (i % 4)

@@ -2,8 +2,8 @@ namespace InterMsg
 {
 	// The payloads of the login messages (MessageType SM_*), defined once for both sides: the server stand-in
 	// writes the model objects with a Writer, InterClient.ParseMsg reads them back with a Reader. Each method
-	// lists the fields in wire order; ints are ByteArray ints, strings are utf-8 ended by 0 (WriteReplyString,
-	// ReadReplyString).
+	// lists the fields in wire order; ints are ByteArray ints, strings are utf-8 ended by 0 (InterFrame.WriteReplyString,
+	// InterClient.readString).
 	public sealed class InterPayload
 	{
 		private readonly ByteArray mBa;
@@ -52,7 +52,7 @@ namespace InterMsg
 			if (mWrite)
 				InterFrame.WriteReplyString(mBa, v ?? "");
 			else
-				v = InterFrame.ReadReplyString(mBa);
+				v = InterClient.readString(mBa);
 		}
 
 		// a list: its count, then each element's fields (a read element is new and added to the list)

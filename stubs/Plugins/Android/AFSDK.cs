@@ -25,24 +25,18 @@ namespace com.brivania.library
 		// The values of globalSetValue, read by globalGetValue.
 		public static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
-		// Each call as "method(arg, ...)", in order.
-		public static readonly List<string> Calls = new List<string>();
-
 		private static bool sSignedIn;
 
-		// Forgets the values, calls and session, and sets payment back to NotPaid (UserId stays).
+		// Forgets the values and session, and sets payment back to NotPaid (UserId stays).
 		public static void Reset()
 		{
 			Values.Clear();
-			Calls.Clear();
 			sSignedIn = false;
 			PayResult = NotPaid;
 		}
 
 		public object Call(string method, object[] args)
 		{
-			if (args == null) args = new object[0];
-			Calls.Add(method + "(" + string.Join(", ", args) + ")");
 			switch (method)
 			{
 				case "globalSetValue":
@@ -69,7 +63,7 @@ namespace com.brivania.library
 					return null;
 				default:
 					// globalInit, AF_QuitDialog, AF_EnterUserCenter, AF_OnRoleCreate, AF_OnEnterGame,
-					// AF_OnRoleLevelUp ...: recorded only.
+					// AF_OnRoleLevelUp ...: nothing to do here.
 					return null;
 			}
 		}

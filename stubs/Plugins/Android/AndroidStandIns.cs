@@ -1,11 +1,11 @@
-// Stand-in registration for the Java side of the Android SDK, lets the project's code run here.
-// The Player (and a test) calls AndroidStandIns.Register() once at start.
+// Stand-in for the Java side of the Android SDK: puts the class stand-ins behind AndroidJavaClass,
+// lets the project's code run here. The Player (and a test) calls AndroidStandIns.Register() once at start.
 using com.brivania.library;
 using UnityEngine;
 
 public static class AndroidStandIns
 {
-	// Registers AFSDK and SupportClass behind AndroidJavaClass and clears what they recorded.
+	// Registers AFSDK and SupportClass behind AndroidJavaClass and clears what they hold.
 	public static void Register()
 	{
 		AFSDK.Reset();

@@ -1,6 +1,6 @@
 // Stand-in for the Java class com.brivania.library.SupportClass (device values, update check,
 // local notifications), lets the project's code run here. Reached through AndroidJavaClass (see
-// AndroidStandIns). Device values come from the settings below; notifications are recorded.
+// AndroidStandIns). Device values come from the settings below; notifications are kept and listed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,23 +38,15 @@ namespace com.brivania.library
 		public static string Extensions = string.Empty;
 
 		public static readonly List<LocalNotification> Notifications = new List<LocalNotification>();
-		public static bool NotifyEnabled;
 
-		// Each call as "method(arg, ...)", in order.
-		public static readonly List<string> Calls = new List<string>();
-
-		// Forgets the calls and notifications (the settings stay).
+		// Forgets the notifications (the settings stay).
 		public static void Reset()
 		{
-			Calls.Clear();
 			Notifications.Clear();
-			NotifyEnabled = false;
 		}
 
 		public object Call(string method, object[] args)
 		{
-			if (args == null) args = new object[0];
-			Calls.Add(method + "(" + string.Join(", ", args) + ")");
 			switch (method)
 			{
 				case "A_GetVersion": return Version;
@@ -66,9 +58,6 @@ namespace com.brivania.library
 				case "A_GetAndroidId": return AndroidId;
 				case "A_GetImsi": return Imsi;
 				case "A_GetExtensions": return Extensions;
-				case "A_SetNotifyEnabled":
-					NotifyEnabled = Convert.ToBoolean(args[0]);
-					return null;
 				case "A_AddNotifyAt":
 					Notifications.Add(new LocalNotification { Hour = Convert.ToInt32(args[0]), Minute = Convert.ToInt32(args[1]),
 						Title = Convert.ToString(args[2]), Content = Convert.ToString(args[3]) });
@@ -84,7 +73,7 @@ namespace com.brivania.library
 					foreach (LocalNotification n in Notifications) Debug.Log("notification: " + n);
 					return null;
 				default:
-					// A_CheckUpdate (the update dialog): recorded only.
+					// A_CheckUpdate (the update dialog), A_SetNotifyEnabled: nothing to do here.
 					return null;
 			}
 		}

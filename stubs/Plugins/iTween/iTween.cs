@@ -26,7 +26,6 @@ public class iTween : MonoBehaviour
 	public enum LoopType
 	{
 		none,
-		loop,
 		pingPong
 	}
 
@@ -154,7 +153,7 @@ public class iTween : MonoBehaviour
 		else
 		{
 			mElapsed = 0f;
-			if (mLoop == LoopType.pingPong) mForward = !mForward;
+			mForward = !mForward;
 		}
 		CallComplete();
 	}

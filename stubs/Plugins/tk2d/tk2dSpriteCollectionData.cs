@@ -5,9 +5,6 @@ using UnityEngine;
 public class tk2dSpriteDefinition
 {
 	public string name;
-
-	public tk2dSpriteDefinition() { }
-	public tk2dSpriteDefinition(string name) { this.name = name; }
 }
 
 public class tk2dSpriteCollectionData : MonoBehaviour

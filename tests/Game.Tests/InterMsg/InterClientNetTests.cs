@@ -32,10 +32,7 @@ namespace Game.Tests.InterMsg
 
 		private static ByteArray Reply(MessageType id)
 		{
-			ByteArray ba = new ByteArray();
-			ba.endian = Endian.LITTLE_ENDIAN;
-			ba.writeShort((int)id);
-			return ba;
+			return InterClient.BuildBA((int)id);
 		}
 
 		// the next request frame that is not a ping, decoded the server's way

@@ -670,7 +670,7 @@ namespace InterMsg
             SendMsg(ba);
         }
 
-        private ByteArray BuildBA(int msgtype)
+        public static ByteArray BuildBA(int msgtype)
         {
             ByteArray ba = new ByteArray();
             ba.endian = Endian.LITTLE_ENDIAN;
@@ -708,7 +708,7 @@ namespace InterMsg
             ba.writeByte(0);
         }
 
-        private string readString(ByteArray ba)
+        internal static string readString(ByteArray ba)
         {
             ByteArray tmp_ba = new ByteArray();
             int ch;
