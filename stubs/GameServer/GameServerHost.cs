@@ -138,6 +138,13 @@ namespace GameServer
 			}
 		}
 
+		// the sessions whose character is in the game (what the server relays between players goes to these)
+		public List<GameSession> InGame()
+		{
+			lock (mSessions)
+				return mSessions.FindAll(s => s.mChar != null);
+		}
+
 		internal void Remove(GameSession s)
 		{
 			lock (mSessions)

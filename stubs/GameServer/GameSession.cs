@@ -1,15 +1,18 @@
 // Stand-in for the game server's side of one client connection, lets the project's code run here: reads
 // InterClient's request frames (InterFrame), answers the login requests from the world's state with the
-// messages InterClient.ParseMsg reads (payloads: InterPayload) and the pings.
+// messages InterClient.ParseMsg reads (payloads: InterPayload) and the pings. The in-game requests are
+// answered by the [Request] methods of the other pieces of this partial class (GameSession.*.cs), and the
+// server's scripts (IconTalk, NpcTalk, ItemTalk, ServerScript) by GameScripts.
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using InterMsg;
 
 namespace GameServer
 {
-	public class GameSession
+	public partial class GameSession
 	{
 		private const int FRAME_LIMIT = 8192;	// the header's length is a short: keep frames well below it
 		private const int JOIN = 0x303;		// between two messages of one frame
@@ -21,6 +24,7 @@ namespace GameServer
 
 		public WorldAccount mAccount;
 		public string mSessionID = "";
+		public WorldCharacter mChar;		// the character in the game, once entered
 
 		public GameSession(GameServerHost host, Socket sock)
 		{
@@ -209,7 +213,17 @@ namespace GameServer
 						break;
 					}
 				default:
-					GameServerHost.Log("request " + Name(id) + " (" + msg.length + " bytes): not answered here");
+					MethodInfo m;
+					if (!sRequests.TryGetValue(id, out m))
+						GameServerHost.Log("request " + Name(id) + " (" + msg.length + " bytes): not answered here");
+					else if (mChar == null)
+						GameServerHost.Log("request " + Name(id) + " before EnterGame: ignored");
+					else
+					{
+						// the world is the one state of the server: one request at a time changes it
+						lock (mHost.mWorld)
+							m.Invoke(this, new object[] { msg });
+					}
 					break;
 			}
 		}
@@ -234,6 +248,7 @@ namespace GameServer
 				if (c != null && map != null)
 				{
 					result = InterResult.SUCCESS;
+					mChar = c;
 					InterPayload p = Msg(MessageType.SM_MAIN_CHARACTER);
 					p.MainCharacter(w.ToMainCharacter(c));
 					msgs.Add(p.Buffer);
@@ -273,17 +288,40 @@ namespace GameServer
 
 		// ---- building and sending messages (built as the client builds its requests) ----
 
-		private static InterPayload Msg(MessageType id)
+		// the in-game request handlers: a method of this class marked [Request(id)] takes the request's
+		// ByteArray (after the id), called under the world's lock once a character is in the game
+		private static readonly Dictionary<int, MethodInfo> sRequests = FindRequests();
+
+		private static Dictionary<int, MethodInfo> FindRequests()
+		{
+			Dictionary<int, MethodInfo> found = new Dictionary<int, MethodInfo>();
+			foreach (MethodInfo m in typeof(GameSession).GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				foreach (RequestAttribute r in m.GetCustomAttributes<RequestAttribute>())
+					found.Add((int)r.Id, m);
+			return found;
+		}
+
+		public World World
+		{
+			get { return mHost.mWorld; }
+		}
+
+		public GameServerHost Host
+		{
+			get { return mHost; }
+		}
+
+		public static InterPayload Msg(MessageType id)
 		{
 			return InterPayload.Writer(InterClient.BuildBA((int)id));
 		}
 
-		private void Send(InterPayload p)
+		public void Send(InterPayload p)
 		{
 			Send(p.Buffer);
 		}
 
-		private void Send(params ByteArray[] msgs)
+		public void Send(params ByteArray[] msgs)
 		{
 			// messages joined by 0x303, a new frame when one would grow past the limit
 			List<byte[]> frames = new List<byte[]>();
@@ -333,6 +371,18 @@ namespace GameServer
 		public static string Name(int id)
 		{
 			return Enum.IsDefined(typeof(MessageType), id) ? ((MessageType)id).ToString() : id.ToString();
+		}
+	}
+
+	// marks a GameSession method that answers the request of this id
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+	public class RequestAttribute : Attribute
+	{
+		public readonly MessageType Id;
+
+		public RequestAttribute(MessageType id)
+		{
+			Id = id;
 		}
 	}
 }

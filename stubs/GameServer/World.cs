@@ -8,7 +8,7 @@ using InterMsg;
 
 namespace GameServer
 {
-	public class World
+	public partial class World
 	{
 		public const int JOB_WARRIOR = 100, JOB_TAOIST = 102;
 		public const int MALE = 200, FEMALE = 201;
@@ -236,7 +236,7 @@ namespace GameServer
 		}
 	}
 
-	public class WorldCharacter
+	public partial class WorldCharacter
 	{
 		public uint id;
 		public string name = "";
@@ -260,7 +260,7 @@ namespace GameServer
 		public int type, level, exp;
 	}
 
-	public class WorldMap
+	public partial class WorldMap
 	{
 		public string id = "", name = "", file = "";
 		public int width = 100, height = 100;		// in cells (48 x 32 pixels)

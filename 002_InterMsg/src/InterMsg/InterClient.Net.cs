@@ -147,6 +147,15 @@ namespace InterMsg
 				case (int)MessageType.SM_SKILL_LIST:
 					netSkillList(mMsg);
 					break;
+				case (int)MessageType.SM_NPC_TALK:
+					netNpcTalk(mMsg);
+					break;
+				case (int)MessageType.SM_ICON_TALK:
+					netIconTalk(mMsg);
+					break;
+				case (int)MessageType.SM_PLAYER_TALK:
+					netPlayerTalk(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;

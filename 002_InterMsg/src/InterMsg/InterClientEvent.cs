@@ -19,6 +19,9 @@ namespace InterMsg
 		public static event Action<int> DELETE_CHARACTER;
 		public static event Action<int> ENTER_GAME;
 		public static event Action<string> SESSION_CLOSED;
+		public static event Action<Dictionary<object, object>> NPC_TALK;
+		public static event Action<Dictionary<object, object>> ICON;
+		public static event Action<Dictionary<object, object>> PLAYERTALK;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -94,6 +97,24 @@ namespace InterMsg
 		{
 			debug("session closed: " + reason);
 			SESSION_CLOSED?.Invoke(reason);
+		}
+
+		// an npc's dialog: "srcid" (uint), "flags", "param" (int), "title", "msg" (string)
+		public static void Call_NPC_TALK(Dictionary<object, object> msg)
+		{
+			NPC_TALK?.Invoke(msg);
+		}
+
+		// a script's answer: "title" (the script), "talkid" (int), "msg"
+		public static void Call_ICON(Dictionary<object, object> msg)
+		{
+			ICON?.Invoke(msg);
+		}
+
+		// a talk to the player: "seed" (int), "msg"
+		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
+		{
+			PLAYERTALK?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -81,6 +81,12 @@ namespace InterMsg
 			return v;
 		}
 
+		public uint Uint(uint v)
+		{
+			U(ref v);
+			return v;
+		}
+
 		public string String(string v)
 		{
 			S(ref v);

@@ -16,7 +16,11 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
-		CM_PLAYER_TALK = 13320,         // 0x3408, after NpcTalk 0x3400 and IconTalk 0x3404
+		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
+		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
+		CM_PLAYER_TALK = 13320,         // 0x3408
+		CM_ITEM_TALK = 13920,           // ItemTalk: int item id, int seed, string param
+		CM_SERVER_SCRIPT = 15200,       // ServerScript: string script
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_PING = 15120,                // Ping
@@ -35,6 +39,10 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		// the server's scripts (GameScripts on the stand-in)
+		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
+		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
+		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)

@@ -71,6 +71,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ENTER_GAME += OnEnterGame;
         InterClientEvent.NOTIFY_DISCONNECT += OnDisconnect;
         InterClientEvent.SESSION_CLOSED += OnSessionClosed;
+        InterClientEvent.NPC_TALK += OnNpcTalk;
+        InterClientEvent.ICON += OnIcon;
+        InterClientEvent.PLAYERTALK += OnPlayerTalk;
     }
 
     void OnDestroy()
@@ -83,6 +86,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ENTER_GAME -= OnEnterGame;
         InterClientEvent.NOTIFY_DISCONNECT -= OnDisconnect;
         InterClientEvent.SESSION_CLOSED -= OnSessionClosed;
+        InterClientEvent.NPC_TALK -= OnNpcTalk;
+        InterClientEvent.ICON -= OnIcon;
+        InterClientEvent.PLAYERTALK -= OnPlayerTalk;
         if (sInstance == this)
             sInstance = null;
     }
@@ -131,6 +137,13 @@ public class GameMsgReceive : MonoBehaviour
 
     // the server ended the session: back to login with the reason as the tip
     void OnSessionClosed(string reason) { ToUI(StateCode.RETURN_NET_LOST, reason); }
+
+    // the server's scripts: an npc's dialog, a script's answer to its panel, a talk to the player
+    void OnNpcTalk(Dictionary<object, object> talk) { ToUI(StateCode.NPC_TALK, talk); }
+
+    void OnIcon(Dictionary<object, object> talk) { ToUI(StateCode.ICON, talk); }
+
+    void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
     #endregion
 
     #region uiTogame
