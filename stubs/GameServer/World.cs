@@ -203,6 +203,7 @@ namespace GameServer
 			i.mLevel = it.level;
 			i.mUpgradeCount = it.level;
 			InterItemDef d = FindItemDef(it.type, null);
+			i.mSubType = d == null ? 0 : d.SubType;
 			i.mDuraMax = d == null ? 0 : d.mDurationMax;
 			i.mDuration = i.mDuraMax;
 			return i;

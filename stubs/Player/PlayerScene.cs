@@ -42,6 +42,8 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			foreach (string bag in new[] { "equippanel", "depotpanel", "bonusdepotpanel", "bonusitempanel" })
+				AssetBundle.PrefabScripts[bag] = new[] { typeof(Equip) };
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -275,7 +277,20 @@ namespace Player
 		// a panel prefab's links: by the rule of the scene's, and by hand the ones the rule cannot tell
 		static void PrefabLinks(Component c)
 		{
+			Equip bag = c as Equip;
+			if (bag != null)		// the prefabs it makes copies of: an item's slot, the count picker
+			{
+				bag.Res_EquipSpr = ItemSlot();
+				bag.objResource = Resources.Load<SelectNumberPanel>("Scene/SelectNumberPanel");
+			}
 			FillLinks(c, true);
+			if (bag != null)		// the sell dialog's item sits in it; hidden until the code shows them: the item tip's mark, the dialogs
+			{
+				bag.SellTarget.transform.parent = bag.SellPanel.transform;
+				foreach (GameObject go in new[] { bag.mItemTip.gameObject, bag.DividePanel, bag.SellPanel, bag.UpLvDepotPanel, bag.DestroyPanel,
+					bag.DiscardPanel, bag.DepotTipPanel, bag.DepotBuyTip, bag.LockPanel, bag.mGrayBg })
+					go.SetActive(false);
+			}
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)
@@ -293,6 +308,20 @@ namespace Player
 				select.LeftArrow.transform.parent = arrows;
 				select.RightArrow.transform.parent = arrows;
 			}
+		}
+
+		// the bag's item prefab (Equip.Res_EquipSpr): the slot's sprite script and its button, which opens the
+		// item's tip (Equip.showPanel) rather than sending a message
+		static GameObject ItemSlot()
+		{
+			GameObject slot = (GameObject)Resources.Load("Scene/EquipSpr");
+			EquipSpr spr = slot.GetComponent<EquipSpr>();
+			if (spr.EquipBt == null)
+			{
+				spr.EquipBt = slot.GetComponent<EquipButton>();
+				spr.EquipBt.isSend = false;
+			}
+			return slot;
 		}
 
 		// the serialized fields of a game script that the scene (or, prefab, its prefab) sets (see the top)

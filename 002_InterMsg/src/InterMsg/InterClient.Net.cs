@@ -159,6 +159,12 @@ namespace InterMsg
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;
+				case (int)MessageType.SM_ITEM_REMOVE:
+					netItemRemove(mMsg);
+					break;
+				case (int)MessageType.SM_HPMP_UPDATE:
+					netHpMpUpdate(mMsg);
+					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;

@@ -26,6 +26,19 @@ namespace InterMsg
 		CM_PING = 15120,                // Ping
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
 		CM_GET_GIFT = 16389,
+		// the bag, the worn equipment and the depots (InterClient.cs; answered with SM_ITEM_ADD / SM_ITEM_REMOVE / SM_MONEY_UPDATE)
+		CM_GET_FROM_TREASURES_DEPOT = 13456,    // int count (0 all)
+		CM_RECOVER_TREASURES_EQUIPMENT = 13461,
+		CM_NPC_SELL = 13376,            // uint npc id, int pos, int type_id
+		CM_BAG_USE_ITEM = 13824,        // int pos, int type_id, int count, int tag
+		CM_UNDRESS_ITEM = 13840,        // int pos (worn)
+		CM_ITEM_POSITION_EXCHANGE = 13856,  // int from, int to
+		CM_DROP_ITEM = 13872,           // int pos, int type_id
+		CM_DESTORY_ITEM = 13888,        // int pos, int type_id
+		CM_SORT_ITEM = 13904,           // int flags: 2 bag, 1 depot, 3 treasure depot
+		CM_ADD_DEPOT_SLOT = 15104,      // int count
+		CM_DIVIDE_ITEM = 16360,         // int pos, int count
+		CM_BATCH_NPC_SELL = 16383,      // uint npc id, int pos ... (to the end)
 
 		// ---- server -> client ----
 		// login (payloads: InterPayload; result codes: InterResult)
@@ -47,6 +60,9 @@ namespace InterMsg
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
+		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)
+		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
+		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 	}
 }

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+namespace InterMsg
+{
+	// InterClient: the main character's bag, worn equipment and depots emptied, and his HP/MP, as the server
+	// changes them (an item added or changed and the money: InterClient.Shop), raised as ITEM_ADD
+	public partial class InterClient
+	{
+		private void netItemRemove(ByteArray msg)
+		{
+			int position = InterPayload.Reader(msg).Int(0);
+			lock (mMainCharacter.mItems)
+				mMainCharacter.mItems.Remove(position);
+			InterClientEvent.Call_ITEM_ADD(ItemChange(position, 0));
+		}
+
+		private static Dictionary<string, int> ItemChange(int position, int show_flags)
+		{
+			Dictionary<string, int> d = new Dictionary<string, int>();
+			d["position"] = position;
+			d["show_flags"] = show_flags;
+			return d;
+		}
+
+		private void netHpMpUpdate(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			InterCharacter me = mMainCharacter;
+			me.mHp = p.Int(0);
+			me.mMaxHp = p.Int(0);
+			me.mMp = p.Int(0);
+			me.mMaxMp = p.Int(0);
+		}
+	}
+}

@@ -1,0 +1,219 @@
+// Stand-in for the game server, lets the project's code run here: the requests on the character's bag and worn
+// equipment (use, wear, take off, move, sort, split, drop, destroy), answered with the items and amounts that
+// changed (SM_ITEM_ADD / SM_ITEM_REMOVE / SM_HPMP_UPDATE / SM_MONEY_UPDATE).
+using System;
+using System.Collections.Generic;
+using InterMsg;
+
+namespace GameServer
+{
+	public partial class GameSession
+	{
+		// a potion raises HP / MP and its count falls; a piece of equipment is worn (the worn one goes to its slot)
+		[Request(MessageType.CM_BAG_USE_ITEM)]
+		private void BagUseItem(ByteArray msg)
+		{
+			int pos = msg.readInt();
+			int type_id = msg.readInt();
+			int count = msg.readInt();
+			WorldItem it = mChar.ItemAt(pos);
+			InterItemDef d = it == null || it.type != type_id ? null : World.FindItemDef(it.type, null);
+			if (d == null || pos < World.BAG_FIRST || pos >= World.BAG_FIRST + World.BagSize(mChar))
+			{
+				GameServerHost.Log("BagUseItem " + pos + " " + type_id + ": no such item");
+				return;
+			}
+			if (InterItemDef.IsEquipment(type_id))
+			{
+				Wear(it, d);
+				return;
+			}
+			if (d.HPChange == 0 && d.MPChange == 0)
+			{
+				GameServerHost.Log("BagUseItem " + d.mName + ": nothing to use");
+				return;
+			}
+			int n = Math.Max(1, Math.Min(count, it.count));
+			mChar.hp = Math.Min(mChar.maxHp, mChar.hp + d.HPChange * n);
+			mChar.mp = Math.Min(mChar.maxMp, mChar.mp + d.MPChange * n);
+			it.count -= n;
+			if (it.count <= 0)
+				mChar.items.Remove(it);
+			GameServerHost.Log("BagUseItem " + d.mName + " x" + n + ": hp " + mChar.hp + " mp " + mChar.mp);
+			Send(HpMp(), ItemMsg(pos, 0));
+		}
+
+		private void Wear(WorldItem it, InterItemDef d)
+		{
+			int[] places = World.WornPlaces(d.mTypeID);
+			if (places.Length == 0 || !World.MayWear(mChar, d))
+			{
+				GameServerHost.Log("Wear " + d.mName + ": refused");
+				return;
+			}
+			int to = places[0];
+			foreach (int p in places)
+			{
+				if (mChar.ItemAt(p) == null)
+				{
+					to = p;
+					break;
+				}
+			}
+			int from = it.pos;
+			WorldItem old = mChar.ItemAt(to);
+			if (old != null)
+				old.pos = from;
+			it.pos = to;
+			GameServerHost.Log("Wear " + d.mName + " at " + to);
+			Send(ItemMsg(from, 0), ItemMsg(to, 0));
+		}
+
+		// the worn piece goes to the first empty slot of the bag
+		[Request(MessageType.CM_UNDRESS_ITEM)]
+		private void UndressItem(ByteArray msg)
+		{
+			int pos = msg.readInt();
+			WorldItem it = mChar.ItemAt(pos);
+			int to = World.FreeSlot(mChar, World.BAG_FIRST, World.BagSize(mChar));
+			if (it == null || pos >= 0 || to < 0)
+			{
+				GameServerHost.Log("UndressItem " + pos + ": refused");
+				return;
+			}
+			it.pos = to;
+			Send(ItemMsg(pos, 0), ItemMsg(to, 0));
+		}
+
+		// moves an item to another position of the bag, the depot or the treasure depot (swaps with what is there)
+		[Request(MessageType.CM_ITEM_POSITION_EXCHANGE)]
+		private void ItemPositionExchange(ByteArray msg)
+		{
+			int from = msg.readInt();
+			int to = msg.readInt();
+			int size;
+			WorldItem it = mChar.ItemAt(from);
+			if (it == null || from == to || World.Store(mChar, from, out size) < 0 || World.Store(mChar, to, out size) < 0)
+			{
+				GameServerHost.Log("ItemPositionExchange " + from + " -> " + to + ": refused");
+				return;
+			}
+			WorldItem other = mChar.ItemAt(to);
+			if (other != null)
+				other.pos = from;
+			it.pos = to;
+			Send(ItemMsg(from, 0), ItemMsg(to, 0));
+		}
+
+		// flags 2 the bag, 1 the depot, 3 the treasure depot: stacks joined, items in order of their type
+		[Request(MessageType.CM_SORT_ITEM)]
+		private void SortItem(ByteArray msg)
+		{
+			int flags = msg.readInt();
+			int first = flags == 1 ? World.DEPOT_FIRST : flags == 3 ? World.TREASURE_FIRST : World.BAG_FIRST;
+			int size;
+			World.Store(mChar, first, out size);
+			List<WorldItem> store = mChar.items.FindAll(i => i.pos >= first && i.pos < first + size);
+			HashSet<int> before = new HashSet<int>(store.ConvertAll(i => i.pos));
+			store.Sort((a, b) => a.type != b.type ? a.type.CompareTo(b.type) : a.pos.CompareTo(b.pos));
+			List<WorldItem> sorted = new List<WorldItem>();
+			foreach (WorldItem it in store)
+			{
+				InterItemDef d = World.FindItemDef(it.type, null);
+				WorldItem last = sorted.Count == 0 ? null : sorted[sorted.Count - 1];
+				int max = d == null ? 1 : Math.Max(1, d.ZipNumber);
+				if (last != null && last.type == it.type && last.level == it.level && last.count < max)
+				{
+					int moved = Math.Min(max - last.count, it.count);
+					last.count += moved;
+					it.count -= moved;
+				}
+				if (it.count > 0)
+					sorted.Add(it);
+				else
+					mChar.items.Remove(it);
+			}
+			List<ByteArray> msgs = new List<ByteArray>();
+			for (int i = 0; i < sorted.Count; i++)
+				sorted[i].pos = first + i;
+			before.UnionWith(sorted.ConvertAll(i => i.pos));
+			foreach (int pos in before)
+				msgs.Add(ItemMsg(pos, 0));
+			Send(msgs.ToArray());
+		}
+
+		// count of the stack goes to the first empty slot of the bag
+		[Request(MessageType.CM_DIVIDE_ITEM)]
+		private void DivideItem(ByteArray msg)
+		{
+			int pos = msg.readInt();
+			int count = msg.readInt();
+			WorldItem it = mChar.ItemAt(pos);
+			int to = World.FreeSlot(mChar, World.BAG_FIRST, World.BagSize(mChar));
+			if (it == null || count < 1 || count >= it.count || to < 0)
+			{
+				GameServerHost.Log("DivideItem " + pos + " " + count + ": refused");
+				return;
+			}
+			it.count -= count;
+			mChar.items.Add(new WorldItem { pos = to, type = it.type, count = count, level = it.level });
+			Send(ItemMsg(pos, 0), ItemMsg(to, 0));
+		}
+
+		// dropped on the ground or destroyed: gone from the bag
+		[Request(MessageType.CM_DROP_ITEM)]
+		[Request(MessageType.CM_DESTORY_ITEM)]
+		private void DropItem(ByteArray msg)
+		{
+			int pos = msg.readInt();
+			int type_id = msg.readInt();
+			WorldItem it = mChar.ItemAt(pos);
+			if (it == null || it.type != type_id)
+			{
+				GameServerHost.Log("DropItem " + pos + " " + type_id + ": no such item");
+				return;
+			}
+			mChar.items.Remove(it);
+			Send(ItemMsg(pos, 0));
+		}
+
+		// ---- the answers ----
+
+		// what is now at pos: the item, or the empty slot
+		private ByteArray ItemMsg(int pos, int show_flags)
+		{
+			WorldItem it = mChar.ItemAt(pos);
+			InterPayload p;
+			if (it == null)
+			{
+				p = Msg(MessageType.SM_ITEM_REMOVE);
+				p.Int(pos);
+				return p.Buffer;
+			}
+			p = Msg(MessageType.SM_ITEM_ADD);
+			p.Item(World.ToItem(it));
+			p.Int(show_flags);
+			return p.Buffer;
+		}
+
+		private ByteArray HpMp()
+		{
+			InterPayload p = Msg(MessageType.SM_HPMP_UPDATE);
+			p.Int(mChar.hp);
+			p.Int(mChar.maxHp);
+			p.Int(mChar.mp);
+			p.Int(mChar.maxMp);
+			return p.Buffer;
+		}
+
+		private ByteArray Money()
+		{
+			InterPayload p = Msg(MessageType.SM_MONEY_UPDATE);
+			p.Int(mChar.gold);
+			p.Int(mChar.goldBind);
+			p.Int(mChar.vcoin);
+			p.Int(mChar.vcoinBind);
+			return p.Buffer;
+		}
+	}
+}
