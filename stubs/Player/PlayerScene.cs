@@ -24,7 +24,7 @@ using Object = UnityEngine.Object;
 
 namespace Player
 {
-	public static class PlayerScene
+	public static partial class PlayerScene
 	{
 		static readonly List<Component> sScripts = new List<Component>();
 
@@ -42,6 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -286,6 +287,7 @@ namespace Player
 			SelectCharacter character = c as SelectCharacter;
 			if (character != null)
 				character.mDelTips.SetActive(false);
+			ChatLinks(c as Chat);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{

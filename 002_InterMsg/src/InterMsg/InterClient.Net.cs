@@ -162,6 +162,25 @@ namespace InterMsg
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;
+				case (int)MessageType.SM_NORMAL_CHAT:
+				case (int)MessageType.SM_PRIVATE_CHAT:
+				case (int)MessageType.SM_GUILD_CHAT:
+				case (int)MessageType.SM_GROUP_CHAT:
+				case (int)MessageType.SM_HORN_CHAT:
+				case (int)MessageType.SM_WORLD_CHAT:
+					netChat(msgtype, mMsg);
+					break;
+				case (int)MessageType.SM_NORMAL_CHAT_SENT:
+				case (int)MessageType.SM_PRIVATE_CHAT_SENT:
+				case (int)MessageType.SM_GUILD_CHAT_SENT:
+				case (int)MessageType.SM_GROUP_CHAT_SENT:
+				case (int)MessageType.SM_HORN_CHAT_SENT:
+				case (int)MessageType.SM_WORLD_CHAT_SENT:
+					netChatSent(msgtype, mMsg);
+					break;
+				case (int)MessageType.SM_SYSTEM_MSG:
+					netSystemMsg(mMsg);
+					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame
 					InterClientEvent.debug("ParseMsg: unknown message " + msgtype);

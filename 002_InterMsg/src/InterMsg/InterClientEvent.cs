@@ -22,6 +22,9 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action<int, Dictionary<object, object>> CHAT;
+		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
+		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -115,6 +118,24 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
+		public static void Call_CHAT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT?.Invoke(channel, msg);
+		}
+
+		// the main character's own chat line back from the server: "msg" (private: and "targetname")
+		public static void Call_CHAT_SENT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT_SENT?.Invoke(channel, msg);
+		}
+
+		// a system message: "msg" (string), "lv", "flags" (int: where and how it shows)
+		public static void Call_SYSTEM_MSG(Dictionary<object, object> msg)
+		{
+			SYSTEM_MSG?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

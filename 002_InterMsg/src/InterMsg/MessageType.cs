@@ -16,6 +16,11 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
+		CM_PRIVATE_CHAT = 12560,        // 0x3110 PrivateChat: string target, string msg, int pos (the shown item's bag place)
+		CM_GUILD_CHAT = 12576,          // 0x3120 GuildChat: string msg, int pos (so the other chats)
+		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
+		CM_HORN_CHAT = 12624,           // 0x3150 HornChat
+		CM_WORLD_CHAT = 12640,          // 0x3160 WorldChat
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
 		CM_PLAYER_TALK = 13320,         // 0x3408
@@ -39,6 +44,22 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		// chat (InterClient.Chat): a line relayed to the players the channel reaches (X_CHAT + 1), and the
+		// sender's own line back to the sender (X_CHAT + 2)
+		SM_NORMAL_CHAT = 12545,         // NormalChat + 1: string name, string msg, int vipflag
+		SM_NORMAL_CHAT_SENT = 12546,    // NormalChat + 2: string msg
+		SM_PRIVATE_CHAT = 12561,        // PrivateChat + 1: as SM_NORMAL_CHAT
+		SM_PRIVATE_CHAT_SENT = 12562,   // PrivateChat + 2: string target, string msg
+		SM_GUILD_CHAT = 12577,
+		SM_GUILD_CHAT_SENT = 12578,
+		SM_GROUP_CHAT = 12593,
+		SM_GROUP_CHAT_SENT = 12594,
+		SM_HORN_CHAT = 12625,
+		SM_HORN_CHAT_SENT = 12626,
+		SM_WORLD_CHAT = 12641,
+		SM_WORLD_CHAT_SENT = 12642,
+		SM_SYSTEM_MSG = 12656,          // 0x3170, the chat block's end: string msg, int lv, int flags (the digits of lv
+		                                // say where it shows: ChatMessage.ShowSystemMessage)
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg

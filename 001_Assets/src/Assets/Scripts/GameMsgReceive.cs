@@ -74,6 +74,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
+        InterClientEvent.CHAT += OnChat;
+        InterClientEvent.CHAT_SENT += OnChatSent;
+        InterClientEvent.SYSTEM_MSG += OnSystemMsg;
     }
 
     void OnDestroy()
@@ -89,6 +92,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
+        InterClientEvent.CHAT -= OnChat;
+        InterClientEvent.CHAT_SENT -= OnChatSent;
+        InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
         if (sInstance == this)
             sInstance = null;
     }
@@ -144,6 +150,22 @@ public class GameMsgReceive : MonoBehaviour
     void OnIcon(Dictionary<object, object> talk) { ToUI(StateCode.ICON, talk); }
 
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
+
+    // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
+    // (the horn's is Update's case 3075); the player's own line to the open chat window (Chat.GetResMsg)
+    static readonly int[] sChatCodes = { StateCode.CHAT_PRIVATE, StateCode.CHAT_NORMAL, StateCode.CHAT_TEAM, StateCode.CHAT_GUILD, StateCode.CHAT_WORLD, 3075 };
+    static readonly int[] sChatSentCodes = { StateCode.GetChatMSG, StateCode.GetChatPet, StateCode.GetOtherPlayerItem, StateCode.GetChatItem, StateCode.GetChatWnd, StateCode.GetChatAchieve };
+
+    void OnChat(int channel, Dictionary<object, object> line) { ToUI(sChatCodes[channel], line); }
+
+    // private: the dictionary ("msg", "targetname"); the others: the text
+    void OnChatSent(int channel, Dictionary<object, object> line)
+    {
+        ToUI(sChatSentCodes[channel], channel == InterClient.CHAT_PRIVATE ? (object)line : line["msg"]);
+    }
+
+    // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
+    void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
     #endregion
 
     #region uiTogame

@@ -949,7 +949,7 @@ public partial class UIMsgReceive : MonoBehaviour
                         Chat chat = chatPanel.GetComponent<Chat>();
                         if (chat != null)
                         {
-                            chat.GetResMsg(StateCode.CHAT_Private, pres, string.Empty);
+                            chat.GetResMsg(StateCode.CHAT_Normal, pres, string.Empty);
                         }
                     }
                 }
@@ -961,7 +961,7 @@ public partial class UIMsgReceive : MonoBehaviour
                     Chat chat = chatPanel.GetComponent<Chat>();
                     if (chat != null)
                     {
-                        chat.GetResMsg(StateCode.CHAT_Normal, (string)cdres["msg"], (string)cdres["targetname"]);
+                        chat.GetResMsg(StateCode.CHAT_Private, (string)cdres["msg"], (string)cdres["targetname"]);
                     }
                     
                 }

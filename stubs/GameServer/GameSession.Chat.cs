@@ -1,0 +1,99 @@
+// Stand-in for the game server's chat, lets the project's code run here: a line is relayed to the players
+// its channel reaches (normal: the same map; world and horn: everyone in the game; private: the named
+// character, or the "not online" answer) and sent back to its sender.
+using InterMsg;
+
+namespace GameServer
+{
+	public partial class GameSession
+	{
+		public const string NOT_ONLINE = "对方不在线";
+
+		[Request(MessageType.CM_NORMAL_CHAT)]
+		private void NormalChat(ByteArray msg)
+		{
+			string text = ChatText(msg);
+			foreach (GameSession s in mHost.InGame())
+				if (s != this && s.mChar.map == mChar.map)
+					s.Send(ChatLine(MessageType.SM_NORMAL_CHAT, text));
+			Send(ChatSent(MessageType.SM_NORMAL_CHAT_SENT, text));
+		}
+
+		[Request(MessageType.CM_WORLD_CHAT)]
+		private void WorldChat(ByteArray msg)
+		{
+			ChatEveryone(MessageType.SM_WORLD_CHAT, ChatText(msg));
+		}
+
+		[Request(MessageType.CM_HORN_CHAT)]
+		private void HornChat(ByteArray msg)
+		{
+			ChatEveryone(MessageType.SM_HORN_CHAT, ChatText(msg));
+		}
+
+		[Request(MessageType.CM_PRIVATE_CHAT)]
+		private void PrivateChat(ByteArray msg)
+		{
+			string target = InterFrame.ReadRequestString(msg);
+			string text = ChatText(msg);
+			GameSession to = null;
+			foreach (GameSession s in mHost.InGame())
+				if (s.mChar.name == target)
+					to = s;
+			GameServerHost.Log("PrivateChat \"" + mChar.name + "\" -> \"" + target + "\": " + (to == null ? "not online" : text));
+			if (to == null)
+			{
+				SystemMsg(NOT_ONLINE);
+				return;
+			}
+			to.Send(ChatLine(MessageType.SM_PRIVATE_CHAT, text));
+			InterPayload p = Msg(MessageType.SM_PRIVATE_CHAT_SENT);
+			p.String(target);
+			p.String(text);
+			Send(p);
+		}
+
+		private void ChatEveryone(MessageType id, string text)
+		{
+			foreach (GameSession s in mHost.InGame())
+				if (s != this)
+					s.Send(ChatLine(id, text));
+			Send(ChatSent(id + 1, text));
+		}
+
+		// the line (the shown item's bag place after it is not used here)
+		private static string ChatText(ByteArray msg)
+		{
+			string text = InterFrame.ReadRequestString(msg);
+			msg.readInt();
+			return text;
+		}
+
+		private ByteArray ChatLine(MessageType id, string text)
+		{
+			InterPayload p = Msg(id);
+			p.String(mChar.name);
+			p.String(text);
+			p.Int(mChar.vip > 0 ? 1 : 0);
+			return p.Buffer;
+		}
+
+		// a system message; lv's digits say where it shows (ChatMessage.ShowSystemMessage): 10 the chat's
+		// system line, 100 a floating tip, 10000 the activity tip, 20 a war mail (flags 1-3)
+		public void SystemMsg(string text, int lv = 10, int flags = 0)
+		{
+			InterPayload p = Msg(MessageType.SM_SYSTEM_MSG);
+			p.String(text);
+			p.Int(lv);
+			p.Int(flags);
+			Send(p);
+		}
+
+		private static ByteArray ChatSent(MessageType id, string text)
+		{
+			InterPayload p = Msg(id);
+			p.String(text);
+			return p.Buffer;
+		}
+	}
+}
