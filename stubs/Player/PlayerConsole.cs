@@ -4,6 +4,8 @@
 //   click PATH               a tap as NGUI makes it: OnPress(true), OnPress(false), OnClick
 //   send PATH METHOD [ARG]   SendMessage (ARG converted to the method's parameter; a path for an object)
 //   type PATH TEXT           UIInput: value = TEXT, then Submit (Enter)
+//   key NAME                 a key (KeyCode's name) down for one frame, as Unity's Input reports it
+//                            (Escape: Android's back key)
 //   frames N                 lets N frames run before the next line
 //   show [PATH]              the active tree under PATH (every root without), labels' text, sprites' names
 //   quit
@@ -125,8 +127,12 @@ namespace Player
 					case "show":
 						Show(rest);
 						break;
+					case "key":
+						Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest));
+						Frames(1);
+						break;
 					default:
-						mOutput.WriteLine("unknown command: " + command + " (click, send, type, frames, show, quit)");
+						mOutput.WriteLine("unknown command: " + command + " (click, send, type, key, frames, show, quit)");
 						break;
 				}
 			}

@@ -24,7 +24,7 @@ using Object = UnityEngine.Object;
 
 namespace Player
 {
-	public static class PlayerScene
+	public static partial class PlayerScene
 	{
 		static readonly List<Component> sScripts = new List<Component>();
 
@@ -113,7 +113,7 @@ namespace Player
 			for (int i = 0; i < 8; i++)
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
 			Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
-			Add<ShortcutBarController>(Child(gameCon, "ShortcutBar"));
+			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
 			Add<UIJoystick>(Child(gameCon, "Joystick"));
 			Add<ExpControl>(Child(gameCon, "Exp"));
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
@@ -123,8 +123,8 @@ namespace Player
 			Add<ArrowControl>(taskLabels.arrowControl);
 			GameObject littleMap = Child(uiCamera, "LittleMap", false);
 			Add<LittleMap>(littleMap);
-			Add<RightTopIcon>(Child(littleMap, "RightTopIcon"));
-			Add<ChatMessage>(Child(uiCamera, "Chat", false));
+			RightTopIcon rightTop = Add<RightTopIcon>(Child(littleMap, "RightTopIcon"));
+			ChatButtons(Add<ChatMessage>(Child(uiCamera, "Chat", false)));
 			GameObject dieExp = Child(uiCamera, "DieExp", false);
 
 			// "Game": the two message hubs and what hangs on them
@@ -167,6 +167,7 @@ namespace Player
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
+			HudButtons(leftTop, rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })

@@ -66,6 +66,8 @@ namespace UnityEngine
 			while (sPosted.TryDequeue(out _)) { }
 			Resources.Clear();
 			Time.Reset();
+			Input.NextFrame();
+			Input.NextFrame();
 			sUpdateSeq = sEndSeq = sFixedSeq = 0;
 		}
 
@@ -85,6 +87,7 @@ namespace UnityEngine
 			}
 
 			Time.Advance();
+			Input.NextFrame();
 
 			MonoBehaviour[] all = sBehaviours.ToArray();
 			foreach (MonoBehaviour mb in all)

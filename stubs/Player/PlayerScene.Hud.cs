@@ -1,0 +1,96 @@
+// Stand-in for the Unity player's loading of the first scene (its HUD buttons), lets the project's code run here.
+// The scene's buttons carry the values the code switches on: each shortcut button its mKey
+// (ShortcutSendMsg.OnClick), the left top's and the right top's buttons their target and function
+// (LeftTopSendMsg, LittleMapSendMsg), the chat buttons their keys and ChatMessage's handlers.
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class PlayerScene
+	{
+		// the shortcut bar's row in the order the guides point at (GuildTips: [1] bag, [2] skill, [4] guild,
+		// [9] mount, [10] spirit), the buttons ConfirmNewFunction unlocks among them; the mall and the
+		// settings beside the row
+		static void ShortcutButtons(ShortcutBarController bar)
+		{
+			bar.Items = Child(bar.gameObject, "Items");
+			foreach (string key in new[] { "Role", "Equip", "Skill", "Furnace", "Guild", "Friends", "Team", "Ranking", "Medal", "Mount", "Spirit", "Wing" })
+				bar.ItemButton.Add(Shortcut(bar.Items, key));
+			Shortcut(bar.Items, "Mall");
+			Shortcut(bar.Items, "Set");
+			bar.Item_SkillButton = bar.ItemButton[2];
+			bar.Item_FurnaceButton = bar.ItemButton[3];
+			bar.Item_GuildButton = bar.ItemButton[4];
+			bar.Item_RankingButton = bar.ItemButton[7];
+			bar.Item_MedalButton = bar.ItemButton[8];
+			bar.Item_MountButton = bar.ItemButton[9];
+			bar.Item_SpiritButton = bar.ItemButton[10];
+			bar.Item_WingButton = bar.ItemButton[11];
+		}
+
+		static ShortcutSendMsg Shortcut(GameObject parent, string key)
+		{
+			ShortcutSendMsg button = Add<ShortcutSendMsg>(Child(parent, key));
+			button.mKey = key;
+			return button;
+		}
+
+		// the chat's two buttons open the chat panel by their keys and tell ChatMessage
+		static void ChatButtons(ChatMessage chat)
+		{
+			chat.ChatButton = Shortcut(chat.gameObject, "ChatButton").gameObject;
+			chat.ChatButton.GetComponent<ShortcutSendMsg>().mKey = "Chat";
+			Message(chat.ChatButton, chat.gameObject, "ChatButton_Click");
+			chat.ChattingButton = Shortcut(chat.gameObject, "ChattingButton").gameObject;
+			chat.ChattingButton.GetComponent<ShortcutSendMsg>().mKey = "Chatting";
+			Message(chat.ChattingButton, chat.gameObject, "ChattingButton_Click");
+		}
+
+		// the left top's buttons call LeftTopController, the activity buttons sit in its list (the grid
+		// SetActivityButtonStatus lays out); the right top's activity buttons call LittleMap
+		static void HudButtons(LeftTopController leftTop, RightTopIcon rightTop)
+		{
+			GameObject lt = leftTop.gameObject;
+			LeftTop(leftTop.Portrait.gameObject, lt, "Portrait_Click");
+			LeftTop(leftTop.VipButtonBg.gameObject, lt, "Vip_Click");
+			LeftTop(Child(lt, "ChongZhiButton"), lt, "ChongZhi_Click");
+			LeftTop(leftTop.PeaceMode.gameObject, lt, "ShowModePanel");
+			LeftTop(leftTop.emailTips, lt, "OnEmailTipsClick");
+			LeftTop(leftTop.offlineTips, lt, "OnOfflineTipsClick");
+			Transform list = leftTop.mActivityButtonList.transform;
+			foreach (GameObject button in new[] { leftTop.mEmailGo, leftTop.mEveryDayButton, leftTop.mTransactionButton, leftTop.mActivityButton })
+				button.transform.parent = list;
+			LeftTop(leftTop.mEmailGo, lt, "OpenEmail");
+			LeftTop(leftTop.mEveryDayButton, lt, "OpenEveyDay");
+			LeftTop(leftTop.mTransactionButton, lt, "OpenTransaction");
+			LeftTop(leftTop.mActivityButton, lt, "OpenActivity");
+
+			LittleMap map = rightTop._LittleMap;
+			LittleMap(rightTop.HDButton, map, "Activity_HuoDong");
+			LittleMap(rightTop.THButton, map, "Activity_TeHui");
+			LittleMap(rightTop.FLButton, map, "Activity_FuLi");
+			LittleMap(map.PickUpButton, map, "PickUpMapPanel");
+		}
+
+		static void LeftTop(GameObject button, GameObject target, string function)
+		{
+			LeftTopSendMsg send = button.AddComponent<LeftTopSendMsg>();
+			send.Target = target;
+			send.FunctionName = function;
+		}
+
+		static void LittleMap(GameObject button, LittleMap target, string function)
+		{
+			LittleMapSendMsg send = button.AddComponent<LittleMapSendMsg>();
+			send.target = target.gameObject;
+			send.functionName = function;
+		}
+
+		static void Message(GameObject button, GameObject target, string function)
+		{
+			UIButtonMessage send = button.AddComponent<UIButtonMessage>();
+			send.target = target;
+			send.functionName = function;
+		}
+	}
+}
