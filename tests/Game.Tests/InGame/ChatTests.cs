@@ -1,5 +1,4 @@
 using System;
-using GarteRel;
 using Xunit;
 
 namespace Game.Tests.InGame
@@ -23,8 +22,7 @@ namespace Game.Tests.InGame
 
 		void OpenChat()
 		{
-			Msgparam m = new Msgparam(); m.msgType = 3072;	// TODO: click the HUD button (issue 8)
-			Global.mUIReceive.SendMessage("uiToui", m);
+			Type("click " + CHAT + "ChattingButton");
 			Until(() => Shown(PANEL), "the chat panel");
 			mConsole.Frames(2);
 		}
