@@ -159,6 +159,18 @@ namespace InterMsg
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;
+				case (int)MessageType.SM_ITEM_ADD:
+					netItemAdd(mMsg);
+					break;
+				case (int)MessageType.SM_MONEY_UPDATE:
+					netMoneyUpdate(mMsg);
+					break;
+				case (int)MessageType.SM_VCOIN_SHOP_LIST:
+					netVcoinShopList(mMsg);
+					break;
+				case (int)MessageType.SM_NPC_SHOP:
+					netNpcShop(mMsg);
+					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;

@@ -22,6 +22,9 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
+		public static event Action<Dictionary<string, int>> ITEM_ADD;
+		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -115,6 +118,25 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
+		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
+		{
+			BUY_NPC_SHOP?.Invoke(msg);
+		}
+
+		// an item of the main character's bag changed: "position", "show_flags" (the count gained)
+		public static void Call_ITEM_ADD(Dictionary<string, int> msg)
+		{
+			ITEM_ADD?.Invoke(msg);
+		}
+
+		// the main character's money changed: "gm_change", "gmb_change", "vc_change", "vcb_change",
+		// "consign_gm_change", "consign_vc_change"
+		public static void Call_MONEY_UPDATE(Dictionary<object, object> msg)
+		{
+			MONEY_UPDATE?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -207,6 +207,18 @@ namespace InterMsg
 			I(ref d.L3_need);
 		}
 
+		// a shop's goods (the 元宝 shop's pages, an npc's shop)
+		public void Goods(InterGoods g)
+		{
+			I(ref g.type_id);
+			I(ref g.good_id);
+			I(ref g.pos);
+			I(ref g.price);
+			I(ref g.price_type);
+			I(ref g.number);
+			I(ref g.limit_param);
+		}
+
 		public void ItemDef(InterItemDef d)
 		{
 			I(ref d.mTypeID);

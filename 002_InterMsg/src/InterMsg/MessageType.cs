@@ -25,6 +25,10 @@ namespace InterMsg
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_PING = 15120,                // Ping
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
+		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
+		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
+		CM_NPC_SHOP = 13328,            // uint npc id, int page
+		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
 		CM_GET_GIFT = 16389,
 
 		// ---- server -> client ----
@@ -48,5 +52,11 @@ namespace InterMsg
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
+		// the main character's bag and money, changed in the game
+		SM_ITEM_ADD = 12358,            // InterPayload.Item, int show_flags (the count gained, 0 silent)
+		SM_MONEY_UPDATE = 12359,        // int gold, gold bound, vcoin, vcoin bound: the new amounts
+		// shops
+		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
+		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
 	}
 }

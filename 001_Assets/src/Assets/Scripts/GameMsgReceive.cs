@@ -74,6 +74,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
+        InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
+        InterClientEvent.ITEM_ADD += OnItemAdd;
+        InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
     }
 
     void OnDestroy()
@@ -89,6 +92,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
+        InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
+        InterClientEvent.ITEM_ADD -= OnItemAdd;
+        InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         if (sInstance == this)
             sInstance = null;
     }
@@ -144,6 +150,14 @@ public class GameMsgReceive : MonoBehaviour
     void OnIcon(Dictionary<object, object> talk) { ToUI(StateCode.ICON, talk); }
 
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
+
+    // a shop's goods: the mall, an npc's shop (UIMsgReceive.OpenNpcShop)
+    void OnNpcShop(Dictionary<object, object> shop) { ToUI(StateCode.BUY_NPC_SHOP, shop); }
+
+    // the main character's bag and money changed
+    void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
+
+    void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
     #endregion
 
     #region uiTogame

@@ -433,7 +433,7 @@ public partial class UIMsgReceive : MonoBehaviour
                     }
                     break;
              case StateCode.BUY_NPC_SHOP://商店
-                        Dictionary<object, InterMsg.InterGoods> shop = (Dictionary<object, InterMsg.InterGoods>)msg.param;
+                        object shop = msg.param;
                         if (shop != null)
                         {
                             OpenNpcShop(msg.param);

@@ -1,0 +1,92 @@
+// Stand-in for the game server's shops, lets the project's code run here: the 元宝 shop's pages
+// (VcoinShopList), buying (NpcBuy: the money spent on the server, the goods put in the bag) and the updates
+// of the bag and the money they send.
+using System.Collections.Generic;
+using InterMsg;
+
+namespace GameServer
+{
+	public partial class GameSession
+	{
+		// VcoinShopList(shop_id, flags): the page's goods, their item definitions first (the mall reads them)
+		[Request(MessageType.CM_VCOIN_SHOP_LIST)]
+		private void VcoinShopList(ByteArray msg)
+		{
+			int page = msg.readInt();
+			int flags = msg.readInt();
+			WorldShop shop = World.FindShop("", page);
+			GameServerHost.Log("VcoinShopList " + page + " flags " + flags + ": " + (shop == null ? "no such page" : shop.goods.Count + " goods"));
+			if (shop != null)
+				SendShop(MessageType.SM_VCOIN_SHOP_LIST, World.vcoinShopNpc, shop, "");
+		}
+
+		private void SendShop(MessageType id, uint npc, WorldShop shop, string text)
+		{
+			List<ByteArray> msgs = new List<ByteArray>();
+			HashSet<int> sent = new HashSet<int>();
+			foreach (WorldGoods g in shop.goods)
+			{
+				InterItemDef d = World.FindItemDef(g.type, null);
+				if (d != null && sent.Add(g.type))
+					msgs.Add(ItemDesp(d));
+			}
+			InterPayload p = Msg(id);
+			p.Uint(npc);
+			p.Int(shop.page);
+			p.String(text);
+			p.List(World.ToGoods(shop), p.Goods);
+			msgs.Add(p.Buffer);
+			Send(msgs.ToArray());
+		}
+
+		// NpcBuy(npc, page, pos, good_id, type_id, num): the price in the goods' money, the goods in the bag
+		[Request(MessageType.CM_NPC_BUY)]
+		private void NpcBuy(ByteArray msg)
+		{
+			uint npc = msg.readUnsignedInt();
+			int page = msg.readInt();
+			int pos = msg.readInt();
+			msg.readInt();	// good_id: the goods' place, as pos
+			int type = msg.readInt();
+			int num = msg.readInt();
+			WorldShop shop = npc == World.vcoinShopNpc ? World.FindShop("", page) : null;
+			WorldGoods g = shop == null || pos < 0 || pos >= shop.goods.Count ? null : shop.goods[pos];
+			string refused = null;
+			if (g == null || g.type != type || num < 1 || num > g.number)
+				refused = "no such goods";
+			else if (World.Money(mChar, g.priceType) < g.price * num)
+				refused = "not enough money";
+			else if (!World.BagFits(mChar, type, num))
+				refused = "the bag is full";
+			GameServerHost.Log("NpcBuy " + npc + " page " + page + " pos " + pos + " x" + num + ": " + (refused ?? "bought"));
+			if (refused != null)
+				return;
+			World.Spend(mChar, g.priceType, g.price * num);
+			List<ByteArray> msgs = new List<ByteArray>();
+			msgs.Add(MoneyUpdate());
+			foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, type, num))
+				msgs.Add(ItemAdd(added.Key, added.Value));
+			Send(msgs.ToArray());
+		}
+
+		// the main character's money as it is now
+		public ByteArray MoneyUpdate()
+		{
+			InterPayload p = Msg(MessageType.SM_MONEY_UPDATE);
+			p.Int(mChar.gold);
+			p.Int(mChar.goldBind);
+			p.Int(mChar.vcoin);
+			p.Int(mChar.vcoinBind);
+			return p.Buffer;
+		}
+
+		// an item of the bag as it is now; shown: the count gained (the chat's "获得" line), 0 silent
+		public ByteArray ItemAdd(WorldItem it, int shown)
+		{
+			InterPayload p = Msg(MessageType.SM_ITEM_ADD);
+			p.Item(World.ToItem(it));
+			p.Int(shown);
+			return p.Buffer;
+		}
+	}
+}
