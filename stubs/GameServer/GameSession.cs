@@ -277,6 +277,11 @@ namespace GameServer
 			msgs.Add(done.Buffer);
 			GameServerHost.Log("EnterGame \"" + name + "\": " + result);
 			Send(msgs.ToArray());
+			if (result == InterResult.SUCCESS)
+			{
+				lock (mHost.mWorld)
+					Send(MapMeets().ToArray());
+			}
 		}
 
 		private ByteArray ItemDesp(InterItemDef d)

@@ -42,6 +42,9 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
+			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
+			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -112,7 +115,7 @@ namespace Player
 			leftTop.powerSpriteList = new List<UISprite>();
 			for (int i = 0; i < 8; i++)
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
-			Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
+			RotaryContrillers rotary = Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
 			Add<ShortcutBarController>(Child(gameCon, "ShortcutBar"));
 			Add<UIJoystick>(Child(gameCon, "Joystick"));
 			Add<ExpControl>(Child(gameCon, "Exp"));
@@ -157,6 +160,14 @@ namespace Player
 			xml.mNpcTalkSound = npcTalk.gameObject;
 
 			for (int i = 0; i < sScripts.Count; i++)
+				FillLinks(sScripts[i]);
+			// the skill wheel's 14 buttons (SelectRotary sets them all); the big circle (12) is the attack button's
+			int linked = sScripts.Count;
+			while (rotary.ButtonTrans.Count < 14)
+				rotary.ButtonTrans.Add((RotaryButton)SceneObject(rotary, "ButtonTrans" + rotary.ButtonTrans.Count, typeof(RotaryButton), typeof(UIMsgReceive).Assembly, true));
+			AttactButton attackButton = Add<AttactButton>(rotary.AttackButton);
+			attackButton._rotaryButton = rotary.ButtonTrans[12];
+			for (int i = linked; i < sScripts.Count; i++)
 				FillLinks(sScripts[i]);
 			// the notice board's about / FAQ page: its title, and its text in a scroll view (the code reaches
 			// the page and the view through their parents)

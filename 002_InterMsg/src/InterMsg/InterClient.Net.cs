@@ -159,6 +159,15 @@ namespace InterMsg
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;
+				case (int)MessageType.SM_MAP_MEET:
+					netMapMeet(mMsg);
+					break;
+				case (int)MessageType.SM_MAP_BYE:
+					netMapBye(mMsg);
+					break;
+				case (int)MessageType.SM_USE_SKILL:
+					netUseSkill(mMsg);
+					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;

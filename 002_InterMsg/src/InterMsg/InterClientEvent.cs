@@ -22,6 +22,9 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action<uint> MAP_MEET;
+		public static event Action<uint> MAP_BYE;
+		public static event Action<Dictionary<object, object>> USE_SKILL;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -115,6 +118,24 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)
+		public static void Call_MAP_MEET(uint id)
+		{
+			MAP_MEET?.Invoke(id);
+		}
+
+		// an actor left: its id (already out of mMap.mGhosts)
+		public static void Call_MAP_BYE(uint id)
+		{
+			MAP_BYE?.Invoke(id);
+		}
+
+		// an actor strikes: "ownerid", "paramid" (uint), "skill", "x", "y" (int)
+		public static void Call_USE_SKILL(Dictionary<object, object> msg)
+		{
+			USE_SKILL?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -79,7 +79,8 @@ namespace InterMsg
 
 		public int mWing;
 
-		public int mMount;
+		// 坐骑, -1 没有
+		public int mMount = -1;
 
 		public int mEquipEffect;
 

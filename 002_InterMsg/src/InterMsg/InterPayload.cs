@@ -168,6 +168,29 @@ namespace InterMsg
 			});
 		}
 
+		// an actor of the map (InterMap.mGhosts): 500 npc, 501 player, 502 monster
+		public void Ghost(InterGhost g)
+		{
+			U(ref g.mID);
+			S(ref g.mName);
+			I(ref g.mType);
+			I(ref g.mX);
+			I(ref g.mY);
+			I(ref g.mDir);
+			I(ref g.mLevel);
+			I(ref g.mRebornLevel);
+			I(ref g.mHp);
+			I(ref g.mMaxHp);
+			I(ref g.mGhostJob);
+			I(ref g.mGhostGender);
+			I(ref g.mCloth);
+			I(ref g.mWeapon);
+			I(ref g.mWing);
+			I(ref g.mVip);
+			I(ref g.mDead);
+			S(ref g.mGuildName);
+		}
+
 		// an item of the bag (position 0..) or worn (negative position)
 		public void Item(InterItem it)
 		{

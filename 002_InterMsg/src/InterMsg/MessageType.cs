@@ -16,6 +16,7 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
+		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
 		CM_PLAYER_TALK = 13320,         // 0x3408
@@ -39,6 +40,9 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		// the map's actors (after SM_ENTER_GAME, and as they come and go)
+		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
+		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
@@ -46,6 +50,7 @@ namespace InterMsg
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
+		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 	}

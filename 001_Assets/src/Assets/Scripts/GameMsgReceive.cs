@@ -24,6 +24,7 @@ public class GameMsgReceive : MonoBehaviour
     public GameObject Res_ZhanShenTitle;
     public GameObject Res_ParalysisEffect;      // prefab with DisplayParalysis
     public GameObject Res_MountEffect;          // puff when a player gets on or off a mount
+    public GameObject Res_Player;               // prefab of the map's other actors (monsters, npcs, players)
 
     public GameObject Crit;                     // the last critical-hit text (DisplayObjectPlayer keeps one)
     public List<uint> MeetList = new List<uint>();  // ids of the ghosts met on this map
@@ -74,6 +75,11 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
+        InterClientEvent.MAP_MEET += OnMapMeet;
+        InterClientEvent.MAP_BYE += OnMapBye;
+        InterClientEvent.USE_SKILL += OnUseSkill;
+        InterClientEvent.INJURY += OnInjury;
+        InterClientEvent.DIE += OnDie;
     }
 
     void OnDestroy()
@@ -89,6 +95,11 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
+        InterClientEvent.MAP_MEET -= OnMapMeet;
+        InterClientEvent.MAP_BYE -= OnMapBye;
+        InterClientEvent.USE_SKILL -= OnUseSkill;
+        InterClientEvent.INJURY -= OnInjury;
+        InterClientEvent.DIE -= OnDie;
         if (sInstance == this)
             sInstance = null;
     }
@@ -146,6 +157,27 @@ public class GameMsgReceive : MonoBehaviour
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
     #endregion
 
+    #region inter to game
+    // the map's actors: run in Update (interTogame) on the main thread
+    void ToGame(int code, object param)
+    {
+        Msgparam msg = new Msgparam(code);
+        msg.param = param;
+        lock (mToGame)
+            mToGame.Enqueue(msg);
+    }
+
+    void OnMapMeet(uint id) { ToGame(InterRecEvent.MAP_MEET, id); }
+
+    void OnMapBye(uint id) { ToGame(InterRecEvent.MAP_BYE, id); }
+
+    void OnUseSkill(Dictionary<object, object> skill) { ToGame(InterRecEvent.PLAYER_ATTACK, skill); }
+
+    void OnInjury(Dictionary<object, object> injury) { ToGame(InterRecEvent.HPMP_CHANGE, injury); }
+
+    void OnDie(Dictionary<object, object> die) { ToGame(InterRecEvent.PLAYER_DIE, die); }
+    #endregion
+
     #region uiTogame
     public void uiTogame(object obj)
     {
@@ -184,6 +216,21 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.MAP_ENTER:       // the map and the main character are in Global.mInterClient
                 EnterMap();
                 break;
+            case InterRecEvent.MAP_MEET:        // param: id of an actor in mMap.mGhosts
+                MeetGhost((uint)param.param);
+                break;
+            case InterRecEvent.MAP_BYE:         // param: id of the actor that left
+                ByeGhost((uint)param.param);
+                break;
+            case InterRecEvent.PLAYER_ATTACK:   // "ownerid", "skill", "x", "y", "paramid"
+                Strike((Dictionary<object, object>)param.param);
+                break;
+            case InterRecEvent.HPMP_CHANGE:     // "srcid", "newhp", "change"
+                Injury((Dictionary<object, object>)param.param);
+                break;
+            case InterRecEvent.PLAYER_DIE:      // "srcid"
+                Die((Dictionary<object, object>)param.param);
+                break;
         }
     }
 
@@ -215,6 +262,128 @@ public class GameMsgReceive : MonoBehaviour
         DisplayMap.entermap(Global.mInterClient.mMap.mMapFile, 0, 0, mLoaderMaster, me.mX, me.mY);
         mUIMsgRec._LoginController.InGame();
         mUIMsgRec._DisplayGround._LeftTopController.start();
+        mUIMsgRec.Rotary.Init();
+        MeetList.Clear();
+        List<uint> ids = new List<uint>();
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            foreach (InterGhost g in Global.mInterClient.mMap.mGhosts.Values)
+                ids.Add(g.mID);
+        }
+        foreach (uint id in ids)
+            MeetGhost(id);
+    }
+
+    DisplayObjectPlayer FindPlayer(uint id)
+    {
+        if (DisplayMap.mLayerMid == null)
+            return null;
+        return DisplayMap.mLayerMid.find_object(id) as DisplayObjectPlayer;
+    }
+
+    // an actor of mMap.mGhosts on the map: made from the actors' prefab the first time, then kept up to date
+    void MeetGhost(uint id)
+    {
+        InterGhost g;
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            if (!Global.mInterClient.mMap.mGhosts.TryGetValue(id.ToString(), out g))
+                return;
+        }
+        if (DisplayMap.mLayerMid == null || DisplayMap.mTarget == null || id == DisplayMap.mTarget.mParam)
+            return;
+        DisplayObjectPlayer obj = FindPlayer(id);
+        if (obj == null)
+        {
+            if (Res_Player == null)
+                Res_Player = Resources.Load("GameController/Player/Player", typeof(GameObject)) as GameObject;
+            GameObject go = Instantiate(Res_Player) as GameObject;
+            go.name = id.ToString();
+            go.transform.parent = transform;
+            go.transform.localScale = Vector3.one;
+            obj = go.GetComponent<DisplayObjectPlayer>();
+        }
+        obj.mIsMain = 0;
+        obj.mObjectType = g.mType;
+        obj.mParam = g.mID;
+        obj.mID = g.mID;
+        obj.mLevel = g.mLevel;
+        obj.mRebornLevel = g.mRebornLevel;
+        obj.mGender = g.mGhostGender;
+        obj.mGhostJob = g.mGhostJob;
+        obj._gameMsgReceive = this;
+        obj.set_owner(DisplayMap.mLayerMid);
+        obj.Dress(0, g.mCloth);
+        obj.Dress(1, g.mWeapon);
+        obj.Dress(2, g.mWing);
+        obj.set_position(g.mX, g.mY);
+        obj.mPlayer.Direction = g.mDir;
+        DisplayMap.mLayerMid.add_object(obj);
+        DisplayMap.SetGhostName(g, obj);
+        obj.SetHP(g.mHp, g.mMaxHp);
+        if (g.mDead == 1)
+            obj.die();
+        if (!MeetList.Contains(id))
+            MeetList.Add(id);
+    }
+
+    void ByeGhost(uint id)
+    {
+        MeetList.Remove(id);
+        DisplayObjectPlayer obj = FindPlayer(id);
+        if (obj == null || obj.mIsMain == 1)
+            return;
+        if (DisplayMap.mTarget != null && DisplayMap.mTarget.AttackTarget == obj)
+            DisplayMap.mTarget.AttackTarget = null;
+        DisplayMap.mLayerMid.remove_object(obj);
+        obj.DestroyTheEnd(true);
+    }
+
+    // the owner turns to where he strikes and plays the skill: a blow (near skills) or a spell
+    void Strike(Dictionary<object, object> skill)
+    {
+        DisplayObjectPlayer owner = FindPlayer((uint)skill["ownerid"]);
+        if (owner == null)
+            return;
+        Eff eff = new Eff();
+        eff.skill_type = (int)skill["skill"];
+        eff.paramX = (int)skill["x"];
+        eff.paramY = (int)skill["y"];
+        eff.paramID = (uint)skill["paramid"];
+        eff.ownerID = owner.mParam;
+        DisplayPixesObject target = DisplayMap.mLayerMid.find_object(eff.paramID);
+        if (target != null && target != owner)
+        {
+            eff.paramX = target.mLogicPositionX;
+            eff.paramY = target.mLogicPositionY;
+        }
+        if (eff.paramX != owner.mLogicPositionX || eff.paramY != owner.mLogicPositionY)
+            owner.mPlayer.Direction = ToolsDirHelper.Diff2Dir(eff.paramX - owner.mLogicPositionX, eff.paramY - owner.mLogicPositionY);
+        if (InterSkill.IsNearSkill(eff.skill_type))
+            owner.attack(eff);
+        else
+            owner.magic(eff);
+    }
+
+    // the hit's number rises over the actor, its HP bar follows
+    void Injury(Dictionary<object, object> injury)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)injury["srcid"]);
+        if (obj == null)
+            return;
+        int hp = (int)injury["newhp"];
+        obj.Add_Injury((int)injury["change"], 0, false);
+        obj.SetHP(hp < 0 ? 0 : hp, obj.mMaxHp);
+        obj.injury();
+    }
+
+    void Die(Dictionary<object, object> die)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)die["srcid"]);
+        if (obj == null)
+            return;
+        obj.SetHP(0, obj.mMaxHp);
+        obj.die();
     }
 
     void StartMoFaDun(uint id)

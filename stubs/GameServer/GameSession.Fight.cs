@@ -1,0 +1,120 @@
+// Stand-in for the game server, lets the project's code run here: the actors of the map shown to a player,
+// and fighting (UseSkill): a hit by the plain rule, the injury and the death sent to the map's players, the
+// dead monster's body going and the monster coming back after its respawn time.
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using InterMsg;
+
+namespace GameServer
+{
+	public partial class GameSession
+	{
+		private const int HIT_DELAY = 100;		// ms from the blow to its number (SM_INJURY / SM_DIE delay)
+		private const int BODY_TIME = 2000;		// ms a dead monster's body stays
+
+		// the living actors of the character's map, each as an SM_MAP_MEET
+		private List<ByteArray> MapMeets()
+		{
+			List<ByteArray> msgs = new List<ByteArray>();
+			WorldMap map = World.FindMap(mChar.map);
+			if (map == null)
+				return msgs;
+			foreach (WorldMonster m in map.monsters)
+			{
+				if (!m.dead)
+					msgs.Add(Meet(World.ToGhost(m)));
+			}
+			return msgs;
+		}
+
+		private static ByteArray Meet(InterGhost g)
+		{
+			InterPayload p = Msg(MessageType.SM_MAP_MEET);
+			p.Ghost(g);
+			return p.Buffer;
+		}
+
+		private static ByteArray Bye(uint id)
+		{
+			ByteArray ba = InterClient.BuildBA((int)MessageType.SM_MAP_BYE);
+			ba.writeUnsignedInt(id);
+			return ba;
+		}
+
+		// to every player on the map (this one too)
+		private void ToMap(string map, params ByteArray[] msgs)
+		{
+			foreach (GameSession s in mHost.InGame())
+			{
+				if (s.mChar != null && s.mChar.map == map)
+					s.Send(msgs);
+			}
+		}
+
+		// later, under the world's lock
+		private void Later(int ms, System.Action job)
+		{
+			Task.Delay(ms).ContinueWith(t =>
+			{
+				lock (mHost.mWorld)
+					job();
+			});
+		}
+
+		// UseSkill(skill, x, y, target ...): the normal attack (100) or a learned skill on a monster; without a
+		// monster for target, the one next to the character is hit
+		[Request(MessageType.CM_USE_SKILL)]
+		private void UseSkill(ByteArray msg)
+		{
+			int skill = msg.readInt();
+			int x = msg.readInt();
+			int y = msg.readInt();
+			uint target = msg.readUnsignedInt();
+			if (skill != 100 && !mChar.skills.Exists(s => s.type == skill))
+			{
+				GameServerHost.Log("UseSkill " + skill + ": not learned");
+				return;
+			}
+			WorldMap map = World.FindMap(mChar.map);
+			WorldMonster m = map == null ? null : map.FindMonster(target);
+			if (m == null && map != null)
+				m = map.monsters.Find(n => !n.dead && System.Math.Abs(n.x - mChar.x) <= 1 && System.Math.Abs(n.y - mChar.y) <= 1);
+			if (m == null || m.dead)
+			{
+				GameServerHost.Log("UseSkill " + skill + ": no target");
+				return;
+			}
+			int hit = World.Hit(mChar.dc, m.defence);
+			m.damage += hit;
+			GameServerHost.Log("UseSkill " + skill + " on " + m.name + " " + m.id + ": -" + hit + ", " + m.Hp + " left");
+			InterPayload strike = Msg(MessageType.SM_USE_SKILL);
+			strike.Uint(mChar.id);
+			strike.Int(skill);
+			strike.Int(m.x);
+			strike.Int(m.y);
+			strike.Uint(m.id);
+			InterPayload injury = Msg(MessageType.SM_INJURY);
+			injury.Uint(m.id);
+			injury.Int(m.Hp);
+			injury.Int(-hit);
+			injury.Int(HIT_DELAY);
+			if (m.Hp > 0)
+			{
+				ToMap(map.id, strike.Buffer, injury.Buffer);
+				return;
+			}
+			m.dead = true;
+			InterPayload die = Msg(MessageType.SM_DIE);
+			die.Uint(m.id);
+			die.Int(HIT_DELAY);
+			ToMap(map.id, strike.Buffer, injury.Buffer, die.Buffer);
+			Later(BODY_TIME, () => ToMap(map.id, Bye(m.id)));
+			Later(m.respawn * 1000, () =>
+			{
+				m.dead = false;
+				m.damage = 0;
+				ToMap(map.id, Meet(World.ToGhost(m)));
+			});
+		}
+	}
+}

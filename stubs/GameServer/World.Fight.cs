@@ -1,0 +1,61 @@
+// Stand-in for the game server's world, lets the project's code run here: the monsters of the maps and the
+// plain rule of a hit (the attacker's attack less the target's defence, at least 1).
+using System;
+using System.Collections.Generic;
+using InterMsg;
+
+namespace GameServer
+{
+	public partial class World
+	{
+		public const int TYPE_PLAYER = 501, TYPE_MONSTER = 502;
+
+		public static int Hit(int attack, int defence)
+		{
+			return Math.Max(1, attack - defence);
+		}
+
+		public InterGhost ToGhost(WorldMonster m)
+		{
+			InterGhost g = new InterGhost();
+			g.mID = m.id;
+			g.mName = m.name;
+			g.mType = TYPE_MONSTER;
+			g.mX = m.x;
+			g.mY = m.y;
+			g.mDir = m.dir;
+			g.mLevel = m.level;
+			g.mHp = m.Hp;
+			g.mMaxHp = m.hp;
+			g.mCloth = m.look;
+			g.mDead = m.dead ? 1 : 0;
+			return g;
+		}
+	}
+
+	public partial class WorldMap
+	{
+		public List<WorldMonster> monsters = new List<WorldMonster>();
+
+		public WorldMonster FindMonster(uint id)
+		{
+			return monsters.Find(m => m.id == id);
+		}
+	}
+
+	// a monster of a map: hp is its full HP; damage what it lost since it (re)appeared
+	public class WorldMonster
+	{
+		public uint id;
+		public string name = "";
+		public int level, hp, attack, defence, x, y, dir, look;
+		public int respawn = 10;		// seconds from its death to its coming back
+		public int damage;
+		public bool dead;
+
+		public int Hp
+		{
+			get { return Math.Max(0, hp - damage); }
+		}
+	}
+}
