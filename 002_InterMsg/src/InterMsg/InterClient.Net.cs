@@ -171,6 +171,15 @@ namespace InterMsg
 				case (int)MessageType.SM_NPC_SHOP:
 					netNpcShop(mMsg);
 					break;
+				case (int)MessageType.SM_MAP_MEET:
+					netMapMeet(mMsg);
+					break;
+				case (int)MessageType.SM_MAP_BYE:
+					netMapBye(mMsg);
+					break;
+				case (int)MessageType.SM_USE_SKILL:
+					netUseSkill(mMsg);
+					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;

@@ -25,6 +25,9 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
+		public static event Action<uint> MAP_MEET;
+		public static event Action<uint> MAP_BYE;
+		public static event Action<Dictionary<object, object>> USE_SKILL;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -137,6 +140,24 @@ namespace InterMsg
 		public static void Call_MONEY_UPDATE(Dictionary<object, object> msg)
 		{
 			MONEY_UPDATE?.Invoke(msg);
+		}
+
+		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)
+		public static void Call_MAP_MEET(uint id)
+		{
+			MAP_MEET?.Invoke(id);
+		}
+
+		// an actor left: its id (already out of mMap.mGhosts)
+		public static void Call_MAP_BYE(uint id)
+		{
+			MAP_BYE?.Invoke(id);
+		}
+
+		// an actor strikes: "ownerid", "paramid" (uint), "skill", "x", "y" (int)
+		public static void Call_USE_SKILL(Dictionary<object, object> msg)
+		{
+			USE_SKILL?.Invoke(msg);
 		}
 
 		public static void debug(string msg)
