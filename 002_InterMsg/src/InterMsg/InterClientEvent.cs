@@ -142,6 +142,8 @@ namespace InterMsg
 		public static void Call_SYSTEM_MSG(Dictionary<object, object> msg)
 		{
 			SYSTEM_MSG?.Invoke(msg);
+		}
+
 		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
 		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
 		{
