@@ -18,7 +18,7 @@ namespace GameServer
 			int count = msg.readInt();
 			WorldItem it = mChar.ItemAt(pos);
 			InterItemDef d = it == null || it.type != type_id ? null : World.FindItemDef(it.type, null);
-			if (d == null || pos < World.BAG_FIRST || pos >= World.BAG_FIRST + World.BagSize(mChar))
+			if (d == null || pos < World.BAG_FIRST || pos >= World.BAG_FIRST + World.bagSize)
 			{
 				GameServerHost.Log("BagUseItem " + pos + " " + type_id + ": no such item");
 				return;
@@ -75,7 +75,7 @@ namespace GameServer
 		{
 			int pos = msg.readInt();
 			WorldItem it = mChar.ItemAt(pos);
-			int to = World.FreeSlot(mChar, World.BAG_FIRST, World.BagSize(mChar));
+			int to = World.FreeSlot(mChar, World.BAG_FIRST, World.bagSize);
 			if (it == null || pos >= 0 || to < 0)
 			{
 				GameServerHost.Log("UndressItem " + pos + ": refused");
@@ -149,7 +149,7 @@ namespace GameServer
 			int pos = msg.readInt();
 			int count = msg.readInt();
 			WorldItem it = mChar.ItemAt(pos);
-			int to = World.FreeSlot(mChar, World.BAG_FIRST, World.BagSize(mChar));
+			int to = World.FreeSlot(mChar, World.BAG_FIRST, World.bagSize);
 			if (it == null || count < 1 || count >= it.count || to < 0)
 			{
 				GameServerHost.Log("DivideItem " + pos + " " + count + ": refused");
@@ -183,17 +183,13 @@ namespace GameServer
 		private ByteArray ItemMsg(int pos, int show_flags)
 		{
 			WorldItem it = mChar.ItemAt(pos);
-			InterPayload p;
 			if (it == null)
 			{
-				p = Msg(MessageType.SM_ITEM_REMOVE);
+				InterPayload p = Msg(MessageType.SM_ITEM_REMOVE);
 				p.Int(pos);
 				return p.Buffer;
 			}
-			p = Msg(MessageType.SM_ITEM_ADD);
-			p.Item(World.ToItem(it));
-			p.Int(show_flags);
-			return p.Buffer;
+			return ItemAdd(it, show_flags);
 		}
 
 		private ByteArray HpMp()
@@ -203,16 +199,6 @@ namespace GameServer
 			p.Int(mChar.maxHp);
 			p.Int(mChar.mp);
 			p.Int(mChar.maxMp);
-			return p.Buffer;
-		}
-
-		private ByteArray Money()
-		{
-			InterPayload p = Msg(MessageType.SM_MONEY_UPDATE);
-			p.Int(mChar.gold);
-			p.Int(mChar.goldBind);
-			p.Int(mChar.vcoin);
-			p.Int(mChar.vcoinBind);
 			return p.Buffer;
 		}
 	}

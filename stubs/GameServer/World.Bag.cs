@@ -7,7 +7,7 @@ namespace GameServer
 {
 	public partial class World
 	{
-		public const int BAG_FIRST = 0, BAG_SIZE = 50;			// Equip.MaxEquipNum
+		public const int BAG_FIRST = 0;							// .. bagSize - 1
 		public const int DEPOT_FIRST = 1000, DEPOT_SIZE = 48;	// Equip.PutToDepot: 1000 .. 1048 + the bought slots
 		public const int TREASURE_FIRST = 2000, TREASURE_SIZE = 100;
 
@@ -20,20 +20,15 @@ namespace GameServer
 			return -1;
 		}
 
-		public static int BagSize(WorldCharacter c)
-		{
-			return BAG_SIZE;
-		}
-
 		public static int DepotSize(WorldCharacter c)
 		{
 			return DEPOT_SIZE + c.depotSlotAdd;
 		}
 
 		// the store a position belongs to: its first position and size (size 0: no store)
-		public static int Store(WorldCharacter c, int pos, out int size)
+		public int Store(WorldCharacter c, int pos, out int size)
 		{
-			if (pos >= BAG_FIRST && pos < BAG_FIRST + BagSize(c)) { size = BagSize(c); return BAG_FIRST; }
+			if (pos >= BAG_FIRST && pos < BAG_FIRST + bagSize) { size = bagSize; return BAG_FIRST; }
 			if (pos >= DEPOT_FIRST && pos < DEPOT_FIRST + DepotSize(c)) { size = DepotSize(c); return DEPOT_FIRST; }
 			if (pos >= TREASURE_FIRST && pos < TREASURE_FIRST + TREASURE_SIZE) { size = TREASURE_SIZE; return TREASURE_FIRST; }
 			size = 0;

@@ -22,6 +22,15 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action<int, Dictionary<object, object>> CHAT;
+		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
+		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
+		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
+		public static event Action<Dictionary<string, int>> ITEM_ADD;
+		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
+		public static event Action<uint> MAP_MEET;
+		public static event Action<uint> MAP_BYE;
+		public static event Action<Dictionary<object, object>> USE_SKILL;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -115,6 +124,61 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
+		public static void Call_CHAT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT?.Invoke(channel, msg);
+		}
+
+		// the main character's own chat line back from the server: "msg" (private: and "targetname")
+		public static void Call_CHAT_SENT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT_SENT?.Invoke(channel, msg);
+		}
+
+		// a system message: "msg" (string), "lv", "flags" (int: where and how it shows)
+		public static void Call_SYSTEM_MSG(Dictionary<object, object> msg)
+		{
+			SYSTEM_MSG?.Invoke(msg);
+		}
+
+		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
+		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
+		{
+			BUY_NPC_SHOP?.Invoke(msg);
+		}
+
+		// an item of the main character's bag changed: "position", "show_flags" (the count gained)
+		public static void Call_ITEM_ADD(Dictionary<string, int> msg)
+		{
+			ITEM_ADD?.Invoke(msg);
+		}
+
+		// the main character's money changed: "gm_change", "gmb_change", "vc_change", "vcb_change",
+		// "consign_gm_change", "consign_vc_change"
+		public static void Call_MONEY_UPDATE(Dictionary<object, object> msg)
+		{
+			MONEY_UPDATE?.Invoke(msg);
+		}
+
+		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)
+		public static void Call_MAP_MEET(uint id)
+		{
+			MAP_MEET?.Invoke(id);
+		}
+
+		// an actor left: its id (already out of mMap.mGhosts)
+		public static void Call_MAP_BYE(uint id)
+		{
+			MAP_BYE?.Invoke(id);
+		}
+
+		// an actor strikes: "ownerid", "paramid" (uint), "skill", "x", "y" (int)
+		public static void Call_USE_SKILL(Dictionary<object, object> msg)
+		{
+			USE_SKILL?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.InGame
 {
 	// The bag (Equip in its modes), item tips, using and wearing items, the depots, selling, the character panel.
-	// 战神无双's bag: 0 金创药 x12, 1 魔法药 x6, 2 铁手镯, 3 木剑, 4 炼狱 (level 40); worn 青铜剑 (-4), 轻型盔甲 (-6).
+	// 战神无双's bag: 0 金创药 x12, 1 魔法药 x6, 2 铁手镯, 10 木剑, 11 炼狱 (level 40); worn 青铜剑 (-4), 轻型盔甲 (-6).
 	[Collection("InterClientEvent")]
 	public class BagTests : InGameTest
 	{
@@ -17,8 +17,6 @@ namespace Game.Tests.InGame
 
 		void OpenBag()
 		{
-			// until the HUD's shortcut buttons carry their keys (issue 8)
-			GameObject.Find(GAME_CON + "ShortcutBar").transform.Find("Items/Equip").GetComponent<ShortcutSendMsg>().mKey = "Equip";
 			Type("click " + GAME_CON + "ShortcutBar/Items/Equip");
 			Until(() => Shown(SLOTS + "Item0"), "the bag");
 			mConsole.Frames(2);
@@ -53,7 +51,7 @@ namespace Game.Tests.InGame
 			Assert.Equal("12", Text(Slot(0) + "/TheLabel"));
 			Assert.Equal("6", Text(Slot(1) + "/TheLabel"));
 			Assert.False(Shown(Slot(2) + "/TheLabel"));
-			Assert.NotNull(Slot(4));
+			Assert.NotNull(Slot(11));
 			Assert.Equal("52300", Text(BAG + "/CoinLabel"));
 			Assert.Equal("88", Text(BAG + "/IngotLabel"));
 		}
@@ -75,10 +73,10 @@ namespace Game.Tests.InGame
 		{
 			EnterGame();
 			OpenBag();
-			Use(3, "EquipButton");
+			Use(10, "EquipButton");
 			Until(() => Me.ItemAt(-4).type == 20001, "the sword worn");
-			Assert.Equal(20002, Me.ItemAt(3).type);
-			Until(() => Slot(3) != null && GameObject.Find(Slot(3)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
+			Assert.Equal(20002, Me.ItemAt(10).type);
+			Until(() => Slot(10) != null && GameObject.Find(Slot(10)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
 		}
 	}
 }
