@@ -14,7 +14,7 @@ namespace GameServer
 			call.Name = InterFrame.ReadRequestString(msg);
 			call.Map = InterFrame.ReadRequestString(msg);
 			call.Param = InterFrame.ReadRequestString(msg);
-			GameScripts.Run(call);
+			GameScripts.Run(call);	// no such script: no answer (the asking panel waits for nothing)
 		}
 
 		// ServerScript(param): param names the script
@@ -23,7 +23,23 @@ namespace GameServer
 		{
 			ScriptCall call = new ScriptCall { Session = this };
 			call.Name = InterFrame.ReadRequestString(msg);
-			GameScripts.Run(call);
+			GameScripts.Run(call);	// no such script: no answer (the asking panel waits for nothing)
+		}
+
+		// NpcTalk(npc id, param): the npc of the character's map answers (its script or dialog)
+		[Request(MessageType.CM_NPC_TALK)]
+		private void NpcTalk(ByteArray msg)
+		{
+			uint id = msg.readUnsignedInt();
+			string param = InterFrame.ReadRequestString(msg);
+			WorldNpc npc = World.FindNpc(World.FindMap(mChar.map), id);
+			if (npc == null)
+			{
+				GameServerHost.Log("NpcTalk " + id + " (" + param + "): no such npc here");
+				return;
+			}
+			ScriptCall call = new ScriptCall { Session = this, Name = npc.name, Map = mChar.map, Param = param, NpcId = id };
+			GameScripts.NpcTalk(call);
 		}
 	}
 }

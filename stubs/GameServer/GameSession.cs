@@ -255,9 +255,21 @@ namespace GameServer
 					p = Msg(MessageType.SM_MAP_ENTER);
 					p.Map(w.ToMap(map));
 					msgs.Add(p.Buffer);
+					foreach (WorldNpc n in map.npcs)
+					{
+						p = Msg(MessageType.SM_MAP_MEET);
+						p.Ghost(w.ToGhost(n));
+						msgs.Add(p.Buffer);
+					}
 					p = Msg(MessageType.SM_ITEM_LIST);
 					p.List(c.items.ConvertAll(w.ToItem), p.Item);
 					msgs.Add(p.Buffer);
+					foreach (WorldTask t in c.tasks)
+					{
+						p = Msg(MessageType.SM_TASK);
+						p.Task(w.ToTask(t));
+						msgs.Add(p.Buffer);
+					}
 					p = Msg(MessageType.SM_SKILL_LIST);
 					p.Count(c.skills.Count);
 					foreach (WorldSkill s in c.skills)

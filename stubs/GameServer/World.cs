@@ -277,6 +277,7 @@ namespace GameServer
 
 	public class WorldNpc
 	{
+		public uint id;
 		public string name = "";
 		public int x, y;
 	}

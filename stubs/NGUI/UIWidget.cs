@@ -46,6 +46,8 @@ public class UIWidget : MonoBehaviour
 
 	public Vector2 localSize { get { return new Vector2(width, height); } }
 
+	public Vector2 pivotOffset { get { return PivotOffset(mPivot); } }
+
 	// the pivot as fractions of the size: x 0 left .. 1 right, y 0 bottom .. 1 top
 	internal static Vector2 PivotOffset(Pivot p)
 	{

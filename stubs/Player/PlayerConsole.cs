@@ -2,6 +2,7 @@
 // Runs frames at a steady pace (Fps frames a second of wall clock, so that network replies, timers and
 // the game's own real-time checks keep step with the game clock) and takes typed lines:
 //   click PATH               a tap as NGUI makes it: OnPress(true), OnPress(false), OnClick
+//   click PATH LINK          a tap on the text of a label's link ([url=LINK]...[/url]): the touch is there
 //   send PATH METHOD [ARG]   SendMessage (ARG converted to the method's parameter; a path for an object)
 //   type PATH TEXT           UIInput: value = TEXT, then Submit (Enter)
 //   frames N                 lets N frames run before the next line
@@ -146,13 +147,47 @@ namespace Player
 		}
 
 		// what NGUI's camera sends to the touched object
-		void Click(string path)
+		void Click(string line)
 		{
-			GameObject go = Find(path);
+			string rest = line, path = line;
+			GameObject go = GameObject.Find(path);
+			if (go == null)
+			{
+				path = Take(ref rest);
+				go = Find(path);
+			}
+			else
+				rest = "";
 			if (go == null) return;
+			if (rest.Length > 0 && !TouchLink(go, rest))
+			{
+				mOutput.WriteLine("no link " + rest + " in the text of " + path);
+				return;
+			}
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(go, "OnClick", null);
+		}
+
+		// the touch falls on the link's text in the label: a point (scanned line by line over the printed
+		// text) where the label finds that link
+		static bool TouchLink(GameObject go, string link)
+		{
+			UILabel label = go.GetComponent<UILabel>();
+			if (label == null) return false;
+			float step = Mathf.Max(label.fontSize / 2, 1);
+			float left = -label.pivotOffset.x * label.width, top = (1f - label.pivotOffset.y) * label.height;
+			for (float ty = step / 2; ty < step * 400; ty += step)
+				for (float tx = 0; tx < Mathf.Max(label.width, 4000); tx += step / 2)
+				{
+					Vector3 world = label.transform.TransformPoint(new Vector3(left + tx, top - ty, 0f));
+					if (label.GetUrlAtPosition(world) == link)
+					{
+						UICamera.lastWorldPosition = world;
+						return true;
+					}
+				}
+			return false;
 		}
 
 		void Send(string rest)

@@ -163,6 +163,12 @@ namespace Player
 			Transform aboutPage = Child(loginController.BullentinPanel, "AboutFAQ").transform;
 			loginController.AboutandFAQTitle.transform.parent = aboutPage;
 			loginController.AboutandFAQDesp.transform.parent = Child(aboutPage.gameObject, "AboutFAQView").transform;
+			// the left panel shows the task tab (its tab's "an1": chosen)
+			xml.TaskButtonBG.spriteName = "an1";
+			// the dialog's text: a tap on a link answers the npc
+			UIButtonMessage link = dialog.ListLabel.gameObject.AddComponent<UIButtonMessage>();
+			link.target = dialog.gameObject;
+			link.functionName = "OnDescLabelClick";
 			// hidden in the scene until the code shows them: the login tips and the notice board
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);

@@ -156,6 +156,12 @@ namespace InterMsg
 				case (int)MessageType.SM_PLAYER_TALK:
 					netPlayerTalk(mMsg);
 					break;
+				case (int)MessageType.SM_MAP_MEET:
+					netMapMeet(mMsg);
+					break;
+				case (int)MessageType.SM_TASK:
+					netTask(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;

@@ -25,6 +25,7 @@ namespace InterMsg
 			d["title"] = p.String(null);
 			d["talkid"] = p.Int(0);
 			d["msg"] = p.String(null);
+			d["srcid"] = 0u;	// no npc says it (the toast's setData reads it)
 			InterClientEvent.Call_ICON(d);
 		}
 

@@ -22,6 +22,8 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action<uint> MAP_MEET;
+		public static event Action<InterTask> TASK;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -115,6 +117,18 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// the ghost of this id is in mMap.mGhosts (come in sight)
+		public static void Call_MAP_MEET(uint id)
+		{
+			MAP_MEET?.Invoke(id);
+		}
+
+		// a task of the list came, changed or (empty mShortDesp) went
+		public static void Call_TASK(InterTask task)
+		{
+			TASK?.Invoke(task);
 		}
 
 		public static void debug(string msg)

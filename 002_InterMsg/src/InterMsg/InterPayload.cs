@@ -255,5 +255,34 @@ namespace InterMsg
 			I(ref d.mAntiPoison);
 			I(ref d.mComatEffectiveness);
 		}
+
+		// one on the map (npc 500, player 501, monster ...)
+		public void Ghost(InterGhost g)
+		{
+			U(ref g.mID);
+			S(ref g.mName);
+			I(ref g.mType);
+			I(ref g.mX);
+			I(ref g.mY);
+			I(ref g.mDir);
+			I(ref g.mLevel);
+			I(ref g.mHp);
+			I(ref g.mMaxHp);
+			I(ref g.mCloth);
+			I(ref g.mWeapon);
+		}
+
+		// a task of the task list: mShortDesp is the tracker's text (links as [url=event:...])
+		public void Task(InterTask t)
+		{
+			I(ref t.mTaskID);
+			S(ref t.mName);
+			S(ref t.mShortDesp);
+			I(ref t.mState);
+			I(ref t.mParam_1);
+			I(ref t.mParam_2);
+			I(ref t.mParam_3);
+			I(ref t.mParam_4);
+		}
 	}
 }

@@ -39,10 +39,12 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		SM_MAP_MEET = 12358,            // InterPayload.Ghost: one on the map comes in sight (npcs when entering the map)
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
+		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)

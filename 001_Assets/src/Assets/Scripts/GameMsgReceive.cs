@@ -24,6 +24,7 @@ public class GameMsgReceive : MonoBehaviour
     public GameObject Res_ZhanShenTitle;
     public GameObject Res_ParalysisEffect;      // prefab with DisplayParalysis
     public GameObject Res_MountEffect;          // puff when a player gets on or off a mount
+    public GameObject Res_Ghost;                // prefab of the others on the map (DisplayObjectPlayer)
 
     public GameObject Crit;                     // the last critical-hit text (DisplayObjectPlayer keeps one)
     public List<uint> MeetList = new List<uint>();  // ids of the ghosts met on this map
@@ -33,6 +34,7 @@ public class GameMsgReceive : MonoBehaviour
     public string LastFindNpcName = string.Empty;
     public uint LastFindNpcID = 0;
     public DisplayObjectPlayer mTalkNpc;
+    const int NPC_TALK_RANGE = 3;               // cells from the npc where the talk starts
 
     public static string ZhanShenName = string.Empty;  // the war god (战神) and his title
     public static uint ZhanShenID = 0;
@@ -74,6 +76,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
+        InterClientEvent.TASK += OnTask;
+        InterClientEvent.MAP_MEET += OnMapMeet;
+        InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
     }
 
     void OnDestroy()
@@ -89,6 +94,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
+        InterClientEvent.TASK -= OnTask;
+        InterClientEvent.MAP_MEET -= OnMapMeet;
+        InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         if (sInstance == this)
             sInstance = null;
     }
@@ -144,6 +152,22 @@ public class GameMsgReceive : MonoBehaviour
     void OnIcon(Dictionary<object, object> talk) { ToUI(StateCode.ICON, talk); }
 
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
+
+    // a task of the list: the task tracker (InsertTask)
+    void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
+
+    // game jobs: run in Update
+    void ToGame(int code, object param)
+    {
+        Msgparam msg = new Msgparam(code);
+        msg.param = param;
+        lock (mToGame)
+            mToGame.Enqueue(msg);
+    }
+
+    void OnMapMeet(uint id) { ToGame(InterRecEvent.MAP_MEET, id); }
+
+    void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
     #endregion
 
     #region uiTogame
@@ -184,6 +208,13 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.MAP_ENTER:       // the map and the main character are in Global.mInterClient
                 EnterMap();
                 break;
+            case InterRecEvent.MAP_MEET:        // param: id of a ghost in mMap.mGhosts
+                MeetGhost((uint)param.param);
+                break;
+            case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack
+                if (!(bool)param.param)
+                    TalkToFoundNpc();
+                break;
         }
     }
 
@@ -215,6 +246,80 @@ public class GameMsgReceive : MonoBehaviour
         DisplayMap.entermap(Global.mInterClient.mMap.mMapFile, 0, 0, mLoaderMaster, me.mX, me.mY);
         mUIMsgRec._LoginController.InGame();
         mUIMsgRec._DisplayGround._LeftTopController.start();
+        List<uint> ids = new List<uint>();
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            foreach (InterGhost g in Global.mInterClient.mMap.mGhosts.Values)
+                ids.Add(g.mID);
+        }
+        foreach (uint id in ids)
+            MeetGhost(id);
+    }
+
+    // the ghost of this id shows on the map (the ones met before the map is entered show with it)
+    void MeetGhost(uint id)
+    {
+        if (DisplayMap.mLayerMid == null || DisplayMap.mTarget == null || id == DisplayMap.mTarget.mParam)
+            return;
+        InterGhost g;
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            if (!Global.mInterClient.mMap.mGhosts.TryGetValue(id.ToString(), out g))
+                return;
+        }
+        DisplayObjectPlayer obj = DisplayMap.mLayerMid.find_object(id) as DisplayObjectPlayer;
+        if (obj == null)
+        {
+            GameObject res = Res_Ghost;
+            if (res == null)
+                res = Resources.Load("GameController/Player/Ghost", typeof(GameObject)) as GameObject;
+            obj = (Instantiate(res) as GameObject).GetComponent<DisplayObjectPlayer>();
+            obj.transform.parent = transform;
+            obj.transform.localScale = Vector3.one;
+            obj.mObjectType = g.mType;
+            obj.mParam = g.mID;
+            obj.set_owner(DisplayMap.mLayerMid);
+            DisplayMap.mLayerMid.add_object(obj);
+        }
+        obj.mLevel = g.mLevel;
+        obj.SetHP(g.mHp, g.mMaxHp);
+        obj.SetName(g.mName, 0xffffff, false);
+        DisplayMap.SetGhostName(g, obj);
+        obj.SetName(g.mName, g.mNameColor, false);
+        obj.Dress(0, g.mCloth);
+        obj.Dress(1, g.mWeapon);
+        obj.set_position(g.mX, g.mY);
+        obj.mPlayer.Direction = g.mDir;
+    }
+
+    // the main player walked to the npc he looks for (NpcMap, a task's link): near it, he talks to it
+    void TalkToFoundNpc()
+    {
+        if (DisplayMap.mTarget == null || string.IsNullOrEmpty(DisplayMap.mLastFindTargetName))
+            return;
+        InterGhost npc = null;
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            foreach (InterGhost g in Global.mInterClient.mMap.mGhosts.Values)
+            {
+                if (g.mType == 500 && g.mName == DisplayMap.mLastFindTargetName)
+                {
+                    npc = g;
+                    break;
+                }
+            }
+        }
+        if (npc == null || Mathf.Abs(npc.mX - DisplayMap.mTarget.mLogicPositionX) > NPC_TALK_RANGE
+            || Mathf.Abs(npc.mY - DisplayMap.mTarget.mLogicPositionY) > NPC_TALK_RANGE)
+            return;
+        TalkToNpc = true;
+        LastFindNpcName = npc.mName;
+        LastFindNpcID = npc.mID;
+        mTalkNpc = DisplayMap.mLayerMid.find_object(npc.mID) as DisplayObjectPlayer;
+        if (mTalkNpc != null)
+            mUIMsgRec._xmlDataParse.PlayNpcSound(npc.mName, mTalkNpc.transform.position);
+        DisplayMap.mLastFindTargetName = string.Empty;
+        Global.mInterClient.NpcTalk((int)npc.mID, "100");
     }
 
     void StartMoFaDun(uint id)
