@@ -255,12 +255,6 @@ namespace GameServer
 					p = Msg(MessageType.SM_MAP_ENTER);
 					p.Map(w.ToMap(map));
 					msgs.Add(p.Buffer);
-					foreach (WorldNpc n in map.npcs)
-					{
-						p = Msg(MessageType.SM_MAP_MEET);
-						p.Ghost(w.ToGhost(n));
-						msgs.Add(p.Buffer);
-					}
 					p = Msg(MessageType.SM_ITEM_LIST);
 					p.List(c.items.ConvertAll(w.ToItem), p.Item);
 					msgs.Add(p.Buffer);
@@ -289,6 +283,11 @@ namespace GameServer
 			msgs.Add(done.Buffer);
 			GameServerHost.Log("EnterGame \"" + name + "\": " + result);
 			Send(msgs.ToArray());
+			if (result == InterResult.SUCCESS)
+			{
+				lock (mHost.mWorld)
+					Send(MapMeets().ToArray());
+			}
 		}
 
 		private ByteArray ItemDesp(InterItemDef d)

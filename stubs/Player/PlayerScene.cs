@@ -24,7 +24,7 @@ using Object = UnityEngine.Object;
 
 namespace Player
 {
-	public static class PlayerScene
+	public static partial class PlayerScene
 	{
 		static readonly List<Component> sScripts = new List<Component>();
 
@@ -42,6 +42,10 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
+			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
+			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -112,8 +116,8 @@ namespace Player
 			leftTop.powerSpriteList = new List<UISprite>();
 			for (int i = 0; i < 8; i++)
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
-			Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
-			Add<ShortcutBarController>(Child(gameCon, "ShortcutBar"));
+			RotaryContrillers rotary = Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
+			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
 			Add<UIJoystick>(Child(gameCon, "Joystick"));
 			Add<ExpControl>(Child(gameCon, "Exp"));
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
@@ -123,8 +127,8 @@ namespace Player
 			Add<ArrowControl>(taskLabels.arrowControl);
 			GameObject littleMap = Child(uiCamera, "LittleMap", false);
 			Add<LittleMap>(littleMap);
-			Add<RightTopIcon>(Child(littleMap, "RightTopIcon"));
-			Add<ChatMessage>(Child(uiCamera, "Chat", false));
+			RightTopIcon rightTop = Add<RightTopIcon>(Child(littleMap, "RightTopIcon"));
+			ChatButtons(Add<ChatMessage>(Child(uiCamera, "Chat", false)));
 			GameObject dieExp = Child(uiCamera, "DieExp", false);
 
 			// "Game": the two message hubs and what hangs on them
@@ -158,6 +162,14 @@ namespace Player
 
 			for (int i = 0; i < sScripts.Count; i++)
 				FillLinks(sScripts[i]);
+			// the skill wheel's 14 buttons (SelectRotary sets them all); the big circle (12) is the attack button's
+			int linked = sScripts.Count;
+			while (rotary.ButtonTrans.Count < 14)
+				rotary.ButtonTrans.Add((RotaryButton)SceneObject(rotary, "ButtonTrans" + rotary.ButtonTrans.Count, typeof(RotaryButton), typeof(UIMsgReceive).Assembly, true));
+			AttactButton attackButton = Add<AttactButton>(rotary.AttackButton);
+			attackButton._rotaryButton = rotary.ButtonTrans[12];
+			for (int i = linked; i < sScripts.Count; i++)
+				FillLinks(sScripts[i]);
 			// the notice board's about / FAQ page: its title, and its text in a scroll view (the code reaches
 			// the page and the view through their parents)
 			Transform aboutPage = Child(loginController.BullentinPanel, "AboutFAQ").transform;
@@ -173,6 +185,7 @@ namespace Player
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
+			HudButtons(leftTop, rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })

@@ -37,5 +37,12 @@ namespace InterMsg
 			d["msg"] = p.String(null);
 			InterClientEvent.Call_PLAYERTALK(d);
 		}
+
+		private void netTask(ByteArray msg)
+		{
+			InterTask t = new InterTask();
+			InterPayload.Reader(msg).Task(t);
+			InterClientEvent.Call_TASK(t);
+		}
 	}
 }

@@ -22,7 +22,12 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
+		public static event Action<Dictionary<string, int>> ITEM_ADD;
+		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<uint> MAP_MEET;
+		public static event Action<uint> MAP_BYE;
+		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<InterTask> TASK;
 
 		// where: the part of InterClient that lost the connection
@@ -119,10 +124,41 @@ namespace InterMsg
 			PLAYERTALK?.Invoke(msg);
 		}
 
-		// the ghost of this id is in mMap.mGhosts (come in sight)
+		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
+		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
+		{
+			BUY_NPC_SHOP?.Invoke(msg);
+		}
+
+		// an item of the main character's bag changed: "position", "show_flags" (the count gained)
+		public static void Call_ITEM_ADD(Dictionary<string, int> msg)
+		{
+			ITEM_ADD?.Invoke(msg);
+		}
+
+		// the main character's money changed: "gm_change", "gmb_change", "vc_change", "vcb_change",
+		// "consign_gm_change", "consign_vc_change"
+		public static void Call_MONEY_UPDATE(Dictionary<object, object> msg)
+		{
+			MONEY_UPDATE?.Invoke(msg);
+		}
+
+		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)
 		public static void Call_MAP_MEET(uint id)
 		{
 			MAP_MEET?.Invoke(id);
+		}
+
+		// an actor left: its id (already out of mMap.mGhosts)
+		public static void Call_MAP_BYE(uint id)
+		{
+			MAP_BYE?.Invoke(id);
+		}
+
+		// an actor strikes: "ownerid", "paramid" (uint), "skill", "x", "y" (int)
+		public static void Call_USE_SKILL(Dictionary<object, object> msg)
+		{
+			USE_SKILL?.Invoke(msg);
 		}
 
 		// a task of the list came, changed or (empty mShortDesp) went

@@ -24,7 +24,7 @@ public class GameMsgReceive : MonoBehaviour
     public GameObject Res_ZhanShenTitle;
     public GameObject Res_ParalysisEffect;      // prefab with DisplayParalysis
     public GameObject Res_MountEffect;          // puff when a player gets on or off a mount
-    public GameObject Res_Ghost;                // prefab of the others on the map (DisplayObjectPlayer)
+    public GameObject Res_Player;               // prefab of the map's other actors (monsters, npcs, players)
 
     public GameObject Crit;                     // the last critical-hit text (DisplayObjectPlayer keeps one)
     public List<uint> MeetList = new List<uint>();  // ids of the ghosts met on this map
@@ -76,8 +76,15 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
-        InterClientEvent.TASK += OnTask;
+        InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
+        InterClientEvent.ITEM_ADD += OnItemAdd;
+        InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.MAP_MEET += OnMapMeet;
+        InterClientEvent.MAP_BYE += OnMapBye;
+        InterClientEvent.USE_SKILL += OnUseSkill;
+        InterClientEvent.INJURY += OnInjury;
+        InterClientEvent.DIE += OnDie;
+        InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
     }
 
@@ -94,8 +101,15 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
-        InterClientEvent.TASK -= OnTask;
+        InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
+        InterClientEvent.ITEM_ADD -= OnItemAdd;
+        InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.MAP_MEET -= OnMapMeet;
+        InterClientEvent.MAP_BYE -= OnMapBye;
+        InterClientEvent.USE_SKILL -= OnUseSkill;
+        InterClientEvent.INJURY -= OnInjury;
+        InterClientEvent.DIE -= OnDie;
+        InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         if (sInstance == this)
             sInstance = null;
@@ -153,10 +167,20 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
 
+    // a shop's goods: the mall, an npc's shop (UIMsgReceive.OpenNpcShop)
+    void OnNpcShop(Dictionary<object, object> shop) { ToUI(StateCode.BUY_NPC_SHOP, shop); }
+
+    // the main character's bag and money changed
+    void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
+
+    void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
+    #endregion
 
-    // game jobs: run in Update
+    #region inter to game
+    // the map's actors: run in Update (interTogame) on the main thread
     void ToGame(int code, object param)
     {
         Msgparam msg = new Msgparam(code);
@@ -166,6 +190,14 @@ public class GameMsgReceive : MonoBehaviour
     }
 
     void OnMapMeet(uint id) { ToGame(InterRecEvent.MAP_MEET, id); }
+
+    void OnMapBye(uint id) { ToGame(InterRecEvent.MAP_BYE, id); }
+
+    void OnUseSkill(Dictionary<object, object> skill) { ToGame(InterRecEvent.PLAYER_ATTACK, skill); }
+
+    void OnInjury(Dictionary<object, object> injury) { ToGame(InterRecEvent.HPMP_CHANGE, injury); }
+
+    void OnDie(Dictionary<object, object> die) { ToGame(InterRecEvent.PLAYER_DIE, die); }
 
     void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
     #endregion
@@ -208,8 +240,20 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.MAP_ENTER:       // the map and the main character are in Global.mInterClient
                 EnterMap();
                 break;
-            case InterRecEvent.MAP_MEET:        // param: id of a ghost in mMap.mGhosts
+            case InterRecEvent.MAP_MEET:        // param: id of an actor in mMap.mGhosts
                 MeetGhost((uint)param.param);
+                break;
+            case InterRecEvent.MAP_BYE:         // param: id of the actor that left
+                ByeGhost((uint)param.param);
+                break;
+            case InterRecEvent.PLAYER_ATTACK:   // "ownerid", "skill", "x", "y", "paramid"
+                Strike((Dictionary<object, object>)param.param);
+                break;
+            case InterRecEvent.HPMP_CHANGE:     // "srcid", "newhp", "change"
+                Injury((Dictionary<object, object>)param.param);
+                break;
+            case InterRecEvent.PLAYER_DIE:      // "srcid"
+                Die((Dictionary<object, object>)param.param);
                 break;
             case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack
                 if (!(bool)param.param)
@@ -246,6 +290,8 @@ public class GameMsgReceive : MonoBehaviour
         DisplayMap.entermap(Global.mInterClient.mMap.mMapFile, 0, 0, mLoaderMaster, me.mX, me.mY);
         mUIMsgRec._LoginController.InGame();
         mUIMsgRec._DisplayGround._LeftTopController.start();
+        mUIMsgRec.Rotary.Init();
+        MeetList.Clear();
         List<uint> ids = new List<uint>();
         lock (Global.mInterClient.mMap.mGhosts)
         {
@@ -256,40 +302,116 @@ public class GameMsgReceive : MonoBehaviour
             MeetGhost(id);
     }
 
-    // the ghost of this id shows on the map (the ones met before the map is entered show with it)
+    DisplayObjectPlayer FindPlayer(uint id)
+    {
+        if (DisplayMap.mLayerMid == null)
+            return null;
+        return DisplayMap.mLayerMid.find_object(id) as DisplayObjectPlayer;
+    }
+
+    // an actor of mMap.mGhosts on the map: made from the actors' prefab the first time, then kept up to date
     void MeetGhost(uint id)
     {
-        if (DisplayMap.mLayerMid == null || DisplayMap.mTarget == null || id == DisplayMap.mTarget.mParam)
-            return;
         InterGhost g;
         lock (Global.mInterClient.mMap.mGhosts)
         {
             if (!Global.mInterClient.mMap.mGhosts.TryGetValue(id.ToString(), out g))
                 return;
         }
-        DisplayObjectPlayer obj = DisplayMap.mLayerMid.find_object(id) as DisplayObjectPlayer;
+        if (DisplayMap.mLayerMid == null || DisplayMap.mTarget == null || id == DisplayMap.mTarget.mParam)
+            return;
+        DisplayObjectPlayer obj = FindPlayer(id);
         if (obj == null)
         {
-            GameObject res = Res_Ghost;
-            if (res == null)
-                res = Resources.Load("GameController/Player/Ghost", typeof(GameObject)) as GameObject;
-            obj = (Instantiate(res) as GameObject).GetComponent<DisplayObjectPlayer>();
-            obj.transform.parent = transform;
-            obj.transform.localScale = Vector3.one;
-            obj.mObjectType = g.mType;
-            obj.mParam = g.mID;
-            obj.set_owner(DisplayMap.mLayerMid);
-            DisplayMap.mLayerMid.add_object(obj);
+            if (Res_Player == null)
+                Res_Player = Resources.Load("GameController/Player/Player", typeof(GameObject)) as GameObject;
+            GameObject go = Instantiate(Res_Player) as GameObject;
+            go.name = id.ToString();
+            go.transform.parent = transform;
+            go.transform.localScale = Vector3.one;
+            obj = go.GetComponent<DisplayObjectPlayer>();
         }
+        obj.mIsMain = 0;
+        obj.mObjectType = g.mType;
+        obj.mParam = g.mID;
+        obj.mID = g.mID;
         obj.mLevel = g.mLevel;
-        obj.SetHP(g.mHp, g.mMaxHp);
-        obj.SetName(g.mName, 0xffffff, false);
-        DisplayMap.SetGhostName(g, obj);
-        obj.SetName(g.mName, g.mNameColor, false);
+        obj.mRebornLevel = g.mRebornLevel;
+        obj.mGender = g.mGhostGender;
+        obj.mGhostJob = g.mGhostJob;
+        obj._gameMsgReceive = this;
+        obj.set_owner(DisplayMap.mLayerMid);
         obj.Dress(0, g.mCloth);
         obj.Dress(1, g.mWeapon);
+        obj.Dress(2, g.mWing);
         obj.set_position(g.mX, g.mY);
         obj.mPlayer.Direction = g.mDir;
+        DisplayMap.mLayerMid.add_object(obj);
+        DisplayMap.SetGhostName(g, obj);
+        obj.SetHP(g.mHp, g.mMaxHp);
+        if (g.mDead == 1)
+            obj.die();
+        if (!MeetList.Contains(id))
+            MeetList.Add(id);
+    }
+
+    void ByeGhost(uint id)
+    {
+        MeetList.Remove(id);
+        DisplayObjectPlayer obj = FindPlayer(id);
+        if (obj == null || obj.mIsMain == 1)
+            return;
+        if (DisplayMap.mTarget != null && DisplayMap.mTarget.AttackTarget == obj)
+            DisplayMap.mTarget.AttackTarget = null;
+        DisplayMap.mLayerMid.remove_object(obj);
+        obj.DestroyTheEnd(true);
+    }
+
+    // the owner turns to where he strikes and plays the skill: a blow (near skills) or a spell
+    void Strike(Dictionary<object, object> skill)
+    {
+        DisplayObjectPlayer owner = FindPlayer((uint)skill["ownerid"]);
+        if (owner == null)
+            return;
+        Eff eff = new Eff();
+        eff.skill_type = (int)skill["skill"];
+        eff.paramX = (int)skill["x"];
+        eff.paramY = (int)skill["y"];
+        eff.paramID = (uint)skill["paramid"];
+        eff.ownerID = owner.mParam;
+        DisplayPixesObject target = DisplayMap.mLayerMid.find_object(eff.paramID);
+        if (target != null && target != owner)
+        {
+            eff.paramX = target.mLogicPositionX;
+            eff.paramY = target.mLogicPositionY;
+        }
+        if (eff.paramX != owner.mLogicPositionX || eff.paramY != owner.mLogicPositionY)
+            owner.mPlayer.Direction = ToolsDirHelper.Diff2Dir(eff.paramX - owner.mLogicPositionX, eff.paramY - owner.mLogicPositionY);
+        if (InterSkill.IsNearSkill(eff.skill_type))
+            owner.attack(eff);
+        else
+            owner.magic(eff);
+    }
+
+    // the hit's number rises over the actor, its HP bar follows
+    void Injury(Dictionary<object, object> injury)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)injury["srcid"]);
+        if (obj == null)
+            return;
+        int hp = (int)injury["newhp"];
+        obj.Add_Injury((int)injury["change"], 0, false);
+        obj.SetHP(hp < 0 ? 0 : hp, obj.mMaxHp);
+        obj.injury();
+    }
+
+    void Die(Dictionary<object, object> die)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)die["srcid"]);
+        if (obj == null)
+            return;
+        obj.SetHP(0, obj.mMaxHp);
+        obj.die();
     }
 
     // the main player walked to the npc he looks for (NpcMap, a task's link): near it, he talks to it
@@ -315,7 +437,7 @@ public class GameMsgReceive : MonoBehaviour
         TalkToNpc = true;
         LastFindNpcName = npc.mName;
         LastFindNpcID = npc.mID;
-        mTalkNpc = DisplayMap.mLayerMid.find_object(npc.mID) as DisplayObjectPlayer;
+        mTalkNpc = FindPlayer(npc.mID);
         if (mTalkNpc != null)
             mUIMsgRec._xmlDataParse.PlayNpcSound(npc.mName, mTalkNpc.transform.position);
         DisplayMap.mLastFindTargetName = string.Empty;
