@@ -205,6 +205,7 @@ namespace GameServer
 			InterItemDef d = FindItemDef(it.type, null);
 			i.mDuraMax = d == null ? 0 : d.mDurationMax;
 			i.mDuration = i.mDuraMax;
+			ForgeItem(it, d, i);
 			return i;
 		}
 
@@ -250,7 +251,7 @@ namespace GameServer
 		public List<WorldSkill> skills = new List<WorldSkill>();
 	}
 
-	public class WorldItem
+	public partial class WorldItem
 	{
 		public int pos, type, count = 1, level;
 	}

@@ -24,7 +24,7 @@ using Object = UnityEngine.Object;
 
 namespace Player
 {
-	public static class PlayerScene
+	public static partial class PlayerScene
 	{
 		static readonly List<Component> sScripts = new List<Component>();
 
@@ -42,6 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -276,6 +277,7 @@ namespace Player
 		static void PrefabLinks(Component c)
 		{
 			FillLinks(c, true);
+			ForgeLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)

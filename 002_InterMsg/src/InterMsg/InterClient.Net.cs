@@ -159,6 +159,12 @@ namespace InterMsg
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;
+				case (int)MessageType.SM_ITEM_CHANGE:
+					netItemChange(mMsg);
+					break;
+				case (int)MessageType.SM_MONEY_CHANGE:
+					netMoneyChange(mMsg);
+					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;

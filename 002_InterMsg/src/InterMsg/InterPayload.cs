@@ -188,6 +188,25 @@ namespace InterMsg
 			I(ref it.mAddSC);
 			I(ref it.mAddHp);
 			I(ref it.mAddMp);
+			// the forge: strengthening's additions, the gems in the four holes, the refined attribute
+			I(ref it.mStrongHp);
+			I(ref it.mStrongAc);
+			I(ref it.mStrongAcMax);
+			I(ref it.mStrongMac);
+			I(ref it.mStrongMacMax);
+			I(ref it.mStrongDc);
+			I(ref it.mStrongDcMax);
+			I(ref it.mStrongMc);
+			I(ref it.mStrongMcMax);
+			I(ref it.mStrongSc);
+			I(ref it.mStrongScMax);
+			I(ref it.mStone1);
+			I(ref it.mStone2);
+			I(ref it.mStone3);
+			I(ref it.mStone4);
+			I(ref it.mWashPrayAdd);
+			I(ref it.mWashPrayflags);
+			I(ref it.mComat_effectiveness);
 		}
 
 		// a learned skill with its definition

@@ -25,6 +25,12 @@ namespace InterMsg
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_PING = 15120,                // Ping
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
+		// the forge (神农坊)
+		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
+		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
+		CM_GEM_FUSION = 14866,          // DoGemStoneFusion: int x4 positions of the fused, int centre, int lucky item, int lucky item to buy
+		CM_GEM_INLAY = 14868,           // DoGemStoneInlay: int x4 positions of the gems (or type ids), int equipment position
+		CM_EXTRACT_UPGRADE_STONE = 16384, // ExtractUpgradeStone: int equipment position, int lucky item position, int type to buy
 		CM_GET_GIFT = 16389,
 
 		// ---- server -> client ----
@@ -39,6 +45,9 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		// changes of the main character in the game
+		SM_ITEM_CHANGE = 12358,         // int count, count x InterPayload.Item: items put or changed at their position (count 0: the position is empty)
+		SM_MONEY_CHANGE = 12359,        // int gold, int bound gold, int vcoin, int bound vcoin
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// 神农坊 (Smelter) 的服务器脚本回应: "UpgradeSystem" (强化 up100, 洗炼 pray100, 剥离 100, 以及 UpgradeEquip 的回应)
+/// 与 "FusionSystem" (合成 100) 以图标对话 (ICON) 回来, 由 talkid 分给打开着的页面.
+/// </summary>
+public partial class UIMsgReceive
+{
+    const int SMELTER_QIANGHUA_LEVEL = 0;   //强化: 各强化等级需要的人物等级
+    const int SMELTER_QIANGHUA_NEXT = 10;   //UpgradeEquip 的回应: 10 下一级属性, 11 强化结果, 12 当前属性
+
+    private void SmelterTalk(int talkid, string text)
+    {
+        if (smelterPanel == null)
+        {
+            return;
+        }
+        Smelter smelter = smelterPanel.GetComponent<Smelter>();
+        QiangHua qianghua = smelter.ZBQHPanel != null ? smelter.ZBQHPanel.GetComponent<QiangHua>() : null;
+        switch (talkid)
+        {
+            case SMELTER_QIANGHUA_LEVEL:
+                smelter.QiangHuaLevel = text;
+                smelter.OpenQiangHua();
+                break;
+            case SMELTER_QIANGHUA_NEXT:
+                if (qianghua != null) qianghua.GetNextLevelData(text);
+                break;
+            case SMELTER_QIANGHUA_NEXT + 1:
+                if (qianghua != null) qianghua.QHResult(text);
+                break;
+            case SMELTER_QIANGHUA_NEXT + 2:
+                if (qianghua != null) qianghua.GetCurEquipData(text);
+                break;
+        }
+    }
+}

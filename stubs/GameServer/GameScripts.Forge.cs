@@ -1,0 +1,30 @@
+// Stand-in for the game server's scripts, lets the project's code run here: the forge's (神农坊) scripts,
+// asked by its tabs as they open: "UpgradeSystem" (up100: strengthening, pray100: refining, 100: stripping)
+// and "FusionSystem" (100: synthesis). Each answers its tab's data as an ICON talk of its name; the talk
+// ids are those the client's UIMsgReceive.SmelterTalk routes by.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public static partial class GameScripts
+	{
+		public const int FORGE_LEVELS = 0;		// up100: the character level each strengthening level needs
+		public const int FORGE_NEXT = 10;		// UpgradeEquip's answers: + its type (0 next level, 1 result, 2 current)
+
+		[Script("UpgradeSystem")]
+		static void UpgradeSystem(ScriptCall call)
+		{
+			switch (call.Param)
+			{
+				case "up100":
+					{
+						List<string> need = new List<string>();
+						foreach (WorldStrengthen s in call.World.forge.strengthen)
+							need.Add(s.needLevel.ToString());
+						call.Icon(FORGE_LEVELS, string.Join(":", need) + "?");
+						break;
+					}
+			}
+		}
+	}
+}

@@ -1,0 +1,116 @@
+// Stand-in for the game server, lets the project's code run here: the forge's requests (神农坊). Each
+// checks the world's state, changes it by the forge's plain rules (World.Forge: the stated success rate,
+// stones and gold spent, the item's stats by its level's row), sends the changed items and money, then
+// answers the panel as the "UpgradeSystem" / "FusionSystem" scripts do (ICON talks).
+using System;
+using System.Collections.Generic;
+using InterMsg;
+
+namespace GameServer
+{
+	public partial class GameSession
+	{
+		private static readonly Random sForgeRandom = new Random();
+
+		// UpgradeEquip(position, stone position, type): 2 the worn item's data, 0 its data at the level the
+		// stone takes it to (and the gold), 1 strengthen with the stone
+		[Request(MessageType.CM_UPGRADE_EQUIP)]
+		private void UpgradeEquip(ByteArray msg)
+		{
+			int pos = msg.readInt();
+			int stonePos = msg.readInt();
+			int type = msg.readInt();
+			WorldItem item = pos < 0 ? mChar.items.Find(i => i.pos == pos) : null;
+			InterItemDef d = item == null ? null : World.FindItemDef(item.type, null);
+			if (d == null)
+			{
+				GameServerHost.Log("UpgradeEquip " + pos + ": nothing worn there");
+				return;
+			}
+			WorldItem stone = stonePos >= 0 ? mChar.items.Find(i => i.pos == stonePos) : null;
+			int to = stone == null ? item.level + 1 : World.StoneLevel(stone.type);
+			WorldStrengthen row = World.StrengthenAt(to);
+			ScriptCall answer = new ScriptCall { Session = this, Name = "UpgradeSystem" };
+			switch (type)
+			{
+				case 2:
+					answer.Icon(GameScripts.FORGE_NEXT + 2, StrengthenData(d, item.level) + "?");
+					break;
+				case 0:
+					if (row == null)
+						answer.Icon(GameScripts.FORGE_NEXT + 0, StrengthenData(d, item.level) + ",0?");
+					else
+						answer.Icon(GameScripts.FORGE_NEXT + 0, StrengthenData(d, to) + "," + row.gold + "?");
+					break;
+				case 1:
+					answer.Icon(GameScripts.FORGE_NEXT + 1, Strengthen(item, stone, to, row) + "?");
+					break;
+			}
+		}
+
+		// the panel's stats of an item at a level: power, hp, attack, attack max, ac, ac max, mac, mac max
+		private string StrengthenData(InterItemDef d, int level)
+		{
+			int[] st = World.ItemStats(d, level);
+			return World.Power(st) + "," + string.Join(",", st);
+		}
+
+		// 1 strengthened, 0 failed (the stone and gold are spent), -1 refused (nothing changes)
+		private int Strengthen(WorldItem item, WorldItem stone, int to, WorldStrengthen row)
+		{
+			string refused = null;
+			bool advanced = stone != null && stone.type > World.forge.advancedStoneType;
+			if (stone == null || row == null || (advanced ? to <= item.level : to != item.level + 1))
+				refused = "no stone for level " + (item.level + 1);
+			else if (mChar.reborn == 0 && mChar.level < row.needLevel)
+				refused = "level " + mChar.level + " < " + row.needLevel;
+			else if ((long)mChar.gold + mChar.goldBind < row.gold)
+				refused = "gold " + ((long)mChar.gold + mChar.goldBind) + " < " + row.gold;
+			if (refused != null)
+			{
+				GameServerHost.Log("UpgradeEquip " + item.pos + ": refused, " + refused);
+				return -1;
+			}
+			SpendGold(row.gold);
+			stone.count--;
+			if (stone.count <= 0)
+				mChar.items.Remove(stone);
+			bool done = sForgeRandom.Next(100) < (advanced ? World.forge.advancedRate : row.rate);
+			if (done)
+				item.level = to;
+			GameServerHost.Log("UpgradeEquip " + item.pos + " with " + stone.type + ": " + (done ? "level " + to : "failed"));
+			SendItems(item, stone);
+			SendMoney();
+			return done ? 1 : 0;
+		}
+
+		// bound gold first
+		private void SpendGold(int gold)
+		{
+			int bound = Math.Min(gold, mChar.goldBind);
+			mChar.goldBind -= bound;
+			mChar.gold -= gold - bound;
+		}
+
+		// the items as they are now (one of count 0 empties its position)
+		private void SendItems(params WorldItem[] items)
+		{
+			List<InterItem> list = new List<InterItem>();
+			foreach (WorldItem it in items)
+				list.Add(World.ToItem(it));
+			InterPayload p = Msg(MessageType.SM_ITEM_CHANGE);
+			p.List(list, p.Item);
+			Send(p);
+		}
+
+		private void SendMoney()
+		{
+			InterPayload p = Msg(MessageType.SM_MONEY_CHANGE);
+			p.Int(mChar.gold);
+			p.Int(mChar.goldBind);
+			p.Int(mChar.vcoin);
+			p.Int(mChar.vcoinBind);
+			Send(p);
+		}
+	}
+}

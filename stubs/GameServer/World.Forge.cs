@@ -1,0 +1,127 @@
+// Stand-in for the game server's world, lets the project's code run here: the forge's rules (神农坊) from
+// data/world.json's "forge": strengthening's table (per level: the character level needed, the gold, the
+// success rate, and the item's additions at that level), the stones it takes, and what the forge keeps on
+// an item (its strengthening level, the gems in its holes, its refined attribute).
+using System.Collections.Generic;
+using InterMsg;
+
+namespace GameServer
+{
+	public partial class World
+	{
+		public WorldForge forge = new WorldForge();
+
+		// the strengthening level's row (1..), null for 0 or past the table
+		public WorldStrengthen StrengthenAt(int level)
+		{
+			return level < 1 || level > forge.strengthen.Count ? null : forge.strengthen[level - 1];
+		}
+
+		// the stone that strengthens to level: 12000 + level, or an advanced one 13000 + level (2..) that takes
+		// a lower item straight there; 0: not a strengthening stone
+		public int StoneLevel(int type)
+		{
+			if (type > forge.stoneType && type <= forge.stoneType + forge.strengthen.Count)
+				return type - forge.stoneType;
+			if (type > forge.advancedStoneType + 1 && type <= forge.advancedStoneType + forge.strengthen.Count)
+				return type - forge.advancedStoneType;
+			return 0;
+		}
+
+		// the item's stats at a strengthening level: hp, attack, attack max, ac, ac max, mac, mac max
+		// (the attack of the job the item is for)
+		public int[] ItemStats(InterItemDef d, int level)
+		{
+			int[] st = new int[7];
+			st[0] = d.mMaxHp;
+			switch (AttackKind(d))
+			{
+				case JOB_WARRIOR: st[1] = d.mDC; st[2] = d.mDCMax; break;
+				case JOB_TAOIST: st[1] = d.mSC; st[2] = d.mSCMax; break;
+				default: st[1] = d.mMC; st[2] = d.mMCMax; break;
+			}
+			st[3] = d.mAC;
+			st[4] = d.mACMax;
+			st[5] = d.mMAC;
+			st[6] = d.mMACMax;
+			WorldStrengthen s = StrengthenAt(level);
+			if (s != null)
+			{
+				st[0] += s.hp;
+				st[1] += s.atk;
+				st[2] += s.atkMax;
+				st[3] += s.ac;
+				st[4] += s.acMax;
+				st[5] += s.mac;
+				st[6] += s.macMax;
+			}
+			return st;
+		}
+
+		// the combat power of those stats
+		public static int Power(int[] st)
+		{
+			return st[0] / 10 + st[1] + st[2] + st[3] + st[4] + st[5] + st[6];
+		}
+
+		// the job whose attack the item raises: the job it needs, else the attack its definition has
+		private static int AttackKind(InterItemDef d)
+		{
+			if (d.mNeedType >= JOB_WARRIOR && d.mNeedType <= JOB_TAOIST)
+				return d.mNeedType;
+			if (d.mMC > 0 || d.mMCMax > 0)
+				return JOB_WARRIOR + 1;
+			if (d.mSC > 0 || d.mSCMax > 0)
+				return JOB_TAOIST;
+			return JOB_WARRIOR;
+		}
+
+		// what the forge keeps on an item, as the client's item carries it
+		private void ForgeItem(WorldItem it, InterItemDef d, InterItem i)
+		{
+			i.mStone1 = it.gems[0];
+			i.mStone2 = it.gems[1];
+			i.mStone3 = it.gems[2];
+			i.mStone4 = it.gems[3];
+			i.mWashPrayAdd = it.washAdd;
+			i.mWashPrayflags = it.washFlags;
+			if (d == null)
+				return;
+			i.mComat_effectiveness = Power(ItemStats(d, it.level));
+			WorldStrengthen s = StrengthenAt(it.level);
+			if (s == null)
+				return;
+			i.mStrongHp = s.hp;
+			i.mStrongAc = s.ac;
+			i.mStrongAcMax = s.acMax;
+			i.mStrongMac = s.mac;
+			i.mStrongMacMax = s.macMax;
+			switch (AttackKind(d))
+			{
+				case JOB_WARRIOR: i.mStrongDc = s.atk; i.mStrongDcMax = s.atkMax; break;
+				case JOB_TAOIST: i.mStrongSc = s.atk; i.mStrongScMax = s.atkMax; break;
+				default: i.mStrongMc = s.atk; i.mStrongMcMax = s.atkMax; break;
+			}
+		}
+	}
+
+	public class WorldForge
+	{
+		public int stoneType = 12000, advancedStoneType = 13000;
+		public int advancedRate = 100;			// an advanced stone's success rate (%)
+		public List<WorldStrengthen> strengthen = new List<WorldStrengthen>();	// levels 1..
+	}
+
+	// a strengthening level: to reach it, and the item's additions at it
+	public class WorldStrengthen
+	{
+		public int needLevel, gold, rate;
+		public int hp, atk, atkMax, ac, acMax, mac, macMax;
+	}
+
+	public partial class WorldItem
+	{
+		public int[] gems = new int[4];		// the gems inlaid in the four holes (type ids)
+		public int washAdd, washFlags;		// the refined attribute: its value, and which one
+	}
+}

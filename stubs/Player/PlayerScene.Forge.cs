@@ -1,0 +1,60 @@
+// Stand-in for the Unity player's loading of the first scene, lets the project's code run here: the forge's
+// (神农坊) panel prefabs, their scripts and the links the rule of PlayerScene cannot tell.
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+	public static partial class PlayerScene
+	{
+		static void ForgePrefabs()
+		{
+			AssetBundle.PrefabScripts["smelterbar"] = new[] { typeof(Smelter) };
+			AssetBundle.PrefabScripts["zbqhpanel"] = new[] { typeof(QiangHua) };
+		}
+
+		static void ForgeLinks(Component c)
+		{
+			Smelter smelter = c as Smelter;
+			if (smelter != null)
+			{
+				// the tabs' panels are loaded into these: empty in the prefab
+				foreach (GameObject panel in new[] { smelter.ZBQHPanel, smelter.ZBXLPanel, smelter.DJHCPanel, smelter.BSXQPanel, smelter.ZBBLPanel })
+					if (panel != null)
+						Object.DestroyImmediate(panel);
+				smelter.ZBQHPanel = smelter.ZBXLPanel = smelter.DJHCPanel = smelter.BSXQPanel = smelter.ZBBLPanel = null;
+			}
+			QiangHua qianghua = c as QiangHua;
+			if (qianghua != null)
+			{
+				// the equipment and stone positions sent (2), the 19 kinds of stones' positions, the four stats
+				// before and after with their arrows, the stone list's ten stones with their names
+				Ints(qianghua.SendPostion, 2, int.MaxValue);
+				Ints(qianghua.StonePos, 19, int.MaxValue);
+				Ints(qianghua.BeforePoint, 4, 0);
+				Ints(qianghua.AfterPoint, 4, 0);
+				Fill(qianghua, qianghua.Arrow, "Arrow", 4);
+				Fill(qianghua, qianghua.EightStoneTex, "EightStoneTex", 10);
+				Fill(qianghua, qianghua.EightStoneLabel, "EightStoneLabel", 10);
+				// hidden until the code shows them: the hammer's animation, the stone list, progress and help
+				qianghua.AnimPanel.SetActive(false);
+				qianghua.AllStones.SetActive(false);
+				qianghua.ProgressPanel.SetActive(false);
+				qianghua.HelpPanel.SetActive(false);
+			}
+		}
+
+		static void Ints(List<int> list, int count, int value)
+		{
+			while (list.Count < count)
+				list.Add(value);
+		}
+
+		static void Fill<T>(Component owner, List<T> list, string name, int count) where T : Object
+		{
+			for (int i = list.Count; i < count; i++)
+				list.Add((T)SceneObject(owner, name + i, typeof(T), typeof(UIMsgReceive).Assembly, true, true));
+		}
+	}
+}

@@ -1,0 +1,110 @@
+using GameServer;
+using InterMsg;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// The forge (神农坊): HUD "Furnace" opens Smelter on its strengthening tab; the tabs' jobs against the
+	// server stand-in's forge rules (data/world.json "forge"). 战神无双 wears a +3 青铜剑 and carries three
+	// +4 stones (bag position 3).
+	[Collection("InterClientEvent")]
+	public class ForgeTests : InGameTest
+	{
+		const string SMELTER = "UI/Camera/Center/BGController/smelterbar(Clone)";
+		const string QIANGHUA = SMELTER + "/zbqhpanel(Clone)";
+		const string FURNACE = GAME_CON + "ShortcutBar/Item_FurnaceButton";
+
+		void OpenForge()
+		{
+			GameObject.Find(FURNACE).GetComponent<ShortcutSendMsg>().mKey = "Furnace";	// the scene's value
+			Type("click " + FURNACE);
+			Until(() => Shown(QIANGHUA + "/ZhuangBei/0_武器"), "the strengthening tab");
+		}
+
+		// the weapon chosen: its current and next level's stats arrive
+		void ChooseWeapon()
+		{
+			Type("send " + QIANGHUA + "/ZhuangBei/0_武器 EquipClick");
+			Until(() => !string.IsNullOrEmpty(Text(QIANGHUA + "/NeedGold")) && Text(QIANGHUA + "/NeedGold") != "/", "the next level's data");
+		}
+
+		WorldItem Worn(int pos)
+		{
+			return Me.items.Find(i => i.pos == pos);
+		}
+
+		static InterItem Item(int pos)
+		{
+			lock (Global.mInterClient.mMainCharacter.mItems)
+			{
+				object it;
+				return Global.mInterClient.mMainCharacter.mItems.TryGetValue(pos, out it) ? (InterItem)it : null;
+			}
+		}
+
+		[Fact]
+		public void StrengthenRaisesTheLevelForItsStoneAndGold()
+		{
+			mHost.mWorld.forge.strengthen[3].rate = 100;
+			EnterGame();
+			OpenForge();
+			ChooseWeapon();
+			Assert.Equal("3", Text(QIANGHUA + "/BeforeLevel"));
+			Assert.Equal("4", Text(QIANGHUA + "/AfterLevel"));
+			Assert.Equal("+4强化石", Text(QIANGHUA + "/SelectedStoneName"));
+			Assert.Equal("4000", Text(QIANGHUA + "/NeedGold"));
+			Assert.Equal("9~20", Text(QIANGHUA + "/BeforeParamLabel1"));	// 物攻 6~14 + 3~6
+			Assert.Equal("10~22", Text(QIANGHUA + "/AfterParamLabel1"));
+
+			Type("send " + QIANGHUA + " QiangHuaClick");
+			Until(() => Text(QIANGHUA + "/SelectedEquipUpgrade") == "+4", "the strengthened weapon");
+			Assert.Equal(4, Worn(World.POS_WEAPON).level);
+			Assert.Equal(2, Item(3).mZipNum);
+			Assert.Equal(8, Item(World.POS_WEAPON).mStrongDcMax);
+			Assert.Equal(0, Global.mInterClient.mMainCharacter.mGameMoneyBind);		// bound gold first
+			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
+			// no +5 stone: the panel takes the advanced +6 one
+			Until(() => Text(QIANGHUA + "/AfterLevel") == "6", "the next stone's level");
+			Assert.Equal("+6高级强化石", Text(QIANGHUA + "/SelectedStoneName"));
+		}
+
+		[Fact]
+		public void FailedStrengtheningSpendsTheStoneAndKeepsTheLevel()
+		{
+			mHost.mWorld.forge.strengthen[3].rate = 0;
+			EnterGame();
+			OpenForge();
+			ChooseWeapon();
+			Type("send " + QIANGHUA + " QiangHuaClick");
+			Until(() => PlayerPrefs.GetString("QiangHua") == "战神无双", "the result");		// QHResult keeps who strengthened
+			Assert.Equal(2, Item(3).mZipNum);
+			Assert.Equal(3, Worn(World.POS_WEAPON).level);
+			Assert.Equal(3, Item(World.POS_WEAPON).mUpgradeCount);
+			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
+		}
+
+		[Fact]
+		public void StrengtheningHoldsAtTheMaximumAndIsRefusedWithoutGold()
+		{
+			mHost.mWorld.FindCharacter("战神无双").items.Find(i => i.pos == World.POS_WEAPON).level = 10;
+			EnterGame();
+			OpenForge();
+			Type("send " + QIANGHUA + "/ZhuangBei/0_武器 EquipClick");
+			Until(() => Text(QIANGHUA + "/BeforeLevel") == "10", "the weapon's data");
+			Assert.Equal("已满级", Text(QIANGHUA + "/SelectedStoneName"));
+			Assert.False(GameObject.Find(QIANGHUA + "/QiangHuaButtonBox").GetComponent<BoxCollider>().enabled);
+
+			// the armour with a +1 stone, but the gold gone meanwhile: the server refuses, nothing changes
+			Type("send " + QIANGHUA + "/ZhuangBei/2_衣服 EquipClick");
+			Until(() => Text(QIANGHUA + "/NeedGold") == "1000", "the armour's next level");
+			Me.gold = Me.goldBind = 0;
+			int asked = mHost.Received(MessageType.CM_UPGRADE_EQUIP);
+			Type("send " + QIANGHUA + " QiangHuaClick");
+			Until(() => mHost.Received(MessageType.CM_UPGRADE_EQUIP) >= asked + 3, "the refused strengthening and the panel's refresh");
+			Assert.Equal(0, Worn(World.POS_CLOTH).level);
+			Assert.Equal(2, Me.items.Find(i => i.pos == 4).count);
+			Assert.Equal(2, Item(4).mZipNum);
+		}
+	}
+}
