@@ -165,6 +165,15 @@ namespace InterMsg
 				case (int)MessageType.SM_MONEY_CHANGE:
 					netMoneyChange(mMsg);
 					break;
+				case (int)MessageType.SM_MAP_MEET:
+					netMapMeet(mMsg);
+					break;
+				case (int)MessageType.SM_MAP_BYE:
+					netMapBye(mMsg);
+					break;
+				case (int)MessageType.SM_USE_SKILL:
+					netUseSkill(mMsg);
+					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;

@@ -13,11 +13,10 @@ namespace Game.Tests.InGame
 	{
 		const string SMELTER = "UI/Camera/Center/BGController/smelterbar(Clone)";
 		const string QIANGHUA = SMELTER + "/zbqhpanel(Clone)";
-		const string FURNACE = GAME_CON + "ShortcutBar/Item_FurnaceButton";
+		const string FURNACE = GAME_CON + "ShortcutBar/Items/Furnace";
 
 		void OpenForge()
 		{
-			GameObject.Find(FURNACE).GetComponent<ShortcutSendMsg>().mKey = "Furnace";	// the scene's value
 			Type("click " + FURNACE);
 			Until(() => Shown(QIANGHUA + "/ZhuangBei/0_武器"), "the strengthening tab");
 		}
