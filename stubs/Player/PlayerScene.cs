@@ -137,6 +137,7 @@ namespace Player
 			Add<GameMsgReceive>(game);
 			XmlDataParse xml = Add<XmlDataParse>(game);
 			Add<HookController>(game);
+			Add<EquipUtilHelper>(game);	// EquipUtil.GetDesp: the item definitions (EquipStar ...)
 
 			uimr.CenterAnchor = center;
 			uimr.leftAnchor = left;
