@@ -1,9 +1,8 @@
 // Stand-in for the game server, lets the project's code run here: the forge's requests (神农坊). Each
 // checks the world's state, changes it by the forge's plain rules (World.Forge: the stated success rate,
-// stones and gold spent, the item's stats by its level's row), sends the changed items and money, then
+// stones and gold spent, the item's stats by its level's row), sends the changed items and money (SM_ITEM_ADD, an item of count 0 empties its place; SM_MONEY_UPDATE), then
 // answers the panel as the "UpgradeSystem" / "FusionSystem" scripts do (ICON talks).
 using System;
-using System.Collections.Generic;
 using InterMsg;
 
 namespace GameServer
@@ -79,8 +78,7 @@ namespace GameServer
 			if (done)
 				item.level = to;
 			GameServerHost.Log("UpgradeEquip " + item.pos + " with " + stone.type + ": " + (done ? "level " + to : "failed"));
-			SendItems(item, stone);
-			SendMoney();
+			Send(ItemAdd(item, 0), ItemAdd(stone, 0), MoneyUpdate());
 			return done ? 1 : 0;
 		}
 
@@ -90,27 +88,6 @@ namespace GameServer
 			int bound = Math.Min(gold, mChar.goldBind);
 			mChar.goldBind -= bound;
 			mChar.gold -= gold - bound;
-		}
-
-		// the items as they are now (one of count 0 empties its position)
-		private void SendItems(params WorldItem[] items)
-		{
-			List<InterItem> list = new List<InterItem>();
-			foreach (WorldItem it in items)
-				list.Add(World.ToItem(it));
-			InterPayload p = Msg(MessageType.SM_ITEM_CHANGE);
-			p.List(list, p.Item);
-			Send(p);
-		}
-
-		private void SendMoney()
-		{
-			InterPayload p = Msg(MessageType.SM_MONEY_CHANGE);
-			p.Int(mChar.gold);
-			p.Int(mChar.goldBind);
-			p.Int(mChar.vcoin);
-			p.Int(mChar.vcoinBind);
-			Send(p);
 		}
 	}
 }

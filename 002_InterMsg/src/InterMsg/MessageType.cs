@@ -16,6 +16,11 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
+		CM_PRIVATE_CHAT = 12560,        // 0x3110 PrivateChat: string target, string msg, int pos (the shown item's bag place)
+		CM_GUILD_CHAT = 12576,          // 0x3120 GuildChat: string msg, int pos (so the other chats)
+		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
+		CM_HORN_CHAT = 12624,           // 0x3150 HornChat
+		CM_WORLD_CHAT = 12640,          // 0x3160 WorldChat
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -26,6 +31,10 @@ namespace InterMsg
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_PING = 15120,                // Ping
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
+		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
+		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
+		CM_NPC_SHOP = 13328,            // uint npc id, int page
+		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
 		// the forge (神农坊)
 		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
 		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
@@ -46,12 +55,25 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		// chat (InterClient.Chat): a line relayed to the players the channel reaches (X_CHAT + 1), and the
+		// sender's own line back to the sender (X_CHAT + 2)
+		SM_NORMAL_CHAT = 12545,         // NormalChat + 1: string name, string msg, int vipflag
+		SM_NORMAL_CHAT_SENT = 12546,    // NormalChat + 2: string msg
+		SM_PRIVATE_CHAT = 12561,        // PrivateChat + 1: as SM_NORMAL_CHAT
+		SM_PRIVATE_CHAT_SENT = 12562,   // PrivateChat + 2: string target, string msg
+		SM_GUILD_CHAT = 12577,
+		SM_GUILD_CHAT_SENT = 12578,
+		SM_GROUP_CHAT = 12593,
+		SM_GROUP_CHAT_SENT = 12594,
+		SM_HORN_CHAT = 12625,
+		SM_HORN_CHAT_SENT = 12626,
+		SM_WORLD_CHAT = 12641,
+		SM_WORLD_CHAT_SENT = 12642,
+		SM_SYSTEM_MSG = 12656,          // 0x3170, the chat block's end: string msg, int lv, int flags (the digits of lv
+		                                // say where it shows: ChatMessage.ShowSystemMessage)
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
-		// changes of the main character in the game (the end of the bag's block 0x3600, BagUseItem ...)
-		SM_ITEM_CHANGE = 13838,         // int count, count x InterPayload.Item: items put or changed at their position (count 0: the position is empty)
-		SM_MONEY_CHANGE = 13839,        // int gold, int bound gold, int vcoin, int bound vcoin
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
@@ -62,5 +84,11 @@ namespace InterMsg
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
+		// the main character's bag and money, changed in the game
+		SM_ITEM_ADD = 13361,            // NpcBuy + 1 (and after any change): InterPayload.Item, int show_flags (the count gained, 0 silent)
+		SM_MONEY_UPDATE = 13362,        // NpcBuy + 2 (and after any change): int gold, gold bound, vcoin, vcoin bound: the new amounts
+		// shops
+		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
+		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
 	}
 }
