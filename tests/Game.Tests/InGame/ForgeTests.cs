@@ -7,7 +7,7 @@ namespace Game.Tests.InGame
 {
 	// The forge (神农坊): HUD "Furnace" opens Smelter on its strengthening tab; the tabs' jobs against the
 	// server stand-in's forge rules (data/world.json "forge"). 战神无双 wears a +3 青铜剑 and carries three
-	// +4 stones (bag position 3).
+	// +4 stones (bag position 10).
 	[Collection("InterClientEvent")]
 	public class ForgeTests : InGameTest
 	{
@@ -59,7 +59,7 @@ namespace Game.Tests.InGame
 			Type("send " + QIANGHUA + " QiangHuaClick");
 			Until(() => Text(QIANGHUA + "/SelectedEquipUpgrade") == "+4", "the strengthened weapon");
 			Assert.Equal(4, Worn(World.POS_WEAPON).level);
-			Assert.Equal(2, Item(3).mZipNum);
+			Assert.Equal(2, Item(10).mZipNum);
 			Assert.Equal(8, Item(World.POS_WEAPON).mStrongDcMax);
 			Assert.Equal(0, Global.mInterClient.mMainCharacter.mGameMoneyBind);		// bound gold first
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
@@ -77,7 +77,7 @@ namespace Game.Tests.InGame
 			ChooseWeapon();
 			Type("send " + QIANGHUA + " QiangHuaClick");
 			Until(() => PlayerPrefs.GetString("QiangHua") == "战神无双", "the result");		// QHResult keeps who strengthened
-			Assert.Equal(2, Item(3).mZipNum);
+			Assert.Equal(2, Item(10).mZipNum);
 			Assert.Equal(3, Worn(World.POS_WEAPON).level);
 			Assert.Equal(3, Item(World.POS_WEAPON).mUpgradeCount);
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
@@ -102,8 +102,8 @@ namespace Game.Tests.InGame
 			Type("send " + QIANGHUA + " QiangHuaClick");
 			Until(() => mHost.Received(MessageType.CM_UPGRADE_EQUIP) >= asked + 3, "the refused strengthening and the panel's refresh");
 			Assert.Equal(0, Worn(World.POS_CLOTH).level);
-			Assert.Equal(2, Me.items.Find(i => i.pos == 4).count);
-			Assert.Equal(2, Item(4).mZipNum);
+			Assert.Equal(2, Me.items.Find(i => i.pos == 11).count);
+			Assert.Equal(2, Item(11).mZipNum);
 		}
 	}
 }
