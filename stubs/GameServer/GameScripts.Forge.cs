@@ -9,6 +9,7 @@ namespace GameServer
 	public static partial class GameScripts
 	{
 		public const int FORGE_LEVELS = 0;		// up100: the character level each strengthening level needs
+		public const int FORGE_REFINE = 1;		// pray100: the refined attributes' maxima
 		public const int FORGE_NEXT = 10;		// UpgradeEquip's answers: + its type (0 next level, 1 result, 2 current)
 
 		[Script("UpgradeSystem")]
@@ -24,6 +25,9 @@ namespace GameServer
 						call.Icon(FORGE_LEVELS, string.Join(":", need) + "?");
 						break;
 					}
+				case "pray100":
+					call.Icon(FORGE_REFINE, string.Join(":", call.World.forge.refine.max) + "?");
+					break;
 			}
 		}
 	}

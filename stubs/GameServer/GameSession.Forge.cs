@@ -47,6 +47,49 @@ namespace GameServer
 			}
 		}
 
+		// EquipPrayerUpgrade(position, type): refine the worn item, 0 for gold, 1 (祈灵) for 元宝; the new
+		// attribute replaces the old one (SM_WASH_RESULT); 2: the item as it is now
+		[Request(MessageType.CM_EQUIP_PRAYER_UPGRADE)]
+		private void EquipPrayerUpgrade(ByteArray msg)
+		{
+			int pos = msg.readInt();
+			int type = msg.readInt();
+			WorldItem item = pos < 0 ? mChar.items.Find(i => i.pos == pos) : null;
+			WorldRefine refine = World.forge.refine;
+			if (item == null || World.FindItemDef(item.type, null) == null)
+			{
+				GameServerHost.Log("EquipPrayerUpgrade " + pos + ": nothing worn there");
+				return;
+			}
+			if (type == 2)
+			{
+				Send(ItemAdd(item, 0));
+				return;
+			}
+			if (type == 0 ? (long)mChar.gold + mChar.goldBind < refine.gold : (long)mChar.vcoin + mChar.vcoinBind < refine.vcoin)
+			{
+				GameServerHost.Log("EquipPrayerUpgrade " + pos + " type " + type + ": refused, too little money");
+				SystemMsg(type == 0 ? "金币不足,无法洗炼!" : "元宝不足,无法祈灵!");
+				return;
+			}
+			if (type == 0)
+				SpendGold(refine.gold);
+			else
+			{
+				int bound = Math.Min(refine.vcoin, mChar.vcoinBind);
+				mChar.vcoinBind -= bound;
+				mChar.vcoin -= refine.vcoin - bound;
+			}
+			item.washFlags = sForgeRandom.Next(refine.max.Count);
+			int max = refine.max[item.washFlags];
+			item.washAdd = type == 0 ? 1 + sForgeRandom.Next(max) : (max + 1) / 2 + sForgeRandom.Next(max - (max + 1) / 2 + 1);
+			GameServerHost.Log("EquipPrayerUpgrade " + pos + " type " + type + ": " + WorldRefine.Names[item.washFlags] + " " + item.washAdd);
+			InterPayload p = Msg(MessageType.SM_WASH_RESULT);
+			p.String(WorldRefine.Names[item.washFlags]);
+			p.Int(item.washAdd);
+			Send(MoneyUpdate(), p.Buffer);
+		}
+
 		// the panel's stats of an item at a level: power, hp, attack, attack max, ac, ac max, mac, mac max
 		private string StrengthenData(InterItemDef d, int level)
 		{

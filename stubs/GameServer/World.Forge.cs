@@ -1,7 +1,8 @@
 // Stand-in for the game server's world, lets the project's code run here: the forge's rules (神农坊) from
 // data/world.json's "forge": strengthening's table (per level: the character level needed, the gold, the
 // success rate, and the item's additions at that level), the stones it takes, and what the forge keeps on
-// an item (its strengthening level, the gems in its holes, its refined attribute).
+// an item (its strengthening level, the gems in its holes, its refined attribute); refining's costs and
+// maxima.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -110,6 +111,17 @@ namespace GameServer
 		public int stoneType = 12000, advancedStoneType = 13000;
 		public int advancedRate = 100;			// an advanced stone's success rate (%)
 		public List<WorldStrengthen> strengthen = new List<WorldStrengthen>();	// levels 1..
+		public WorldRefine refine = new WorldRefine();
+	}
+
+	// refining (洗炼 for gold, 祈灵 for 元宝 with at least half the maximum): a random attribute of the 11
+	// (InterItem.mWashPrayflags 0..10) at a random value up to its maximum
+	public class WorldRefine
+	{
+		public static readonly string[] Names = { "最小物理攻击", "最大物理攻击", "最小魔法攻击", "最大魔法攻击", "最小道术攻击",
+			"最大道术攻击", "最小物理防御", "最大物理防御", "最小魔法防御", "最大魔法防御", "血量" };
+		public int gold, vcoin;
+		public List<int> max = new List<int>();
 	}
 
 	// a strengthening level: to reach it, and the item's additions at it

@@ -12,6 +12,7 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["smelterbar"] = new[] { typeof(Smelter) };
 			AssetBundle.PrefabScripts["zbqhpanel"] = new[] { typeof(QiangHua) };
+			AssetBundle.PrefabScripts["zbxlpanel"] = new[] { typeof(XiLian) };
 		}
 
 		static void ForgeLinks(Component c)
@@ -43,6 +44,9 @@ namespace Player
 				qianghua.ProgressPanel.SetActive(false);
 				qianghua.HelpPanel.SetActive(false);
 			}
+			XiLian xilian = c as XiLian;
+			if (xilian != null)
+				xilian.HelpPanel.SetActive(false);
 		}
 
 		static void Ints(List<int> list, int count, int value)

@@ -117,6 +117,9 @@ namespace InterMsg
 						AddDelayMsg(msg);
 						break;
 					}
+				case (int)MessageType.SM_WASH_RESULT:
+					netWashResult(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_STRONG_INFO:
 					netNotifyItemStrongInfo(mMsg);
 					break;

@@ -28,6 +28,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
+		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
@@ -161,6 +162,12 @@ namespace InterMsg
 		public static void Call_MONEY_UPDATE(Dictionary<object, object> msg)
 		{
 			MONEY_UPDATE?.Invoke(msg);
+		}
+
+		// the forge refined an item: "attr" (string), "add" (int)
+		public static void Call_WASH_RESULE(Dictionary<object, object> msg)
+		{
+			WASH_RESULE?.Invoke(msg);
 		}
 
 		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)

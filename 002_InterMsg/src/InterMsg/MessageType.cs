@@ -82,6 +82,7 @@ namespace InterMsg
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
+		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 		// the main character's bag and money, changed in the game

@@ -13,6 +13,7 @@ namespace Game.Tests.InGame
 	{
 		const string SMELTER = "UI/Camera/Center/BGController/smelterbar(Clone)";
 		const string QIANGHUA = SMELTER + "/zbqhpanel(Clone)";
+		const string XILIAN = SMELTER + "/zbxlpanel(Clone)";
 		const string FURNACE = GAME_CON + "ShortcutBar/Items/Furnace";
 
 		void OpenForge()
@@ -104,6 +105,38 @@ namespace Game.Tests.InGame
 			Assert.Equal(0, Worn(World.POS_CLOTH).level);
 			Assert.Equal(2, Me.items.Find(i => i.pos == 11).count);
 			Assert.Equal(2, Item(11).mZipNum);
+		}
+
+		[Fact]
+		public void RefiningGivesTheItemTheNewAttributeItShows()
+		{
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowZBXLPanel");
+			Until(() => Shown(XILIAN + "/ZhuangBei/0_武器"), "the refining tab");
+			Type("send " + XILIAN + "/ZhuangBei/0_武器 EquipClick");
+			Assert.Equal("暂无属性", Text(XILIAN + "/PARAMType0"));
+
+			Type("send " + XILIAN + " PolishedButton");
+			Until(() => Item(World.POS_WEAPON).mWashPrayAdd > 0, "the refined weapon");
+			WorldItem weapon = Worn(World.POS_WEAPON);
+			Assert.InRange(weapon.washAdd, 1, mHost.mWorld.forge.refine.max[weapon.washFlags]);
+			Assert.Equal(weapon.washAdd.ToString(), Text(XILIAN + "/Point1"));
+			Assert.Equal(weapon.washFlags, Item(World.POS_WEAPON).mWashPrayflags);
+			Assert.Equal(52300 + 1200 - 2000, Me.gold + Me.goldBind);
+			// chosen again, it shows the attribute it keeps
+			Type("send " + XILIAN + "/ZhuangBei/0_武器 EquipClick");
+			Assert.Equal(weapon.washAdd.ToString(), Text(XILIAN + "/Point0"));
+
+			// 祈灵 without 元宝: refused, the attribute stays
+			Me.vcoin = Me.vcoinBind = 0;
+			int asked = mHost.Received(MessageType.CM_EQUIP_PRAYER_UPGRADE);
+			int add = weapon.washAdd;
+			Type("send " + XILIAN + " QilingButton");
+			Until(() => mHost.Received(MessageType.CM_EQUIP_PRAYER_UPGRADE) > asked, "the 祈灵 request");
+			mConsole.Frames(10);
+			Assert.Equal(add, weapon.washAdd);
+			Assert.Equal(add, Item(World.POS_WEAPON).mWashPrayAdd);
 		}
 	}
 }

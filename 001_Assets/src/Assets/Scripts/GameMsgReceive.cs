@@ -81,6 +81,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
+        InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
         InterClientEvent.USE_SKILL += OnUseSkill;
@@ -107,6 +108,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
+        InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
         InterClientEvent.USE_SKILL -= OnUseSkill;
@@ -190,6 +192,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // the forge's refining result: "attr", "add" (XiLian.WashResule)
+    void OnWashResule(Dictionary<object, object> wash) { ToUI(StateCode.WASH_RESULE, wash); }
     #endregion
 
     #region inter to game

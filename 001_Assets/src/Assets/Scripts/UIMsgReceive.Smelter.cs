@@ -7,6 +7,7 @@ using UnityEngine;
 public partial class UIMsgReceive
 {
     const int SMELTER_QIANGHUA_LEVEL = 0;   //强化: 各强化等级需要的人物等级
+    const int SMELTER_XILIAN_MAX = 1;       //洗炼: 各随机属性的最大点数
     const int SMELTER_QIANGHUA_NEXT = 10;   //UpgradeEquip 的回应: 10 下一级属性, 11 强化结果, 12 当前属性
 
     private void SmelterTalk(int talkid, string text)
@@ -22,6 +23,9 @@ public partial class UIMsgReceive
             case SMELTER_QIANGHUA_LEVEL:
                 smelter.QiangHuaLevel = text;
                 smelter.OpenQiangHua();
+                break;
+            case SMELTER_XILIAN_MAX:
+                if (smelter.ZBXLPanel != null) smelter.ZBXLPanel.GetComponent<XiLian>().RecData(text);
                 break;
             case SMELTER_QIANGHUA_NEXT:
                 if (qianghua != null) qianghua.GetNextLevelData(text);
