@@ -171,6 +171,9 @@ namespace InterMsg
 				case (int)MessageType.SM_NPC_SHOP:
 					netNpcShop(mMsg);
 					break;
+				case (int)MessageType.SM_SKILL_DESP:
+					netSkillDesp(mMsg);
+					break;
 				case (int)MessageType.SM_MAP_MEET:
 					netMapMeet(mMsg);
 					break;

@@ -25,6 +25,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
+		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
@@ -158,6 +159,12 @@ namespace InterMsg
 		public static void Call_USE_SKILL(Dictionary<object, object> msg)
 		{
 			USE_SKILL?.Invoke(msg);
+		}
+
+		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
+		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
+		{
+			SKILL_DEGREE_UPDATE?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -30,6 +30,7 @@ namespace InterMsg
 		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
+		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
 		CM_GET_GIFT = 16389,
 
 		// ---- server -> client ----
@@ -63,5 +64,7 @@ namespace InterMsg
 		// shops
 		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
 		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
+		// skills
+		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 	}
 }

@@ -78,6 +78,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
+        InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
         InterClientEvent.USE_SKILL += OnUseSkill;
@@ -101,6 +102,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
+        InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
         InterClientEvent.USE_SKILL -= OnUseSkill;
@@ -169,6 +171,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // a skill's tips for the skill panel
+    void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
     #endregion
 
     #region inter to game
