@@ -8,7 +8,7 @@
 //                            (Escape: Android's back key)
 //   frames N                 lets N frames run before the next line
 //   show [PATH]              the active tree under PATH (every root without), labels' text, sprites' names
-//   quit
+//   quit                     (the game's own quit, Application.Quit, ends the Player too)
 // PATH is a scene path as GameObject.Find takes it ("Login/loginpanel(Clone)/Button"); in send and type
 // a PATH with spaces goes in double quotes.
 using System;
@@ -59,6 +59,7 @@ namespace Player
 			while (true)
 			{
 				Frames(1);
+				if (Application.QuitRequested) break;
 				string line;
 				if (lines.TryTake(out line))
 				{
@@ -141,7 +142,7 @@ namespace Player
 				mOutput.WriteLine(command + ": " + e.Message);
 			}
 			mOutput.Flush();
-			return true;
+			return !Application.QuitRequested;
 		}
 
 		GameObject Find(string path)

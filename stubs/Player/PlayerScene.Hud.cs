@@ -72,6 +72,27 @@ namespace Player
 			LittleMap(map.PickUpButton, map, "PickUpMapPanel");
 		}
 
+		// the HUD's panels whose loading code does not look up their script
+		static void HudPrefabs()
+		{
+			AssetBundle.PrefabScripts["settingpanel"] = new[] { typeof(SettingPanelController) };
+		}
+
+		// the settings panel's pages (tabs) are children of the panel, each with its script
+		static void HudPrefabLinks(Component c)
+		{
+			SettingPanelController settings = c as SettingPanelController;
+			if (settings == null) return;
+			FillLinks(settings.UISettingPanel.GetComponent<UISettingPanel>(), true);
+			FillLinks(settings.EffectSettingPanel.GetComponent<EffectSettingPanel>(), true);
+			FillLinks(settings.MusicSettingPanel.GetComponent<MusicSettingPanel>(), true);
+			HookPanel hook = settings.HookPanel.GetComponent<HookPanel>();
+			FillLinks(hook, true);
+			// a check box for each of the hook's options (HookController's list)
+			for (int i = hook.mSelectedSpriteList.Count; i < HookController.HOOK_OPTION_COUNT; i++)
+				hook.mSelectedSpriteList.Add(hook.transform.Find("mSelectedSpriteList" + i).gameObject);
+		}
+
 		static void LeftTop(GameObject button, GameObject target, string function)
 		{
 			LeftTopSendMsg send = button.AddComponent<LeftTopSendMsg>();

@@ -42,6 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			HudPrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -277,6 +278,7 @@ namespace Player
 		static void PrefabLinks(Component c)
 		{
 			FillLinks(c, true);
+			HudPrefabLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)

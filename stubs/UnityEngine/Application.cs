@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application, lets the project's code run here.
-// The Player sets the data folders; they default to folders under the temp folder.
+// The Player sets the data folders; they default to folders under the temp folder. Quit asks the
+// Player to end (it stops after the frame and tells the scripts OnApplicationQuit).
 using System.IO;
 
 namespace UnityEngine
@@ -23,6 +24,14 @@ namespace UnityEngine
 		public static string productName = "Game";
 		public static int targetFrameRate = -1;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		// Quit was called (the Player ends)
+		public static bool QuitRequested { get; internal set; }
+
+		public static void Quit()
+		{
+			QuitRequested = true;
+		}
 
 		static string Folder(string name)
 		{

@@ -68,6 +68,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.NextFrame();
 			Input.NextFrame();
+			Application.QuitRequested = false;
 			sUpdateSeq = sEndSeq = sFixedSeq = 0;
 		}
 

@@ -1,7 +1,8 @@
 // Stand-in for the Java class com.brivania.library.AFSDK (the publisher's sign-in/payment SDK),
 // lets the project's code run here. Reached through AndroidJavaClass (see AndroidStandIns).
 // Sign-in answers with the user id of the setting UserId; payment always answers NotPaid unless a
-// test sets PayResult; globalSetValue/globalGetValue keep key/values; the rest answers empty.
+// test sets PayResult; globalSetValue/globalGetValue keep key/values; the quit dialog is confirmed
+// (Application.Quit); the rest answers empty.
 // Answers reach the game as Android's UnitySendMessage does: on the next frame,
 // GameObject "AF_Recieve" gets SendMessage("U3D_...", string).
 using System;
@@ -61,8 +62,12 @@ namespace com.brivania.library
 				case "AF_Charge":
 					Send("U3D_PayResult", PayResult);
 					return null;
+				case "AF_QuitDialog":
+					// The publisher's "quit the game?" dialog: the player confirms, the activity ends.
+					Application.Quit();
+					return null;
 				default:
-					// globalInit, AF_QuitDialog, AF_EnterUserCenter, AF_OnRoleCreate, AF_OnEnterGame,
+					// globalInit, AF_EnterUserCenter, AF_OnRoleCreate, AF_OnEnterGame,
 					// AF_OnRoleLevelUp ...: nothing to do here.
 					return null;
 			}
