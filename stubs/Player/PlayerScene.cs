@@ -43,6 +43,12 @@ namespace Player
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
 			HudPrefabs();
+			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
+			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
+			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
+			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -113,7 +119,7 @@ namespace Player
 			leftTop.powerSpriteList = new List<UISprite>();
 			for (int i = 0; i < 8; i++)
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
-			Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
+			RotaryContrillers rotary = Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
 			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
 			Add<UIJoystick>(Child(gameCon, "Joystick"));
 			Add<ExpControl>(Child(gameCon, "Exp"));
@@ -134,6 +140,7 @@ namespace Player
 			Add<GameMsgReceive>(game);
 			XmlDataParse xml = Add<XmlDataParse>(game);
 			Add<HookController>(game);
+			Add<EquipUtilHelper>(game);	// EquipUtil.GetDesp: the item definitions (EquipStar ...)
 
 			uimr.CenterAnchor = center;
 			uimr.leftAnchor = left;
@@ -158,6 +165,14 @@ namespace Player
 			xml.mNpcTalkSound = npcTalk.gameObject;
 
 			for (int i = 0; i < sScripts.Count; i++)
+				FillLinks(sScripts[i]);
+			// the skill wheel's 14 buttons (SelectRotary sets them all); the big circle (12) is the attack button's
+			int linked = sScripts.Count;
+			while (rotary.ButtonTrans.Count < 14)
+				rotary.ButtonTrans.Add((RotaryButton)SceneObject(rotary, "ButtonTrans" + rotary.ButtonTrans.Count, typeof(RotaryButton), typeof(UIMsgReceive).Assembly, true));
+			AttactButton attackButton = Add<AttactButton>(rotary.AttackButton);
+			attackButton._rotaryButton = rotary.ButtonTrans[12];
+			for (int i = linked; i < sScripts.Count; i++)
 				FillLinks(sScripts[i]);
 			// the notice board's about / FAQ page: its title, and its text in a scroll view (the code reaches
 			// the page and the view through their parents)
@@ -279,6 +294,7 @@ namespace Player
 		{
 			FillLinks(c, true);
 			HudPrefabLinks(c);
+			ForgeLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)
@@ -289,6 +305,7 @@ namespace Player
 			SelectCharacter character = c as SelectCharacter;
 			if (character != null)
 				character.mDelTips.SetActive(false);
+			ChatLinks(c as Chat);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{

@@ -168,6 +168,29 @@ namespace InterMsg
 			});
 		}
 
+		// an actor of the map (InterMap.mGhosts): 500 npc, 501 player, 502 monster
+		public void Ghost(InterGhost g)
+		{
+			U(ref g.mID);
+			S(ref g.mName);
+			I(ref g.mType);
+			I(ref g.mX);
+			I(ref g.mY);
+			I(ref g.mDir);
+			I(ref g.mLevel);
+			I(ref g.mRebornLevel);
+			I(ref g.mHp);
+			I(ref g.mMaxHp);
+			I(ref g.mGhostJob);
+			I(ref g.mGhostGender);
+			I(ref g.mCloth);
+			I(ref g.mWeapon);
+			I(ref g.mWing);
+			I(ref g.mVip);
+			I(ref g.mDead);
+			S(ref g.mGuildName);
+		}
+
 		// an item of the bag (position 0..) or worn (negative position)
 		public void Item(InterItem it)
 		{
@@ -188,6 +211,25 @@ namespace InterMsg
 			I(ref it.mAddSC);
 			I(ref it.mAddHp);
 			I(ref it.mAddMp);
+			// the forge: strengthening's additions, the gems in the four holes, the refined attribute
+			I(ref it.mStrongHp);
+			I(ref it.mStrongAc);
+			I(ref it.mStrongAcMax);
+			I(ref it.mStrongMac);
+			I(ref it.mStrongMacMax);
+			I(ref it.mStrongDc);
+			I(ref it.mStrongDcMax);
+			I(ref it.mStrongMc);
+			I(ref it.mStrongMcMax);
+			I(ref it.mStrongSc);
+			I(ref it.mStrongScMax);
+			I(ref it.mStone1);
+			I(ref it.mStone2);
+			I(ref it.mStone3);
+			I(ref it.mStone4);
+			I(ref it.mWashPrayAdd);
+			I(ref it.mWashPrayflags);
+			I(ref it.mComat_effectiveness);
 		}
 
 		// a learned skill with its definition
@@ -205,6 +247,18 @@ namespace InterMsg
 			I(ref d.L1_need);
 			I(ref d.L2_need);
 			I(ref d.L3_need);
+		}
+
+		// a shop's goods (the 元宝 shop's pages, an npc's shop)
+		public void Goods(InterGoods g)
+		{
+			I(ref g.type_id);
+			I(ref g.good_id);
+			I(ref g.pos);
+			I(ref g.price);
+			I(ref g.price_type);
+			I(ref g.number);
+			I(ref g.limit_param);
 		}
 
 		public void ItemDef(InterItemDef d)
