@@ -16,6 +16,11 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
+		CM_PRIVATE_CHAT = 12560,        // 0x3110 PrivateChat: string target, string msg, int pos (the shown item's bag place)
+		CM_GUILD_CHAT = 12576,          // 0x3120 GuildChat: string msg, int pos (so the other chats)
+		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
+		CM_HORN_CHAT = 12624,           // 0x3150 HornChat
+		CM_WORLD_CHAT = 12640,          // 0x3160 WorldChat
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -31,6 +36,12 @@ namespace InterMsg
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
 		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
+		// the forge (神农坊)
+		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
+		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
+		CM_GEM_FUSION = 14866,          // DoGemStoneFusion: int x4 positions of the fused, int centre, int lucky item, int lucky item to buy
+		CM_GEM_INLAY = 14868,           // DoGemStoneInlay: int x4 positions of the gems (or type ids), int equipment position
+		CM_EXTRACT_UPGRADE_STONE = 16384, // ExtractUpgradeStone: int equipment position, int lucky item position, int type to buy
 		CM_GET_GIFT = 16389,
 
 		// ---- server -> client ----
@@ -45,6 +56,22 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		// chat (InterClient.Chat): a line relayed to the players the channel reaches (X_CHAT + 1), and the
+		// sender's own line back to the sender (X_CHAT + 2)
+		SM_NORMAL_CHAT = 12545,         // NormalChat + 1: string name, string msg, int vipflag
+		SM_NORMAL_CHAT_SENT = 12546,    // NormalChat + 2: string msg
+		SM_PRIVATE_CHAT = 12561,        // PrivateChat + 1: as SM_NORMAL_CHAT
+		SM_PRIVATE_CHAT_SENT = 12562,   // PrivateChat + 2: string target, string msg
+		SM_GUILD_CHAT = 12577,
+		SM_GUILD_CHAT_SENT = 12578,
+		SM_GROUP_CHAT = 12593,
+		SM_GROUP_CHAT_SENT = 12594,
+		SM_HORN_CHAT = 12625,
+		SM_HORN_CHAT_SENT = 12626,
+		SM_WORLD_CHAT = 12641,
+		SM_WORLD_CHAT_SENT = 12642,
+		SM_SYSTEM_MSG = 12656,          // 0x3170, the chat block's end: string msg, int lv, int flags (the digits of lv
+		                                // say where it shows: ChatMessage.ShowSystemMessage)
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
