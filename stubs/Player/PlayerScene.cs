@@ -42,6 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			HudPrefabs();
 			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
 			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
@@ -292,6 +293,7 @@ namespace Player
 		static void PrefabLinks(Component c)
 		{
 			FillLinks(c, true);
+			HudPrefabLinks(c);
 			ForgeLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;

@@ -35,6 +35,7 @@ namespace InterMsg
 		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
+		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
 		// the forge (神农坊)
 		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
 		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
@@ -91,5 +92,7 @@ namespace InterMsg
 		// shops
 		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
 		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
+		// skills
+		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 	}
 }

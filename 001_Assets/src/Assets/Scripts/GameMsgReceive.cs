@@ -81,6 +81,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
+        InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
@@ -108,6 +109,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
+        InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
@@ -192,6 +194,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // a skill's tips for the skill panel
+    void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
 
     // the forge's refining result: "attr", "add" (XiLian.WashResule)
     void OnWashResule(Dictionary<object, object> wash) { ToUI(StateCode.WASH_RESULE, wash); }
