@@ -42,10 +42,13 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			HudPrefabs();
+			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
 			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -137,6 +140,7 @@ namespace Player
 			Add<GameMsgReceive>(game);
 			XmlDataParse xml = Add<XmlDataParse>(game);
 			Add<HookController>(game);
+			Add<EquipUtilHelper>(game);	// EquipUtil.GetDesp: the item definitions (EquipStar ...)
 
 			uimr.CenterAnchor = center;
 			uimr.leftAnchor = left;
@@ -295,6 +299,8 @@ namespace Player
 		static void PrefabLinks(Component c)
 		{
 			FillLinks(c, true);
+			HudPrefabLinks(c);
+			ForgeLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)
@@ -305,6 +311,7 @@ namespace Player
 			SelectCharacter character = c as SelectCharacter;
 			if (character != null)
 				character.mDelTips.SetActive(false);
+			ChatLinks(c as Chat);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{

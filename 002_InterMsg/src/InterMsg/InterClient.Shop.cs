@@ -37,17 +37,30 @@ namespace InterMsg
 			InterClientEvent.Call_BUY_NPC_SHOP(readShop(msg));
 		}
 
-		// an item put in (or changed in) the bag: "position", "show_flags"
+		// an item put in (or changed in, or taken from) the bag: "position", "show_flags"
 		private void netItemAdd(ByteArray msg)
 		{
 			InterPayload p = InterPayload.Reader(msg);
+			int at = msg.position;
 			InterItem it = new InterItem();
 			p.Item(it);
 			Dictionary<string, int> d = new Dictionary<string, int>();
 			d["position"] = it.mPosition;
-			d["show_flags"] = p.Int(0);
 			lock (mMainCharacter.mItems)
-				mMainCharacter.mItems[it.mPosition] = it;
+			{
+				// the item already there changes in place (the panels holding it see it); count 0 empties the place
+				object old;
+				if (it.mZipNum <= 0)
+					mMainCharacter.mItems.Remove(it.mPosition);
+				else if (mMainCharacter.mItems.TryGetValue(it.mPosition, out old) && ((InterItem)old).mTypeID == it.mTypeID)
+				{
+					msg.position = at;
+					p.Item((InterItem)old);
+				}
+				else
+					mMainCharacter.mItems[it.mPosition] = it;
+			}
+			d["show_flags"] = p.Int(0);
 			InterClientEvent.Call_ITEM_ADD(d);
 		}
 

@@ -22,9 +22,14 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action<int, Dictionary<object, object>> CHAT;
+		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
+		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
+		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
@@ -124,6 +129,24 @@ namespace InterMsg
 			PLAYERTALK?.Invoke(msg);
 		}
 
+		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
+		public static void Call_CHAT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT?.Invoke(channel, msg);
+		}
+
+		// the main character's own chat line back from the server: "msg" (private: and "targetname")
+		public static void Call_CHAT_SENT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT_SENT?.Invoke(channel, msg);
+		}
+
+		// a system message: "msg" (string), "lv", "flags" (int: where and how it shows)
+		public static void Call_SYSTEM_MSG(Dictionary<object, object> msg)
+		{
+			SYSTEM_MSG?.Invoke(msg);
+		}
+
 		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
 		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
 		{
@@ -141,6 +164,12 @@ namespace InterMsg
 		public static void Call_MONEY_UPDATE(Dictionary<object, object> msg)
 		{
 			MONEY_UPDATE?.Invoke(msg);
+		}
+
+		// the forge refined an item: "attr" (string), "add" (int)
+		public static void Call_WASH_RESULE(Dictionary<object, object> msg)
+		{
+			WASH_RESULE?.Invoke(msg);
 		}
 
 		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)
@@ -165,6 +194,12 @@ namespace InterMsg
 		public static void Call_TASK(InterTask task)
 		{
 			TASK?.Invoke(task);
+		}
+
+		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
+		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
+		{
+			SKILL_DEGREE_UPDATE?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

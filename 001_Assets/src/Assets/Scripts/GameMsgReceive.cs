@@ -76,9 +76,14 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
+        InterClientEvent.CHAT += OnChat;
+        InterClientEvent.CHAT_SENT += OnChatSent;
+        InterClientEvent.SYSTEM_MSG += OnSystemMsg;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
+        InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
+        InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
         InterClientEvent.USE_SKILL += OnUseSkill;
@@ -101,9 +106,14 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
+        InterClientEvent.CHAT -= OnChat;
+        InterClientEvent.CHAT_SENT -= OnChatSent;
+        InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
+        InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
+        InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
         InterClientEvent.USE_SKILL -= OnUseSkill;
@@ -167,6 +177,21 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
 
+    // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
+    // (the horn's is Update's case 3075); the player's own line to the open chat window (Chat.GetResMsg)
+    static readonly int[] sChatCodes = { StateCode.CHAT_PRIVATE, StateCode.CHAT_NORMAL, StateCode.CHAT_TEAM, StateCode.CHAT_GUILD, StateCode.CHAT_WORLD, 3075 };
+    static readonly int[] sChatSentCodes = { StateCode.GetChatMSG, StateCode.GetChatPet, StateCode.GetOtherPlayerItem, StateCode.GetChatItem, StateCode.GetChatWnd, StateCode.GetChatAchieve };
+
+    void OnChat(int channel, Dictionary<object, object> line) { ToUI(sChatCodes[channel], line); }
+
+    // private: the dictionary ("msg", "targetname"); the others: the text
+    void OnChatSent(int channel, Dictionary<object, object> line)
+    {
+        ToUI(sChatSentCodes[channel], channel == InterClient.CHAT_PRIVATE ? (object)line : line["msg"]);
+    }
+
+    // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
+    void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
     // a shop's goods: the mall, an npc's shop (UIMsgReceive.OpenNpcShop)
     void OnNpcShop(Dictionary<object, object> shop) { ToUI(StateCode.BUY_NPC_SHOP, shop); }
 
@@ -177,6 +202,12 @@ public class GameMsgReceive : MonoBehaviour
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
+
+    // a skill's tips for the skill panel
+    void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
+
+    // the forge's refining result: "attr", "add" (XiLian.WashResule)
+    void OnWashResule(Dictionary<object, object> wash) { ToUI(StateCode.WASH_RESULE, wash); }
     #endregion
 
     #region inter to game
