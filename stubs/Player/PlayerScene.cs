@@ -42,13 +42,14 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
-			foreach (string bag in new[] { "equippanel", "depotpanel", "bonusdepotpanel", "bonusitempanel" })
-				AssetBundle.PrefabScripts[bag] = new[] { typeof(Equip) };
+			HudPrefabs();
+			BagPrefabs();
 			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
 			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -140,6 +141,7 @@ namespace Player
 			Add<GameMsgReceive>(game);
 			XmlDataParse xml = Add<XmlDataParse>(game);
 			Add<HookController>(game);
+			Add<EquipUtilHelper>(game);	// EquipUtil.GetDesp: the item definitions (EquipStar ...)
 
 			uimr.CenterAnchor = center;
 			uimr.leftAnchor = left;
@@ -178,6 +180,12 @@ namespace Player
 			Transform aboutPage = Child(loginController.BullentinPanel, "AboutFAQ").transform;
 			loginController.AboutandFAQTitle.transform.parent = aboutPage;
 			loginController.AboutandFAQDesp.transform.parent = Child(aboutPage.gameObject, "AboutFAQView").transform;
+			// the left panel shows the task tab (its tab's "an1": chosen)
+			xml.TaskButtonBG.spriteName = "an1";
+			// the dialog's text: a tap on a link answers the npc
+			UIButtonMessage link = dialog.ListLabel.gameObject.AddComponent<UIButtonMessage>();
+			link.target = dialog.gameObject;
+			link.functionName = "OnDescLabelClick";
 			// hidden in the scene until the code shows them: the login tips and the notice board
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
@@ -291,20 +299,11 @@ namespace Player
 		// a panel prefab's links: by the rule of the scene's, and by hand the ones the rule cannot tell
 		static void PrefabLinks(Component c)
 		{
-			Equip bag = c as Equip;
-			if (bag != null)		// the prefabs it makes copies of: an item's slot, the count picker
-			{
-				bag.Res_EquipSpr = ItemSlot();
-				bag.objResource = Resources.Load<SelectNumberPanel>("Scene/SelectNumberPanel");
-			}
+			BagPrefabsOf(c);
 			FillLinks(c, true);
-			if (bag != null)		// the sell dialog's item sits in it; hidden until the code shows them: the item tip's mark, the dialogs
-			{
-				bag.SellTarget.transform.parent = bag.SellPanel.transform;
-				foreach (GameObject go in new[] { bag.mItemTip.gameObject, bag.DividePanel, bag.SellPanel, bag.UpLvDepotPanel, bag.DestroyPanel,
-					bag.DiscardPanel, bag.DepotTipPanel, bag.DepotBuyTip, bag.LockPanel, bag.mGrayBg })
-					go.SetActive(false);
-			}
+			HudPrefabLinks(c);
+			ForgeLinks(c);
+			BagLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)
@@ -323,20 +322,6 @@ namespace Player
 				select.LeftArrow.transform.parent = arrows;
 				select.RightArrow.transform.parent = arrows;
 			}
-		}
-
-		// the bag's item prefab (Equip.Res_EquipSpr): the slot's sprite script and its button, which opens the
-		// item's tip (Equip.showPanel) rather than sending a message
-		static GameObject ItemSlot()
-		{
-			GameObject slot = (GameObject)Resources.Load("Scene/EquipSpr");
-			EquipSpr spr = slot.GetComponent<EquipSpr>();
-			if (spr.EquipBt == null)
-			{
-				spr.EquipBt = slot.GetComponent<EquipButton>();
-				spr.EquipBt.isSend = false;
-			}
-			return slot;
 		}
 
 		// the serialized fields of a game script that the scene (or, prefab, its prefab) sets (see the top)

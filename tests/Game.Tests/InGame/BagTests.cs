@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.InGame
 {
 	// The bag (Equip in its modes), item tips, using and wearing items, the depots, selling, the character panel.
-	// 战神无双's bag: 0 金创药 x12, 1 魔法药 x6, 2 铁手镯, 10 木剑, 11 炼狱 (level 40); worn 青铜剑 (-4), 轻型盔甲 (-6).
+	// 战神无双's bag: 0 金创药 x12, 1 魔法药 x6, 2 铁手镯, 20 木剑, 21 炼狱 (level 40); worn 青铜剑 (-4), 轻型盔甲 (-6).
 	[Collection("InterClientEvent")]
 	public class BagTests : InGameTest
 	{
@@ -51,7 +51,7 @@ namespace Game.Tests.InGame
 			Assert.Equal("12", Text(Slot(0) + "/TheLabel"));
 			Assert.Equal("6", Text(Slot(1) + "/TheLabel"));
 			Assert.False(Shown(Slot(2) + "/TheLabel"));
-			Assert.NotNull(Slot(11));
+			Assert.NotNull(Slot(21));
 			Assert.Equal("52300", Text(BAG + "/CoinLabel"));
 			Assert.Equal("88", Text(BAG + "/IngotLabel"));
 		}
@@ -73,10 +73,10 @@ namespace Game.Tests.InGame
 		{
 			EnterGame();
 			OpenBag();
-			Use(10, "EquipButton");
+			Use(20, "EquipButton");
 			Until(() => Me.ItemAt(-4).type == 20001, "the sword worn");
-			Assert.Equal(20002, Me.ItemAt(10).type);
-			Until(() => Slot(10) != null && GameObject.Find(Slot(10)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
+			Assert.Equal(20002, Me.ItemAt(20).type);
+			Until(() => Slot(20) != null && GameObject.Find(Slot(20)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
 		}
 	}
 }
