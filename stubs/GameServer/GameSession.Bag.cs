@@ -46,9 +46,11 @@ namespace GameServer
 		private void Wear(WorldItem it, InterItemDef d)
 		{
 			int[] places = World.WornPlaces(d.mTypeID);
-			if (places.Length == 0 || !World.MayWear(mChar, d))
+			string refused = places.Length == 0 ? "该物品无法穿戴!" : World.WearRefused(mChar, d);
+			if (refused != null)
 			{
-				GameServerHost.Log("Wear " + d.mName + ": refused");
+				GameServerHost.Log("Wear " + d.mName + ": " + refused);
+				SystemMsg(refused, 100);
 				return;
 			}
 			int to = places[0];

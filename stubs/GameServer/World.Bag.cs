@@ -48,14 +48,15 @@ namespace GameServer
 			return new int[0];
 		}
 
-		// the job, level and reborn level a piece asks (as Equip.SetEquipPowerTitle marks a piece not to wear)
-		public static bool MayWear(WorldCharacter c, InterItemDef d)
+		// the job, level and reborn level a piece asks (as Equip.SetEquipPowerTitle marks a piece not to wear):
+		// the tip of the refusal, null when it may be worn
+		public static string WearRefused(WorldCharacter c, InterItemDef d)
 		{
 			if (d.mNeedType != 0 && d.mNeedType != c.job)
-				return false;
+				return "职业不符,无法穿戴该装备!";
 			if ((d.mNeedParam > c.level && c.reborn <= d.mNeedParam2) || d.mNeedParam2 > c.reborn)
-				return false;
-			return true;
+				return "等级不足,无法穿戴该装备!";
+			return null;
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using GameServer;
 using InterMsg;
 using UnityEngine;
@@ -77,6 +78,64 @@ namespace Game.Tests.InGame
 			Until(() => Me.ItemAt(-4).type == 20001, "the sword worn");
 			Assert.Equal(20002, Me.ItemAt(20).type);
 			Until(() => Slot(20) != null && GameObject.Find(Slot(20)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
+		}
+
+		[Fact]
+		public void APieceAboveTheLevelIsRefusedWithTheTip()
+		{
+			EnterGame();
+			Until(() => DisplayMap.mGround.initflag == 2, "the loading's end (tips show from then)");
+			OpenBag();
+			Use(21, "EquipButton");
+			Until(() => Tip("等级不足"), "the tip");
+			Assert.Equal(20003, Me.ItemAt(21).type);
+			Assert.Equal(20002, Me.ItemAt(-4).type);
+		}
+
+		// a floating tip (ChatMessage's tip labels) holding text
+		static bool Tip(string text)
+		{
+			GameObject chat = GameObject.Find("UI/Camera/Chat");
+			foreach (UILabel label in chat.GetComponentsInChildren<UILabel>())
+				if (label.text != null && label.text.Contains(text))
+					return true;
+			return false;
+		}
+
+		[Fact]
+		public void SortingJoinsTheBagInOrder()
+		{
+			EnterGame();
+			OpenBag();
+			Type("send " + BAG + " arrange");
+			Until(() => Slot(7) != null && Slot(20) == null, "the sorted bag");
+			Assert.Equal(new[] { 10001, 10101, 12001, 12004, 13006, 20001, 20003, 40001 }, Enumerable.Range(0, 8).Select(p => Me.ItemAt(p).type));
+		}
+
+		[Fact]
+		public void SplittingDroppingAndDestroyingEmptyTheirSlots()
+		{
+			EnterGame();
+			OpenBag();
+			Use(0, "DivideButton");
+			Until(() => Shown(BAG + "/DividePanel"), "the split dialog");
+			Type("send " + BAG + " AddDivideNum", "send " + BAG + " AddDivideNum", "send " + BAG + " enterDivide");
+			Until(() => Slot(3) != null, "the split stack");
+			Assert.Equal("3", Text(Slot(3) + "/TheLabel"));
+			Assert.Equal("9", Text(Slot(0) + "/TheLabel"));
+
+			Use(3, "DiscardButton");
+			Until(() => Shown(BAG + "/DiscardPanel"), "the drop dialog");
+			Type("send " + BAG + " enterDiscard");
+			Until(() => Slot(3) == null, "the dropped stack gone");
+
+			Use(1, "DestroyButton");
+			Until(() => Shown(BAG + "/DestroyPanel"), "the destroy dialog");
+			Type("send " + BAG + " enterDestroy");
+			Until(() => Slot(1) == null, "the destroyed stack gone");
+			Assert.Null(Me.ItemAt(1));
+			Assert.Null(Me.ItemAt(3));
+			Assert.Equal(9, Me.ItemAt(0).count);
 		}
 	}
 }
