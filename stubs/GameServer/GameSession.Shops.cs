@@ -69,6 +69,29 @@ namespace GameServer
 			Send(msgs.ToArray());
 		}
 
+		// the definitions of these items, for the panels that show them before the bag holds them
+		public void SendItemDefs(IEnumerable<int> types)
+		{
+			List<ByteArray> msgs = new List<ByteArray>();
+			foreach (int type in new HashSet<int>(types))
+			{
+				InterItemDef d = World.FindItemDef(type, null);
+				if (d != null)
+					msgs.Add(ItemDesp(d));
+			}
+			if (msgs.Count > 0)
+				Send(msgs.ToArray());
+		}
+
+		// the bag's places as they are now (count 0: emptied)
+		public void SendItems(IEnumerable<WorldItem> changed)
+		{
+			List<ByteArray> msgs = new List<ByteArray>();
+			foreach (WorldItem it in changed)
+				msgs.Add(ItemAdd(it, 0));
+			Send(msgs.ToArray());
+		}
+
 		// the main character's money as it is now
 		public ByteArray MoneyUpdate()
 		{

@@ -111,6 +111,35 @@ namespace GameServer
 			}
 			return changed;
 		}
+
+		// how many of this item the bag holds
+		public int BagCount(WorldCharacter c, int type)
+		{
+			int n = 0;
+			foreach (WorldItem it in c.items)
+				if (it.pos >= 0 && it.pos < bagSize && it.type == type)
+					n += it.count;
+			return n;
+		}
+
+		// takes count items of this type from the bag (check BagCount first); answers the places changed (a
+		// place emptied keeps its item with count 0, out of the character's items)
+		public List<WorldItem> BagTake(WorldCharacter c, int type, int count)
+		{
+			List<WorldItem> changed = new List<WorldItem>();
+			foreach (WorldItem it in c.items.FindAll(i => i.pos >= 0 && i.pos < bagSize && i.type == type))
+			{
+				if (count == 0)
+					break;
+				int n = System.Math.Min(count, it.count);
+				it.count -= n;
+				count -= n;
+				if (it.count == 0)
+					c.items.Remove(it);
+				changed.Add(it);
+			}
+			return changed;
+		}
 	}
 
 	public class WorldShop

@@ -44,7 +44,7 @@ namespace Player
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
 			HudPrefabs();
 			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
-			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			ShopsPrefabs();
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
@@ -295,6 +295,7 @@ namespace Player
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);
+			ShopsLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)

@@ -1,0 +1,31 @@
+// Stand-in for the Unity player's loading of the first scene, lets the project's code run here: the panel
+// prefabs of the shops, the skills, the medals ..., and their scripts.
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+	public static partial class PlayerScene
+	{
+		static void ShopsPrefabs()
+		{
+			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			AssetBundle.PrefabScripts["medalpanel"] = new[] { typeof(Medal) };
+		}
+
+		static void ShopsLinks(Component c)
+		{
+			Medal medal = c as Medal;
+			if (medal != null)
+			{
+				// the needs' items tell the panel they are in (not a panel of their own)
+				foreach (MedalNeedItem need in new[] { medal.mNeedMedal, medal.mNeedZhengQi, medal.mNeedWuHun })
+				{
+					if (need.mMedal != null && need.mMedal != medal)
+						Object.DestroyImmediate(need.mMedal.gameObject);
+					need.mMedal = medal;
+				}
+			}
+		}
+	}
+}
