@@ -158,7 +158,8 @@ namespace Player
 			uimr._UICamera = uiCamScript;
 			uimr.mDengLuSound = dengLu.GetComponent<AudioSource>();
 			// music fades with GameMusic (SmelterTips lowers [1], the loop); effects with IncidentalMusic ([7]: the smelter's)
-			uimr.GameMusic = Sources(sceneSound, tenLoop, dengLu);
+			// (the login music, mDengLuSound, fades by itself: DengLuMusicUp / Down)
+			uimr.GameMusic = Sources(sceneSound, tenLoop);
 			uimr.IncidentalMusic = Sources(game.transform, attack, skill, hero, monster, npcTalk, useItem, smelterTips, levelUp);
 			loginController.GameCon = gameCon;
 			loginController.LittleMap = littleMap;

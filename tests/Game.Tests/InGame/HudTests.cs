@@ -25,6 +25,29 @@ namespace Game.Tests.InGame
 			Assert.False(Shown("UI/Camera/Center/BGController/attributepanel(Clone)"));
 		}
 	
+		// settings: the effects page's shown players limit, the music page's background music, kept in
+		// PlayerPrefs across a restart of the Player
+		[Fact]
+		public void SettingsChangeShownPlayersAndMusicAndAreKeptAcrossARestart()
+		{
+			EnterGame();
+			OpenSettings();
+			Type("send " + SETTINGS + "/EffectSettingPanel SelectLimit_0",
+				"send " + SETTINGS + " Click_Music", "frames 2",
+				"send " + SETTINGS + "/MusicSettingPanel GameMusic_Click");
+			Assert.Equal(0, DisplayMap.mShowPlayerNum);
+			Until(() => !UI.GameMusic[0].enabled, "the music to fade out");
+
+			Restart();
+			DisplayMap.mShowPlayerNum = -1;
+			EnterGame();
+			Assert.Equal(0, DisplayMap.mShowPlayerNum);
+			Assert.All(UI.GameMusic, music => Assert.False(music.enabled));
+			OpenSettings();
+			Type("send " + SETTINGS + " Click_Music", "frames 2");
+			Assert.False(Shown(SETTINGS + "/MusicSettingPanel/checkBox1"));
+		}
+
 		// leaving: change role, change account (settings panel), the back key
 
 		// (once the map's loading panel has gone: the way back shows it again)
