@@ -10,6 +10,8 @@ namespace GameServer
 	{
 		public const int FORGE_LEVELS = 0;		// up100: the character level each strengthening level needs
 		public const int FORGE_REFINE = 1;		// pray100: the refined attributes' maxima
+		public const int FORGE_STRIP = 2;		// 100: stripping's rates, costs and lucky items
+		public const int FORGE_STRIP_RESULT = 3;	// ExtractUpgradeStone's answer: 10 stripped, 11 failed
 		public const int FORGE_NEXT = 10;		// UpgradeEquip's answers: + its type (0 next level, 1 result, 2 current)
 
 		[Script("UpgradeSystem")]
@@ -23,6 +25,13 @@ namespace GameServer
 						foreach (WorldStrengthen s in call.World.forge.strengthen)
 							need.Add(s.needLevel.ToString());
 						call.Icon(FORGE_LEVELS, string.Join(":", need) + "?");
+						break;
+					}
+				case "100":
+					{
+						WorldStrip strip = call.World.forge.strip;
+						call.Icon(FORGE_STRIP, string.Join("_", strip.rates) + ":" + strip.costType + "#" + string.Join("_", strip.costs)
+							+ ":" + string.Join("_", strip.lucks) + "?");
 						break;
 					}
 				case "pray100":

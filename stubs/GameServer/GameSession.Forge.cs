@@ -3,6 +3,7 @@
 // stones and gold spent, the item's stats by its level's row), sends the changed items and money (SM_ITEM_ADD, an item of count 0 empties its place; SM_MONEY_UPDATE), then
 // answers the panel as the "UpgradeSystem" / "FusionSystem" scripts do (ICON talks).
 using System;
+using System.Collections.Generic;
 using InterMsg;
 
 namespace GameServer
@@ -75,11 +76,7 @@ namespace GameServer
 			if (type == 0)
 				SpendGold(refine.gold);
 			else
-			{
-				int bound = Math.Min(refine.vcoin, mChar.vcoinBind);
-				mChar.vcoinBind -= bound;
-				mChar.vcoin -= refine.vcoin - bound;
-			}
+				SpendVcoin(refine.vcoin);
 			item.washFlags = sForgeRandom.Next(refine.max.Count);
 			int max = refine.max[item.washFlags];
 			item.washAdd = type == 0 ? 1 + sForgeRandom.Next(max) : (max + 1) / 2 + sForgeRandom.Next(max - (max + 1) / 2 + 1);
@@ -88,6 +85,69 @@ namespace GameServer
 			p.String(WorldRefine.Names[item.washFlags]);
 			p.Int(item.washAdd);
 			Send(MoneyUpdate(), p.Buffer);
+		}
+
+		// ExtractUpgradeStone(position, lucky item's position, lucky item to buy for 元宝): strip an item above
+		// +3 (worn or in the bag) by the level's rate, for the level's cost; stripped, it is +0 and the bag
+		// has the advanced stone of its level
+		[Request(MessageType.CM_EXTRACT_UPGRADE_STONE)]
+		private void ExtractUpgradeStone(ByteArray msg)
+		{
+			int pos = msg.readInt();
+			int luckPos = msg.readInt();
+			int buy = msg.readInt();
+			WorldStrip strip = World.forge.strip;
+			WorldItem item = pos < 50 ? mChar.items.Find(i => i.pos == pos) : null;
+			WorldItem luck = luckPos >= 0 && luckPos < 50 ? mChar.items.Find(i => i.pos == luckPos) : null;
+			InterItemDef luckDef = World.FindItemDef(luck != null ? luck.type : buy, null);
+			int level = item == null ? 0 : item.level;
+			int cost = level > 3 && level <= strip.costs.Count ? strip.costs[level - 1] : 0;
+			string refused = null;
+			if (item == null || World.FindItemDef(item.type, null) == null || level <= 3 || level > strip.rates.Count)
+				refused = "该装备不能剥离!";
+			else if (strip.costType == 1 ? (long)mChar.gold + mChar.goldBind < cost : (long)mChar.vcoin + mChar.vcoinBind < cost)
+				refused = strip.costType == 1 ? "金币不足,无法剥离!" : "元宝不足,无法剥离!";
+			else if (luck == null && buy != 0 && (luckDef == null || mChar.vcoin < luckDef.mPrice))
+				refused = "元宝不足,无法购买幸运符!";
+			else if (!World.BagFits(mChar, World.forge.advancedStoneType + level, 1))
+				refused = "背包已满!";
+			if (refused != null)
+			{
+				GameServerHost.Log("ExtractUpgradeStone " + pos + ": refused, " + refused);
+				SystemMsg(refused);
+				return;
+			}
+			List<ByteArray> msgs = new List<ByteArray>();
+			if (strip.costType == 1)
+				SpendGold(cost);
+			else
+				SpendVcoin(cost);
+			int rate = strip.rates[level - 1];
+			if (luck != null || buy != 0)
+			{
+				rate += luckDef.mLuck;
+				if (luck == null)
+					mChar.vcoin -= luckDef.mPrice;
+				else
+				{
+					luck.count--;
+					if (luck.count <= 0)
+						mChar.items.Remove(luck);
+					msgs.Add(ItemAdd(luck, 0));
+				}
+			}
+			bool done = sForgeRandom.Next(100) < rate;
+			if (done)
+			{
+				item.level = 0;
+				msgs.Add(ItemAdd(item, 0));
+				foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, World.forge.advancedStoneType + level, 1))
+					msgs.Add(ItemAdd(added.Key, added.Value));
+			}
+			GameServerHost.Log("ExtractUpgradeStone " + pos + " +" + level + " at " + rate + "%: " + (done ? "stripped" : "failed"));
+			msgs.Add(MoneyUpdate());
+			Send(msgs.ToArray());
+			new ScriptCall { Session = this, Name = "UpgradeSystem" }.Icon(GameScripts.FORGE_STRIP_RESULT, done ? "10?" : "11?");
 		}
 
 		// the panel's stats of an item at a level: power, hp, attack, attack max, ac, ac max, mac, mac max
@@ -131,6 +191,14 @@ namespace GameServer
 			int bound = Math.Min(gold, mChar.goldBind);
 			mChar.goldBind -= bound;
 			mChar.gold -= gold - bound;
+		}
+
+		// bound 元宝 first
+		private void SpendVcoin(int vcoin)
+		{
+			int bound = Math.Min(vcoin, mChar.vcoinBind);
+			mChar.vcoinBind -= bound;
+			mChar.vcoin -= vcoin - bound;
 		}
 	}
 }

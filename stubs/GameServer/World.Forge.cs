@@ -88,6 +88,7 @@ namespace GameServer
 			i.mWashPrayflags = it.washFlags;
 			if (d == null)
 				return;
+			i.mSubType = d.SubType;		// 201: a lucky item
 			i.mComat_effectiveness = Power(ItemStats(d, it.level));
 			WorldStrengthen s = StrengthenAt(it.level);
 			if (s == null)
@@ -112,6 +113,16 @@ namespace GameServer
 		public int advancedRate = 100;			// an advanced stone's success rate (%)
 		public List<WorldStrengthen> strengthen = new List<WorldStrengthen>();	// levels 1..
 		public WorldRefine refine = new WorldRefine();
+		public WorldStrip strip = new WorldStrip();
+	}
+
+	// stripping (剥离): an item above +3 gives its level back as the advanced stone of that level (13000 +
+	// level) and goes to +0; per level the success rate (%) and the cost (costType 1 gold, 2 元宝); the lucky
+	// items the panel offers (each adds its mLuck %)
+	public class WorldStrip
+	{
+		public List<int> rates = new List<int>(), costs = new List<int>(), lucks = new List<int>();
+		public int costType = 1;
 	}
 
 	// refining (洗炼 for gold, 祈灵 for 元宝 with at least half the maximum): a random attribute of the 11

@@ -13,6 +13,7 @@ namespace Player
 			AssetBundle.PrefabScripts["smelterbar"] = new[] { typeof(Smelter) };
 			AssetBundle.PrefabScripts["zbqhpanel"] = new[] { typeof(QiangHua) };
 			AssetBundle.PrefabScripts["zbxlpanel"] = new[] { typeof(XiLian) };
+			AssetBundle.PrefabScripts["zbblpanel"] = new[] { typeof(BoLi) };
 		}
 
 		static void ForgeLinks(Component c)
@@ -47,6 +48,18 @@ namespace Player
 			XiLian xilian = c as XiLian;
 			if (xilian != null)
 				xilian.HelpPanel.SetActive(false);
+			BoLi boli = c as BoLi;
+			if (boli != null)
+			{
+				// the equipment, lucky item and lucky item to buy sent; hidden until shown: the lucky items'
+				// list, help, the auto-buy tip, the effect
+				Ints(boli.SendPostion, 2, int.MaxValue);
+				Ints(boli.SendPostion, 3, 0);
+				boli.AllLucks.SetActive(false);
+				boli.HelpPanel.SetActive(false);
+				boli.AutoBuyTip.SetActive(false);
+				boli.TeXiao.SetActive(false);
+			}
 		}
 
 		static void Ints(List<int> list, int count, int value)

@@ -14,6 +14,7 @@ namespace Game.Tests.InGame
 		const string SMELTER = "UI/Camera/Center/BGController/smelterbar(Clone)";
 		const string QIANGHUA = SMELTER + "/zbqhpanel(Clone)";
 		const string XILIAN = SMELTER + "/zbxlpanel(Clone)";
+		const string BOLI = SMELTER + "/zbblpanel(Clone)";
 		const string FURNACE = GAME_CON + "ShortcutBar/Items/Furnace";
 
 		void OpenForge()
@@ -137,6 +138,27 @@ namespace Game.Tests.InGame
 			mConsole.Frames(10);
 			Assert.Equal(add, weapon.washAdd);
 			Assert.Equal(add, Item(World.POS_WEAPON).mWashPrayAdd);
+		}
+
+		[Fact]
+		public void StrippingTakesTheLevelOffIntoItsStone()
+		{
+			mHost.mWorld.forge.strip.rates[4] = 100;
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowZBBLPanel");
+			// only the bag's +5 sword is above +3
+			Until(() => Shown(BOLI + "/ZhuangBei/0_青铜剑"), "the stripping tab");
+			Type("send " + BOLI + "/ZhuangBei/0_青铜剑 EquipClick");
+			Assert.Equal("+5高级强化石", Text(BOLI + "/GetStoneName"));
+			Assert.Equal("100", Text(BOLI + "/SuccessPercent"));
+
+			Type("send " + BOLI + " BoLiClick");
+			Until(() => Item(13) != null && Item(13).mUpgradeCount == 0, "the stripped sword");
+			Assert.Equal(0, Me.items.Find(i => i.pos == 13).level);
+			Assert.Contains(Me.items, i => i.type == 13005 && i.count == 1);
+			Assert.Equal(52300 + 1200 - 5000, Me.gold + Me.goldBind);
+			Until(() => !Shown(BOLI + "/ZhuangBei/0_青铜剑"), "the list without the sword");
 		}
 	}
 }
