@@ -2,6 +2,7 @@
 // Runs frames at a steady pace (Fps frames a second of wall clock, so that network replies, timers and
 // the game's own real-time checks keep step with the game clock) and takes typed lines:
 //   click PATH               a tap as NGUI makes it: OnPress(true), OnPress(false), OnClick
+//   click PATH X Y           the same at the point X, Y of the object (its local coordinates: a link in a label)
 //   send PATH METHOD [ARG]   SendMessage (ARG converted to the method's parameter; a path for an object)
 //   type PATH TEXT           UIInput: value = TEXT, then Submit (Enter)
 //   key NAME                 a key (KeyCode's name) down for one frame, as Unity's Input reports it
@@ -154,8 +155,12 @@ namespace Player
 		// what NGUI's camera sends to the touched object
 		void Click(string path)
 		{
+			System.Text.RegularExpressions.Match at = System.Text.RegularExpressions.Regex.Match(path, @"^(.*\S)\s+(-?\d+)\s+(-?\d+)$");
+			if (at.Success) path = at.Groups[1].Value;
 			GameObject go = Find(path);
 			if (go == null) return;
+			if (at.Success)
+				UICamera.lastWorldPosition = go.transform.TransformPoint(new Vector3(int.Parse(at.Groups[2].Value), int.Parse(at.Groups[3].Value), 0f));
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(go, "OnClick", null);

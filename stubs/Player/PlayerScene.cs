@@ -42,7 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
-			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
+			ChatPrefabs();
 			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
@@ -300,7 +300,7 @@ namespace Player
 			SelectCharacter character = c as SelectCharacter;
 			if (character != null)
 				character.mDelTips.SetActive(false);
-			ChatLinks(c as Chat);
+			ChatLinks(c);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{

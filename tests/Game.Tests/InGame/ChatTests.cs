@@ -57,20 +57,71 @@ namespace Game.Tests.InGame
 			Assert.Equal("", UnityEngine.GameObject.Find(PANEL + "/input").GetComponent<UIInput>().value);
 		}
 
+		// the other player says a line on the world channel from its chat window
+		static void SayInTheWorld(OtherPlayer other, string text)
+		{
+			other.Type("click " + CHAT + "ChattingButton");
+			other.Shows(PANEL, "(?m)^chattingpanel");
+			other.Type("send " + PANEL + " SelectWorldButton_Click");
+			other.Type("type " + PANEL + "/input " + text);
+			other.Type("send " + PANEL + " SendMesButton_Click");
+		}
+
 		[Fact]
-		public void WorldChatReachesTheOtherPlayer()
+		public void AWhisperToANameTappedInTheChat()
 		{
 			EnterGame();
 			using (OtherPlayer other = new OtherPlayer(mHost, "test2"))
 			{
 				other.EnterGame(mHost, "逍遥子");
 				OpenChat();
-				Type("send " + PANEL + " SelectWorldButton_Click",
-					"type " + PANEL + "/input 大家好",
+				SayInTheWorld(other, "在吗");
+				Until(() => WindowLines().Length > 0, "the other's line");
+				Assert.Equal("[7030a0][世界][-] [url=event:local_name_逍遥子][00FF00]逍遥子[-][/url]: 在吗", WindowLines()[0]);
+				// the name, after "[世界] "
+				Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) 100 -10");
+				Until(() => Shown(PANEL + "/buttonPanel(Clone)"), "the name's menu");
+				Type("click " + PANEL + "/buttonPanel(Clone)/siliao");
+				Assert.Equal("/逍遥子 ", UnityEngine.GameObject.Find(PANEL + "/input").GetComponent<UIInput>().value);
+				Type("type " + PANEL + "/input /逍遥子 你好",
 					"send " + PANEL + " SendMesButton_Click");
-				string shown = other.Shows(CHAT + "MessPanel", "大家好");
-				Assert.Contains("[url=event:local_name_战神无双][00FF00]战神无双[-][/url]: 大家好", shown);
+				Until(() => WindowLines().Length > 1, "the whisper in the window");
+				Assert.Equal("[3E75A6][私聊][-] 你对[url=event:local_name_逍遥子][00FF00][ 逍遥子 ][-][/url] 说: 你好", WindowLines()[0]);
+				Assert.Contains("[url=event:local_name_战神无双][00FF00]战神无双[-][/url] 对你说: 你好", other.Shows(CHAT + "MessPanel", "对你说"));
 			}
+			// gone from the game: the server answers with its system line
+			Until(() => mHost.InGame().Count == 1, "the other player leaving");
+			Type("type " + PANEL + "/input /逍遥子 还在吗",
+				"send " + PANEL + " SendMesButton_Click");
+			Until(() => WindowLines()[0].Contains("系统"), "the answer");
+			Assert.Equal("[FFFF00][系统][-] " + GameServer.GameSession.NOT_ONLINE, WindowLines()[0]);
+		}
+
+		// the tip (Global.Alert) shown last
+		string Tip()
+		{
+			TaskTips[] tips = UI.mPopupParent.GetComponentsInChildren<TaskTips>();
+			return tips.Length == 0 ? null : tips[tips.Length - 1].label.text;
+		}
+
+		[Fact]
+		public void AnEmptyLineIsNotSentAndTheWorldWaitsTwentySeconds()
+		{
+			EnterGame();
+			OpenChat();
+			Type("send " + PANEL + " SelectWorldButton_Click",
+				"send " + PANEL + " SendMesButton_Click");
+			Assert.Equal("请输入任意文字！！", Text(PANEL + "/Warning"));
+			Type("type " + PANEL + "/input 第一句",
+				"send " + PANEL + " SendMesButton_Click",
+				"type " + PANEL + "/input 第二句",
+				"send " + PANEL + " SendMesButton_Click");
+			Until(() => Tip() != null, "the tip");
+			Assert.Matches("世界频道发言还需间隔(19|20)秒！", Tip());
+			Until(() => WindowLines().Length > 0, "the first line");
+			mConsole.Frames(20);
+			Assert.Equal(1, mHost.Received(global::InterMsg.MessageType.CM_WORLD_CHAT));
+			Assert.Single(WindowLines());
 		}
 	}
 }
