@@ -19,6 +19,8 @@ namespace GameServer
 			WorldMap map = World.FindMap(mChar.map);
 			if (map == null)
 				return msgs;
+			foreach (WorldNpc n in map.npcs)
+				msgs.Add(Meet(World.ToGhost(n)));
 			foreach (WorldMonster m in map.monsters)
 			{
 				if (!m.dead)

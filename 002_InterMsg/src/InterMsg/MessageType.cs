@@ -35,7 +35,27 @@ namespace InterMsg
 		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
+		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
+		// the forge (神农坊)
+		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
+		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
+		CM_GEM_FUSION = 14866,          // DoGemStoneFusion: int x4 positions of the fused, int centre, int lucky item, int lucky item to buy
+		CM_GEM_INLAY = 14868,           // DoGemStoneInlay: int x4 positions of the gems (or type ids), int equipment position
+		CM_EXTRACT_UPGRADE_STONE = 16384, // ExtractUpgradeStone: int equipment position, int lucky item position, int type to buy
 		CM_GET_GIFT = 16389,
+		// the bag, the worn equipment and the depots (InterClient.cs; answered with SM_ITEM_ADD / SM_ITEM_REMOVE / SM_MONEY_UPDATE)
+		CM_GET_FROM_TREASURES_DEPOT = 13456,    // int count (0 all)
+		CM_RECOVER_TREASURES_EQUIPMENT = 13461,
+		CM_NPC_SELL = 13376,            // uint npc id, int pos, int type_id
+		CM_BAG_USE_ITEM = 13824,        // int pos, int type_id, int count, int tag
+		CM_UNDRESS_ITEM = 13840,        // int pos (worn)
+		CM_ITEM_POSITION_EXCHANGE = 13856,  // int from, int to
+		CM_DROP_ITEM = 13872,           // int pos, int type_id
+		CM_DESTORY_ITEM = 13888,        // int pos, int type_id
+		CM_SORT_ITEM = 13904,           // int flags: 2 bag, 1 depot, 3 treasure depot
+		CM_ADD_DEPOT_SLOT = 15104,      // int count
+		CM_DIVIDE_ITEM = 16360,         // int pos, int count
+		CM_BATCH_NPC_SELL = 16383,      // uint npc id, int pos ... (to the end)
 
 		// ---- server -> client ----
 		// login (payloads: InterPayload; result codes: InterResult)
@@ -72,11 +92,16 @@ namespace InterMsg
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
+		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
+		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
+		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)
+		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
+		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 		// the main character's bag and money, changed in the game
 		SM_ITEM_ADD = 13361,            // NpcBuy + 1 (and after any change): InterPayload.Item, int show_flags (the count gained, 0 silent)
@@ -84,5 +109,7 @@ namespace InterMsg
 		// shops
 		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
 		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
+		// skills
+		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 	}
 }

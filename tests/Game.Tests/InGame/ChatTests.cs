@@ -78,8 +78,7 @@ namespace Game.Tests.InGame
 				SayInTheWorld(other, "在吗");
 				Until(() => WindowLines().Length > 0, "the other's line");
 				Assert.Equal("[7030a0][世界][-] [url=event:local_name_逍遥子][00FF00]逍遥子[-][/url]: 在吗", WindowLines()[0]);
-				// the name, after "[世界] "
-				Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) 100 -10");
+				Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) event:local_name_逍遥子");
 				Until(() => Shown(PANEL + "/buttonPanel(Clone)"), "the name's menu");
 				Type("click " + PANEL + "/buttonPanel(Clone)/siliao");
 				Assert.Equal("/逍遥子 ", UnityEngine.GameObject.Find(PANEL + "/input").GetComponent<UIInput>().value);

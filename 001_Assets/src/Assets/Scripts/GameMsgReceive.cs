@@ -34,6 +34,7 @@ public class GameMsgReceive : MonoBehaviour
     public string LastFindNpcName = string.Empty;
     public uint LastFindNpcID = 0;
     public DisplayObjectPlayer mTalkNpc;
+    const int NPC_TALK_RANGE = 3;               // cells from the npc where the talk starts
 
     public static string ZhanShenName = string.Empty;  // the war god (战神) and his title
     public static uint ZhanShenID = 0;
@@ -81,11 +82,15 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
+        InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
+        InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
         InterClientEvent.USE_SKILL += OnUseSkill;
         InterClientEvent.INJURY += OnInjury;
         InterClientEvent.DIE += OnDie;
+        InterClientEvent.TASK += OnTask;
+        InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
     }
 
     void OnDestroy()
@@ -107,11 +112,15 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
+        InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
+        InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
         InterClientEvent.USE_SKILL -= OnUseSkill;
         InterClientEvent.INJURY -= OnInjury;
         InterClientEvent.DIE -= OnDie;
+        InterClientEvent.TASK -= OnTask;
+        InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         if (sInstance == this)
             sInstance = null;
     }
@@ -190,6 +199,15 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // a task of the list: the task tracker (InsertTask)
+    void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
+
+    // a skill's tips for the skill panel
+    void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
+
+    // the forge's refining result: "attr", "add" (XiLian.WashResule)
+    void OnWashResule(Dictionary<object, object> wash) { ToUI(StateCode.WASH_RESULE, wash); }
     #endregion
 
     #region inter to game
@@ -211,6 +229,8 @@ public class GameMsgReceive : MonoBehaviour
     void OnInjury(Dictionary<object, object> injury) { ToGame(InterRecEvent.HPMP_CHANGE, injury); }
 
     void OnDie(Dictionary<object, object> die) { ToGame(InterRecEvent.PLAYER_DIE, die); }
+
+    void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
     #endregion
 
     #region uiTogame
@@ -265,6 +285,10 @@ public class GameMsgReceive : MonoBehaviour
                 break;
             case InterRecEvent.PLAYER_DIE:      // "srcid"
                 Die((Dictionary<object, object>)param.param);
+                break;
+            case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack
+                if (!(bool)param.param)
+                    TalkToFoundNpc();
                 break;
         }
     }
@@ -419,6 +443,36 @@ public class GameMsgReceive : MonoBehaviour
             return;
         obj.SetHP(0, obj.mMaxHp);
         obj.die();
+    }
+
+    // the main player walked to the npc he looks for (NpcMap, a task's link): near it, he talks to it
+    void TalkToFoundNpc()
+    {
+        if (DisplayMap.mTarget == null || string.IsNullOrEmpty(DisplayMap.mLastFindTargetName))
+            return;
+        InterGhost npc = null;
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            foreach (InterGhost g in Global.mInterClient.mMap.mGhosts.Values)
+            {
+                if (g.mType == 500 && g.mName == DisplayMap.mLastFindTargetName)
+                {
+                    npc = g;
+                    break;
+                }
+            }
+        }
+        if (npc == null || Mathf.Abs(npc.mX - DisplayMap.mTarget.mLogicPositionX) > NPC_TALK_RANGE
+            || Mathf.Abs(npc.mY - DisplayMap.mTarget.mLogicPositionY) > NPC_TALK_RANGE)
+            return;
+        TalkToNpc = true;
+        LastFindNpcName = npc.mName;
+        LastFindNpcID = npc.mID;
+        mTalkNpc = FindPlayer(npc.mID);
+        if (mTalkNpc != null)
+            mUIMsgRec._xmlDataParse.PlayNpcSound(npc.mName, mTalkNpc.transform.position);
+        DisplayMap.mLastFindTargetName = string.Empty;
+        Global.mInterClient.NpcTalk((int)npc.mID, "100");
     }
 
     void StartMoFaDun(uint id)
