@@ -159,8 +159,17 @@ namespace InterMsg
 				case (int)MessageType.SM_PLAYER_TALK:
 					netPlayerTalk(mMsg);
 					break;
+				case (int)MessageType.SM_TASK:
+					netTask(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
+					break;
+				case (int)MessageType.SM_ITEM_REMOVE:
+					netItemRemove(mMsg);
+					break;
+				case (int)MessageType.SM_HPMP_UPDATE:
+					netHpMpUpdate(mMsg);
 					break;
 				case (int)MessageType.SM_ITEM_ADD:
 					netItemAdd(mMsg);

@@ -33,6 +33,7 @@ namespace InterMsg
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
+		public static event Action<InterTask> TASK;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -187,6 +188,12 @@ namespace InterMsg
 		public static void Call_USE_SKILL(Dictionary<object, object> msg)
 		{
 			USE_SKILL?.Invoke(msg);
+		}
+
+		// a task of the list came, changed or (empty mShortDesp) went
+		public static void Call_TASK(InterTask task)
+		{
+			TASK?.Invoke(task);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)

@@ -309,5 +309,18 @@ namespace InterMsg
 			I(ref d.mAntiPoison);
 			I(ref d.mComatEffectiveness);
 		}
+
+		// a task of the task list: mShortDesp is the tracker's text (links as [url=event:...])
+		public void Task(InterTask t)
+		{
+			I(ref t.mTaskID);
+			S(ref t.mName);
+			S(ref t.mShortDesp);
+			I(ref t.mState);
+			I(ref t.mParam_1);
+			I(ref t.mParam_2);
+			I(ref t.mParam_3);
+			I(ref t.mParam_4);
+		}
 	}
 }
