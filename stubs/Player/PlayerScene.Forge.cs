@@ -12,6 +12,8 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["smelterbar"] = new[] { typeof(Smelter) };
 			AssetBundle.PrefabScripts["zbqhpanel"] = new[] { typeof(QiangHua) };
+			AssetBundle.PrefabScripts["zbxlpanel"] = new[] { typeof(XiLian) };
+			AssetBundle.PrefabScripts["zbblpanel"] = new[] { typeof(BoLi) };
 		}
 
 		static void ForgeLinks(Component c)
@@ -42,6 +44,21 @@ namespace Player
 				qianghua.AllStones.SetActive(false);
 				qianghua.ProgressPanel.SetActive(false);
 				qianghua.HelpPanel.SetActive(false);
+			}
+			XiLian xilian = c as XiLian;
+			if (xilian != null)
+				xilian.HelpPanel.SetActive(false);
+			BoLi boli = c as BoLi;
+			if (boli != null)
+			{
+				// the equipment, lucky item and lucky item to buy sent; hidden until shown: the lucky items'
+				// list, help, the auto-buy tip, the effect
+				Ints(boli.SendPostion, 2, int.MaxValue);
+				Ints(boli.SendPostion, 3, 0);
+				boli.AllLucks.SetActive(false);
+				boli.HelpPanel.SetActive(false);
+				boli.AutoBuyTip.SetActive(false);
+				boli.TeXiao.SetActive(false);
 			}
 		}
 

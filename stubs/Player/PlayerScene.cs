@@ -43,7 +43,8 @@ namespace Player
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
 			HudPrefabs();
-			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
+			BagPrefabs();
+			ChatPrefabs();
 			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
@@ -180,6 +181,12 @@ namespace Player
 			Transform aboutPage = Child(loginController.BullentinPanel, "AboutFAQ").transform;
 			loginController.AboutandFAQTitle.transform.parent = aboutPage;
 			loginController.AboutandFAQDesp.transform.parent = Child(aboutPage.gameObject, "AboutFAQView").transform;
+			// the left panel shows the task tab (its tab's "an1": chosen)
+			xml.TaskButtonBG.spriteName = "an1";
+			// the dialog's text: a tap on a link answers the npc
+			UIButtonMessage link = dialog.ListLabel.gameObject.AddComponent<UIButtonMessage>();
+			link.target = dialog.gameObject;
+			link.functionName = "OnDescLabelClick";
 			// hidden in the scene until the code shows them: the login tips and the notice board
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
@@ -293,9 +300,11 @@ namespace Player
 		// a panel prefab's links: by the rule of the scene's, and by hand the ones the rule cannot tell
 		static void PrefabLinks(Component c)
 		{
+			BagPrefabsOf(c);
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);
+			BagLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)
@@ -306,7 +315,7 @@ namespace Player
 			SelectCharacter character = c as SelectCharacter;
 			if (character != null)
 				character.mDelTips.SetActive(false);
-			ChatLinks(c as Chat);
+			ChatLinks(c);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{

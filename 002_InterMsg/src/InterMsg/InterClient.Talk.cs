@@ -25,6 +25,7 @@ namespace InterMsg
 			d["title"] = p.String(null);
 			d["talkid"] = p.Int(0);
 			d["msg"] = p.String(null);
+			d["srcid"] = 0u;	// no npc says it (the toast's setData reads it)
 			InterClientEvent.Call_ICON(d);
 		}
 
@@ -35,6 +36,13 @@ namespace InterMsg
 			d["seed"] = p.Int(0);
 			d["msg"] = p.String(null);
 			InterClientEvent.Call_PLAYERTALK(d);
+		}
+
+		private void netTask(ByteArray msg)
+		{
+			InterTask t = new InterTask();
+			InterPayload.Reader(msg).Task(t);
+			InterClientEvent.Call_TASK(t);
 		}
 	}
 }
