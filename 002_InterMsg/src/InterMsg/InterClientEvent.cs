@@ -29,9 +29,11 @@ namespace InterMsg
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
+		public static event Action<InterTask> TASK;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -164,6 +166,12 @@ namespace InterMsg
 			MONEY_UPDATE?.Invoke(msg);
 		}
 
+		// the forge refined an item: "attr" (string), "add" (int)
+		public static void Call_WASH_RESULE(Dictionary<object, object> msg)
+		{
+			WASH_RESULE?.Invoke(msg);
+		}
+
 		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)
 		public static void Call_MAP_MEET(uint id)
 		{
@@ -180,6 +188,12 @@ namespace InterMsg
 		public static void Call_USE_SKILL(Dictionary<object, object> msg)
 		{
 			USE_SKILL?.Invoke(msg);
+		}
+
+		// a task of the list came, changed or (empty mShortDesp) went
+		public static void Call_TASK(InterTask task)
+		{
+			TASK?.Invoke(task);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
