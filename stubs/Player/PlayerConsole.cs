@@ -180,8 +180,9 @@ namespace Player
 		// text) where the label finds that link
 		static bool TouchLink(GameObject go, string link)
 		{
-			UILabel label = go.GetComponent<UILabel>();
-			if (label == null) return false;
+			UILabel[] labels = go.GetComponentsInChildren<UILabel>();	// its own label, or its child's
+			if (labels.Length == 0) return false;
+			UILabel label = labels[0];
 			float step = Mathf.Max(label.fontSize / 2, 1);
 			float left = -label.pivotOffset.x * label.width, top = (1f - label.pivotOffset.y) * label.height;
 			for (float ty = step / 2; ty < step * 400; ty += step)

@@ -44,8 +44,8 @@ namespace Player
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
 			HudPrefabs();
 			BagPrefabs();
-			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
-			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			ChatPrefabs();
+			ShopsPrefabs();
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
@@ -159,7 +159,8 @@ namespace Player
 			uimr._UICamera = uiCamScript;
 			uimr.mDengLuSound = dengLu.GetComponent<AudioSource>();
 			// music fades with GameMusic (SmelterTips lowers [1], the loop); effects with IncidentalMusic ([7]: the smelter's)
-			uimr.GameMusic = Sources(sceneSound, tenLoop, dengLu);
+			// (the login music, mDengLuSound, fades by itself: DengLuMusicUp / Down)
+			uimr.GameMusic = Sources(sceneSound, tenLoop);
 			uimr.IncidentalMusic = Sources(game.transform, attack, skill, hero, monster, npcTalk, useItem, smelterTips, levelUp);
 			loginController.GameCon = gameCon;
 			loginController.LittleMap = littleMap;
@@ -303,6 +304,7 @@ namespace Player
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);
+			ShopsLinks(c);
 			BagLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
@@ -314,7 +316,7 @@ namespace Player
 			SelectCharacter character = c as SelectCharacter;
 			if (character != null)
 				character.mDelTips.SetActive(false);
-			ChatLinks(c as Chat);
+			ChatLinks(c);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{
