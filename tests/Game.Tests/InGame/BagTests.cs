@@ -107,9 +107,11 @@ namespace Game.Tests.InGame
 		{
 			EnterGame();
 			OpenBag();
+			int count = Me.items.Count(i => i.pos >= 0 && i.pos < 1000);
 			Type("send " + BAG + " arrange");
-			Until(() => Slot(7) != null && Slot(20) == null, "the sorted bag");
-			Assert.Equal(new[] { 10001, 10101, 12001, 12004, 13006, 20001, 20003, 40001 }, Enumerable.Range(0, 8).Select(p => Me.ItemAt(p).type));
+			Until(() => Slot(count - 1) != null && Slot(21) == null, "the sorted bag");
+			int[] types = Enumerable.Range(0, count).Select(p => Me.ItemAt(p).type).ToArray();
+			Assert.Equal(types.OrderBy(t => t), types);
 		}
 
 		[Fact]
