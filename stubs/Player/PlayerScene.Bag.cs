@@ -11,7 +11,11 @@ namespace Player
 		{
 			foreach (string bag in new[] { "equippanel", "depotpanel", "bonusdepotpanel", "bonusitempanel" })
 				AssetBundle.PrefabScripts[bag] = new[] { typeof(Equip) };
+			AssetBundle.PrefabScripts["attributepanel"] = new[] { typeof(Attribute) };
 		}
+
+		// the worn places (Equip.GetItemDef: weapon -4, cloth -6 ..., two for bracelets and rings)
+		static readonly int[] WORN = { -4, -6, -8, -10, -11, -12, -13, -14, -16, -18, -20, -22, -24, -62 };
 
 		// before the rule's links: the prefabs the bag makes copies of (an item's slot, the count picker)
 		static void BagPrefabsOf(Component c)
@@ -23,9 +27,18 @@ namespace Player
 			bag.objResource = Resources.Load<SelectNumberPanel>("Scene/SelectNumberPanel");
 		}
 
-		// the sell dialog's item sits in it; hidden until the code shows them: the item tip's mark, the dialogs
+		// the sell dialog's item sits in it; hidden until the code shows them: the item tip's mark, the dialogs.
+		// The character panel: a slot a worn place ("Equip4" for -4)
 		static void BagLinks(Component c)
 		{
+			Attribute role = c as Attribute;
+			if (role != null && role.EquipButtons.Count == 0)
+				foreach (int pos in WORN)
+				{
+					AttributeButton button = role.transform.Find("Equip" + -pos).GetComponent<AttributeButton>();
+					button.buttonPos = pos;
+					role.EquipButtons.Add(button);
+				}
 			Equip bag = c as Equip;
 			if (bag == null)
 				return;

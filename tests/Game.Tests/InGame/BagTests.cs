@@ -13,6 +13,7 @@ namespace Game.Tests.InGame
 	{
 		const string BAG = "UI/Camera/Center/BGController/equippanel(Clone)";
 		const string SLOTS = BAG + "/ItemPanel/";
+		const string ROLE = "UI/Camera/Center/BGController/attributepanel(Clone)";
 		const string TIP = "UI/Camera/Center/ItemTipPanel";
 		const string TIP_BUTTONS = TIP + "/mButtonRoot/";
 
@@ -138,6 +139,23 @@ namespace Game.Tests.InGame
 			Assert.Null(Me.ItemAt(1));
 			Assert.Null(Me.ItemAt(3));
 			Assert.Equal(9, Me.ItemAt(0).count);
+		}
+
+		[Fact]
+		public void TheCharacterPanelShowsTheStatsAndTheWornEquipment()
+		{
+			EnterGame();
+			Type("click " + GAME_CON + "ShortcutBar/Items/Role");
+			Until(() => Shown(ROLE + "/Equip4"), "the character panel");
+			mConsole.Frames(2);
+			Assert.Equal("战神无双", Text(ROLE + "/Label_Name"));
+			Assert.Equal("35", Text(ROLE + "/Label_Level"));
+			Assert.Equal("1860", Text(ROLE + "/Label_Power"));
+			Assert.Equal("820/820", Text(ROLE + "/Label_Hp"));
+			Assert.Equal("+3", Text(ROLE + "/Equip4/mUpgradeCount"));
+			Type("click " + ROLE + "/Equip6");
+			Until(() => Shown(TIP), "the tip");
+			Assert.Contains("轻型盔甲", Text(TIP + "/mNameLabel"));
 		}
 	}
 }
