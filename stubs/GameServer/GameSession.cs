@@ -249,6 +249,7 @@ namespace GameServer
 				{
 					result = InterResult.SUCCESS;
 					mChar = c;
+					mEnteredAt = DateTime.UtcNow;
 					InterPayload p = Msg(MessageType.SM_MAIN_CHARACTER);
 					p.MainCharacter(w.ToMainCharacter(c));
 					msgs.Add(p.Buffer);

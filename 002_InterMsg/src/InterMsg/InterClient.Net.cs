@@ -186,6 +186,15 @@ namespace InterMsg
 				case (int)MessageType.SM_SKILL_DESP:
 					netSkillDesp(mMsg);
 					break;
+				case (int)MessageType.SM_VIP_STAMP:
+					InterClientEvent.Call_VIP_RECEIVE_STAMP(netVip(mMsg, "level"));
+					break;
+				case (int)MessageType.SM_VIP_DRAW:
+					InterClientEvent.Call_VIP_RECEIVE_DRAW(netVip(mMsg, "draw"));
+					break;
+				case (int)MessageType.SM_VIP_ONLINE:
+					InterClientEvent.Call_VIP_ONLINE(netVip(mMsg, "level"));
+					break;
 				case (int)MessageType.SM_MAP_MEET:
 					netMapMeet(mMsg);
 					break;

@@ -2,9 +2,17 @@ using System.Collections.Generic;
 
 namespace InterMsg
 {
-	// InterClient: the skills' tips (GetSkillDesp), raised as the dictionary Skill.UpdateSkillTips reads
+	// InterClient: the skills' tips (GetSkillDesp), raised as the dictionary Skill.UpdateSkillTips reads; the VIP
+	// time and the daily draw, as the dictionaries of UIMsgReceive's VIP cases
 	public partial class InterClient
 	{
+		private Dictionary<object, object> netVip(ByteArray msg, string key)
+		{
+			Dictionary<object, object> d = new Dictionary<object, object>();
+			d[key] = InterPayload.Reader(msg).Int(0);
+			return d;
+		}
+
 		private void netSkillDesp(ByteArray msg)
 		{
 			InterPayload p = InterPayload.Reader(msg);

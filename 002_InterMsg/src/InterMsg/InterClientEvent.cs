@@ -29,6 +29,9 @@ namespace InterMsg
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
+		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
+		public static event Action<Dictionary<object, object>> VIP_ONLINE;
 		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
@@ -200,6 +203,24 @@ namespace InterMsg
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
 			SKILL_DEGREE_UPDATE?.Invoke(msg);
+		}
+
+		// the VIP time: "level" (int), its end in seconds from entering the game
+		public static void Call_VIP_RECEIVE_STAMP(Dictionary<object, object> msg)
+		{
+			VIP_RECEIVE_STAMP?.Invoke(msg);
+		}
+
+		// the day's VIP reward: "draw" (int, 0 not drawn, 1 drawn)
+		public static void Call_VIP_RECEIVE_DRAW(Dictionary<object, object> msg)
+		{
+			VIP_RECEIVE_DRAW?.Invoke(msg);
+		}
+
+		// VIP bought: "level" (int), the new end in seconds from entering the game
+		public static void Call_VIP_ONLINE(Dictionary<object, object> msg)
+		{
+			VIP_ONLINE?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -36,6 +36,9 @@ namespace InterMsg
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
 		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
+		CM_GET_VIP_INFO = 16262,        // GetVipinfo: int the character's vip level
+		CM_BUY_VIP = 16269,             // ReqToBuyVip: int type (0 the 元宝 card)
+		CM_VIP_DRAW = 16271,            // ReqToDraw: int x3 (0): the daily VIP reward
 		// the forge (神农坊)
 		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
 		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
@@ -109,6 +112,10 @@ namespace InterMsg
 		// shops
 		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
 		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
+		// VIP: the end of the VIP time in seconds from entering the game (UIMsgReceive.VIPTIMELIMIT)
+		SM_VIP_STAMP = 16263,           // GetVipinfo + 1: int the end (VIP_RECEIVE_STAMP)
+		SM_VIP_DRAW = 16264,            // GetVipinfo + 2 (and ReqToDraw's answer): int 0 the day's reward not drawn, 1 drawn
+		SM_VIP_ONLINE = 16270,          // ReqToBuyVip + 1: int the new end (VIP_ONLINE)
 		// skills
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 	}

@@ -83,6 +83,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
+        InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
+        InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
+        InterClientEvent.VIP_ONLINE += OnVipOnline;
         InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
@@ -113,6 +116,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
+        InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
+        InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
+        InterClientEvent.VIP_ONLINE -= OnVipOnline;
         InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
@@ -205,6 +211,13 @@ public class GameMsgReceive : MonoBehaviour
 
     // a skill's tips for the skill panel
     void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
+
+    // the VIP time, the daily draw, a VIP bought
+    void OnVipStamp(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_STAMP, vip); }
+
+    void OnVipDraw(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_DRAW, vip); }
+
+    void OnVipOnline(Dictionary<object, object> vip) { ToUI(StateCode.VIP_ONLINE, vip); }
 
     // the forge's refining result: "attr", "add" (XiLian.WashResule)
     void OnWashResule(Dictionary<object, object> wash) { ToUI(StateCode.WASH_RESULE, wash); }

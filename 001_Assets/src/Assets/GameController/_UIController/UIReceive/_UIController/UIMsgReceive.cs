@@ -151,6 +151,7 @@ public partial class UIMsgReceive : MonoBehaviour
                     switch ((int)msg.param)
                     {
                         case StateCode.SUCCESS:
+                            LoginTime = System.DateTime.Now.ToUniversalTime().Ticks;
                             if (loginPanel != null)
                                 ClosePanel(LOGINPANEL, true);
                             if (createCharacterPanel != null)

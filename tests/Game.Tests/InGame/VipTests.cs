@@ -1,0 +1,45 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// The VIP job as the Player runs it (stubs/Player/runs/shops.txt): the VIP panel from the left top with the
+	// time from the server; the VIP card bought with 元宝 from the bag's depot tip (ReqToBuyVip) makes the
+	// character a VIP, whose daily reward is drawn once (ReqToDraw).
+	[Collection("InterClientEvent")]
+	public class VipTests : InGameTest
+	{
+		const string VIP = "UI/Camera/Center/BGController/vippanel(Clone)";
+		const string BAG = "UI/Camera/Center/BGController/equippanel(Clone)";
+
+		static string Sprite(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			UISprite[] sprites = go == null ? new UISprite[0] : go.GetComponents<UISprite>();
+			return sprites.Length == 0 ? null : sprites[0].spriteName;
+		}
+
+		[Fact]
+		public void AVipCardBoughtWithVcoinGivesTheTimeAndTheDailyDraw()
+		{
+			mHost.mWorld.FindCharacter("战神无双").vcoin = 400;
+			EnterGame();
+			Type("click " + GAME_CON + "LeftTop/VipButtonBg");
+			Until(() => Text(VIP + "/mStateLabel") == "[ff0000]未开通[-]", "the VIP panel");
+
+			Type("click " + GAME_CON + "ShortcutBar/Items/Equip");
+			Until(() => Shown(BAG), "the bag");
+			Type("send " + BAG + " VIP_openDepot", "send " + BAG + " BuyVip");
+			Until(() => UIMsgReceive.VIPTIME > 29 * 86400, "the VIP time");
+			Assert.Equal(40, Me.vcoin);
+
+			Type("click " + GAME_CON + "LeftTop/VipButtonBg");
+			Until(() => Shown(VIP) && Text(VIP + "/mStateLabel") == "[00ff00]会员中[-]", "the VIP panel");
+			Until(() => Sprite(VIP + "/mDrawButtonBG") == "lingqu", "the draw button");
+			Assert.StartsWith("29天23小时", Text(VIP + "/mTimeLabel"));
+			Type("send " + VIP + " Draw_Click");
+			Until(() => Sprite(VIP + "/mDrawButtonBG") == "yilingqu", "the drawn reward");
+			Assert.Equal(40, Me.vcoinBind);
+		}
+	}
+}
