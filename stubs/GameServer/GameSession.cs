@@ -286,7 +286,10 @@ namespace GameServer
 			if (result == InterResult.SUCCESS)
 			{
 				lock (mHost.mWorld)
+				{
 					Send(MapMeets().ToArray());
+					Send(MailList());
+				}
 			}
 		}
 

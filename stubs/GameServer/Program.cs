@@ -1,7 +1,8 @@
 // Stand-in for the game server, lets the project's code run here: starts GameServerHost on 127.0.0.1.
 // Settings: --port N (TCP, default 7867, or GAMESERVER_PORT), --http-port N (default 7868, or
 // GAMESERVER_HTTP_PORT), --world FILE (default data/world.json), --www DIR (default www/).
-// Typed lines: "drop" closes every client connection, "pings off" / "pings on", "quit".
+// Typed lines: "drop" closes every client connection, "pings off" / "pings on", "mail NAME TITLE CONTENT [ITEM [COUNT]]"
+// (a mail from the system to the character), "quit".
 using System;
 using System.Threading;
 
@@ -38,6 +39,13 @@ namespace GameServer
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
+				if (line.StartsWith("mail "))
+				{
+					string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					if (w.Length >= 4)
+						GameSession.SendMail(host, w[1], w[2], w[3], w.Length > 4 ? int.Parse(w[4]) : 0, w.Length > 5 ? int.Parse(w[5]) : 1);
+					continue;
+				}
 				switch (line.Trim())
 				{
 					case "drop":

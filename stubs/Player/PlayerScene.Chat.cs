@@ -1,5 +1,5 @@
-// Stand-in for the Unity player's loading of the first scene (the chat's prefabs), lets the project's code run
-// here.
+// Stand-in for the Unity player's loading of the first scene (the chat's prefabs, the right top's button rows),
+// lets the project's code run here.
 using UnityEngine;
 
 namespace Player
@@ -14,6 +14,16 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
 			AssetBundle.PrefabScripts["buttonPanel"] = new[] { typeof(UIPanel) };
+		}
+
+		// the right top's buttons sit in its two rows, which RightTopIcon.SetIconPos balances (the mail count's
+		// update lays them out): the activities above, the fixed ones below
+		static void RightTopGrids(RightTopIcon icons)
+		{
+			foreach (GameObject b in new[] { icons.HDButton, icons.KFButton, icons.THButton, icons.RCButton, icons.FLButton, icons.XSHDButton, icons.SpecialButton })
+				b.transform.parent = icons.TopGrid.transform;
+			foreach (GameObject b in new[] { icons.HCButton, icons.FBButton, icons.BOSSButton, icons.BZButton, icons.DownLoadButton })
+				b.transform.parent = icons.DownGrid.transform;
 		}
 
 		static void ChatLinks(Component c)

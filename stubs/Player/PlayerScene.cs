@@ -191,6 +191,7 @@ namespace Player
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop);
+			RightTopGrids(rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })

@@ -217,6 +217,16 @@ namespace InterMsg
 				case (int)MessageType.SM_SYSTEM_MSG:
 					netSystemMsg(mMsg);
 					break;
+				case (int)MessageType.SM_MAIL_LIST:
+					netMailList(mMsg);
+					break;
+				case (int)MessageType.SM_MAIL_TITLE:
+				case (int)MessageType.SM_MAIL_DATA:
+				case (int)MessageType.SM_MAIL_ITEM:
+				case (int)MessageType.SM_MAIL_NEW:
+				case (int)MessageType.SM_MAIL_DELETE:
+					netMail(msgtype, mMsg);
+					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame
 					InterClientEvent.debug("ParseMsg: unknown message " + msgtype);

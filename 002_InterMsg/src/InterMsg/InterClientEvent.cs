@@ -25,6 +25,8 @@ namespace InterMsg
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
+		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
+		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
@@ -145,6 +147,18 @@ namespace InterMsg
 		public static void Call_SYSTEM_MSG(Dictionary<object, object> msg)
 		{
 			SYSTEM_MSG?.Invoke(msg);
+		}
+
+		// the mailbox: each mail's "index", "istate" (0 not read)
+		public static void Call_MAIL_LIST(List<Dictionary<string, int>> list)
+		{
+			MAIL_LIST?.Invoke(list);
+		}
+
+		// a mail (MessageType SM_MAIL_*): "index", and the title's "title", "sender" or the content's "content", "item"
+		public static void Call_MAIL(int msgtype, Dictionary<object, object> msg)
+		{
+			MAIL?.Invoke(msgtype, msg);
 		}
 
 		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)

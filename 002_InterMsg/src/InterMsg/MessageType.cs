@@ -30,6 +30,10 @@ namespace InterMsg
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_PING = 15120,                // Ping
+		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
+		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
+		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
+		CM_GET_MAIL_ITEM = 16369,       // GetMailItem: int index (its attachment into the bag)
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
 		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
 		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
@@ -83,6 +87,12 @@ namespace InterMsg
 		SM_HORN_CHAT_SENT = 12626,
 		SM_WORLD_CHAT = 12641,
 		SM_WORLD_CHAT_SENT = 12642,
+		SM_MAIL_NEW = 12657,            // the server's notices after the system message: int index, a new mail
+		SM_MAIL_DELETE = 12658,         // int index: the mail is gone (its attachment taken)
+		SM_MAIL_LIST = 16364,           // OpenMail + 1: int count, count x (int index, int istate: 0 not read, 1 read)
+		SM_MAIL_TITLE = 16366,          // GetMailTitle + 1: int index, string title, string sender
+		SM_MAIL_DATA = 16368,           // GetMailData + 1: int index, string content, int item (the attachment's type, 0 none)
+		SM_MAIL_ITEM = 16370,           // GetMailItem + 1: int index (the attachment is in the bag)
 		SM_SYSTEM_MSG = 12656,          // 0x3170, the chat block's end: string msg, int lv, int flags (the digits of lv
 		                                // say where it shows: ChatMessage.ShowSystemMessage)
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)

@@ -79,6 +79,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
+        InterClientEvent.MAIL_LIST += OnMailList;
+        InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
@@ -109,6 +111,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
+        InterClientEvent.MAIL_LIST -= OnMailList;
+        InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
@@ -192,6 +196,22 @@ public class GameMsgReceive : MonoBehaviour
 
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
+
+    // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
+    // attachment taken, a new mail, a mail deleted
+    void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
+
+    void OnMail(int msgtype, Dictionary<object, object> mail)
+    {
+        switch (msgtype)
+        {
+            case (int)MessageType.SM_MAIL_TITLE: ToUI(StateCode.RETURN_EMAIL_CONTENT, mail); break;
+            case (int)MessageType.SM_MAIL_DATA: ToUI(StateCode.RECIEVE_SERVEREMAIL_CONTENT, mail); break;
+            case (int)MessageType.SM_MAIL_ITEM: ToUI(StateCode.RETURN_EMAIL_ATTACHMENT, mail); break;
+            case (int)MessageType.SM_MAIL_NEW: ToUI(StateCode.RECVIE_SERVEREMAIL_MARK, mail); break;
+            case (int)MessageType.SM_MAIL_DELETE: ToUI(StateCode.DELETE_EMAIL_MARK, mail); break;
+        }
+    }
     // a shop's goods: the mall, an npc's shop (UIMsgReceive.OpenNpcShop)
     void OnNpcShop(Dictionary<object, object> shop) { ToUI(StateCode.BUY_NPC_SHOP, shop); }
 
