@@ -36,7 +36,8 @@ namespace Game.Tests.InGame
 			Type("click " + GAME_CON + "LeftTop/VipButtonBg");
 			Until(() => Shown(VIP) && Text(VIP + "/mStateLabel") == "[00ff00]会员中[-]", "the VIP panel");
 			Until(() => Sprite(VIP + "/mDrawButtonBG") == "lingqu", "the draw button");
-			Assert.StartsWith("29天23小时", Text(VIP + "/mTimeLabel"));
+			Assert.InRange(UIMsgReceive.VIPTIME, 30 * 86400 - 60, 30 * 86400 + 5);
+			Assert.Contains(Text(VIP + "/mTimeLabel"), new[] { "30天0小时0分", "29天23小时59分" });
 			Type("send " + VIP + " Draw_Click");
 			Until(() => Sprite(VIP + "/mDrawButtonBG") == "yilingqu", "the drawn reward");
 			Assert.Equal(40, Me.vcoinBind);
