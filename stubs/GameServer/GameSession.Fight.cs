@@ -24,6 +24,11 @@ namespace GameServer
 				if (!m.dead)
 					msgs.Add(Meet(World.ToGhost(m)));
 			}
+			foreach (GameSession s in mHost.InGame())
+			{
+				if (s != this && s.mChar.map == mChar.map)
+					msgs.Add(Meet(World.ToGhost(s.mChar)));
+			}
 			return msgs;
 		}
 

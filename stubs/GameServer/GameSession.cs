@@ -97,6 +97,7 @@ namespace GameServer
 					GameServerHost.Log("connection: " + ex.Message);
 			}
 			Close();
+			LeaveMap();
 			mHost.Remove(this);
 		}
 
@@ -278,10 +279,7 @@ namespace GameServer
 			GameServerHost.Log("EnterGame \"" + name + "\": " + result);
 			Send(msgs.ToArray());
 			if (result == InterResult.SUCCESS)
-			{
-				lock (mHost.mWorld)
-					Send(MapMeets().ToArray());
-			}
+				ArriveOnMap();
 		}
 
 		private ByteArray ItemDesp(InterItemDef d)

@@ -2,7 +2,7 @@
 // authentication key), check.html, the address list, the server list and notice board (server/getjson.php),
 // update.php, role.php/player.php, newgetgift.php, and the files under the www folder; art it does not
 // have is answered with a blank picture, a panel bundle with a placeholder bundle named after it, a map's
-// data file (.vdm) with an open map of the world's size.
+// data file (.vdm) with an open map of the world's size (blocked where the world's map says).
 // HttpListener on 127.0.0.1 only.
 using System;
 using System.Collections.Generic;
@@ -132,7 +132,7 @@ namespace GameServer
 		}
 
 		// the data file of a world map (NetLoaderMapData reads it): its size in cells and pixels, then the
-		// zlib-packed cells, 16 bytes each (all open ground: no block, no cover)
+		// zlib-packed cells, 16 bytes each (open ground but the map's blocked cells; no cover)
 		private byte[] MapData(string file)
 		{
 			WorldMap map;
@@ -141,8 +141,11 @@ namespace GameServer
 			if (map == null)
 				return null;
 			MemoryStream packed = new MemoryStream();
+			byte[] cells = new byte[map.width * map.height * 16];
+			foreach (int[] b in map.blocks)		// a blocked cell: bit 0x8000 of its second short (read natively)
+				cells[(b[0] * map.height + b[1]) * 16 + 3] |= 0x80;
 			using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
-				z.Write(new byte[map.width * map.height * 16]);
+				z.Write(cells);
 			byte[] head = new byte[56];
 			BitConverter.GetBytes((ushort)map.width).CopyTo(head, 20);
 			BitConverter.GetBytes((ushort)map.height).CopyTo(head, 22);

@@ -31,11 +31,35 @@ namespace GameServer
 			g.mDead = m.dead ? 1 : 0;
 			return g;
 		}
+
+		// another player as the map shows him
+		public InterGhost ToGhost(WorldCharacter c)
+		{
+			InterGhost g = new InterGhost();
+			g.mID = c.id;
+			g.mName = c.name;
+			g.mType = TYPE_PLAYER;
+			g.mX = c.x;
+			g.mY = c.y;
+			g.mDir = c.dir;
+			g.mLevel = c.level;
+			g.mRebornLevel = c.reborn;
+			g.mHp = c.hp;
+			g.mMaxHp = c.maxHp;
+			g.mGhostJob = c.job;
+			g.mGhostGender = c.gender;
+			g.mCloth = WornResource(c, POS_CLOTH);
+			g.mWeapon = WornResource(c, POS_WEAPON);
+			g.mVip = c.vip;
+			g.mDead = c.hp <= 0 ? 1 : 0;
+			return g;
+		}
 	}
 
 	public partial class WorldMap
 	{
 		public List<WorldMonster> monsters = new List<WorldMonster>();
+		public List<int[]> blocks = new List<int[]>();		// [x, y]: cells nobody walks on
 
 		public WorldMonster FindMonster(uint id)
 		{

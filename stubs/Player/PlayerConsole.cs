@@ -6,6 +6,9 @@
 //   type PATH TEXT           UIInput: value = TEXT, then Submit (Enter)
 //   key NAME                 a key (KeyCode's name) down for one frame, as Unity's Input reports it
 //                            (Escape: Android's back key)
+//   drag PATH X Y            a finger put on PATH (OnPress true) and moved to the screen point X Y (OnDrag);
+//                            it stays down (the next drags move it) until release
+//   release PATH             the finger lifted (OnPress false)
 //   frames N                 lets N frames run before the next line
 //   show [PATH]              the active tree under PATH (every root without), labels' text, sprites' names
 //   quit
@@ -127,12 +130,18 @@ namespace Player
 					case "show":
 						Show(rest);
 						break;
+					case "drag":
+						Drag(rest);
+						break;
+					case "release":
+						Release(rest);
+						break;
 					case "key":
 						Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest));
 						Frames(1);
 						break;
 					default:
-						mOutput.WriteLine("unknown command: " + command + " (click, send, type, key, frames, show, quit)");
+						mOutput.WriteLine("unknown command: " + command + " (click, send, type, key, drag, release, frames, show, quit)");
 						break;
 				}
 			}
@@ -159,6 +168,32 @@ namespace Player
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(go, "OnClick", null);
+		}
+
+		GameObject mDragged;	// the object a finger is on (drag)
+
+		void Drag(string rest)
+		{
+			string[] args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (args.Length != 3) throw new ArgumentException("drag PATH X Y");
+			GameObject go = Find(args[0]);
+			if (go == null) return;
+			Vector2 from = UICamera.lastTouchPosition;
+			UICamera.lastTouchPosition = new Vector2(float.Parse(args[1]), float.Parse(args[2]));
+			if (mDragged != go)
+			{
+				mDragged = go;
+				UICamera.Notify(go, "OnPress", true);
+			}
+			UICamera.Notify(go, "OnDrag", UICamera.lastTouchPosition - from);
+		}
+
+		void Release(string path)
+		{
+			GameObject go = Find(path);
+			if (go == null) return;
+			mDragged = null;
+			UICamera.Notify(go, "OnPress", false);
 		}
 
 		void Send(string rest)

@@ -117,7 +117,7 @@ namespace Player
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
 			RotaryContrillers rotary = Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
 			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
-			Add<UIJoystick>(Child(gameCon, "Joystick"));
+			Add<UIJoystick>(Child(gameCon, "Joystick")).radius = 60f;	// the knob's reach
 			Add<ExpControl>(Child(gameCon, "Exp"));
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
 			GameObject taskPanel = Child(gameCon, "LeftTaskPanel");

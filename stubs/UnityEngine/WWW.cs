@@ -82,7 +82,8 @@ namespace UnityEngine
 		// null when the request succeeded
 		public string error { get { return mDone ? mError : null; } }
 
-		public byte[] bytes { get { return mDone && mBytes != null ? mBytes : new byte[0]; } }
+		// a new copy each time, as Unity gives (AfDecode.decryptData decodes the array it is given in place)
+		public byte[] bytes { get { return mDone && mBytes != null ? (byte[])mBytes.Clone() : new byte[0]; } }
 
 		public string text
 		{

@@ -22,6 +22,48 @@ namespace InterMsg
 			InterClientEvent.Call_MAP_BYE(id);
 		}
 
+		// an actor's step (SM_WALK) or run (SM_RUN): "srcid" (uint), "dir", "newx", "newy"
+		private void netMove(ByteArray msg, bool run)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			Dictionary<object, object> d = new Dictionary<object, object>();
+			uint id = p.Uint(0);
+			d["srcid"] = id;
+			d["dir"] = p.Int(0);
+			d["newx"] = p.Int(0);
+			d["newy"] = p.Int(0);
+			lock (mMap.mGhosts)
+			{
+				InterGhost g;
+				if (mMap.mGhosts.TryGetValue(id.ToString(), out g))
+				{
+					g.mDir = (int)d["dir"];
+					g.mX = (int)d["newx"];
+					g.mY = (int)d["newy"];
+				}
+			}
+			if (run)
+				InterClientEvent.Call_PLAYER_RUN(d);
+			else
+				InterClientEvent.Call_PLAYER_WALK(d);
+		}
+
+		private void netTurn(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			Dictionary<object, object> d = new Dictionary<object, object>();
+			uint id = p.Uint(0);
+			d["srcid"] = id;
+			d["dir"] = p.Int(0);
+			lock (mMap.mGhosts)
+			{
+				InterGhost g;
+				if (mMap.mGhosts.TryGetValue(id.ToString(), out g))
+					g.mDir = (int)d["dir"];
+			}
+			InterClientEvent.Call_PLAYER_TURN(d);
+		}
+
 		private void netUseSkill(ByteArray msg)
 		{
 			InterPayload p = InterPayload.Reader(msg);

@@ -165,6 +165,15 @@ namespace InterMsg
 				case (int)MessageType.SM_MAP_BYE:
 					netMapBye(mMsg);
 					break;
+				case (int)MessageType.SM_WALK:
+					netMove(mMsg, false);
+					break;
+				case (int)MessageType.SM_RUN:
+					netMove(mMsg, true);
+					break;
+				case (int)MessageType.SM_TURN:
+					netTurn(mMsg);
+					break;
 				case (int)MessageType.SM_USE_SKILL:
 					netUseSkill(mMsg);
 					break;

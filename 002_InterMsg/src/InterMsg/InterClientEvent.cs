@@ -25,6 +25,9 @@ namespace InterMsg
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
+		public static event Action<Dictionary<object, object>> PLAYER_WALK;
+		public static event Action<Dictionary<object, object>> PLAYER_RUN;
+		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -136,6 +139,24 @@ namespace InterMsg
 		public static void Call_USE_SKILL(Dictionary<object, object> msg)
 		{
 			USE_SKILL?.Invoke(msg);
+		}
+
+		// an actor walks a step: "srcid" (uint), "dir", "newx", "newy"
+		public static void Call_PLAYER_WALK(Dictionary<object, object> msg)
+		{
+			PLAYER_WALK?.Invoke(msg);
+		}
+
+		// an actor runs: "srcid" (uint), "dir", "newx", "newy"
+		public static void Call_PLAYER_RUN(Dictionary<object, object> msg)
+		{
+			PLAYER_RUN?.Invoke(msg);
+		}
+
+		// an actor turns: "srcid" (uint), "dir"
+		public static void Call_PLAYER_TURN(Dictionary<object, object> msg)
+		{
+			PLAYER_TURN?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -16,6 +16,10 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
+		CM_WALK = 12800,                // 0x3200 Walk: int newy, int newx, uint time, int dir, int step
+		CM_RUN = 12816,                 // 0x3210 Run: int step, int dir, int newy, int newx, uint time
+		CM_TURN = 12832,                // 0x3220 Turn: int dir
+		CM_SLOW_WALK = 13509,           // SlowWalk: as Walk (the path finder's and the joystick's steps)
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -48,6 +52,9 @@ namespace InterMsg
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
+		SM_WALK = 12801,                // Walk + 1: uint id, int dir, int x, int y: an actor walks a step
+		SM_RUN = 12817,                 // Run + 1: uint id, int dir, int x, int y: an actor runs
+		SM_TURN = 12833,                // Turn + 1: uint id, int dir
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes

@@ -1,5 +1,8 @@
+using System;
+using System.Net.Sockets;
 using System.Threading;
 using GameServer;
+using InterMsg;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +55,111 @@ namespace Game.Tests.InGame
 
 			Until(() => Actor(CHICKEN) != null, "the chicken back");
 			Assert.Equal(60, Actor(CHICKEN).mCurHp);
+		}
+
+		const string JOYSTICK = GAME_CON + "Joystick";
+
+		[Fact]
+		public void Joystick_walks_the_character_and_the_server_keeps_his_place_but_not_onto_a_blocked_cell()
+		{
+			EnterGame();
+			Until(() => DisplayMap.mBlockData != null, "the map's data");
+			Type("drag " + JOYSTICK + " 640 460");		// up: world.json blocks 332,267
+			mConsole.Frames(30);
+			Assert.Equal(new Vector2(332, 268), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+			Assert.Equal(268, Me.y);
+
+			Type("drag " + JOYSTICK + " 540 360");		// left
+			Until(() => Me.x <= 330, "two steps left on the server");
+			Type("release " + JOYSTICK);
+			Until(() => DisplayMap.mTarget.mState == DisplayObjectPlayer.STATE_IDLE && Me.x == DisplayMap.mTarget.mLogicPositionX, "the stop");
+			Assert.Equal(268, Me.y);
+			Assert.Equal(6, Me.dir);
+		}
+
+		[Fact]
+		public void Another_player_appears_walks_and_leaves()
+		{
+			EnterGame();
+			using (OtherPlayer other = new OtherPlayer(mHost, "test2", "逍遥客"))
+			{
+				uint id = mHost.mWorld.FindCharacter("逍遥客").id;
+				Until(() => Actor(id) != null, "the other player");
+				Assert.Equal((int)DisplayObjectType.ObjectType_Ghost, Actor(id).mObjectType);
+				Assert.Equal("逍遥客", Actor(id).mName);
+				Assert.Equal(328, Actor(id).mLogicPositionX);
+
+				other.Walk(2, 329, 270);
+				Until(() => Actor(id).mLogicPositionX == 329 && !Actor(id).IsMove(), "his step");
+				other.Dispose();
+				Until(() => Actor(id) == null, "his going");
+			}
+		}
+
+		// a second player on the same server: a plain connection that signs in and enters as InterClient would
+		sealed class OtherPlayer : IDisposable
+		{
+			readonly TcpClient mTcp;
+
+			public OtherPlayer(GameServerHost host, string account, string name)
+			{
+				mTcp = new TcpClient(GameServerHost.HOST, host.TcpPort);
+				ByteArray ba = InterClient.BuildBA((int)MessageType.CM_AUTHENTICATE);
+				ba.writeInt(1);
+				WriteString(ba, host.IssueKey(account));
+				ba.writeInt(0);
+				ba.writeInt(0);
+				Send(ba);
+				ba = InterClient.BuildBA((int)MessageType.CM_ENTER_GAME);
+				WriteString(ba, name);
+				Send(ba);
+			}
+
+			// as InterClient.writeString
+			static void WriteString(ByteArray ba, string s)
+			{
+				ba.writeMultiByte(s, "utf-8");
+				ba.writeByte(0);
+			}
+
+			public void Walk(int dir, int x, int y)
+			{
+				ByteArray ba = InterClient.BuildBA((int)MessageType.CM_WALK);
+				ba.writeInt(y);
+				ba.writeInt(x);
+				ba.writeUnsignedInt(0);
+				ba.writeInt(dir);
+				ba.writeInt(1);
+				Send(ba);
+			}
+
+			void Send(ByteArray ba)
+			{
+				mTcp.GetStream().Write(InterFrame.EncodeRequest(ba));
+			}
+
+			public void Dispose()
+			{
+				mTcp.Close();
+			}
+		}
+
+		// the map's tiles shown (each an MmsMap under the ground's mMapItem)
+		static int Tiles()
+		{
+			return Camera.main.GetComponent<DisplayGround>().mMapItem.GetComponentsInChildren<MmsMap>().Length;
+		}
+
+		[Fact]
+		public void Entering_again_shows_the_map_tiles_from_the_cache()
+		{
+			EnterGame();
+			Until(() => Tiles() > 0, "the tiles from the web");
+			mConsole.Frames(200);
+			int tiles = Tiles();
+			Restart();
+			EnterGame();
+			Until(() => Tiles() == tiles, "the " + tiles + " tiles from the cache");
 		}
 
 		// the printed tree under path

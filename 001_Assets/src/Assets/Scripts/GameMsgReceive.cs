@@ -80,6 +80,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.USE_SKILL += OnUseSkill;
         InterClientEvent.INJURY += OnInjury;
         InterClientEvent.DIE += OnDie;
+        InterClientEvent.PLAYER_WALK += OnWalk;
+        InterClientEvent.PLAYER_RUN += OnRun;
+        InterClientEvent.PLAYER_TURN += OnTurn;
     }
 
     void OnDestroy()
@@ -100,6 +103,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.USE_SKILL -= OnUseSkill;
         InterClientEvent.INJURY -= OnInjury;
         InterClientEvent.DIE -= OnDie;
+        InterClientEvent.PLAYER_WALK -= OnWalk;
+        InterClientEvent.PLAYER_RUN -= OnRun;
+        InterClientEvent.PLAYER_TURN -= OnTurn;
         if (sInstance == this)
             sInstance = null;
     }
@@ -176,6 +182,12 @@ public class GameMsgReceive : MonoBehaviour
     void OnInjury(Dictionary<object, object> injury) { ToGame(InterRecEvent.HPMP_CHANGE, injury); }
 
     void OnDie(Dictionary<object, object> die) { ToGame(InterRecEvent.PLAYER_DIE, die); }
+
+    void OnWalk(Dictionary<object, object> walk) { ToGame(InterRecEvent.PLAYER_WALK, walk); }
+
+    void OnRun(Dictionary<object, object> run) { ToGame(InterRecEvent.PLAYER_RUN, run); }
+
+    void OnTurn(Dictionary<object, object> turn) { ToGame(InterRecEvent.PLAYER_TURN, turn); }
     #endregion
 
     #region uiTogame
@@ -231,6 +243,18 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.PLAYER_DIE:      // "srcid"
                 Die((Dictionary<object, object>)param.param);
                 break;
+            case InterRecEvent.PLAYER_WALK:     // "srcid", "dir", "newx", "newy"
+            case InterRecEvent.PLAYER_RUN:
+                MoveGhost((Dictionary<object, object>)param.param, param.msgType == InterRecEvent.PLAYER_RUN);
+                break;
+            case InterRecEvent.PLAYER_TURN:     // "srcid", "dir"
+                {
+                    Dictionary<object, object> turn = (Dictionary<object, object>)param.param;
+                    DisplayObjectPlayer turner = FindPlayer((uint)turn["srcid"]);
+                    if (turner != null && turner.mIsMain != 1)
+                        turner.trun((int)turn["dir"]);
+                    break;
+                }
         }
     }
 
@@ -247,6 +271,13 @@ public class GameMsgReceive : MonoBehaviour
             }
             interTogame(msg);
         }
+    }
+
+    // the main character's frames (DisplayGround runs the other actors')
+    void FixedUpdate()
+    {
+        if (DisplayMap.mTarget != null && DisplayMap.mLayerMid != null && DisplayMap.mTarget.update_main((int)(Time.time * 1000)))
+            DisplayMap.mTarget.render();
     }
 
     // the main character on his map (DisplayMap loads its data, DisplayGround shows it), and the game's
@@ -337,6 +368,18 @@ public class GameMsgReceive : MonoBehaviour
             DisplayMap.mTarget.AttackTarget = null;
         DisplayMap.mLayerMid.remove_object(obj);
         obj.DestroyTheEnd(true);
+    }
+
+    // another actor's step or run, as the server tells
+    void MoveGhost(Dictionary<object, object> move, bool run)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)move["srcid"]);
+        if (obj == null || obj.mIsMain == 1)
+            return;
+        if (run)
+            obj.run((int)move["dir"], (int)move["newx"], (int)move["newy"]);
+        else
+            obj.walk((int)move["dir"], (int)move["newx"], (int)move["newy"]);
     }
 
     // the owner turns to where he strikes and plays the skill: a blow (near skills) or a spell
