@@ -12,6 +12,7 @@ namespace GameServer
 		public const int FORGE_REFINE = 1;		// pray100: the refined attributes' maxima
 		public const int FORGE_STRIP = 2;		// 100: stripping's rates, costs and lucky items
 		public const int FORGE_STRIP_RESULT = 3;	// ExtractUpgradeStone's answer: 10 stripped, 11 failed
+		public const int FORGE_INLAY_RESULT = 4;	// DoGemStoneInlay's answer: 10 inlaid
 		public const int FORGE_NEXT = 10;		// UpgradeEquip's answers: + its type (0 next level, 1 result, 2 current)
 
 		[Script("UpgradeSystem")]

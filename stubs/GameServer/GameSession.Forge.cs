@@ -150,6 +150,53 @@ namespace GameServer
 			new ScriptCall { Session = this, Name = "UpgradeSystem" }.Icon(GameScripts.FORGE_STRIP_RESULT, done ? "10?" : "11?");
 		}
 
+		// DoGemStoneInlay(the bag positions of the gems for the four holes, or int.MaxValue; the item's position):
+		// each gem leaves the bag into its hole (the gem it replaces goes back to the bag)
+		[Request(MessageType.CM_GEM_INLAY)]
+		private void DoGemStoneInlay(ByteArray msg)
+		{
+			int[] gemPos = { msg.readInt(), msg.readInt(), msg.readInt(), msg.readInt() };
+			int pos = msg.readInt();
+			WorldItem item = pos < 50 ? mChar.items.Find(i => i.pos == pos) : null;
+			InterItemDef d = item == null ? null : World.FindItemDef(item.type, null);
+			string refused = d == null ? "no item at " + pos : null;
+			WorldItem[] gems = new WorldItem[4];
+			for (int h = 0; h < 4 && refused == null; h++)
+			{
+				if (gemPos[h] == int.MaxValue)
+					continue;
+				gems[h] = gemPos[h] >= 0 && gemPos[h] < 50 ? mChar.items.Find(i => i.pos == gemPos[h]) : null;
+				InterItemDef gem = gems[h] == null ? null : World.FindItemDef(gems[h].type, null);
+				if (gem == null || !World.GemFits(d, h, gem) || gems[h].count < Array.FindAll(gems, g => g == gems[h]).Length)
+					refused = "hole " + h + " does not take the gem at " + gemPos[h];
+			}
+			if (refused != null)
+			{
+				GameServerHost.Log("DoGemStoneInlay: refused, " + refused);
+				SystemMsg("宝石与宝石孔不符!");
+				return;
+			}
+			List<ByteArray> msgs = new List<ByteArray>();
+			for (int h = 0; h < 4; h++)
+			{
+				if (gems[h] == null)
+					continue;
+				int old = item.gems[h];
+				item.gems[h] = gems[h].type;
+				gems[h].count--;
+				if (gems[h].count <= 0)
+					mChar.items.Remove(gems[h]);
+				msgs.Add(ItemAdd(gems[h], 0));
+				if (old != 0)
+					foreach (KeyValuePair<WorldItem, int> back in World.BagAdd(mChar, old, 1))
+						msgs.Add(ItemAdd(back.Key, back.Value));
+				GameServerHost.Log("DoGemStoneInlay " + pos + " hole " + h + ": " + item.gems[h]);
+			}
+			msgs.Insert(0, ItemAdd(item, 0));
+			Send(msgs.ToArray());
+			new ScriptCall { Session = this, Name = "UpgradeSystem" }.Icon(GameScripts.FORGE_INLAY_RESULT, "10?");
+		}
+
 		// the panel's stats of an item at a level: power, hp, attack, attack max, ac, ac max, mac, mac max
 		private string StrengthenData(InterItemDef d, int level)
 		{

@@ -77,6 +77,25 @@ namespace GameServer
 			return JOB_WARRIOR;
 		}
 
+		// the gem type a hole of the item takes (its definition's mHoldType: a byte a hole, the type + 1; 100:
+		// the type of an attribute the item has), -1 no hole
+		public static int HoleType(InterItemDef d, int hole)
+		{
+			return ((d.mHoldType >> (hole * 8)) & 255) - 1;
+		}
+
+		// whether a gem fits the hole (the gem's type is its sub type % 10: 生命 物防 魔防 物攻 魔攻 道攻)
+		public static bool GemFits(InterItemDef item, int hole, InterItemDef gem)
+		{
+			int type = HoleType(item, hole), kind = gem.SubType % 10;
+			if (type < 0 || !InterItemDef.IsGemStone(gem.mTypeID) || gem.SubType == 0)
+				return false;
+			if (type != 100)
+				return kind == type;
+			int[] has = { item.mMaxHp, item.mACMax, item.mMACMax, item.mDCMax, item.mMCMax, item.mSCMax };
+			return kind < has.Length && has[kind] > 0;
+		}
+
 		// what the forge keeps on an item, as the client's item carries it
 		private void ForgeItem(WorldItem it, InterItemDef d, InterItem i)
 		{

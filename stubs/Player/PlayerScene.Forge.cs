@@ -14,6 +14,7 @@ namespace Player
 			AssetBundle.PrefabScripts["zbqhpanel"] = new[] { typeof(QiangHua) };
 			AssetBundle.PrefabScripts["zbxlpanel"] = new[] { typeof(XiLian) };
 			AssetBundle.PrefabScripts["zbblpanel"] = new[] { typeof(BoLi) };
+			AssetBundle.PrefabScripts["bsxqpanel"] = new[] { typeof(XiangQian) };
 		}
 
 		static void ForgeLinks(Component c)
@@ -59,6 +60,25 @@ namespace Player
 				boli.HelpPanel.SetActive(false);
 				boli.AutoBuyTip.SetActive(false);
 				boli.TeXiao.SetActive(false);
+			}
+			XiangQian xiangqian = c as XiangQian;
+			if (xiangqian != null)
+			{
+				// the four gem holes and the gem picker work for this panel; the gem level's status windows;
+				// hidden until shown: the picker (and its gem template), help, the confirm's collider
+				Fill(xiangqian, xiangqian.Gems, "Gems", 4);
+				foreach (BSXQHole hole in xiangqian.Gems)
+					hole.XiangQianPanel = xiangqian;
+				Fill(xiangqian, xiangqian.levelStatusWindow, "levelStatusWindow", 10);
+				if (xiangqian.gemsPopup.XiangQianPanel != null)		// (the rule gave the picker a panel of its own)
+					Object.DestroyImmediate(xiangqian.gemsPopup.XiangQianPanel.gameObject);
+				xiangqian.gemsPopup.XiangQianPanel = xiangqian;
+				xiangqian.gemsPopup.origin.GemsPanel = xiangqian.gemsPopup;
+				xiangqian.gemsPopup.origin.transform.parent = xiangqian.gemsPopup.gemParent.transform;
+				xiangqian.gemsPopup.origin.gameObject.SetActive(false);
+				xiangqian.gemsPopup.gameObject.SetActive(false);
+				xiangqian.HelpPanel.SetActive(false);
+				xiangqian.ConfirmWindowCollider.SetActive(false);
 			}
 		}
 

@@ -15,6 +15,7 @@ namespace Game.Tests.InGame
 		const string QIANGHUA = SMELTER + "/zbqhpanel(Clone)";
 		const string XILIAN = SMELTER + "/zbxlpanel(Clone)";
 		const string BOLI = SMELTER + "/zbblpanel(Clone)";
+		const string XIANGQIAN = SMELTER + "/bsxqpanel(Clone)";
 		const string FURNACE = GAME_CON + "ShortcutBar/Items/Furnace";
 
 		void OpenForge()
@@ -159,6 +160,32 @@ namespace Game.Tests.InGame
 			Assert.Contains(Me.items, i => i.type == 13005 && i.count == 1);
 			Assert.Equal(52300 + 1200 - 5000, Me.gold + Me.goldBind);
 			Until(() => !Shown(BOLI + "/ZhuangBei/0_青铜剑"), "the list without the sword");
+		}
+
+		[Fact]
+		public void AGemChosenForAHoleIsInlaidAndShowsInTheTip()
+		{
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowBSXQPanel");
+			Until(() => Shown(XIANGQIAN + "/ZhuangBei/0_青铜剑"), "the gem inlay tab");
+			// the weapon (first) is chosen: its red hole is empty, the picker offers the bag's 物攻 gems
+			Assert.Equal("未镶嵌宝石", Text(XIANGQIAN + "/Gems0/GemName"));
+			Type("click " + XIANGQIAN + "/Gems0");
+			string gem = XIANGQIAN + "/gemsPopup/gemParent/origin(Clone)";
+			Assert.Equal("1级物攻", Text(gem + "/name"));
+			Assert.Equal("2", Text(gem + "/NumLabel"));
+			Type("send " + gem + " BeClick");
+			Assert.Equal("1级物攻宝石", Text(XIANGQIAN + "/Gems0/GemName"));
+
+			Type("send " + XIANGQIAN + " InlayButtonClick");
+			Until(() => Item(World.POS_WEAPON).mStone1 == 130300, "the inlaid weapon");
+			Assert.Equal(130300, Worn(World.POS_WEAPON).gems[0]);
+			Assert.Equal(1, Item(14).mZipNum);
+			InterItem weapon = Item(World.POS_WEAPON);
+			string tip = Global.mInterClient.ItemTip(weapon, Global.mInterClient.mItemDesp2[weapon.mTypeID], null, null, true, false, true)["Stone"];
+			Assert.Contains("1级物攻宝石", tip);
+			Assert.Contains("+5%", tip);
 		}
 	}
 }

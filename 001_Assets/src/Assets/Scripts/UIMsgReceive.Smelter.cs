@@ -10,6 +10,7 @@ public partial class UIMsgReceive
     const int SMELTER_XILIAN_MAX = 1;       //洗炼: 各随机属性的最大点数
     const int SMELTER_BOLI_DATA = 2;        //剥离: 各等级成功率, 费用, 幸运符
     const int SMELTER_BOLI_RESULT = 3;      //剥离结果
+    const int SMELTER_XIANGQIAN_RESULT = 4; //镶嵌结果
     const int SMELTER_QIANGHUA_NEXT = 10;   //UpgradeEquip 的回应: 10 下一级属性, 11 强化结果, 12 当前属性
 
     private void SmelterTalk(int talkid, string text)
@@ -35,6 +36,9 @@ public partial class UIMsgReceive
                 break;
             case SMELTER_BOLI_RESULT:
                 if (smelter.ZBBLPanel != null) smelter.ZBBLPanel.GetComponent<BoLi>().BoLiResult(text);
+                break;
+            case SMELTER_XIANGQIAN_RESULT:
+                if (smelter.BSXQPanel != null) smelter.BSXQPanel.GetComponent<XiangQian>().InlaySuccess(text);
                 break;
             case SMELTER_QIANGHUA_NEXT:
                 if (qianghua != null) qianghua.GetNextLevelData(text);
