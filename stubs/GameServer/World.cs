@@ -231,6 +231,8 @@ namespace GameServer
 	{
 		public string name = "";
 		public List<WorldCharacter> characters = new List<WorldCharacter>();
+		public bool chinaLimit;			// under the anti-addiction limit (no adult's real name)
+		public int onlineMinutes;		// played today
 
 		public WorldCharacter Find(string name)
 		{

@@ -48,7 +48,7 @@ namespace Player
 
 		// the left top's buttons call LeftTopController, the activity buttons sit in its list (the grid
 		// SetActivityButtonStatus lays out); the right top's activity buttons call LittleMap
-		static void HudButtons(LeftTopController leftTop, RightTopIcon rightTop)
+		static void HudButtons(LeftTopController leftTop, RightTopIcon rightTop, UIMsgReceive uimr)
 		{
 			GameObject lt = leftTop.gameObject;
 			LeftTop(leftTop.Portrait.gameObject, lt, "Portrait_Click");
@@ -70,17 +70,34 @@ namespace Player
 			LittleMap(rightTop.THButton, map, "Activity_TeHui");
 			LittleMap(rightTop.FLButton, map, "Activity_FuLi");
 			LittleMap(map.PickUpButton, map, "PickUpMapPanel");
+
+			// the anti-addiction window (FCM_OPEN shows it with its tip), hidden until then
+			uimr.FCM.transform.parent = uimr.CenterAnchor.transform;
+			uimr.mChinaLimitTipsLab.transform.parent = uimr.FCM.transform;
+			uimr.FCM.SetActive(false);
 		}
 
 		// the HUD's panels whose loading code does not look up their script
 		static void HudPrefabs()
 		{
 			AssetBundle.PrefabScripts["settingpanel"] = new[] { typeof(SettingPanelController) };
+			AssetBundle.PrefabScripts["OtherPanel"] = new[] { typeof(LeftTopOther) };	// the PK-mode menu (Resources)
 		}
 
 		// the settings panel's pages (tabs) are children of the panel, each with its script
 		static void HudPrefabLinks(Component c)
 		{
+			// the PK-mode menu's buttons send their names (LeftTopController.modeButton's cases)
+			LeftTopOther modes = c as LeftTopOther;
+			if (modes != null)
+			{
+				ModeButton(modes.PeaceButton, "0.PeaceButton");
+				ModeButton(modes.Evilutton, "1.EvilButton");
+				ModeButton(modes.CampButton, "2.CampButton");
+				ModeButton(modes.Guildutton, "3.GuildButton");
+				ModeButton(modes.TeamButton, "4.TeamButton");
+				ModeButton(modes.AllButton, "5.AllButton");
+			}
 			SettingPanelController settings = c as SettingPanelController;
 			if (settings == null) return;
 			FillLinks(settings.UISettingPanel.GetComponent<UISettingPanel>(), true);
@@ -91,6 +108,13 @@ namespace Player
 			// a check box for each of the hook's options (HookController's list)
 			for (int i = hook.mSelectedSpriteList.Count; i < HookController.HOOK_OPTION_COUNT; i++)
 				hook.mSelectedSpriteList.Add(hook.transform.Find("mSelectedSpriteList" + i).gameObject);
+		}
+
+		static void ModeButton(LeftTopSendMsg button, string name)
+		{
+			button.gameObject.name = name;
+			button.FunctionName = "modeButton";
+			button.sendMode = LeftTopSendMsg.SendMode.Name;
 		}
 
 		static void LeftTop(GameObject button, GameObject target, string function)

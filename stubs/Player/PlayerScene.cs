@@ -191,7 +191,7 @@ namespace Player
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
-			HudButtons(leftTop, rightTop);
+			HudButtons(leftTop, rightTop, uimr);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })

@@ -177,6 +177,9 @@ namespace InterMsg
 				case (int)MessageType.SM_MONEY_UPDATE:
 					netMoneyUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_CHINA_LIMIT:
+					netChinaLimit(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;

@@ -34,6 +34,7 @@ namespace InterMsg
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<InterTask> TASK;
+		public static event Action<string> CHINA_LIMIT;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -194,6 +195,11 @@ namespace InterMsg
 		public static void Call_TASK(InterTask task)
 		{
 			TASK?.Invoke(task);
+		}
+
+		public static void Call_CHINA_LIMIT(string tip)
+		{
+			CHINA_LIMIT?.Invoke(tip);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)

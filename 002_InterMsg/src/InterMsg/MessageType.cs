@@ -43,6 +43,8 @@ namespace InterMsg
 		CM_GEM_INLAY = 14868,           // DoGemStoneInlay: int x4 positions of the gems (or type ids), int equipment position
 		CM_EXTRACT_UPGRADE_STONE = 16384, // ExtractUpgradeStone: int equipment position, int lucky item position, int type to buy
 		CM_GET_GIFT = 16389,
+		// the HUD: UpdateChinaLimit, sent once the game is entered (UIMsgReceive, ENTER_GAME)
+		CM_UPDATE_CHINA_LIMIT = 15152,  // string id card, string name, int type (Global.isChild)
 		// the bag, the worn equipment and the depots (InterClient.cs; answered with SM_ITEM_ADD / SM_ITEM_REMOVE / SM_MONEY_UPDATE)
 		CM_GET_FROM_TREASURES_DEPOT = 13456,    // int count (0 all)
 		CM_RECOVER_TREASURES_EQUIPMENT = 13461,
@@ -111,5 +113,7 @@ namespace InterMsg
 		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
 		// skills
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
+		// the HUD
+		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
 	}
 }

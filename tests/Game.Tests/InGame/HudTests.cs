@@ -25,6 +25,46 @@ namespace Game.Tests.InGame
 			Assert.False(Shown("UI/Camera/Center/BGController/attributepanel(Clone)"));
 		}
 	
+		// the left top follows the character: level and power digits, portrait, VIP mark, gold and 元宝 (the
+		// money the server gives the HUD once in the game); the PK-mode menu opens and a mode is sent; an
+		// account without the anti-addiction limit gets no tip
+		[Fact]
+		public void TheLeftTopShowsTheCharacterAndItsPkModeMenuSendsTheMode()
+		{
+			const string LEFT_TOP = GAME_CON + "LeftTop/";
+			EnterGame();
+			Until(() => Text(LEFT_TOP + "Label_GameMoney") == "5w" && Sprite(LEFT_TOP + "levelSpriteList0") == "3", "the left top");
+			Assert.Equal("88", Text(LEFT_TOP + "Label_Coin"));
+			Assert.Equal("5", Sprite(LEFT_TOP + "levelSpriteList1"));
+			Assert.Equal("1860", Sprite(LEFT_TOP + "powerGrid/Power0") + Sprite(LEFT_TOP + "powerGrid/Power1")
+				+ Sprite(LEFT_TOP + "powerGrid/Power2") + Sprite(LEFT_TOP + "powerGrid/Power3"));
+			Assert.False(Shown(LEFT_TOP + "powerGrid/Power4"));
+			Assert.Equal("MalePriests", Sprite(LEFT_TOP + "Portrait"));
+			Assert.Equal("VIP_c", Sprite(LEFT_TOP + "VipButtonBg"));
+			Assert.False(Shown("UI/Camera/Center/FCM"));
+
+			Type("click " + LEFT_TOP + "PeaceMode", "frames 1");
+			foreach (string mode in new[] { "0.PeaceButton", "1.EvilButton", "2.CampButton", "3.GuildButton", "4.TeamButton", "5.AllButton" })
+				Assert.True(Shown(LEFT_TOP + "OtherPanel(Clone)/" + mode), mode);
+			Type("click " + LEFT_TOP + "OtherPanel(Clone)/5.AllButton");
+			Until(() => mHost.Received((MessageType)13056) == 1, "the attack mode");
+		}
+
+		// an account under the anti-addiction limit: its tip shows in the anti-addiction window
+		[Fact]
+		public void TheChinaLimitShowsItsTip()
+		{
+			EnterGame("young");
+			Until(() => Shown("UI/Camera/Center/FCM"), "the anti-addiction window");
+			Assert.Equal("您是防沉迷用户，今日已累计在线75分钟，累计在线满3小时后游戏收益减半", Text("UI/Camera/Center/FCM/mChinaLimitTipsLab"));
+		}
+
+		static string Sprite(string path)
+		{
+			UISprite[] sprites = GameObject.Find(path).GetComponents<UISprite>();
+			return sprites.Length == 0 ? null : sprites[0].spriteName;
+		}
+
 		// settings: the effects page's shown players limit, the music page's background music, kept in
 		// PlayerPrefs across a restart of the Player
 		[Fact]

@@ -82,6 +82,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
+        InterClientEvent.CHINA_LIMIT += OnChinaLimit;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
@@ -112,6 +113,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
+        InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
@@ -199,6 +201,7 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+    void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
