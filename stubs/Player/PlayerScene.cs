@@ -45,7 +45,7 @@ namespace Player
 			HudPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
-			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			ShopsPrefabs();
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
@@ -192,6 +192,7 @@ namespace Player
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop, uimr);
+			RightTopGrids(rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -304,6 +305,7 @@ namespace Player
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);
+			ShopsLinks(c);
 			BagLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
