@@ -45,7 +45,7 @@ namespace Player
 			HudPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
-			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			ShopsPrefabs();
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
@@ -159,7 +159,8 @@ namespace Player
 			uimr._UICamera = uiCamScript;
 			uimr.mDengLuSound = dengLu.GetComponent<AudioSource>();
 			// music fades with GameMusic (SmelterTips lowers [1], the loop); effects with IncidentalMusic ([7]: the smelter's)
-			uimr.GameMusic = Sources(sceneSound, tenLoop, dengLu);
+			// (the login music, mDengLuSound, fades by itself: DengLuMusicUp / Down)
+			uimr.GameMusic = Sources(sceneSound, tenLoop);
 			uimr.IncidentalMusic = Sources(game.transform, attack, skill, hero, monster, npcTalk, useItem, smelterTips, levelUp);
 			loginController.GameCon = gameCon;
 			loginController.LittleMap = littleMap;
@@ -190,7 +191,8 @@ namespace Player
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
-			HudButtons(leftTop, rightTop);
+			HudButtons(leftTop, rightTop, uimr);
+			RightTopGrids(rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -303,6 +305,7 @@ namespace Player
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);
+			ShopsLinks(c);
 			BagLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;

@@ -177,6 +177,9 @@ namespace InterMsg
 				case (int)MessageType.SM_MONEY_UPDATE:
 					netMoneyUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_CHINA_LIMIT:
+					netChinaLimit(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;
@@ -216,6 +219,16 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_SYSTEM_MSG:
 					netSystemMsg(mMsg);
+					break;
+				case (int)MessageType.SM_MAIL_LIST:
+					netMailList(mMsg);
+					break;
+				case (int)MessageType.SM_MAIL_TITLE:
+				case (int)MessageType.SM_MAIL_DATA:
+				case (int)MessageType.SM_MAIL_ITEM:
+				case (int)MessageType.SM_MAIL_NEW:
+				case (int)MessageType.SM_MAIL_DELETE:
+					netMail(msgtype, mMsg);
 					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame

@@ -25,6 +25,8 @@ namespace InterMsg
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
+		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
+		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
@@ -34,6 +36,7 @@ namespace InterMsg
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<InterTask> TASK;
+		public static event Action<string> CHINA_LIMIT;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -147,6 +150,18 @@ namespace InterMsg
 			SYSTEM_MSG?.Invoke(msg);
 		}
 
+		// the mailbox: each mail's "index", "istate" (0 not read)
+		public static void Call_MAIL_LIST(List<Dictionary<string, int>> list)
+		{
+			MAIL_LIST?.Invoke(list);
+		}
+
+		// a mail (MessageType SM_MAIL_*): "index", and the title's "title", "sender" or the content's "content", "item"
+		public static void Call_MAIL(int msgtype, Dictionary<object, object> msg)
+		{
+			MAIL?.Invoke(msgtype, msg);
+		}
+
 		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
 		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
 		{
@@ -194,6 +209,11 @@ namespace InterMsg
 		public static void Call_TASK(InterTask task)
 		{
 			TASK?.Invoke(task);
+		}
+
+		public static void Call_CHINA_LIMIT(string tip)
+		{
+			CHINA_LIMIT?.Invoke(tip);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
