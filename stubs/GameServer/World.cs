@@ -203,8 +203,10 @@ namespace GameServer
 			i.mLevel = it.level;
 			i.mUpgradeCount = it.level;
 			InterItemDef d = FindItemDef(it.type, null);
+			i.mSubType = d == null ? 0 : d.SubType;
 			i.mDuraMax = d == null ? 0 : d.mDurationMax;
 			i.mDuration = i.mDuraMax;
+			ForgeItem(it, d, i);
 			return i;
 		}
 
@@ -229,6 +231,8 @@ namespace GameServer
 	{
 		public string name = "";
 		public List<WorldCharacter> characters = new List<WorldCharacter>();
+		public bool chinaLimit;			// under the anti-addiction limit (no adult's real name)
+		public int onlineMinutes;		// played today
 
 		public WorldCharacter Find(string name)
 		{
@@ -250,7 +254,7 @@ namespace GameServer
 		public List<WorldSkill> skills = new List<WorldSkill>();
 	}
 
-	public class WorldItem
+	public partial class WorldItem
 	{
 		public int pos, type, count = 1, level;
 	}
@@ -277,6 +281,7 @@ namespace GameServer
 
 	public class WorldNpc
 	{
+		public uint id;
 		public string name = "";
 		public int x, y;
 	}

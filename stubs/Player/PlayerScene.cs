@@ -42,9 +42,14 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			HudPrefabs();
+			BagPrefabs();
+			ChatPrefabs();
+			ShopsPrefabs();
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -136,6 +141,7 @@ namespace Player
 			Add<GameMsgReceive>(game);
 			XmlDataParse xml = Add<XmlDataParse>(game);
 			Add<HookController>(game);
+			Add<EquipUtilHelper>(game);	// EquipUtil.GetDesp: the item definitions (EquipStar ...)
 
 			uimr.CenterAnchor = center;
 			uimr.leftAnchor = left;
@@ -153,7 +159,8 @@ namespace Player
 			uimr._UICamera = uiCamScript;
 			uimr.mDengLuSound = dengLu.GetComponent<AudioSource>();
 			// music fades with GameMusic (SmelterTips lowers [1], the loop); effects with IncidentalMusic ([7]: the smelter's)
-			uimr.GameMusic = Sources(sceneSound, tenLoop, dengLu);
+			// (the login music, mDengLuSound, fades by itself: DengLuMusicUp / Down)
+			uimr.GameMusic = Sources(sceneSound, tenLoop);
 			uimr.IncidentalMusic = Sources(game.transform, attack, skill, hero, monster, npcTalk, useItem, smelterTips, levelUp);
 			loginController.GameCon = gameCon;
 			loginController.LittleMap = littleMap;
@@ -174,11 +181,18 @@ namespace Player
 			Transform aboutPage = Child(loginController.BullentinPanel, "AboutFAQ").transform;
 			loginController.AboutandFAQTitle.transform.parent = aboutPage;
 			loginController.AboutandFAQDesp.transform.parent = Child(aboutPage.gameObject, "AboutFAQView").transform;
+			// the left panel shows the task tab (its tab's "an1": chosen)
+			xml.TaskButtonBG.spriteName = "an1";
+			// the dialog's text: a tap on a link answers the npc
+			UIButtonMessage link = dialog.ListLabel.gameObject.AddComponent<UIButtonMessage>();
+			link.target = dialog.gameObject;
+			link.functionName = "OnDescLabelClick";
 			// hidden in the scene until the code shows them: the login tips and the notice board
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
-			HudButtons(leftTop, rightTop);
+			HudButtons(leftTop, rightTop, uimr);
+			RightTopGrids(rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -287,7 +301,12 @@ namespace Player
 		// a panel prefab's links: by the rule of the scene's, and by hand the ones the rule cannot tell
 		static void PrefabLinks(Component c)
 		{
+			BagPrefabsOf(c);
 			FillLinks(c, true);
+			HudPrefabLinks(c);
+			ForgeLinks(c);
+			ShopsLinks(c);
+			BagLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)
@@ -298,6 +317,7 @@ namespace Player
 			SelectCharacter character = c as SelectCharacter;
 			if (character != null)
 				character.mDelTips.SetActive(false);
+			ChatLinks(c);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{

@@ -117,6 +117,9 @@ namespace InterMsg
 						AddDelayMsg(msg);
 						break;
 					}
+				case (int)MessageType.SM_WASH_RESULT:
+					netWashResult(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_STRONG_INFO:
 					netNotifyItemStrongInfo(mMsg);
 					break;
@@ -156,8 +159,35 @@ namespace InterMsg
 				case (int)MessageType.SM_PLAYER_TALK:
 					netPlayerTalk(mMsg);
 					break;
+				case (int)MessageType.SM_TASK:
+					netTask(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
+					break;
+				case (int)MessageType.SM_ITEM_REMOVE:
+					netItemRemove(mMsg);
+					break;
+				case (int)MessageType.SM_HPMP_UPDATE:
+					netHpMpUpdate(mMsg);
+					break;
+				case (int)MessageType.SM_ITEM_ADD:
+					netItemAdd(mMsg);
+					break;
+				case (int)MessageType.SM_MONEY_UPDATE:
+					netMoneyUpdate(mMsg);
+					break;
+				case (int)MessageType.SM_CHINA_LIMIT:
+					netChinaLimit(mMsg);
+					break;
+				case (int)MessageType.SM_VCOIN_SHOP_LIST:
+					netVcoinShopList(mMsg);
+					break;
+				case (int)MessageType.SM_NPC_SHOP:
+					netNpcShop(mMsg);
+					break;
+				case (int)MessageType.SM_SKILL_DESP:
+					netSkillDesp(mMsg);
 					break;
 				case (int)MessageType.SM_MAP_MEET:
 					netMapMeet(mMsg);
@@ -179,6 +209,35 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
+					break;
+				case (int)MessageType.SM_NORMAL_CHAT:
+				case (int)MessageType.SM_PRIVATE_CHAT:
+				case (int)MessageType.SM_GUILD_CHAT:
+				case (int)MessageType.SM_GROUP_CHAT:
+				case (int)MessageType.SM_HORN_CHAT:
+				case (int)MessageType.SM_WORLD_CHAT:
+					netChat(msgtype, mMsg);
+					break;
+				case (int)MessageType.SM_NORMAL_CHAT_SENT:
+				case (int)MessageType.SM_PRIVATE_CHAT_SENT:
+				case (int)MessageType.SM_GUILD_CHAT_SENT:
+				case (int)MessageType.SM_GROUP_CHAT_SENT:
+				case (int)MessageType.SM_HORN_CHAT_SENT:
+				case (int)MessageType.SM_WORLD_CHAT_SENT:
+					netChatSent(msgtype, mMsg);
+					break;
+				case (int)MessageType.SM_SYSTEM_MSG:
+					netSystemMsg(mMsg);
+					break;
+				case (int)MessageType.SM_MAIL_LIST:
+					netMailList(mMsg);
+					break;
+				case (int)MessageType.SM_MAIL_TITLE:
+				case (int)MessageType.SM_MAIL_DATA:
+				case (int)MessageType.SM_MAIL_ITEM:
+				case (int)MessageType.SM_MAIL_NEW:
+				case (int)MessageType.SM_MAIL_DELETE:
+					netMail(msgtype, mMsg);
 					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame

@@ -22,12 +22,24 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action<int, Dictionary<object, object>> CHAT;
+		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
+		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
+		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
+		public static event Action<int, Dictionary<object, object>> MAIL;
+		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
+		public static event Action<Dictionary<string, int>> ITEM_ADD;
+		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
+		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
+		public static event Action<InterTask> TASK;
+		public static event Action<string> CHINA_LIMIT;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -123,6 +135,61 @@ namespace InterMsg
 			PLAYERTALK?.Invoke(msg);
 		}
 
+		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
+		public static void Call_CHAT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT?.Invoke(channel, msg);
+		}
+
+		// the main character's own chat line back from the server: "msg" (private: and "targetname")
+		public static void Call_CHAT_SENT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT_SENT?.Invoke(channel, msg);
+		}
+
+		// a system message: "msg" (string), "lv", "flags" (int: where and how it shows)
+		public static void Call_SYSTEM_MSG(Dictionary<object, object> msg)
+		{
+			SYSTEM_MSG?.Invoke(msg);
+		}
+
+		// the mailbox: each mail's "index", "istate" (0 not read)
+		public static void Call_MAIL_LIST(List<Dictionary<string, int>> list)
+		{
+			MAIL_LIST?.Invoke(list);
+		}
+
+		// a mail (MessageType SM_MAIL_*): "index", and the title's "title", "sender" or the content's "content", "item"
+		public static void Call_MAIL(int msgtype, Dictionary<object, object> msg)
+		{
+			MAIL?.Invoke(msgtype, msg);
+		}
+
+		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
+		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
+		{
+			BUY_NPC_SHOP?.Invoke(msg);
+		}
+
+		// an item of the main character's bag changed: "position", "show_flags" (the count gained)
+		public static void Call_ITEM_ADD(Dictionary<string, int> msg)
+		{
+			ITEM_ADD?.Invoke(msg);
+		}
+
+		// the main character's money changed: "gm_change", "gmb_change", "vc_change", "vcb_change",
+		// "consign_gm_change", "consign_vc_change"
+		public static void Call_MONEY_UPDATE(Dictionary<object, object> msg)
+		{
+			MONEY_UPDATE?.Invoke(msg);
+		}
+
+		// the forge refined an item: "attr" (string), "add" (int)
+		public static void Call_WASH_RESULE(Dictionary<object, object> msg)
+		{
+			WASH_RESULE?.Invoke(msg);
+		}
+
 		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)
 		public static void Call_MAP_MEET(uint id)
 		{
@@ -157,6 +224,23 @@ namespace InterMsg
 		public static void Call_PLAYER_TURN(Dictionary<object, object> msg)
 		{
 			PLAYER_TURN?.Invoke(msg);
+		}
+
+		// a task of the list came, changed or (empty mShortDesp) went
+		public static void Call_TASK(InterTask task)
+		{
+			TASK?.Invoke(task);
+		}
+
+		public static void Call_CHINA_LIMIT(string tip)
+		{
+			CHINA_LIMIT?.Invoke(tip);
+		}
+
+		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
+		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
+		{
+			SKILL_DEGREE_UPDATE?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

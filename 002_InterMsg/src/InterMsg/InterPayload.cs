@@ -211,6 +211,25 @@ namespace InterMsg
 			I(ref it.mAddSC);
 			I(ref it.mAddHp);
 			I(ref it.mAddMp);
+			// the forge: strengthening's additions, the gems in the four holes, the refined attribute
+			I(ref it.mStrongHp);
+			I(ref it.mStrongAc);
+			I(ref it.mStrongAcMax);
+			I(ref it.mStrongMac);
+			I(ref it.mStrongMacMax);
+			I(ref it.mStrongDc);
+			I(ref it.mStrongDcMax);
+			I(ref it.mStrongMc);
+			I(ref it.mStrongMcMax);
+			I(ref it.mStrongSc);
+			I(ref it.mStrongScMax);
+			I(ref it.mStone1);
+			I(ref it.mStone2);
+			I(ref it.mStone3);
+			I(ref it.mStone4);
+			I(ref it.mWashPrayAdd);
+			I(ref it.mWashPrayflags);
+			I(ref it.mComat_effectiveness);
 		}
 
 		// a learned skill with its definition
@@ -228,6 +247,18 @@ namespace InterMsg
 			I(ref d.L1_need);
 			I(ref d.L2_need);
 			I(ref d.L3_need);
+		}
+
+		// a shop's goods (the 元宝 shop's pages, an npc's shop)
+		public void Goods(InterGoods g)
+		{
+			I(ref g.type_id);
+			I(ref g.good_id);
+			I(ref g.pos);
+			I(ref g.price);
+			I(ref g.price_type);
+			I(ref g.number);
+			I(ref g.limit_param);
 		}
 
 		public void ItemDef(InterItemDef d)
@@ -277,6 +308,19 @@ namespace InterMsg
 			I(ref d.mAntiMagic);
 			I(ref d.mAntiPoison);
 			I(ref d.mComatEffectiveness);
+		}
+
+		// a task of the task list: mShortDesp is the tracker's text (links as [url=event:...])
+		public void Task(InterTask t)
+		{
+			I(ref t.mTaskID);
+			S(ref t.mName);
+			S(ref t.mShortDesp);
+			I(ref t.mState);
+			I(ref t.mParam_1);
+			I(ref t.mParam_2);
+			I(ref t.mParam_3);
+			I(ref t.mParam_4);
 		}
 	}
 }

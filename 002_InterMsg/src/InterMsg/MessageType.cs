@@ -20,6 +20,11 @@ namespace InterMsg
 		CM_RUN = 12816,                 // 0x3210 Run: int step, int dir, int newy, int newx, uint time
 		CM_TURN = 12832,                // 0x3220 Turn: int dir
 		CM_SLOW_WALK = 13509,           // SlowWalk: as Walk (the path finder's and the joystick's steps)
+		CM_PRIVATE_CHAT = 12560,        // 0x3110 PrivateChat: string target, string msg, int pos (the shown item's bag place)
+		CM_GUILD_CHAT = 12576,          // 0x3120 GuildChat: string msg, int pos (so the other chats)
+		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
+		CM_HORN_CHAT = 12624,           // 0x3150 HornChat
+		CM_WORLD_CHAT = 12640,          // 0x3160 WorldChat
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -29,8 +34,38 @@ namespace InterMsg
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_PING = 15120,                // Ping
+		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
+		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
+		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
+		CM_GET_MAIL_ITEM = 16369,       // GetMailItem: int index (its attachment into the bag)
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
+		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
+		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
+		CM_NPC_SHOP = 13328,            // uint npc id, int page
+		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
+		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
+		// the forge (神农坊)
+		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
+		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
+		CM_GEM_FUSION = 14866,          // DoGemStoneFusion: int x4 positions of the fused, int centre, int lucky item, int lucky item to buy
+		CM_GEM_INLAY = 14868,           // DoGemStoneInlay: int x4 positions of the gems (or type ids), int equipment position
+		CM_EXTRACT_UPGRADE_STONE = 16384, // ExtractUpgradeStone: int equipment position, int lucky item position, int type to buy
 		CM_GET_GIFT = 16389,
+		// the HUD: UpdateChinaLimit, sent once the game is entered (UIMsgReceive, ENTER_GAME)
+		CM_UPDATE_CHINA_LIMIT = 15152,  // string id card, string name, int type (Global.isChild)
+		// the bag, the worn equipment and the depots (InterClient.cs; answered with SM_ITEM_ADD / SM_ITEM_REMOVE / SM_MONEY_UPDATE)
+		CM_GET_FROM_TREASURES_DEPOT = 13456,    // int count (0 all)
+		CM_RECOVER_TREASURES_EQUIPMENT = 13461,
+		CM_NPC_SELL = 13376,            // uint npc id, int pos, int type_id
+		CM_BAG_USE_ITEM = 13824,        // int pos, int type_id, int count, int tag
+		CM_UNDRESS_ITEM = 13840,        // int pos (worn)
+		CM_ITEM_POSITION_EXCHANGE = 13856,  // int from, int to
+		CM_DROP_ITEM = 13872,           // int pos, int type_id
+		CM_DESTORY_ITEM = 13888,        // int pos, int type_id
+		CM_SORT_ITEM = 13904,           // int flags: 2 bag, 1 depot, 3 treasure depot
+		CM_ADD_DEPOT_SLOT = 15104,      // int count
+		CM_DIVIDE_ITEM = 16360,         // int pos, int count
+		CM_BATCH_NPC_SELL = 16383,      // uint npc id, int pos ... (to the end)
 
 		// ---- server -> client ----
 		// login (payloads: InterPayload; result codes: InterResult)
@@ -44,6 +79,28 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		// chat (InterClient.Chat): a line relayed to the players the channel reaches (X_CHAT + 1), and the
+		// sender's own line back to the sender (X_CHAT + 2)
+		SM_NORMAL_CHAT = 12545,         // NormalChat + 1: string name, string msg, int vipflag
+		SM_NORMAL_CHAT_SENT = 12546,    // NormalChat + 2: string msg
+		SM_PRIVATE_CHAT = 12561,        // PrivateChat + 1: as SM_NORMAL_CHAT
+		SM_PRIVATE_CHAT_SENT = 12562,   // PrivateChat + 2: string target, string msg
+		SM_GUILD_CHAT = 12577,
+		SM_GUILD_CHAT_SENT = 12578,
+		SM_GROUP_CHAT = 12593,
+		SM_GROUP_CHAT_SENT = 12594,
+		SM_HORN_CHAT = 12625,
+		SM_HORN_CHAT_SENT = 12626,
+		SM_WORLD_CHAT = 12641,
+		SM_WORLD_CHAT_SENT = 12642,
+		SM_MAIL_NEW = 12657,            // the server's notices after the system message: int index, a new mail
+		SM_MAIL_DELETE = 12658,         // int index: the mail is gone (its attachment taken)
+		SM_MAIL_LIST = 16364,           // OpenMail + 1: int count, count x (int index, int istate: 0 not read, 1 read)
+		SM_MAIL_TITLE = 16366,          // GetMailTitle + 1: int index, string title, string sender
+		SM_MAIL_DATA = 16368,           // GetMailData + 1: int index, string content, int item (the attachment's type, 0 none)
+		SM_MAIL_ITEM = 16370,           // GetMailItem + 1: int index (the attachment is in the bag)
+		SM_SYSTEM_MSG = 12656,          // 0x3170, the chat block's end: string msg, int lv, int flags (the digits of lv
+		                                // say where it shows: ChatMessage.ShowSystemMessage)
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
@@ -51,6 +108,7 @@ namespace InterMsg
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
+		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_WALK = 12801,                // Walk + 1: uint id, int dir, int x, int y: an actor walks a step
 		SM_RUN = 12817,                 // Run + 1: uint id, int dir, int x, int y: an actor runs
@@ -58,7 +116,21 @@ namespace InterMsg
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
+		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
+		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)
+		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
+		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
+		// the main character's bag and money, changed in the game
+		SM_ITEM_ADD = 13361,            // NpcBuy + 1 (and after any change): InterPayload.Item, int show_flags (the count gained, 0 silent)
+		SM_MONEY_UPDATE = 13362,        // NpcBuy + 2 (and after any change): int gold, gold bound, vcoin, vcoin bound: the new amounts
+		// shops
+		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
+		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
+		// skills
+		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
+		// the HUD
+		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
 	}
 }

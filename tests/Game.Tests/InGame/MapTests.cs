@@ -81,16 +81,16 @@ namespace Game.Tests.InGame
 		public void Another_player_appears_walks_and_leaves()
 		{
 			EnterGame();
-			using (OtherPlayer other = new OtherPlayer(mHost, "test2", "逍遥客"))
+			using (OtherPlayer other = new OtherPlayer(mHost, "test2", "逍遥子"))
 			{
-				uint id = mHost.mWorld.FindCharacter("逍遥客").id;
+				uint id = mHost.mWorld.FindCharacter("逍遥子").id;
 				Until(() => Actor(id) != null, "the other player");
 				Assert.Equal((int)DisplayObjectType.ObjectType_Ghost, Actor(id).mObjectType);
-				Assert.Equal("逍遥客", Actor(id).mName);
-				Assert.Equal(328, Actor(id).mLogicPositionX);
+				Assert.Equal("逍遥子", Actor(id).mName);
+				Assert.Equal(334, Actor(id).mLogicPositionX);
 
-				other.Walk(2, 329, 270);
-				Until(() => Actor(id).mLogicPositionX == 329 && !Actor(id).IsMove(), "his step");
+				other.Walk(2, 335, 266);
+				Until(() => Actor(id).mLogicPositionX == 335 && !Actor(id).IsMove(), "his step");
 				other.Dispose();
 				Until(() => Actor(id) == null, "his going");
 			}
