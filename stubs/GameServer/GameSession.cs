@@ -97,6 +97,7 @@ namespace GameServer
 					GameServerHost.Log("connection: " + ex.Message);
 			}
 			Close();
+			LeaveMap();
 			mHost.Remove(this);
 		}
 
@@ -286,11 +287,9 @@ namespace GameServer
 			Send(msgs.ToArray());
 			if (result == InterResult.SUCCESS)
 			{
+				ArriveOnMap();
 				lock (mHost.mWorld)
-				{
-					Send(MapMeets().ToArray());
 					Send(MailList());
-				}
 			}
 		}
 

@@ -177,6 +177,9 @@ namespace InterMsg
 				case (int)MessageType.SM_MONEY_UPDATE:
 					netMoneyUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_CHINA_LIMIT:
+					netChinaLimit(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;
@@ -200,6 +203,15 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_MAP_BYE:
 					netMapBye(mMsg);
+					break;
+				case (int)MessageType.SM_WALK:
+					netMove(mMsg, false);
+					break;
+				case (int)MessageType.SM_RUN:
+					netMove(mMsg, true);
+					break;
+				case (int)MessageType.SM_TURN:
+					netTurn(mMsg);
 					break;
 				case (int)MessageType.SM_USE_SKILL:
 					netUseSkill(mMsg);

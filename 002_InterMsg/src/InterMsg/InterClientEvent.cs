@@ -38,7 +38,11 @@ namespace InterMsg
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
+		public static event Action<Dictionary<object, object>> PLAYER_WALK;
+		public static event Action<Dictionary<object, object>> PLAYER_RUN;
+		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 		public static event Action<InterTask> TASK;
+		public static event Action<string> CHINA_LIMIT;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -207,10 +211,33 @@ namespace InterMsg
 			USE_SKILL?.Invoke(msg);
 		}
 
+		// an actor walks a step: "srcid" (uint), "dir", "newx", "newy"
+		public static void Call_PLAYER_WALK(Dictionary<object, object> msg)
+		{
+			PLAYER_WALK?.Invoke(msg);
+		}
+
+		// an actor runs: "srcid" (uint), "dir", "newx", "newy"
+		public static void Call_PLAYER_RUN(Dictionary<object, object> msg)
+		{
+			PLAYER_RUN?.Invoke(msg);
+		}
+
+		// an actor turns: "srcid" (uint), "dir"
+		public static void Call_PLAYER_TURN(Dictionary<object, object> msg)
+		{
+			PLAYER_TURN?.Invoke(msg);
+		}
+
 		// a task of the list came, changed or (empty mShortDesp) went
 		public static void Call_TASK(InterTask task)
 		{
 			TASK?.Invoke(task);
+		}
+
+		public static void Call_CHINA_LIMIT(string tip)
+		{
+			CHINA_LIMIT?.Invoke(tip);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)

@@ -16,6 +16,10 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
+		CM_WALK = 12800,                // 0x3200 Walk: int newy, int newx, uint time, int dir, int step
+		CM_RUN = 12816,                 // 0x3210 Run: int step, int dir, int newy, int newx, uint time
+		CM_TURN = 12832,                // 0x3220 Turn: int dir
+		CM_SLOW_WALK = 13509,           // SlowWalk: as Walk (the path finder's and the joystick's steps)
 		CM_PRIVATE_CHAT = 12560,        // 0x3110 PrivateChat: string target, string msg, int pos (the shown item's bag place)
 		CM_GUILD_CHAT = 12576,          // 0x3120 GuildChat: string msg, int pos (so the other chats)
 		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
@@ -50,6 +54,8 @@ namespace InterMsg
 		CM_GEM_INLAY = 14868,           // DoGemStoneInlay: int x4 positions of the gems (or type ids), int equipment position
 		CM_EXTRACT_UPGRADE_STONE = 16384, // ExtractUpgradeStone: int equipment position, int lucky item position, int type to buy
 		CM_GET_GIFT = 16389,
+		// the HUD: UpdateChinaLimit, sent once the game is entered (UIMsgReceive, ENTER_GAME)
+		CM_UPDATE_CHINA_LIMIT = 15152,  // string id card, string name, int type (Global.isChild)
 		// the bag, the worn equipment and the depots (InterClient.cs; answered with SM_ITEM_ADD / SM_ITEM_REMOVE / SM_MONEY_UPDATE)
 		CM_GET_FROM_TREASURES_DEPOT = 13456,    // int count (0 all)
 		CM_RECOVER_TREASURES_EQUIPMENT = 13461,
@@ -107,6 +113,9 @@ namespace InterMsg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
 		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
+		SM_WALK = 12801,                // Walk + 1: uint id, int dir, int x, int y: an actor walks a step
+		SM_RUN = 12817,                 // Run + 1: uint id, int dir, int x, int y: an actor runs
+		SM_TURN = 12833,                // Turn + 1: uint id, int dir
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
@@ -128,5 +137,7 @@ namespace InterMsg
 		SM_VIP_ONLINE = 16270,          // ReqToBuyVip + 1: int the new end (VIP_ONLINE)
 		// skills
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
+		// the HUD
+		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
 	}
 }
