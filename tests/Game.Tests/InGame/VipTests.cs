@@ -12,6 +12,13 @@ namespace Game.Tests.InGame
 		const string VIP = "UI/Camera/Center/BGController/vippanel(Clone)";
 		const string BAG = "UI/Camera/Center/BGController/equippanel(Clone)";
 
+		// the VIP time is the program's (static): the next program starts without it
+		public override void Dispose()
+		{
+			base.Dispose();
+			UIMsgReceive.VIPTIME = 0;
+		}
+
 		static string Sprite(string path)
 		{
 			GameObject go = GameObject.Find(path);
