@@ -122,7 +122,7 @@ namespace Player
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
 			RotaryContrillers rotary = Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
 			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
-			Add<UIJoystick>(Child(gameCon, "Joystick"));
+			Add<UIJoystick>(Child(gameCon, "Joystick")).radius = 60f;	// the knob's reach
 			Add<ExpControl>(Child(gameCon, "Exp"));
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
 			GameObject taskPanel = Child(gameCon, "LeftTaskPanel");
@@ -191,7 +191,8 @@ namespace Player
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
-			HudButtons(leftTop, rightTop);
+			HudButtons(leftTop, rightTop, uimr);
+			RightTopGrids(rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })

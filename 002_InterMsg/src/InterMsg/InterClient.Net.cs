@@ -177,6 +177,9 @@ namespace InterMsg
 				case (int)MessageType.SM_MONEY_UPDATE:
 					netMoneyUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_CHINA_LIMIT:
+					netChinaLimit(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;
@@ -186,11 +189,29 @@ namespace InterMsg
 				case (int)MessageType.SM_SKILL_DESP:
 					netSkillDesp(mMsg);
 					break;
+				case (int)MessageType.SM_VIP_STAMP:
+					InterClientEvent.Call_VIP_RECEIVE_STAMP(netVip(mMsg, "level"));
+					break;
+				case (int)MessageType.SM_VIP_DRAW:
+					InterClientEvent.Call_VIP_RECEIVE_DRAW(netVip(mMsg, "draw"));
+					break;
+				case (int)MessageType.SM_VIP_ONLINE:
+					InterClientEvent.Call_VIP_ONLINE(netVip(mMsg, "level"));
+					break;
 				case (int)MessageType.SM_MAP_MEET:
 					netMapMeet(mMsg);
 					break;
 				case (int)MessageType.SM_MAP_BYE:
 					netMapBye(mMsg);
+					break;
+				case (int)MessageType.SM_WALK:
+					netMove(mMsg, false);
+					break;
+				case (int)MessageType.SM_RUN:
+					netMove(mMsg, true);
+					break;
+				case (int)MessageType.SM_TURN:
+					netTurn(mMsg);
 					break;
 				case (int)MessageType.SM_USE_SKILL:
 					netUseSkill(mMsg);
@@ -216,6 +237,16 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_SYSTEM_MSG:
 					netSystemMsg(mMsg);
+					break;
+				case (int)MessageType.SM_MAIL_LIST:
+					netMailList(mMsg);
+					break;
+				case (int)MessageType.SM_MAIL_TITLE:
+				case (int)MessageType.SM_MAIL_DATA:
+				case (int)MessageType.SM_MAIL_ITEM:
+				case (int)MessageType.SM_MAIL_NEW:
+				case (int)MessageType.SM_MAIL_DELETE:
+					netMail(msgtype, mMsg);
 					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame

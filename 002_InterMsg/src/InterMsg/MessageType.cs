@@ -16,6 +16,10 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
+		CM_WALK = 12800,                // 0x3200 Walk: int newy, int newx, uint time, int dir, int step
+		CM_RUN = 12816,                 // 0x3210 Run: int step, int dir, int newy, int newx, uint time
+		CM_TURN = 12832,                // 0x3220 Turn: int dir
+		CM_SLOW_WALK = 13509,           // SlowWalk: as Walk (the path finder's and the joystick's steps)
 		CM_PRIVATE_CHAT = 12560,        // 0x3110 PrivateChat: string target, string msg, int pos (the shown item's bag place)
 		CM_GUILD_CHAT = 12576,          // 0x3120 GuildChat: string msg, int pos (so the other chats)
 		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
@@ -30,12 +34,19 @@ namespace InterMsg
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_PING = 15120,                // Ping
+		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
+		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
+		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
+		CM_GET_MAIL_ITEM = 16369,       // GetMailItem: int index (its attachment into the bag)
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
 		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
 		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
 		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
+		CM_GET_VIP_INFO = 16262,        // GetVipinfo: int the character's vip level
+		CM_BUY_VIP = 16269,             // ReqToBuyVip: int type (0 the 元宝 card)
+		CM_VIP_DRAW = 16271,            // ReqToDraw: int x3 (0): the daily VIP reward
 		// the forge (神农坊)
 		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
 		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
@@ -43,6 +54,8 @@ namespace InterMsg
 		CM_GEM_INLAY = 14868,           // DoGemStoneInlay: int x4 positions of the gems (or type ids), int equipment position
 		CM_EXTRACT_UPGRADE_STONE = 16384, // ExtractUpgradeStone: int equipment position, int lucky item position, int type to buy
 		CM_GET_GIFT = 16389,
+		// the HUD: UpdateChinaLimit, sent once the game is entered (UIMsgReceive, ENTER_GAME)
+		CM_UPDATE_CHINA_LIMIT = 15152,  // string id card, string name, int type (Global.isChild)
 		// the bag, the worn equipment and the depots (InterClient.cs; answered with SM_ITEM_ADD / SM_ITEM_REMOVE / SM_MONEY_UPDATE)
 		CM_GET_FROM_TREASURES_DEPOT = 13456,    // int count (0 all)
 		CM_RECOVER_TREASURES_EQUIPMENT = 13461,
@@ -83,6 +96,12 @@ namespace InterMsg
 		SM_HORN_CHAT_SENT = 12626,
 		SM_WORLD_CHAT = 12641,
 		SM_WORLD_CHAT_SENT = 12642,
+		SM_MAIL_NEW = 12657,            // the server's notices after the system message: int index, a new mail
+		SM_MAIL_DELETE = 12658,         // int index: the mail is gone (its attachment taken)
+		SM_MAIL_LIST = 16364,           // OpenMail + 1: int count, count x (int index, int istate: 0 not read, 1 read)
+		SM_MAIL_TITLE = 16366,          // GetMailTitle + 1: int index, string title, string sender
+		SM_MAIL_DATA = 16368,           // GetMailData + 1: int index, string content, int item (the attachment's type, 0 none)
+		SM_MAIL_ITEM = 16370,           // GetMailItem + 1: int index (the attachment is in the bag)
 		SM_SYSTEM_MSG = 12656,          // 0x3170, the chat block's end: string msg, int lv, int flags (the digits of lv
 		                                // say where it shows: ChatMessage.ShowSystemMessage)
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)
@@ -94,6 +113,9 @@ namespace InterMsg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
 		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
+		SM_WALK = 12801,                // Walk + 1: uint id, int dir, int x, int y: an actor walks a step
+		SM_RUN = 12817,                 // Run + 1: uint id, int dir, int x, int y: an actor runs
+		SM_TURN = 12833,                // Turn + 1: uint id, int dir
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
@@ -109,7 +131,13 @@ namespace InterMsg
 		// shops
 		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
 		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
+		// VIP: the end of the VIP time in seconds from entering the game (UIMsgReceive.VIPTIMELIMIT)
+		SM_VIP_STAMP = 16263,           // GetVipinfo + 1: int the end (VIP_RECEIVE_STAMP)
+		SM_VIP_DRAW = 16264,            // GetVipinfo + 2 (and ReqToDraw's answer): int 0 the day's reward not drawn, 1 drawn
+		SM_VIP_ONLINE = 16270,          // ReqToBuyVip + 1: int the new end (VIP_ONLINE)
 		// skills
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
+		// the HUD
+		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
 	}
 }

@@ -79,16 +79,25 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
+        InterClientEvent.MAIL_LIST += OnMailList;
+        InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
+        InterClientEvent.CHINA_LIMIT += OnChinaLimit;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
+        InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
+        InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
+        InterClientEvent.VIP_ONLINE += OnVipOnline;
         InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
         InterClientEvent.USE_SKILL += OnUseSkill;
         InterClientEvent.INJURY += OnInjury;
         InterClientEvent.DIE += OnDie;
+        InterClientEvent.PLAYER_WALK += OnWalk;
+        InterClientEvent.PLAYER_RUN += OnRun;
+        InterClientEvent.PLAYER_TURN += OnTurn;
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
     }
@@ -109,16 +118,25 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
+        InterClientEvent.MAIL_LIST -= OnMailList;
+        InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
+        InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
+        InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
+        InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
+        InterClientEvent.VIP_ONLINE -= OnVipOnline;
         InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
         InterClientEvent.USE_SKILL -= OnUseSkill;
         InterClientEvent.INJURY -= OnInjury;
         InterClientEvent.DIE -= OnDie;
+        InterClientEvent.PLAYER_WALK -= OnWalk;
+        InterClientEvent.PLAYER_RUN -= OnRun;
+        InterClientEvent.PLAYER_TURN -= OnTurn;
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         if (sInstance == this)
@@ -192,6 +210,22 @@ public class GameMsgReceive : MonoBehaviour
 
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
+
+    // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
+    // attachment taken, a new mail, a mail deleted
+    void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
+
+    void OnMail(int msgtype, Dictionary<object, object> mail)
+    {
+        switch (msgtype)
+        {
+            case (int)MessageType.SM_MAIL_TITLE: ToUI(StateCode.RETURN_EMAIL_CONTENT, mail); break;
+            case (int)MessageType.SM_MAIL_DATA: ToUI(StateCode.RECIEVE_SERVEREMAIL_CONTENT, mail); break;
+            case (int)MessageType.SM_MAIL_ITEM: ToUI(StateCode.RETURN_EMAIL_ATTACHMENT, mail); break;
+            case (int)MessageType.SM_MAIL_NEW: ToUI(StateCode.RECVIE_SERVEREMAIL_MARK, mail); break;
+            case (int)MessageType.SM_MAIL_DELETE: ToUI(StateCode.DELETE_EMAIL_MARK, mail); break;
+        }
+    }
     // a shop's goods: the mall, an npc's shop (UIMsgReceive.OpenNpcShop)
     void OnNpcShop(Dictionary<object, object> shop) { ToUI(StateCode.BUY_NPC_SHOP, shop); }
 
@@ -199,12 +233,20 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+    void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
 
     // a skill's tips for the skill panel
     void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
+
+    // the VIP time, the daily draw, a VIP bought
+    void OnVipStamp(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_STAMP, vip); }
+
+    void OnVipDraw(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_DRAW, vip); }
+
+    void OnVipOnline(Dictionary<object, object> vip) { ToUI(StateCode.VIP_ONLINE, vip); }
 
     // the forge's refining result: "attr", "add" (XiLian.WashResule)
     void OnWashResule(Dictionary<object, object> wash) { ToUI(StateCode.WASH_RESULE, wash); }
@@ -229,6 +271,12 @@ public class GameMsgReceive : MonoBehaviour
     void OnInjury(Dictionary<object, object> injury) { ToGame(InterRecEvent.HPMP_CHANGE, injury); }
 
     void OnDie(Dictionary<object, object> die) { ToGame(InterRecEvent.PLAYER_DIE, die); }
+
+    void OnWalk(Dictionary<object, object> walk) { ToGame(InterRecEvent.PLAYER_WALK, walk); }
+
+    void OnRun(Dictionary<object, object> run) { ToGame(InterRecEvent.PLAYER_RUN, run); }
+
+    void OnTurn(Dictionary<object, object> turn) { ToGame(InterRecEvent.PLAYER_TURN, turn); }
 
     void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
     #endregion
@@ -286,6 +334,18 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.PLAYER_DIE:      // "srcid"
                 Die((Dictionary<object, object>)param.param);
                 break;
+            case InterRecEvent.PLAYER_WALK:     // "srcid", "dir", "newx", "newy"
+            case InterRecEvent.PLAYER_RUN:
+                MoveGhost((Dictionary<object, object>)param.param, param.msgType == InterRecEvent.PLAYER_RUN);
+                break;
+            case InterRecEvent.PLAYER_TURN:     // "srcid", "dir"
+                {
+                    Dictionary<object, object> turn = (Dictionary<object, object>)param.param;
+                    DisplayObjectPlayer turner = FindPlayer((uint)turn["srcid"]);
+                    if (turner != null && turner.mIsMain != 1)
+                        turner.trun((int)turn["dir"]);
+                    break;
+                }
             case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack
                 if (!(bool)param.param)
                     TalkToFoundNpc();
@@ -306,6 +366,13 @@ public class GameMsgReceive : MonoBehaviour
             }
             interTogame(msg);
         }
+    }
+
+    // the main character's frames (DisplayGround runs the other actors')
+    void FixedUpdate()
+    {
+        if (DisplayMap.mTarget != null && DisplayMap.mLayerMid != null && DisplayMap.mTarget.update_main((int)(Time.time * 1000)))
+            DisplayMap.mTarget.render();
     }
 
     // the main character on his map (DisplayMap loads its data, DisplayGround shows it), and the game's
@@ -396,6 +463,18 @@ public class GameMsgReceive : MonoBehaviour
             DisplayMap.mTarget.AttackTarget = null;
         DisplayMap.mLayerMid.remove_object(obj);
         obj.DestroyTheEnd(true);
+    }
+
+    // another actor's step or run, as the server tells
+    void MoveGhost(Dictionary<object, object> move, bool run)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)move["srcid"]);
+        if (obj == null || obj.mIsMain == 1)
+            return;
+        if (run)
+            obj.run((int)move["dir"], (int)move["newx"], (int)move["newy"]);
+        else
+            obj.walk((int)move["dir"], (int)move["newx"], (int)move["newy"]);
     }
 
     // the owner turns to where he strikes and plays the skill: a blow (near skills) or a spell
