@@ -197,6 +197,76 @@ namespace GameServer
 			new ScriptCall { Session = this, Name = "UpgradeSystem" }.Icon(GameScripts.FORGE_INLAY_RESULT, "10?");
 		}
 
+		// DoGemStoneFusion(the bag positions of the fused (a position once for each taken from it, or
+		// int.MaxValue), the type made, the lucky item's position, a lucky item to buy): the fusion number of
+		// one level's stone (feather, gem, war soul) make one of the next level at the source's rate (its
+		// mLuck) plus the lucky item's; failed, the fused are lost
+		[Request(MessageType.CM_GEM_FUSION)]
+		private void DoGemStoneFusion(ByteArray msg)
+		{
+			int[] from = { msg.readInt(), msg.readInt(), msg.readInt(), msg.readInt() };
+			int made = msg.readInt();
+			int luckPos = msg.readInt();
+			int buy = msg.readInt();
+			InterItemDef source = World.FindItemDef(made - 1, null);
+			WorldItem luck = luckPos >= 0 && luckPos < 50 ? mChar.items.Find(i => i.pos == luckPos) : null;
+			InterItemDef luckDef = World.FindItemDef(luck != null ? luck.type : buy, null);
+			Dictionary<WorldItem, int> taken = new Dictionary<WorldItem, int>();
+			string refused = source == null || World.FindItemDef(made, null) == null || World.FusionNum(made) == 0 ? "nothing fuses into " + made : null;
+			foreach (int p in from)
+			{
+				if (p == int.MaxValue || refused != null)
+					continue;
+				WorldItem it = p >= 0 && p < 50 ? mChar.items.Find(i => i.pos == p) : null;
+				int n;
+				taken.TryGetValue(it ?? new WorldItem(), out n);
+				if (it == null || it.type != made - 1 || it.count <= n)
+					refused = "no " + (made - 1) + " at " + p;
+				else
+					taken[it] = n + 1;
+			}
+			int count = 0;
+			foreach (int n in taken.Values)
+				count += n;
+			if (refused == null && count != World.FusionNum(made))
+				refused = count + " fused, " + World.FusionNum(made) + " needed";
+			else if (refused == null && luck == null && buy != 0 && (luckDef == null || mChar.vcoin < luckDef.mPrice))
+				refused = "元宝不足,无法购买幸运符!";
+			else if (refused == null && !World.BagFits(mChar, made, 1))
+				refused = "背包已满!";
+			if (refused != null)
+			{
+				GameServerHost.Log("DoGemStoneFusion " + made + ": refused, " + refused);
+				SystemMsg("合成失败: 材料不足!");
+				return;
+			}
+			List<ByteArray> msgs = new List<ByteArray>();
+			int rate = source.mLuck;
+			if (luck != null || buy != 0)
+			{
+				rate += luckDef.mLuck;
+				if (luck == null)
+					mChar.vcoin -= luckDef.mPrice;
+				else
+					taken[luck] = (taken.ContainsKey(luck) ? taken[luck] : 0) + 1;
+			}
+			foreach (KeyValuePair<WorldItem, int> t in taken)
+			{
+				t.Key.count -= t.Value;
+				if (t.Key.count <= 0)
+					mChar.items.Remove(t.Key);
+				msgs.Add(ItemAdd(t.Key, 0));
+			}
+			bool done = sForgeRandom.Next(100) < rate;
+			if (done)
+				foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, made, 1))
+					msgs.Add(ItemAdd(added.Key, added.Value));
+			GameServerHost.Log("DoGemStoneFusion " + made + " at " + rate + "%: " + (done ? "made" : "failed"));
+			msgs.Add(MoneyUpdate());
+			Send(msgs.ToArray());
+			new ScriptCall { Session = this, Name = "FusionSystem" }.Icon(GameScripts.FUSION_RESULT, done ? "1?" : "0?");
+		}
+
 		// the panel's stats of an item at a level: power, hp, attack, attack max, ac, ac max, mac, mac max
 		private string StrengthenData(InterItemDef d, int level)
 		{

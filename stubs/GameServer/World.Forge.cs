@@ -77,6 +77,16 @@ namespace GameServer
 			return JOB_WARRIOR;
 		}
 
+		// how many of the level below fuse into this type: strengthening stones (+2..), feathers, gems (level
+		// 2..), war souls, as InterClient's fusion limits; 0 nothing fuses into it
+		public int FusionNum(int made)
+		{
+			foreach (WorldFusion f in forge.fusion)
+				if (made > f.first && made < f.first + f.levels)
+					return f.num;
+			return 0;
+		}
+
 		// the gem type a hole of the item takes (its definition's mHoldType: a byte a hole, the type + 1; 100:
 		// the type of an attribute the item has), -1 no hole
 		public static int HoleType(InterItemDef d, int hole)
@@ -133,6 +143,13 @@ namespace GameServer
 		public List<WorldStrengthen> strengthen = new List<WorldStrengthen>();	// levels 1..
 		public WorldRefine refine = new WorldRefine();
 		public WorldStrip strip = new WorldStrip();
+		public List<WorldFusion> fusion = new List<WorldFusion>();
+	}
+
+	// synthesis: num of one level fuse into one of the next, for the types first .. first + levels - 1
+	public class WorldFusion
+	{
+		public int first, levels, num;
 	}
 
 	// stripping (剥离): an item above +3 gives its level back as the advanced stone of that level (13000 +

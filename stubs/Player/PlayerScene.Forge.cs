@@ -15,6 +15,7 @@ namespace Player
 			AssetBundle.PrefabScripts["zbxlpanel"] = new[] { typeof(XiLian) };
 			AssetBundle.PrefabScripts["zbblpanel"] = new[] { typeof(BoLi) };
 			AssetBundle.PrefabScripts["bsxqpanel"] = new[] { typeof(XiangQian) };
+			AssetBundle.PrefabScripts["djhcpanel"] = new[] { typeof(HeCheng) };
 		}
 
 		static void ForgeLinks(Component c)
@@ -60,6 +61,21 @@ namespace Player
 				boli.HelpPanel.SetActive(false);
 				boli.AutoBuyTip.SetActive(false);
 				boli.TeXiao.SetActive(false);
+			}
+			HeCheng hecheng = c as HeCheng;
+			if (hecheng != null)
+			{
+				// the 4 fused and the result's positions, the lucky item and the one to buy (7 sent); the five
+				// item pictures and each sent place's effects, the three sounds; hidden until shown: the lucky items, help, effects
+				Ints(hecheng.SendPostion, 7, int.MaxValue);
+				Fill(hecheng, hecheng.ItemTex, "ItemTex", 5);
+				Fill(hecheng, hecheng.TeXiao_Bao, "TeXiao_Bao", 7);
+				Fill(hecheng, hecheng.TeXiao_He, "TeXiao_He", 7);
+				Fill(hecheng, hecheng.Sound, "Sound", 3);		// fusing, fused, failed
+				hecheng.AllLucks.SetActive(false);
+				hecheng.HelpPanel.SetActive(false);
+				hecheng.TeXiao.SetActive(false);
+				hecheng.AutoBuyTip.SetActive(false);
 			}
 			XiangQian xiangqian = c as XiangQian;
 			if (xiangqian != null)

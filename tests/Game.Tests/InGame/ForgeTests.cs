@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.InGame
 {
 	// The forge (神农坊): HUD "Furnace" opens Smelter on its strengthening tab; the tabs' jobs against the
-	// server stand-in's forge rules (data/world.json "forge"). 战神无双 wears a +3 青铜剑 and carries three
+	// server stand-in's forge rules (data/world.json "forge"). 战神无双 wears a +3 青铜剑 and carries five
 	// +4 stones (bag position 10).
 	[Collection("InterClientEvent")]
 	public class ForgeTests : InGameTest
@@ -16,6 +16,7 @@ namespace Game.Tests.InGame
 		const string XILIAN = SMELTER + "/zbxlpanel(Clone)";
 		const string BOLI = SMELTER + "/zbblpanel(Clone)";
 		const string XIANGQIAN = SMELTER + "/bsxqpanel(Clone)";
+		const string HECHENG = SMELTER + "/djhcpanel(Clone)";
 		const string FURNACE = GAME_CON + "ShortcutBar/Items/Furnace";
 
 		void OpenForge()
@@ -62,7 +63,7 @@ namespace Game.Tests.InGame
 			Type("send " + QIANGHUA + " QiangHuaClick");
 			Until(() => Text(QIANGHUA + "/SelectedEquipUpgrade") == "+4", "the strengthened weapon");
 			Assert.Equal(4, Worn(World.POS_WEAPON).level);
-			Assert.Equal(2, Item(10).mZipNum);
+			Assert.Equal(4, Item(10).mZipNum);
 			Assert.Equal(8, Item(World.POS_WEAPON).mStrongDcMax);
 			Assert.Equal(0, Global.mInterClient.mMainCharacter.mGameMoneyBind);		// bound gold first
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
@@ -80,7 +81,7 @@ namespace Game.Tests.InGame
 			ChooseWeapon();
 			Type("send " + QIANGHUA + " QiangHuaClick");
 			Until(() => PlayerPrefs.GetString("QiangHua") == "战神无双", "the result");		// QHResult keeps who strengthened
-			Assert.Equal(2, Item(10).mZipNum);
+			Assert.Equal(4, Item(10).mZipNum);
 			Assert.Equal(3, Worn(World.POS_WEAPON).level);
 			Assert.Equal(3, Item(World.POS_WEAPON).mUpgradeCount);
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
@@ -186,6 +187,26 @@ namespace Game.Tests.InGame
 			string tip = Global.mInterClient.ItemTip(weapon, Global.mInterClient.mItemDesp2[weapon.mTypeID], null, null, true, false, true)["Stone"];
 			Assert.Contains("1级物攻宝石", tip);
 			Assert.Contains("+5%", tip);
+		}
+
+		[Fact]
+		public void ThreeStonesFuseIntoOneOfTheNextLevel()
+		{
+			mHost.mWorld.FindItemDef(12004, null).mLuck = 100;
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowDJHCPanel");
+			// the five +4 stones offer one +5
+			Until(() => Shown(HECHENG + "/Items/0_12005"), "the synthesis tab");
+			Assert.Equal("1", Text(HECHENG + "/Items/0_12005/Num"));
+			Type("send " + HECHENG + "/Items/0_12005 ItemClick");
+			Assert.Equal("100", Text(HECHENG + "/SuccessPercent"));
+
+			Type("send " + HECHENG + " HeChengClick");
+			Until(() => Item(10).mZipNum == 2, "the fused stones gone");
+			Assert.Equal(2, Me.items.Find(i => i.type == 12004).count);
+			Assert.Contains(Me.items, i => i.type == 12005 && i.count == 1);
+			Until(() => !Shown(HECHENG + "/Items/0_12005"), "no more to fuse");
 		}
 	}
 }

@@ -967,7 +967,7 @@ public partial class UIMsgReceive : MonoBehaviour
                 break;
             case "UpgradeSystem":   //神农坊: 强化, 洗炼, 剥离
             case "FusionSystem":    //神农坊: 合成
-                SmelterTalk(talkid, text);
+                SmelterTalk(title, talkid, text);
                 break;
             case "BossReliveTime":  //BOSS 刷新时间
                 if (BOSSPanel != null)

@@ -13,13 +13,24 @@ public partial class UIMsgReceive
     const int SMELTER_XIANGQIAN_RESULT = 4; //镶嵌结果
     const int SMELTER_QIANGHUA_NEXT = 10;   //UpgradeEquip 的回应: 10 下一级属性, 11 强化结果, 12 当前属性
 
-    private void SmelterTalk(int talkid, string text)
+    const int SMELTER_HECHENG_LUCK = 0;     //合成: 可用的幸运符
+    const int SMELTER_HECHENG_RESULT = 1;   //合成结果
+
+    private void SmelterTalk(string title, int talkid, string text)
     {
         if (smelterPanel == null)
         {
             return;
         }
         Smelter smelter = smelterPanel.GetComponent<Smelter>();
+        if (title == "FusionSystem")
+        {
+            HeCheng hecheng = smelter.DJHCPanel != null ? smelter.DJHCPanel.GetComponent<HeCheng>() : null;
+            if (hecheng == null) return;
+            if (talkid == SMELTER_HECHENG_LUCK) hecheng.AllLuckInit(text);
+            else if (talkid == SMELTER_HECHENG_RESULT) hecheng.HeChengResult(text);
+            return;
+        }
         QiangHua qianghua = smelter.ZBQHPanel != null ? smelter.ZBQHPanel.GetComponent<QiangHua>() : null;
         switch (talkid)
         {
