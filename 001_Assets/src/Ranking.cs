@@ -14,8 +14,8 @@ public class Ranking : MonoBehaviour {
 	private int ShowStat = QYRANK;
 	private int curpage =-1;
 	
-	private int page;// 当前加载的数据的页
-	private int type;// 当前要加载的榜单
+	private int page = -1;// 当前加载的数据的页
+	private int type = QYRANK;// 当前要加载的榜单
 	public GameObject rankPref;// 榜单加载预制
 	public GameObject rankItem;// 榜单加载父内容
 	public GameObject DUQUZHONG;

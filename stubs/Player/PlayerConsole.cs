@@ -140,9 +140,42 @@ namespace Player
 
 		GameObject Find(string path)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = FindPath(path);
 			if (go == null) mOutput.WriteLine("no active object at " + path);
 			return go;
+		}
+
+		// GameObject.Find; where the code names an object with a '/' in its name (the friends list's
+		// "0/name" rows), parts of the path joined by '/' match that name
+		public static GameObject FindPath(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			if (go != null || path.IndexOf('/') < 0) return go;
+			string[] parts = path.Split('/');
+			foreach (GameObject root in EngineLoop.Roots())
+			{
+				Transform t = Match(root.transform, parts, 0);
+				if (t) return t.gameObject;
+			}
+			return null;
+		}
+
+		static Transform Match(Transform t, string[] parts, int at)
+		{
+			if (!t || !t.gameObject.activeSelf) return null;
+			string name = null;
+			for (int end = at; end < parts.Length; end++)
+			{
+				name = name == null ? parts[end] : name + "/" + parts[end];
+				if (t.name != name) continue;
+				if (end == parts.Length - 1) return t;
+				for (int i = 0; i < t.childCount; i++)
+				{
+					Transform found = Match(t.GetChild(i), parts, end + 1);
+					if (found) return found;
+				}
+			}
+			return null;
 		}
 
 		// what NGUI's camera sends to the touched object

@@ -162,6 +162,12 @@ namespace InterMsg
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;
+				case (int)MessageType.SM_FRIEND_LIST:
+					netFriendList(mMsg);
+					break;
+				case (int)MessageType.SM_CHART_INFO:
+					netChartInfo(mMsg);
+					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame
 					InterClientEvent.debug("ParseMsg: unknown message " + msgtype);

@@ -22,6 +22,8 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action FRIENDSLIST;
+		public static event Action<List<Dictionary<object, object>>> RANKLIST;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -115,6 +117,19 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// the friends list is in mMainCharacter.mFriends
+		public static void Call_FRIENDSLIST()
+		{
+			FRIENDSLIST?.Invoke();
+		}
+
+		// a page of a chart: its rows ("DDType", "DDPage", "DDName", "DDJob", "DDRebornLevel", "DDParam");
+		// the own rank is in mChartMyRank
+		public static void Call_RANKLIST(List<Dictionary<object, object>> rows)
+		{
+			RANKLIST?.Invoke(rows);
 		}
 
 		public static void debug(string msg)

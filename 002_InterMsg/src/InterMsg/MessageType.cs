@@ -23,6 +23,9 @@ namespace InterMsg
 		CM_SERVER_SCRIPT = 15200,       // ServerScript: string script
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
+		CM_FRIEND_CHANGE = 14592,       // 0x3900 FriendChange: string name, int title (100 friend, 50 enemy, 20 black list, -1 delete)
+		CM_FRIEND_FRESH = 14608,        // 0x3910 FriendFresh
+		CM_GET_CHART_INFO = 15184,      // GetChartInfo: int chart (Ranking.QYRANK ...), int page
 		CM_PING = 15120,                // Ping
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
 		CM_GET_GIFT = 16389,
@@ -48,5 +51,8 @@ namespace InterMsg
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
+		// friends, rankings (InterClient.Social)
+		SM_FRIEND_LIST = 14609,         // FriendFresh + 1 (also after FriendChange): int count, count x InterClient.FriendFields
+		SM_CHART_INFO = 15185,          // GetChartInfo + 1: int chart, int page, int own rank (0: not ranked), int count, count x InterClient.ChartFields
 	}
 }

@@ -74,6 +74,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
+        InterClientEvent.FRIENDSLIST += OnFriendsList;
+        InterClientEvent.RANKLIST += OnRankList;
     }
 
     void OnDestroy()
@@ -89,6 +91,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
+        InterClientEvent.FRIENDSLIST -= OnFriendsList;
+        InterClientEvent.RANKLIST -= OnRankList;
         if (sInstance == this)
             sInstance = null;
     }
@@ -144,6 +148,11 @@ public class GameMsgReceive : MonoBehaviour
     void OnIcon(Dictionary<object, object> talk) { ToUI(StateCode.ICON, talk); }
 
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
+
+    // friends and rankings: the list is in mMainCharacter.mFriends; a chart's page is its rows
+    void OnFriendsList() { ToUI(StateCode.FRIENDSLIST, null); }
+
+    void OnRankList(List<Dictionary<object, object>> rows) { ToUI(StateCode.RANKLIST, rows); }
     #endregion
 
     #region uiTogame

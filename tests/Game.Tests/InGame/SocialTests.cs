@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using GameServer;
+using InterMsg;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// Friends, rankings: the panels opened from the HUD, filled from the world's lists and charts.
+	[Collection("InterClientEvent")]
+	public class SocialTests : InGameTest
+	{
+		const string PANELS = "UI/Camera/Center/BGController/";
+		const string FRIENDS = PANELS + "friendspanel(Clone)";
+		const string RANKING = PANELS + "rankingpanel(Clone)";
+
+		// a tap on the HUD's shortcut button of this key
+		void Hud(string key)
+		{
+			GameObject button = new GameObject("Hud" + key);
+			button.transform.parent = GameObject.Find(GAME_CON + "ShortcutBar").transform;
+			button.AddComponent<ShortcutSendMsg>().mKey = key;
+			Type("click " + GAME_CON + "ShortcutBar/Hud" + key);
+		}
+
+		List<string> Rows(string path)
+		{
+			List<string> rows = new List<string>();
+			GameObject grid = GameObject.Find(path);
+			if (grid != null)
+				foreach (Transform t in grid.transform)
+					rows.Add(t.name);
+			return rows;
+		}
+
+		// the label's text; a path may name the rows whose names hold a '/' (as the Player's lines do)
+		static string Label(string path)
+		{
+			GameObject go = PlayerConsole.FindPath(path);
+			UILabel[] labels = go == null ? new UILabel[0] : go.GetComponents<UILabel>();
+			return labels.Length == 0 ? null : labels[0].text;
+		}
+
+		WorldFriend Friend(string name)
+		{
+			lock (mHost.mWorld)
+				return Me.friends.Find(f => f.name == name);
+		}
+
+		[Fact]
+		public void TheFriendsPanelListsFriendsEnemiesAndTheBlackListWithTheirState()
+		{
+			EnterGame();
+			Hud("Friends");
+			Until(() => Rows(FRIENDS + "/friendsItem").Count == 1, "the friends list");
+			// 逍遥子 is not in the game: greyed, after the ones online, no job or level
+			Assert.Equal(new[] { "1/逍遥子" }, Rows(FRIENDS + "/friendsItem"));
+			Assert.Equal("/", Label(FRIENDS + "/friendsItem/1/逍遥子/Level"));
+			Assert.Equal("[00ff00]0[-]/1", Text(FRIENDS + "/Percent"));
+
+			Type("send " + FRIENDS + " Enemy_Click");
+			Until(() => Rows(FRIENDS + "/friendsItem").Contains("1/小白"), "the enemies");
+
+			// the name menu moves him to the black list: the server keeps it and answers the new list
+			Type("send " + FRIENDS + " Friends_Click");
+			Until(() => Rows(FRIENDS + "/friendsItem").Count == 1, "the friends again");
+			Type("click " + FRIENDS + "/friendsItem/1/逍遥子");
+			Assert.True(Shown(FRIENDS + "/InteractivePanel"));
+			Type("send " + FRIENDS + " DragToBlackListButton_Click");
+			Until(() => Friend("逍遥子").title == World.BLACKLIST && Rows(FRIENDS + "/friendsItem").Count == 0, "the move to the black list");
+			Type("send " + FRIENDS + " BlackList_Click");
+			Until(() => Rows(FRIENDS + "/friendsItem").Contains("1/逍遥子"), "the black list");
+
+			// deleted: off every list
+			Type("click " + FRIENDS + "/friendsItem/1/逍遥子", "send " + FRIENDS + " DeleteButton_Click");
+			Until(() => Friend("逍遥子") == null && Rows(FRIENDS + "/friendsItem").Count == 0, "the deletion");
+		}
+
+		[Fact]
+		public void TheRankingsListEachChartFromTheWorldAndTheNameMenuAddsAFriend()
+		{
+			EnterGame();
+			Hud("Ranking");
+			// it opens on the level chart of all: the reborn first, then by level
+			Until(() => Rows(RANKING + "/rankItem").Count == 4, "the level chart");
+			Assert.Equal(new[] { "1_灵儿", "2_逍遥子", "3_战神无双", "4_小白" }, Rows(RANKING + "/rankItem"));
+			Assert.Equal("22 [f1cc00][1转][-]", Text(RANKING + "/rankItem/1_灵儿/label4"));
+			Assert.Equal("3", Text(RANKING + "/MyPoint"));
+
+			// the warriors' chart: two warriors by level, the own place first
+			Type("send " + RANKING + " ZS_Click");
+			Until(() => Rows(RANKING + "/rankItem").Count == 2, "the warriors");
+			Assert.Equal(new[] { "1_战神无双", "2_小白" }, Rows(RANKING + "/rankItem"));
+			Assert.Equal("35", Text(RANKING + "/rankItem/1_战神无双/label4"));
+			Assert.Equal("战士", Text(RANKING + "/rankItem/1_战神无双/label3"));
+			Assert.Equal("1", Text(RANKING + "/MyPoint"));
+
+			// the rich: gold, and no reborn mark
+			Type("send " + RANKING + " FH_Click");
+			Until(() => Rows(RANKING + "/rankItem").Contains("1_小白"), "the gold chart");
+			Assert.Equal("90000", Text(RANKING + "/rankItem/1_小白/label4"));
+			Assert.Equal("2", Text(RANKING + "/MyPoint"));
+
+			// a tap on a name opens the name menu; its "add friend" puts him on the friends list
+			Type("click " + RANKING + "/rankItem/1_小白");
+			Assert.True(Shown(RANKING + "/OperatePanel"));
+			Type("send " + RANKING + " AddFriend");
+			Until(() => Friend("小白") != null && Friend("小白").title == World.FRIEND, "the new friend");
+			Assert.False(Shown(RANKING + "/OperatePanel"));
+		}
+	}
+}
