@@ -168,6 +168,29 @@ namespace InterMsg
 			});
 		}
 
+		// an actor of the map (InterMap.mGhosts): 500 npc, 501 player, 502 monster
+		public void Ghost(InterGhost g)
+		{
+			U(ref g.mID);
+			S(ref g.mName);
+			I(ref g.mType);
+			I(ref g.mX);
+			I(ref g.mY);
+			I(ref g.mDir);
+			I(ref g.mLevel);
+			I(ref g.mRebornLevel);
+			I(ref g.mHp);
+			I(ref g.mMaxHp);
+			I(ref g.mGhostJob);
+			I(ref g.mGhostGender);
+			I(ref g.mCloth);
+			I(ref g.mWeapon);
+			I(ref g.mWing);
+			I(ref g.mVip);
+			I(ref g.mDead);
+			S(ref g.mGuildName);
+		}
+
 		// an item of the bag (position 0..) or worn (negative position)
 		public void Item(InterItem it)
 		{
@@ -205,6 +228,18 @@ namespace InterMsg
 			I(ref d.L1_need);
 			I(ref d.L2_need);
 			I(ref d.L3_need);
+		}
+
+		// a shop's goods (the 元宝 shop's pages, an npc's shop)
+		public void Goods(InterGoods g)
+		{
+			I(ref g.type_id);
+			I(ref g.good_id);
+			I(ref g.pos);
+			I(ref g.price);
+			I(ref g.price_type);
+			I(ref g.number);
+			I(ref g.limit_param);
 		}
 
 		public void ItemDef(InterItemDef d)

@@ -11,18 +11,10 @@ namespace Game.Tests.InGame
 	[Collection("InterClientEvent")]
 	public class SocialTests : InGameTest
 	{
+		const string BAR = GAME_CON + "ShortcutBar/Items/";
 		const string PANELS = "UI/Camera/Center/BGController/";
 		const string FRIENDS = PANELS + "friendspanel(Clone)";
 		const string RANKING = PANELS + "rankingpanel(Clone)";
-
-		// a tap on the HUD's shortcut button of this key
-		void Hud(string key)
-		{
-			GameObject button = new GameObject("Hud" + key);
-			button.transform.parent = GameObject.Find(GAME_CON + "ShortcutBar").transform;
-			button.AddComponent<ShortcutSendMsg>().mKey = key;
-			Type("click " + GAME_CON + "ShortcutBar/Hud" + key);
-		}
 
 		List<string> Rows(string path)
 		{
@@ -52,7 +44,7 @@ namespace Game.Tests.InGame
 		public void TheFriendsPanelListsFriendsEnemiesAndTheBlackListWithTheirState()
 		{
 			EnterGame();
-			Hud("Friends");
+			Type("click " + BAR + "Friends");
 			Until(() => Rows(FRIENDS + "/friendsItem").Count == 1, "the friends list");
 			// 逍遥子 is not in the game: greyed, after the ones online, no job or level
 			Assert.Equal(new[] { "1/逍遥子" }, Rows(FRIENDS + "/friendsItem"));
@@ -64,7 +56,7 @@ namespace Game.Tests.InGame
 
 			// the name menu moves him to the black list: the server keeps it and answers the new list
 			Type("send " + FRIENDS + " Friends_Click");
-			Until(() => Rows(FRIENDS + "/friendsItem").Count == 1, "the friends again");
+			Until(() => Rows(FRIENDS + "/friendsItem").Contains("1/逍遥子"), "the friends again");
 			Type("click " + FRIENDS + "/friendsItem/1/逍遥子");
 			Assert.True(Shown(FRIENDS + "/InteractivePanel"));
 			Type("send " + FRIENDS + " DragToBlackListButton_Click");
@@ -81,7 +73,7 @@ namespace Game.Tests.InGame
 		public void TheRankingsListEachChartFromTheWorldAndTheNameMenuAddsAFriend()
 		{
 			EnterGame();
-			Hud("Ranking");
+			Type("click " + BAR + "Ranking");
 			// it opens on the level chart of all: the reborn first, then by level
 			Until(() => Rows(RANKING + "/rankItem").Count == 4, "the level chart");
 			Assert.Equal(new[] { "1_灵儿", "2_逍遥子", "3_战神无双", "4_小白" }, Rows(RANKING + "/rankItem"));
