@@ -189,6 +189,18 @@ namespace InterMsg
 				case (int)MessageType.SM_CHART_INFO:
 					netChartInfo(mMsg);
 					break;
+				case (int)MessageType.SM_GROUP_INFO:
+					netGroupInfo(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_STATE:
+					netGroupState(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_JOIN:
+					netGroupJoin(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_INVITE:
+					netGroupInvite(mMsg);
+					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame
 					InterClientEvent.debug("ParseMsg: unknown message " + msgtype);

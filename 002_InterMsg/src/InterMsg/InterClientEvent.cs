@@ -24,6 +24,10 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
 		public static event Action FRIENDSLIST;
 		public static event Action<List<Dictionary<object, object>>> RANKLIST;
+		public static event Action TEAMINFO;
+		public static event Action TEAMSTA;
+		public static event Action<string> TEAMREQ;
+		public static event Action<Dictionary<object, object>> TEAMINVITE;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
@@ -136,6 +140,30 @@ namespace InterMsg
 		public static void Call_RANKLIST(List<Dictionary<object, object>> rows)
 		{
 			RANKLIST?.Invoke(rows);
+		}
+
+		// the team changed: mMainCharacter.mGroupID, mGroupLeader, mGroupMembers
+		public static void Call_TEAMINFO()
+		{
+			TEAMINFO?.Invoke();
+		}
+
+		// the members' states ("state", "levels" of mGroupMembers' entries)
+		public static void Call_TEAMSTA()
+		{
+			TEAMSTA?.Invoke();
+		}
+
+		// a player asks the leader to join: his name
+		public static void Call_TEAMREQ(string name)
+		{
+			TEAMREQ?.Invoke(name);
+		}
+
+		// an invitation: "leader_name", "group_id"
+		public static void Call_TEAMINVITE(Dictionary<object, object> invite)
+		{
+			TEAMINVITE?.Invoke(invite);
 		}
 
 		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)

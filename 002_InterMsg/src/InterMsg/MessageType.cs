@@ -27,6 +27,14 @@ namespace InterMsg
 		CM_FRIEND_CHANGE = 14592,       // 0x3900 FriendChange: string name, int title (100 friend, 50 enemy, 20 black list, -1 delete)
 		CM_FRIEND_FRESH = 14608,        // 0x3910 FriendFresh
 		CM_GET_CHART_INFO = 15184,      // GetChartInfo: int chart (Ranking.QYRANK ...), int page
+		// the team (InterClient.cs: CreateGroup ... GroupKickMember; FastTeam invites)
+		CM_CREATE_GROUP = 14336,        // int flags
+		CM_LEAVE_GROUP = 14352,
+		CM_JOIN_GROUP = 14368,          // int group id: asks the team's leader
+		CM_AGREE_JOIN_GROUP = 14384,    // string player (who asked)
+		CM_AGREE_INVITE_GROUP = 14416,  // string leader, int group id
+		CM_GROUP_SET_LEADER = 14432,    // string player
+		CM_FAST_TEAM = 16371,           // string player: invites him (a team is made first if there is none)
 		CM_PING = 15120,                // Ping
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
 		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
@@ -62,6 +70,11 @@ namespace InterMsg
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 		// friends, rankings (InterClient.Social)
 		SM_FRIEND_LIST = 14609,         // FriendFresh + 1 (also after FriendChange): int count, count x InterClient.FriendFields
+		SM_GROUP_INFO = 14337,          // CreateGroup + 1 (after every change of the team, to its members): int group id (0 none),
+		                                // string leader, int count, count x InterClient.TeamMemberFields
+		SM_GROUP_STATE = 14338,         // CreateGroup + 2 (after SM_GROUP_INFO): int count, count x InterClient.TeamStateFields
+		SM_GROUP_JOIN = 14369,          // JoinGroup + 1, to the leader: string player who asks to join
+		SM_GROUP_INVITE = 16372,        // FastTeam + 1, to the invited: string leader, int group id
 		SM_CHART_INFO = 15185,          // GetChartInfo + 1: int chart, int page, int own rank (0: not ranked), int count, count x InterClient.ChartFields
 		// the main character's bag and money, changed in the game
 		SM_ITEM_ADD = 13361,            // NpcBuy + 1 (and after any change): InterPayload.Item, int show_flags (the count gained, 0 silent)

@@ -77,6 +77,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
         InterClientEvent.FRIENDSLIST += OnFriendsList;
         InterClientEvent.RANKLIST += OnRankList;
+        InterClientEvent.TEAMINFO += OnTeamInfo;
+        InterClientEvent.TEAMSTA += OnTeamState;
+        InterClientEvent.TEAMREQ += OnTeamRequest;
+        InterClientEvent.TEAMINVITE += OnTeamInvite;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
@@ -102,6 +106,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
         InterClientEvent.FRIENDSLIST -= OnFriendsList;
         InterClientEvent.RANKLIST -= OnRankList;
+        InterClientEvent.TEAMINFO -= OnTeamInfo;
+        InterClientEvent.TEAMSTA -= OnTeamState;
+        InterClientEvent.TEAMREQ -= OnTeamRequest;
+        InterClientEvent.TEAMINVITE -= OnTeamInvite;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
@@ -170,6 +178,16 @@ public class GameMsgReceive : MonoBehaviour
     void OnFriendsList() { ToUI(StateCode.FRIENDSLIST, null); }
 
     void OnRankList(List<Dictionary<object, object>> rows) { ToUI(StateCode.RANKLIST, rows); }
+
+    // the team: its members are in mMainCharacter.mGroupMembers; a request to join (the asker's name);
+    // an invitation ("leader_name", "group_id")
+    void OnTeamInfo() { ToUI(StateCode.TEAMINFO, null); }
+
+    void OnTeamState() { ToUI(StateCode.TEAMSTA, null); }
+
+    void OnTeamRequest(string name) { ToUI(StateCode.TEAMREQ, name); }
+
+    void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
     // a shop's goods: the mall, an npc's shop (UIMsgReceive.OpenNpcShop)
     void OnNpcShop(Dictionary<object, object> shop) { ToUI(StateCode.BUY_NPC_SHOP, shop); }
 
