@@ -117,6 +117,9 @@ namespace InterMsg
 						AddDelayMsg(msg);
 						break;
 					}
+				case (int)MessageType.SM_WASH_RESULT:
+					netWashResult(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_STRONG_INFO:
 					netNotifyItemStrongInfo(mMsg);
 					break;
@@ -156,8 +159,17 @@ namespace InterMsg
 				case (int)MessageType.SM_PLAYER_TALK:
 					netPlayerTalk(mMsg);
 					break;
+				case (int)MessageType.SM_TASK:
+					netTask(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
+					break;
+				case (int)MessageType.SM_ITEM_REMOVE:
+					netItemRemove(mMsg);
+					break;
+				case (int)MessageType.SM_HPMP_UPDATE:
+					netHpMpUpdate(mMsg);
 					break;
 				case (int)MessageType.SM_ITEM_ADD:
 					netItemAdd(mMsg);
@@ -170,6 +182,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_NPC_SHOP:
 					netNpcShop(mMsg);
+					break;
+				case (int)MessageType.SM_SKILL_DESP:
+					netSkillDesp(mMsg);
 					break;
 				case (int)MessageType.SM_MAP_MEET:
 					netMapMeet(mMsg);
@@ -200,6 +215,25 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_GROUP_INVITE:
 					netGroupInvite(mMsg);
+					break;
+				case (int)MessageType.SM_NORMAL_CHAT:
+				case (int)MessageType.SM_PRIVATE_CHAT:
+				case (int)MessageType.SM_GUILD_CHAT:
+				case (int)MessageType.SM_GROUP_CHAT:
+				case (int)MessageType.SM_HORN_CHAT:
+				case (int)MessageType.SM_WORLD_CHAT:
+					netChat(msgtype, mMsg);
+					break;
+				case (int)MessageType.SM_NORMAL_CHAT_SENT:
+				case (int)MessageType.SM_PRIVATE_CHAT_SENT:
+				case (int)MessageType.SM_GUILD_CHAT_SENT:
+				case (int)MessageType.SM_GROUP_CHAT_SENT:
+				case (int)MessageType.SM_HORN_CHAT_SENT:
+				case (int)MessageType.SM_WORLD_CHAT_SENT:
+					netChatSent(msgtype, mMsg);
+					break;
+				case (int)MessageType.SM_SYSTEM_MSG:
+					netSystemMsg(mMsg);
 					break;
 				default:
 					// unknown: its length is unknown too, drop the rest of the frame

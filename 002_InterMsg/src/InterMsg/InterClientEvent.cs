@@ -28,12 +28,18 @@ namespace InterMsg
 		public static event Action TEAMSTA;
 		public static event Action<string> TEAMREQ;
 		public static event Action<Dictionary<object, object>> TEAMINVITE;
+		public static event Action<int, Dictionary<object, object>> CHAT;
+		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
+		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
+		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
+		public static event Action<InterTask> TASK;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -166,6 +172,24 @@ namespace InterMsg
 			TEAMINVITE?.Invoke(invite);
 		}
 
+		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
+		public static void Call_CHAT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT?.Invoke(channel, msg);
+		}
+
+		// the main character's own chat line back from the server: "msg" (private: and "targetname")
+		public static void Call_CHAT_SENT(int channel, Dictionary<object, object> msg)
+		{
+			CHAT_SENT?.Invoke(channel, msg);
+		}
+
+		// a system message: "msg" (string), "lv", "flags" (int: where and how it shows)
+		public static void Call_SYSTEM_MSG(Dictionary<object, object> msg)
+		{
+			SYSTEM_MSG?.Invoke(msg);
+		}
+
 		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
 		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
 		{
@@ -185,6 +209,12 @@ namespace InterMsg
 			MONEY_UPDATE?.Invoke(msg);
 		}
 
+		// the forge refined an item: "attr" (string), "add" (int)
+		public static void Call_WASH_RESULE(Dictionary<object, object> msg)
+		{
+			WASH_RESULE?.Invoke(msg);
+		}
+
 		// an actor came in sight: its id (the InterGhost is in InterClient.mMap.mGhosts)
 		public static void Call_MAP_MEET(uint id)
 		{
@@ -201,6 +231,18 @@ namespace InterMsg
 		public static void Call_USE_SKILL(Dictionary<object, object> msg)
 		{
 			USE_SKILL?.Invoke(msg);
+		}
+
+		// a task of the list came, changed or (empty mShortDesp) went
+		public static void Call_TASK(InterTask task)
+		{
+			TASK?.Invoke(task);
+		}
+
+		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
+		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
+		{
+			SKILL_DEGREE_UPDATE?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

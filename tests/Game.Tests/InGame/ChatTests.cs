@@ -1,0 +1,126 @@
+using System;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// The chat jobs (Chat, ChatMessage): lines sent from the chat window on each channel, relayed by the server
+	// stand-in, shown in the window and on the main screen's ticker.
+	[Collection("InterClientEvent")]
+	public class ChatTests : InGameTest
+	{
+		const string CHAT = "UI/Camera/Chat/";
+		const string PANEL = CHAT + "chattingpanel(Clone)";
+
+		// a new program: the world chat's last line and time (Chat's statics) start again
+		public ChatTests()
+		{
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+			typeof(Chat).GetField("LastWorldChatTime", flags).SetValue(null, -30f);
+			typeof(Chat).GetField("LastWorldChatMessage", flags).SetValue(null, string.Empty);
+			typeof(Chat).GetField("LastWorldChatIndex", flags).SetValue(null, 0);
+		}
+
+		void OpenChat()
+		{
+			Type("click " + CHAT + "ChattingButton");
+			Until(() => Shown(PANEL), "the chat panel");
+			mConsole.Frames(2);
+		}
+
+		// the texts of the chat window's lines, the last one first
+		string[] WindowLines()
+		{
+			return Lines(PANEL + "/uiMessagePanel");
+		}
+
+		static string[] Lines(string path)
+		{
+			UnityEngine.GameObject panel = UnityEngine.GameObject.Find(path);
+			if (panel == null) return new string[0];
+			ChatText[] texts = panel.GetComponentsInChildren<ChatText>();
+			string[] lines = new string[texts.Length];
+			for (int i = 0; i < texts.Length; i++)
+				lines[texts.Length - 1 - i] = texts[i].label.text;
+			return lines;
+		}
+
+		[Fact]
+		public void WorldChatShowsInTheWindow()
+		{
+			EnterGame();
+			OpenChat();
+			Type("send " + PANEL + " SelectWorldButton_Click",
+				"type " + PANEL + "/input 大家好",
+				"send " + PANEL + " SendMesButton_Click");
+			Until(() => WindowLines().Length > 0, "the line in the window");
+			Assert.Equal("[7030a0][世界][-] [url=event:local_name_战神无双][00FF00][ 战神无双 ][-][/url]  : 大家好", WindowLines()[0]);
+			Assert.Equal("", UnityEngine.GameObject.Find(PANEL + "/input").GetComponent<UIInput>().value);
+		}
+
+		// the other player says a line on the world channel from its chat window
+		static void SayInTheWorld(OtherPlayer other, string text)
+		{
+			other.Type("click " + CHAT + "ChattingButton");
+			other.Shows(PANEL, "(?m)^chattingpanel");
+			other.Type("send " + PANEL + " SelectWorldButton_Click");
+			other.Type("type " + PANEL + "/input " + text);
+			other.Type("send " + PANEL + " SendMesButton_Click");
+		}
+
+		[Fact]
+		public void AWhisperToANameTappedInTheChat()
+		{
+			EnterGame();
+			using (OtherPlayer other = new OtherPlayer(mHost, "test2"))
+			{
+				other.EnterGame(mHost, "逍遥子");
+				OpenChat();
+				SayInTheWorld(other, "在吗");
+				Until(() => WindowLines().Length > 0, "the other's line");
+				Assert.Equal("[7030a0][世界][-] [url=event:local_name_逍遥子][00FF00]逍遥子[-][/url]: 在吗", WindowLines()[0]);
+				Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) event:local_name_逍遥子");
+				Until(() => Shown(PANEL + "/buttonPanel(Clone)"), "the name's menu");
+				Type("click " + PANEL + "/buttonPanel(Clone)/siliao");
+				Assert.Equal("/逍遥子 ", UnityEngine.GameObject.Find(PANEL + "/input").GetComponent<UIInput>().value);
+				Type("type " + PANEL + "/input /逍遥子 你好",
+					"send " + PANEL + " SendMesButton_Click");
+				Until(() => WindowLines().Length > 1, "the whisper in the window");
+				Assert.Equal("[3E75A6][私聊][-] 你对[url=event:local_name_逍遥子][00FF00][ 逍遥子 ][-][/url] 说: 你好", WindowLines()[0]);
+				Assert.Contains("[url=event:local_name_战神无双][00FF00]战神无双[-][/url] 对你说: 你好", other.Shows(CHAT + "MessPanel", "对你说"));
+			}
+			// gone from the game: the server answers with its system line
+			Until(() => mHost.InGame().Count == 1, "the other player leaving");
+			Type("type " + PANEL + "/input /逍遥子 还在吗",
+				"send " + PANEL + " SendMesButton_Click");
+			Until(() => WindowLines()[0].Contains("系统"), "the answer");
+			Assert.Equal("[FFFF00][系统][-] " + GameServer.GameSession.NOT_ONLINE, WindowLines()[0]);
+		}
+
+		// the tip (Global.Alert) shown last
+		string Tip()
+		{
+			TaskTips[] tips = UI.mPopupParent.GetComponentsInChildren<TaskTips>();
+			return tips.Length == 0 ? null : tips[tips.Length - 1].label.text;
+		}
+
+		[Fact]
+		public void AnEmptyLineIsNotSentAndTheWorldWaitsTwentySeconds()
+		{
+			EnterGame();
+			OpenChat();
+			Type("send " + PANEL + " SelectWorldButton_Click",
+				"send " + PANEL + " SendMesButton_Click");
+			Assert.Equal("请输入任意文字！！", Text(PANEL + "/Warning"));
+			Type("type " + PANEL + "/input 第一句",
+				"send " + PANEL + " SendMesButton_Click",
+				"type " + PANEL + "/input 第二句",
+				"send " + PANEL + " SendMesButton_Click");
+			Until(() => Tip() != null, "the tip");
+			Assert.Matches("世界频道发言还需间隔(19|20)秒！", Tip());
+			Until(() => WindowLines().Length > 0, "the first line");
+			mConsole.Frames(20);
+			Assert.Equal(1, mHost.Received(global::InterMsg.MessageType.CM_WORLD_CHAT));
+			Assert.Single(WindowLines());
+		}
+	}
+}
