@@ -89,6 +89,17 @@ namespace GameServer
 			Send(p);
 		}
 
+		// a system message to everyone in the game (the server's typed line say)
+		public static void SystemMsgAll(GameServerHost host, string text, int lv, int flags)
+		{
+			GameServerHost.Log("system message lv " + lv + " flags " + flags + ": " + text);
+			lock (host.mWorld)
+			{
+				foreach (GameSession s in host.InGame())
+					s.SystemMsg(text, lv, flags);
+			}
+		}
+
 		private static ByteArray ChatSent(MessageType id, string text)
 		{
 			InterPayload p = Msg(id);

@@ -2,7 +2,8 @@
 // Settings: --port N (TCP, default 7867, or GAMESERVER_PORT), --http-port N (default 7868, or
 // GAMESERVER_HTTP_PORT), --world FILE (default data/world.json), --www DIR (default www/).
 // Typed lines: "drop" closes every client connection, "pings off" / "pings on", "mail NAME TITLE CONTENT [ITEM [COUNT]]"
-// (a mail from the system to the character), "quit".
+// (a mail from the system to the character), "say LV FLAGS TEXT" (a system message to everyone in the game; LV's
+// digits say where it shows), "quit".
 using System;
 using System.Threading;
 
@@ -44,6 +45,13 @@ namespace GameServer
 					string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					if (w.Length >= 4)
 						GameSession.SendMail(host, w[1], w[2], w[3], w.Length > 4 ? int.Parse(w[4]) : 0, w.Length > 5 ? int.Parse(w[5]) : 1);
+					continue;
+				}
+				if (line.StartsWith("say "))
+				{
+					string[] w = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+					if (w.Length == 4)
+						GameSession.SystemMsgAll(host, w[3], int.Parse(w[1]), int.Parse(w[2]));
 					continue;
 				}
 				switch (line.Trim())

@@ -16,10 +16,12 @@ namespace Player
 			AssetBundle.PrefabScripts["buttonPanel"] = new[] { typeof(UIPanel) };
 		}
 
-		// the right top's buttons sit in its two rows, which RightTopIcon.SetIconPos balances (the mail count's
-		// update lays them out): the activities above, the fixed ones below
-		static void RightTopGrids(RightTopIcon icons)
+		// the floats' labels are the ones ChatMessage.InitTips adds (the scene has none); the right top's buttons sit
+		// in its two rows, which RightTopIcon.SetIconPos balances (the mail count's update lays them out): the
+		// activities above, the fixed ones below
+		static void ChatScene(ChatMessage chat, RightTopIcon icons)
 		{
+			chat.TipLabelArr.Clear();
 			foreach (GameObject b in new[] { icons.HDButton, icons.KFButton, icons.THButton, icons.RCButton, icons.FLButton, icons.XSHDButton, icons.SpecialButton })
 				b.transform.parent = icons.TopGrid.transform;
 			foreach (GameObject b in new[] { icons.HCButton, icons.FBButton, icons.BOSSButton, icons.BZButton, icons.DownLoadButton })

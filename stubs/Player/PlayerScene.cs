@@ -192,7 +192,7 @@ namespace Player
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop);
-			RightTopGrids(rightTop);
+			ChatScene(uimr._ChatMessage, rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })

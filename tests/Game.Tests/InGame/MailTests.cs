@@ -12,10 +12,16 @@ namespace Game.Tests.InGame
 		const string PANEL = "UI/Camera/Center/BGController/emailpanel(Clone)";
 		const string ROWS = PANEL + "/mEmailGrid";
 
-		void OpenMail()
+		// a new program: no war reports read yet (UIMsgReceive.LocalEmailInit reads them from the data folder)
+		public MailTests()
+		{
+			UIMsgReceive.mLocalEmail.Clear();
+		}
+
+		void OpenMail(int local = 0)
 		{
 			Type("click " + GAME_CON + "LeftTop/mActivityButtonList/mEmailGo");
-			Until(() => Shown(PANEL) && Rows().Length == Me.mails.Count && Array.TrueForAll(Rows(), r => r.Contains("]") && !r.Contains("][-]")), "the mails' titles");
+			Until(() => Shown(PANEL) && Rows().Length == Me.mails.Count + local && Array.TrueForAll(Rows(), r => r.Contains("]") && !r.Contains("][-]")), "the mails' titles");
 		}
 
 		// the rows' titles, in the grid's order
@@ -54,6 +60,25 @@ namespace Game.Tests.InGame
 			Assert.True(GameServer.GameSession.SendMail(mHost, "战神无双", "补偿", "维护补偿", 0, 1));
 			Until(() => Text(COUNT) == "2", "the count grown");
 			Until(() => Rows().Length == 3 && Rows()[2] == "[ffff00]补偿[-]", "the new mail's row");
+		}
+
+		[Fact]
+		public void AWarReportIsKeptInTheDataFolderAcrossARestart()
+		{
+			EnterGame();
+			GameServer.GameSession.SystemMsgAll(mHost, "你被[name]逍遥子[/name]击败了", 20, 2);
+			string saved = GarteRel.StaticData.SavePath + "/cache/data/email/战神无双.txt";
+			Until(() => System.IO.File.Exists(saved), "the war report saved");
+			// the program ends and starts again
+			Restart();
+			UIMsgReceive.mLocalEmail.Clear();
+			EnterGame();
+			Until(() => Text(COUNT) == "2", "the unread mails' count with the report");
+			OpenMail(1);
+			Assert.Equal(new[] { "[ffff00]战报[-]", "[ffff00]新手礼包[-]", "[aaaaaa]开服公告[-]" }, Rows());
+			Type("click " + ROWS + "/Res_EmailItem(Clone)");
+			Assert.Equal("你被[url=event:local_name_逍遥子][00FF00][逍遥子][-][/url]击败了", Text(PANEL + "/mContentLabel"));
+			Assert.Equal("1#2#你被[url=event:local_name_逍遥子][00FF00][逍遥子][-][/url]击败了@", System.IO.File.ReadAllText(saved));
 		}
 	}
 }

@@ -1,0 +1,41 @@
+using System;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// System messages (SYSTEM_MSG: ChatMessage.ShowSystemMessage, the <HDTS> tip) and the floats of the main
+	// screen, as the server stand-in sends them (its typed line say, a mail's attachment).
+	[Collection("InterClientEvent")]
+	public class SystemMessageTests : InGameTest
+	{
+		const string CHAT = "UI/Camera/Chat/";
+
+		static string[] Labels(string path)
+		{
+			UnityEngine.GameObject go = UnityEngine.GameObject.Find(path);
+			if (go == null) return new string[0];
+			return Array.ConvertAll(go.GetComponentsInChildren<UILabel>(), l => l.text);
+		}
+
+		[Fact]
+		public void ASystemLineShowsInTheTickerWithItsMarks()
+		{
+			EnterGame();
+			GameServer.GameSession.SystemMsgAll(mHost, "恭喜[name]逍遥子[/name]获得##魔法药(中):2##", 10, 0);
+			Until(() => Labels(CHAT + "MessPanel").Length > 0, "the ticker's line");
+			Assert.Equal("[FFFF00][系统][-]恭喜[url=event:local_name_逍遥子][00FF00][逍遥子][-][/url]获得[url=event:local_tipitm_魔法药(中)][f100ff]魔法药(中)[-][/url]",
+				Labels(CHAT + "MessPanel")[0]);
+		}
+
+		[Fact]
+		public void AHundredFloatsAndHdtsOpensItsTip()
+		{
+			EnterGame();
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the floats wait for it
+			GameServer.GameSession.SystemMsgAll(mHost, "服务器将于十分钟后维护", 100, 0);
+			Until(() => Array.IndexOf(Labels(CHAT + "TipPanel"), "服务器将于十分钟后维护") >= 0, "the float");
+			GameServer.GameSession.SystemMsgAll(mHost, "<HDTS>攻城战开始了", 1, 0);
+			Until(() => Text("UI/Camera/Center/hdtspanel(Clone)/label") == "攻城战开始了", "the HDTS tip");
+		}
+	}
+}
