@@ -11,6 +11,8 @@ namespace GameServer
 	{
 		private const int HIT_DELAY = 100;		// ms from the blow to its number (SM_INJURY / SM_DIE delay)
 		private const int BODY_TIME = 2000;		// ms a dead monster's body stays
+		private const int HIT_BACK_DELAY = 500;	// ms from the character's blow to the monster's
+		private const int RELIVE_HERE = 101;
 
 		// the living actors of the character's map, each as an SM_MAP_MEET
 		private List<ByteArray> MapMeets()
@@ -68,6 +70,84 @@ namespace GameServer
 			});
 		}
 
+		// the monster strikes back at the character next to it; at 0 HP he dies (SM_KILLED tells him by whom, and
+		// from which level he may revive where he fell)
+		private void HitBack(WorldMonster m, WorldMap map)
+		{
+			int hit = World.Hit(m.attack, mChar.ac);
+			mChar.hp = System.Math.Max(0, mChar.hp - hit);
+			GameServerHost.Log(m.name + " " + m.id + " hits \"" + mChar.name + "\": -" + hit + ", " + mChar.hp + " left");
+			InterPayload strike = Msg(MessageType.SM_USE_SKILL);
+			strike.Uint(m.id);
+			strike.Int(100);
+			strike.Int(mChar.x);
+			strike.Int(mChar.y);
+			strike.Uint(mChar.id);
+			InterPayload injury = Msg(MessageType.SM_INJURY);
+			injury.Uint(mChar.id);
+			injury.Int(mChar.hp);
+			injury.Int(-hit);
+			injury.Int(HIT_BACK_DELAY);
+			if (mChar.hp > 0)
+			{
+				ToMap(map.id, strike.Buffer, injury.Buffer);
+				return;
+			}
+			InterPayload killed = Msg(MessageType.SM_KILLED);
+			killed.String(m.name + "?_-1");
+			killed.Int(World.freeReliveLevel);
+			Send(killed);
+			InterPayload die = Msg(MessageType.SM_DIE);
+			die.Uint(mChar.id);
+			die.Int(HIT_BACK_DELAY);
+			ToMap(map.id, strike.Buffer, injury.Buffer, die.Buffer);
+		}
+
+		// Relive(type, cost): 101 where he fell (from the world's level on, or reborn), 100 in the town of his map
+		// (its safe area); full HP, shown to the map's players (SM_RELIVE)
+		[Request(MessageType.CM_RELIVE)]
+		private void Relive(ByteArray msg)
+		{
+			int type = msg.readInt();
+			if (mChar.hp > 0)
+				return;
+			WorldMap map = World.FindMap(mChar.map);
+			if (type == RELIVE_HERE && mChar.reborn < 1 && mChar.level < World.freeReliveLevel)
+			{
+				GameServerHost.Log("Relive here \"" + mChar.name + "\": level " + mChar.level + " < " + World.freeReliveLevel);
+				return;
+			}
+			if (type != RELIVE_HERE && map != null)
+			{
+				mChar.x = map.safeX;
+				mChar.y = map.safeY;
+			}
+			mChar.hp = mChar.maxHp;
+			GameServerHost.Log("Relive " + type + " \"" + mChar.name + "\" " + mChar.x + "," + mChar.y);
+			InterPayload p = Msg(MessageType.SM_RELIVE);
+			p.Uint(mChar.id);
+			p.Int(mChar.hp);
+			p.Int(mChar.x);
+			p.Int(mChar.y);
+			ToMap(mChar.map, p.Buffer);
+		}
+
+		// ChangeAttackMode(mode): 100 all ... 105 camp (AttackMode), answered with the mode kept
+		[Request(MessageType.CM_CHANGE_ATTACK_MODE)]
+		private void ChangeAttackMode(ByteArray msg)
+		{
+			int mode = msg.readInt();
+			if (mode < 100 || mode > 105)
+			{
+				GameServerHost.Log("ChangeAttackMode " + mode + ": no such mode");
+				return;
+			}
+			mChar.attackMode = mode;
+			InterPayload p = Msg(MessageType.SM_ATTACK_MODE);
+			p.Int(mode);
+			Send(p);
+		}
+
 		// UseSkill(skill, x, y, target ...): the normal attack (100) or a learned skill on a monster; without a
 		// monster for target, the one next to the character is hit
 		[Request(MessageType.CM_USE_SKILL)]
@@ -77,6 +157,8 @@ namespace GameServer
 			int x = msg.readInt();
 			int y = msg.readInt();
 			uint target = msg.readUnsignedInt();
+			if (mChar.hp <= 0)
+				return;
 			if (skill != 100 && !mChar.skills.Exists(s => s.type == skill))
 			{
 				GameServerHost.Log("UseSkill " + skill + ": not learned");
@@ -108,6 +190,8 @@ namespace GameServer
 			if (m.Hp > 0)
 			{
 				ToMap(map.id, strike.Buffer, injury.Buffer);
+				if (System.Math.Abs(m.x - mChar.x) <= 1 && System.Math.Abs(m.y - mChar.y) <= 1)
+					HitBack(m, map);
 				return;
 			}
 			m.dead = true;

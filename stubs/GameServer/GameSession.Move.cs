@@ -59,6 +59,53 @@ namespace GameServer
 			p.Int(x);
 			p.Int(y);
 			ToOthers(p.Buffer);
+
+			// an exit of the map: to the other map, next to its exit back here
+			WorldMap map = World.FindMap(mChar.map);
+			WorldConn conn = map == null ? null : map.conns.Find(c => c.x == x && c.y == y);
+			WorldMap to = conn == null ? null : World.FindMap(conn.to);
+			if (to != null)
+			{
+				WorldConn back = to.conns.Find(c => c.to == map.id);
+				if (back != null)
+					ChangeMap(to, back.x + 1, back.y + 1);
+				else
+					ChangeMap(to, to.safeX, to.safeY);
+			}
+		}
+
+		// Fly(map, x, y, level, npc, type): to a place of a map (the same map too)
+		[Request(MessageType.CM_FLY)]
+		private void Fly(ByteArray msg)
+		{
+			string id = InterFrame.ReadRequestString(msg);
+			int x = msg.readInt();
+			int y = msg.readInt();
+			WorldMap to = World.FindMap(id);
+			if (to == null || x < 0 || y < 0 || x >= to.width || y >= to.height)
+			{
+				GameServerHost.Log("Fly to " + id + " " + x + "," + y + ": no such place");
+				return;
+			}
+			ChangeMap(to, x, y);
+		}
+
+		// the character leaves his map for a place of this one: the map (SM_MAP_ENTER), where he stands on it
+		// (SM_MAP_CHANGE), then its actors
+		private void ChangeMap(WorldMap to, int x, int y)
+		{
+			LeaveMap();
+			mChar.map = to.id;
+			mChar.x = x;
+			mChar.y = y;
+			GameServerHost.Log("\"" + mChar.name + "\" to " + to.id + " " + x + "," + y);
+			InterPayload enter = Msg(MessageType.SM_MAP_ENTER);
+			enter.Map(World.ToMap(to));
+			InterPayload at = Msg(MessageType.SM_MAP_CHANGE);
+			at.Int(x);
+			at.Int(y);
+			Send(enter.Buffer, at.Buffer);
+			ArriveOnMap();
 		}
 
 		// to the other players on this character's map

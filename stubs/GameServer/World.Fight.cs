@@ -10,6 +10,8 @@ namespace GameServer
 	{
 		public const int TYPE_PLAYER = 501, TYPE_MONSTER = 502;
 
+		public int freeReliveLevel;		// from this level on a character may revive where he fell
+
 		public static int Hit(int attack, int defence)
 		{
 			return Math.Max(1, attack - defence);
@@ -54,6 +56,11 @@ namespace GameServer
 			g.mDead = c.hp <= 0 ? 1 : 0;
 			return g;
 		}
+	}
+
+	public partial class WorldCharacter
+	{
+		public int attackMode = 101;	// AttackMode: peace
 	}
 
 	public partial class WorldMap

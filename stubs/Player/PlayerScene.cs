@@ -49,6 +49,7 @@ namespace Player
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
 			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 

@@ -75,5 +75,54 @@ namespace InterMsg
 			d["paramid"] = p.Uint(0);
 			InterClientEvent.Call_USE_SKILL(d);
 		}
+	
+		// after SM_MAP_ENTER when the character changes maps: where he stands on the new one
+		private void netMapChange(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			mMainCharacter.mX = p.Int(0);
+			mMainCharacter.mY = p.Int(0);
+			InterClientEvent.Call_MAP_CHANGE();
+		}
+
+		// an actor (the main character too) stands again: "srcid" (uint), "hp", "x", "y"
+		private void netRelive(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			Dictionary<object, object> d = new Dictionary<object, object>();
+			uint id = p.Uint(0);
+			d["srcid"] = id;
+			d["hp"] = p.Int(0);
+			d["x"] = p.Int(0);
+			d["y"] = p.Int(0);
+			lock (mMap.mGhosts)
+			{
+				InterGhost g;
+				if (mMap.mGhosts.TryGetValue(id.ToString(), out g))
+				{
+					g.mHp = (int)d["hp"];
+					g.mDead = 0;
+					g.mX = (int)d["x"];
+					g.mY = (int)d["y"];
+				}
+			}
+			InterClientEvent.Call_RELIVE_NOTIFY(d);
+		}
+
+		private void netAttackMode(ByteArray msg)
+		{
+			mMainCharacter.mAttackMode = msg.readInt();
+			InterClientEvent.Call_ATTACK_MODE_RES(mMainCharacter.mAttackMode);
+		}
+
+		// who killed the main character: "name?items_flag" (RevivalController.SetDieDate), and the level from
+		// which he may revive where he fell
+		private void netKilled(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			string killer = p.String(null);
+			mFreeReliveLevel = p.Int(0);
+			InterClientEvent.Call_KILLED(killer);
+		}
 	}
 }

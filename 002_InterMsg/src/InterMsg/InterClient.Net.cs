@@ -204,6 +204,18 @@ namespace InterMsg
 				case (int)MessageType.SM_TURN:
 					netTurn(mMsg);
 					break;
+				case (int)MessageType.SM_MAP_CHANGE:
+					netMapChange(mMsg);
+					break;
+				case (int)MessageType.SM_RELIVE:
+					netRelive(mMsg);
+					break;
+				case (int)MessageType.SM_ATTACK_MODE:
+					netAttackMode(mMsg);
+					break;
+				case (int)MessageType.SM_KILLED:
+					netKilled(mMsg);
+					break;
 				case (int)MessageType.SM_USE_SKILL:
 					netUseSkill(mMsg);
 					break;

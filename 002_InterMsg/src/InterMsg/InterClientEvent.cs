@@ -38,6 +38,10 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
+		public static event Action MAP_CHANGE;
+		public static event Action<Dictionary<object, object>> RELIVE_NOTIFY;
+		public static event Action<int> ATTACK_MODE_RES;
+		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
 
@@ -241,6 +245,30 @@ namespace InterMsg
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
 			SKILL_DEGREE_UPDATE?.Invoke(msg);
+		}
+
+		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
+		public static void Call_MAP_CHANGE()
+		{
+			MAP_CHANGE?.Invoke();
+		}
+
+		// an actor stands again: "srcid" (uint), "hp", "x", "y"
+		public static void Call_RELIVE_NOTIFY(Dictionary<object, object> msg)
+		{
+			RELIVE_NOTIFY?.Invoke(msg);
+		}
+
+		// the attack mode the server keeps (mMainCharacter.mAttackMode)
+		public static void Call_ATTACK_MODE_RES(int mode)
+		{
+			ATTACK_MODE_RES?.Invoke(mode);
+		}
+
+		// the main character was killed: "killer?items_flag" (mFreeReliveLevel is set)
+		public static void Call_KILLED(string killer)
+		{
+			KILLED?.Invoke(killer);
 		}
 
 		public static void debug(string msg)

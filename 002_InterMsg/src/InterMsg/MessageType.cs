@@ -25,6 +25,9 @@ namespace InterMsg
 		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
 		CM_HORN_CHAT = 12624,           // 0x3150 HornChat
 		CM_WORLD_CHAT = 12640,          // 0x3160 WorldChat
+		CM_RELIVE = 12912,              // 0x3270 Relive: int type (100 in town, 101 where he fell), int cost
+		CM_CHANGE_ATTACK_MODE = 13056,  // 0x3300 ChangeAttackMode: int mode (AttackMode 100-105)
+		CM_FLY = 16273,                 // Fly: string map, int x, int y, int level, string npc, int type
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -104,6 +107,7 @@ namespace InterMsg
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
+		SM_MAP_CHANGE = 12360,          // after SM_MAP_ENTER in the game: int x, int y of the character on the new map
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
@@ -115,6 +119,9 @@ namespace InterMsg
 		SM_TURN = 12833,                // Turn + 1: uint id, int dir
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
+		SM_KILLED = 12884,              // UseSkill + 4, to the killed player: string "killer?items_flag", int free relive level
+		SM_RELIVE = 12913,              // Relive + 1: uint id, int hp, int x, int y: the actor stands again
+		SM_ATTACK_MODE = 13057,         // ChangeAttackMode + 1: int mode kept
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
 		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values

@@ -16,6 +16,7 @@ namespace Game.Tests.InGame
 	{
 		const uint CHICKEN = 50001;			// 鸡: 60 HP, defence 2, next to 战神无双 (attack 42)
 		const string ATTACK = GAME_CON + "MainPanel/AttackButton";
+		const string REVIVAL = "UI/Camera/Center/Windows/revivalpanel(Clone)";
 
 		static DisplayObjectPlayer Actor(uint id)
 		{
@@ -45,7 +46,7 @@ namespace Game.Tests.InGame
 
 			Type("click " + ATTACK);
 			Until(() => Actor(CHICKEN).mCurHp == 20, "the first hit: 60 - (42 - 2)");
-			Assert.Contains("\"-40\"", Shown("Game"));
+			Assert.Contains("\"-40\"", Printed("Game"));
 
 			Thread.Sleep(650);		// UseSkill holds a near skill 600 ms
 			Type("click " + ATTACK);
@@ -94,6 +95,71 @@ namespace Game.Tests.InGame
 				other.Dispose();
 				Until(() => Actor(id) == null, "his going");
 			}
+		}
+
+		[Fact]
+		public void Walking_onto_an_exit_loads_the_other_map()
+		{
+			mHost.mWorld.FindMap("tc").conns[0].x = 331;	// the exit to 比奇城 one step left
+			mHost.mWorld.FindMap("tc").conns[0].y = 268;
+			EnterGame();
+			Until(() => DisplayMap.mBlockData != null && Actor(CHICKEN) != null, "the map");
+			Type("drag " + JOYSTICK + " 540 360");
+			Until(() => UI.GameCameraEffect.showLoading, "the loading screen");
+			Type("release " + JOYSTICK);
+			Until(() => !UI.GameCameraEffect.showLoading, "the other map in");
+			Assert.Equal("bq", Me.map);
+			Assert.Equal("比奇城", Text("UI/Camera/LittleMap/Label_MapName"));
+			Assert.Equal(new Vector2(141, 81), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+			Assert.Null(Actor(CHICKEN));
+			Assert.Single(GameObject.Find("Game").GetComponentsInChildren<DisplayGameObjectMain>());
+		}
+
+		[Fact]
+		public void A_monster_that_hits_back_kills_the_character_who_revives_in_town()
+		{
+			mHost.mWorld.FindMap("tc").FindMonster(CHICKEN).attack = 1000;
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Type("click " + ATTACK);
+			Until(() => Shown(REVIVAL), "the revival panel");
+			Assert.Equal(0, Me.hp);
+			Assert.Equal(DisplayObjectPlayer.STATE_DIE, DisplayMap.mTarget.mState);
+			Assert.Contains("鸡 (怪物)", Printed(REVIVAL + "/Name"));
+
+			Type("send " + REVIVAL + " BackCityRevival");
+			Until(() => DisplayMap.mTarget.mState != DisplayObjectPlayer.STATE_DIE, "the revival");
+			Assert.False(Shown(REVIVAL));
+			Assert.Equal(820, Global.mInterClient.mMainCharacter.mHp);
+			Assert.Equal(new Vector2(330, 270), new Vector2(Me.x, Me.y));
+			Assert.Equal(new Vector2(330, 270), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+		}
+
+		[Fact]
+		public void Reviving_where_he_fell_is_refused_under_the_free_level()
+		{
+			mHost.mWorld.FindMap("tc").FindMonster(CHICKEN).attack = 1000;
+			mHost.mWorld.freeReliveLevel = 40;			// 战神无双 is 35
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Type("click " + ATTACK);
+			Until(() => Shown(REVIVAL), "the revival panel");
+			Type("send " + REVIVAL + " NowRevival");
+			mConsole.Frames(20);
+			Assert.Equal(0, Me.hp);
+			Assert.True(Shown(REVIVAL));
+			Assert.Equal(0, mHost.Received(MessageType.CM_RELIVE));
+		}
+
+		[Fact]
+		public void The_pk_mode_menu_changes_the_attack_mode()
+		{
+			EnterGame();
+			Until(() => Me.attackMode == 101, "the peace mode the left top sets");
+			Type("click " + GAME_CON + "LeftTop/PeaceMode");
+			Type("click " + GAME_CON + "LeftTop/OtherPanel(Clone)/5.AllButton");
+			Until(() => Global.mInterClient.mMainCharacter.mAttackMode == 100, "the all mode");
+			Assert.Equal(100, Me.attackMode);
 		}
 
 		// a second player on the same server: a plain connection that signs in and enters as InterClient would
@@ -163,7 +229,7 @@ namespace Game.Tests.InGame
 		}
 
 		// the printed tree under path
-		new string Shown(string path)
+		string Printed(string path)
 		{
 			mOut.GetStringBuilder().Clear();
 			Type("show " + path);

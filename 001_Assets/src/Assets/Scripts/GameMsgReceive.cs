@@ -45,6 +45,8 @@ public class GameMsgReceive : MonoBehaviour
     static List<GameObject> sAttackEffects = new List<GameObject>();    // lent out
     static List<GameObject> sFreeAttackEffects = new List<GameObject>();
 
+    string mKiller = string.Empty;                      // who killed the main character (SM_KILLED)
+    bool mMapLoading;                                   // the loading screen is up until the map's data is in
     Queue<Msgparam> mToGame = new Queue<Msgparam>();    // game jobs from the network threads, run in Update
     NetLoaderMaster mLoaderMaster;                      // the resource loaders of the map (made once)
 
@@ -95,6 +97,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.PLAYER_WALK += OnWalk;
         InterClientEvent.PLAYER_RUN += OnRun;
         InterClientEvent.PLAYER_TURN += OnTurn;
+        InterClientEvent.MAP_CHANGE += OnMapChange;
+        InterClientEvent.RELIVE_NOTIFY += OnRelive;
+        InterClientEvent.ATTACK_MODE_RES += OnAttackMode;
+        InterClientEvent.KILLED += OnKilled;
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
     }
@@ -131,6 +137,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.PLAYER_WALK -= OnWalk;
         InterClientEvent.PLAYER_RUN -= OnRun;
         InterClientEvent.PLAYER_TURN -= OnTurn;
+        InterClientEvent.MAP_CHANGE -= OnMapChange;
+        InterClientEvent.RELIVE_NOTIFY -= OnRelive;
+        InterClientEvent.ATTACK_MODE_RES -= OnAttackMode;
+        InterClientEvent.KILLED -= OnKilled;
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         if (sInstance == this)
@@ -265,6 +275,16 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnTurn(Dictionary<object, object> turn) { ToGame(InterRecEvent.PLAYER_TURN, turn); }
 
+    // another map: entered as the first (EnterMap leaves the old one)
+    void OnMapChange() { ToGame(InterRecEvent.MAP_ENTER, null); }
+
+    void OnRelive(Dictionary<object, object> relive) { ToGame(InterRecEvent.RELIVE_NOTIFY, relive); }
+
+    void OnAttackMode(int mode) { ToGame(InterRecEvent.ATTACK_MODE_RES, mode); }
+
+    // kept for the revival panel, which opens when the death comes (delayed like the blow)
+    void OnKilled(string killer) { mKiller = killer; }
+
     void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
     #endregion
 
@@ -325,6 +345,13 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.PLAYER_RUN:
                 MoveGhost((Dictionary<object, object>)param.param, param.msgType == InterRecEvent.PLAYER_RUN);
                 break;
+            case InterRecEvent.RELIVE_NOTIFY:   // "srcid", "hp", "x", "y"
+                Relive((Dictionary<object, object>)param.param);
+                break;
+            case InterRecEvent.ATTACK_MODE_RES: // the mode in mMainCharacter.mAttackMode: names' colours, targets
+                DisplayMap.RefreshGhostNameLevel();
+                mUIMsgRec._DisplayGround.ChangeAttackMode();
+                break;
             case InterRecEvent.PLAYER_TURN:     // "srcid", "dir"
                 {
                     Dictionary<object, object> turn = (Dictionary<object, object>)param.param;
@@ -353,6 +380,11 @@ public class GameMsgReceive : MonoBehaviour
             }
             interTogame(msg);
         }
+        if (mMapLoading && DisplayMap.mBlockData != null)
+        {
+            mMapLoading = false;
+            mUIMsgRec.GameCameraEffect.Out = true;
+        }
     }
 
     // the main character's frames (DisplayGround runs the other actors')
@@ -367,15 +399,23 @@ public class GameMsgReceive : MonoBehaviour
     void EnterMap()
     {
         InterCharacter me = Global.mInterClient.mMainCharacter;
+        bool first = DisplayMap.mTarget == null;
+        if (!first)
+            LeaveMap();
         if (mLoaderMaster == null)
         {
             mLoaderMaster = new NetLoaderMaster();
             mLoaderMaster.TheInit(string.Empty, string.Empty, Global.serverIP);
         }
         DisplayMap.entermap(Global.mInterClient.mMap.mMapFile, 0, 0, mLoaderMaster, me.mX, me.mY);
-        mUIMsgRec._LoginController.InGame();
-        mUIMsgRec._DisplayGround._LeftTopController.start();
-        mUIMsgRec.Rotary.Init();
+        foreach (InterMapConn conn in Global.mInterClient.mMap.mConn)
+            DisplayMap.SetMapconnData(conn.mDesMapName, conn.mFromX, conn.mFromY);
+        if (first)
+        {
+            mUIMsgRec._LoginController.InGame();
+            mUIMsgRec._DisplayGround._LeftTopController.start();
+            mUIMsgRec.Rotary.Init();
+        }
         MeetList.Clear();
         List<uint> ids = new List<uint>();
         lock (Global.mInterClient.mMap.mGhosts)
@@ -385,6 +425,38 @@ public class GameMsgReceive : MonoBehaviour
         }
         foreach (uint id in ids)
             MeetGhost(id);
+    }
+
+    // off the old map: the loading screen up, its actors (the main character too) and its ground gone
+    void LeaveMap()
+    {
+        mUIMsgRec.GameCameraEffect.InMap();
+        mMapLoading = true;
+        foreach (DisplayPixesObject obj in new List<DisplayPixesObject>(DisplayMap.mLayerMid.mObjs))
+        {
+            if (obj != null)
+                obj.DestroyTheEnd(true);
+        }
+        DisplayMap.mLayerMid.mObjs.Clear();
+        DisplayMap.mTarget = null;
+        DisplayMap.CleanData(false);
+    }
+
+    // an actor stands again with its HP where the server says; the main character's revival panel closes
+    void Relive(Dictionary<object, object> relive)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)relive["srcid"]);
+        if (obj == null)
+            return;
+        obj.set_position((int)relive["x"], (int)relive["y"]);
+        obj.relive();
+        obj.SetHP((int)relive["hp"], obj.mMaxHp);
+        if (obj.mIsMain == 1)
+        {
+            Global.mInterClient.mMainCharacter.mX = (int)relive["x"];
+            Global.mInterClient.mMainCharacter.mY = (int)relive["y"];
+            mUIMsgRec.uiToui(new Msgparam((int)UIMsgtype.HideUIRevival));
+        }
     }
 
     DisplayObjectPlayer FindPlayer(uint id)
@@ -509,6 +581,11 @@ public class GameMsgReceive : MonoBehaviour
             return;
         obj.SetHP(0, obj.mMaxHp);
         obj.die();
+        if (obj.mIsMain == 1)
+        {
+            mUIMsgRec.WhoKillMe = mKiller;
+            mUIMsgRec.uiToui(new Msgparam((int)UIMessage.REVIVALPANEL_GRAY));
+        }
     }
 
     // the main player walked to the npc he looks for (NpcMap, a task's link): near it, he talks to it
