@@ -97,6 +97,7 @@ namespace GameServer
 					GameServerHost.Log("connection: " + ex.Message);
 			}
 			Close();
+			LeaveMap();
 			mHost.Remove(this);
 		}
 
@@ -249,6 +250,7 @@ namespace GameServer
 				{
 					result = InterResult.SUCCESS;
 					mChar = c;
+					mEnteredAt = DateTime.UtcNow;
 					InterPayload p = Msg(MessageType.SM_MAIN_CHARACTER);
 					p.MainCharacter(w.ToMainCharacter(c));
 					msgs.Add(p.Buffer);
@@ -285,11 +287,9 @@ namespace GameServer
 			Send(msgs.ToArray());
 			if (result == InterResult.SUCCESS)
 			{
+				ArriveOnMap();
 				lock (mHost.mWorld)
-				{
-					Send(MapMeets().ToArray());
 					Send(MailList());
-				}
 			}
 		}
 

@@ -177,6 +177,9 @@ namespace InterMsg
 				case (int)MessageType.SM_MONEY_UPDATE:
 					netMoneyUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_CHINA_LIMIT:
+					netChinaLimit(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;
@@ -186,11 +189,41 @@ namespace InterMsg
 				case (int)MessageType.SM_SKILL_DESP:
 					netSkillDesp(mMsg);
 					break;
+				case (int)MessageType.SM_VIP_STAMP:
+					InterClientEvent.Call_VIP_RECEIVE_STAMP(netVip(mMsg, "level"));
+					break;
+				case (int)MessageType.SM_VIP_DRAW:
+					InterClientEvent.Call_VIP_RECEIVE_DRAW(netVip(mMsg, "draw"));
+					break;
+				case (int)MessageType.SM_VIP_ONLINE:
+					InterClientEvent.Call_VIP_ONLINE(netVip(mMsg, "level"));
+					break;
 				case (int)MessageType.SM_MAP_MEET:
 					netMapMeet(mMsg);
 					break;
 				case (int)MessageType.SM_MAP_BYE:
 					netMapBye(mMsg);
+					break;
+				case (int)MessageType.SM_WALK:
+					netMove(mMsg, false);
+					break;
+				case (int)MessageType.SM_RUN:
+					netMove(mMsg, true);
+					break;
+				case (int)MessageType.SM_TURN:
+					netTurn(mMsg);
+					break;
+				case (int)MessageType.SM_MAP_CHANGE:
+					netMapChange(mMsg);
+					break;
+				case (int)MessageType.SM_RELIVE:
+					netRelive(mMsg);
+					break;
+				case (int)MessageType.SM_ATTACK_MODE:
+					netAttackMode(mMsg);
+					break;
+				case (int)MessageType.SM_KILLED:
+					netKilled(mMsg);
 					break;
 				case (int)MessageType.SM_USE_SKILL:
 					netUseSkill(mMsg);
