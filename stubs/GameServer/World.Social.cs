@@ -35,12 +35,13 @@ namespace GameServer
 					break;
 				case CHART_GOLD:
 				case CHART_POWER:
-					all.Sort((a, b) => ChartValue(chart, b).CompareTo(ChartValue(chart, a)));
+					all.Sort((a, b) => a == b ? 0 : ChartValue(chart, a) != ChartValue(chart, b) ? ChartValue(chart, b).CompareTo(ChartValue(chart, a)) : a.id.CompareTo(b.id));
 					return all;
 				default:
 					return new List<WorldCharacter>();
 			}
-			all.Sort((a, b) => a.reborn != b.reborn ? b.reborn - a.reborn : a.level != b.level ? b.level - a.level : b.exp.CompareTo(a.exp));
+			all.Sort((a, b) => a.reborn != b.reborn ? b.reborn - a.reborn : a.level != b.level ? b.level - a.level
+				: a.exp != b.exp ? b.exp.CompareTo(a.exp) : a.id.CompareTo(b.id));
 			return all;
 		}
 

@@ -46,10 +46,11 @@ namespace Player
 			HudPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
-			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			ShopsPrefabs();
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
 			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
@@ -123,7 +124,7 @@ namespace Player
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
 			RotaryContrillers rotary = Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
 			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
-			Add<UIJoystick>(Child(gameCon, "Joystick"));
+			Add<UIJoystick>(Child(gameCon, "Joystick")).radius = 60f;	// the knob's reach
 			Add<ExpControl>(Child(gameCon, "Exp"));
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
 			GameObject taskPanel = Child(gameCon, "LeftTaskPanel");
@@ -160,7 +161,8 @@ namespace Player
 			uimr._UICamera = uiCamScript;
 			uimr.mDengLuSound = dengLu.GetComponent<AudioSource>();
 			// music fades with GameMusic (SmelterTips lowers [1], the loop); effects with IncidentalMusic ([7]: the smelter's)
-			uimr.GameMusic = Sources(sceneSound, tenLoop, dengLu);
+			// (the login music, mDengLuSound, fades by itself: DengLuMusicUp / Down)
+			uimr.GameMusic = Sources(sceneSound, tenLoop);
 			uimr.IncidentalMusic = Sources(game.transform, attack, skill, hero, monster, npcTalk, useItem, smelterTips, levelUp);
 			loginController.GameCon = gameCon;
 			loginController.LittleMap = littleMap;
@@ -191,7 +193,8 @@ namespace Player
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
-			HudButtons(leftTop, rightTop);
+			HudButtons(leftTop, rightTop, uimr);
+			ChatScene(uimr._ChatMessage, rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -304,6 +307,7 @@ namespace Player
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);
+			ShopsLinks(c);
 			BagLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;

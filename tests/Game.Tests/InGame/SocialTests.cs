@@ -75,10 +75,10 @@ namespace Game.Tests.InGame
 			EnterGame();
 			Type("click " + BAR + "Ranking");
 			// it opens on the level chart of all: the reborn first, then by level
-			Until(() => Rows(RANKING + "/rankItem").Count == 4, "the level chart");
-			Assert.Equal(new[] { "1_灵儿", "2_逍遥子", "3_战神无双", "4_小白" }, Rows(RANKING + "/rankItem"));
+			Until(() => Rows(RANKING + "/rankItem").Count == 5, "the level chart");
+			Assert.Equal(new[] { "1_灵儿", "2_逍遥子", "3_小石头", "4_战神无双", "5_小白" }, Rows(RANKING + "/rankItem"));
 			Assert.Equal("22 [f1cc00][1转][-]", Text(RANKING + "/rankItem/1_灵儿/label4"));
-			Assert.Equal("3", Text(RANKING + "/MyPoint"));
+			Assert.Equal("4", Text(RANKING + "/MyPoint"));
 
 			// the warriors' chart: two warriors by level, the own place first
 			Type("send " + RANKING + " ZS_Click");
