@@ -106,6 +106,7 @@ namespace GameServer
 				return;
 			}
 			m.dead = true;
+			TaskKill(m.name);
 			InterPayload die = Msg(MessageType.SM_DIE);
 			die.Uint(m.id);
 			die.Int(HIT_DELAY);

@@ -259,11 +259,7 @@ namespace GameServer
 					p.List(c.items.ConvertAll(w.ToItem), p.Item);
 					msgs.Add(p.Buffer);
 					foreach (WorldTask t in c.tasks)
-					{
-						p = Msg(MessageType.SM_TASK);
-						p.Task(w.ToTask(t));
-						msgs.Add(p.Buffer);
-					}
+						msgs.Add(TaskMsg(w.ToTask(t)));
 					p = Msg(MessageType.SM_SKILL_LIST);
 					p.Count(c.skills.Count);
 					foreach (WorldSkill s in c.skills)

@@ -18,7 +18,7 @@ namespace Game.Tests.InGame
 			Type("send " + TASKS + " StartToGetTask " + TASKS + "/tasklabels0");
 			Until(() => Shown(DIALOG), "the npc's dialog");
 			Assert.Equal("新手指导员", Text(DIALOG + "/mNpcNameLabel"));
-			Assert.Contains("欢迎来到土城", Text(DIALOG + "/ListLabel"));
+			Assert.Contains("你终于来了", Text(DIALOG + "/ListLabel"));
 
 			Type("click " + DIALOG + "/ListLabel event:talk_about");
 			Until(() => Text(DIALOG + "/ListLabel").Contains("比奇城"), "the npc's next talk");

@@ -286,9 +286,8 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.PLAYER_DIE:      // "srcid"
                 Die((Dictionary<object, object>)param.param);
                 break;
-            case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack
-                if (!(bool)param.param)
-                    TalkToFoundNpc();
+            case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack (FindRoadAttack stays set after a fight)
+                TalkToFoundNpc();
                 break;
         }
     }

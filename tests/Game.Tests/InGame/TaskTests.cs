@@ -1,0 +1,98 @@
+using System.Threading;
+using GameServer;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// Tasks: the server's task list in the tracker, handing a task in at its npc (the dialog's task button:
+	// its reward, the next task offered and taken), a kill moving a task's count, the npc keeping a task
+	// whose reward does not fit the bag.
+	[Collection("InterClientEvent")]
+	public class TaskTests : InGameTest
+	{
+		const string TASK = GAME_CON + "LeftTaskPanel/tasklabels0";
+		const string DIALOG = "UI/Camera/Center/DialogPanel";
+
+		WorldCharacter Hero
+		{
+			get { return mHost.mWorld.FindCharacter("战神无双"); }
+		}
+
+		// the tracker's task leads to its npc: his dialog
+		void TalkOverTask(string tracker)
+		{
+			Until(() => (Text(TASK) ?? "").Contains(tracker), "the task in the tracker: " + tracker);
+			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + TASK);
+			Until(() => Shown(DIALOG + "/mTaskPanel"), "the npc's dialog with the task button");
+		}
+
+		static string Button
+		{
+			get { return UnityEngine.GameObject.Find(DIALOG + "/mButtonStateImg").GetComponent<UISprite>().spriteName; }
+		}
+
+		// the printed tree under path
+		string Printed(string path)
+		{
+			mOut.GetStringBuilder().Clear();
+			Type("show " + path);
+			return mOut.ToString();
+		}
+
+		[Fact]
+		public void HandingInATaskGivesItsRewardAndTheNpcOffersTheNext()
+		{
+			EnterGame();
+			int gold = Me.gold;
+			TalkOverTask("去找新手指导员");
+			Assert.Equal("wanchengrw", Button);
+			Assert.Contains("你终于来了", Text(DIALOG + "/ListLabel"));
+			Assert.Contains("\"金创药(小)\"", Printed(DIALOG + "/mRewardGrid"));
+
+			Type("send " + DIALOG + " GetTaskButton");
+			Until(() => Shown(DIALOG + "/mTaskPanel") && Button == "lingqurw", "the next task offered");
+			Assert.Equal(gold + 500, Me.gold);
+			Assert.Equal(gold + 500, Global.mInterClient.mMainCharacter.mGameMoney);
+			Assert.Equal(14, Me.items.Find(i => i.pos == 0).count);
+			Assert.Contains("鸡", Text(DIALOG + "/ListLabel"));
+
+			Type("send " + DIALOG + " GetTaskButton");
+			Until(() => (Text(TASK) ?? "").Contains("杀死鸡 (0/1)"), "the task taken in the tracker");
+			Assert.Equal(new[] { 150 }, Me.tasksDone.ToArray());
+		}
+
+		[Fact]
+		public void KillingTheTasksMonsterMakesItReadyToHandIn()
+		{
+			Hero.tasks.Clear();
+			Hero.tasks.Add(new WorldTask { id = 151, state = World.TASK_DOING });
+			Hero.tasksDone.Add(150);
+			EnterGame();
+			Until(() => (Text(TASK) ?? "").Contains("杀死鸡 (0/1)"), "the task");
+			Until(() => DisplayMap.mLayerMid.find_object(50001) != null, "the chicken");
+
+			Type("click " + GAME_CON + "MainPanel/AttackButton");
+			Until(() => mHost.mWorld.FindMap("tc").FindMonster(50001).damage > 0, "the first hit");
+			Thread.Sleep(650);		// a near skill holds 600 ms
+			Type("click " + GAME_CON + "MainPanel/AttackButton");
+			Until(() => (Text(TASK) ?? "").Contains("回去找新手指导员"), "the task ready to hand in");
+			Assert.Equal(World.TASK_DONE, Me.tasks.Find(t => t.id == 151).state);
+		}
+
+		[Fact]
+		public void TheNpcKeepsATaskWhoseRewardDoesNotFitTheBag()
+		{
+			mHost.mWorld.bagSize = 3;
+			Hero.items.Find(i => i.pos == 0).count = 20;	// 金创药(小): a full stack; the bag's 3 places taken
+			EnterGame();
+			int gold = Me.gold;
+			TalkOverTask("去找新手指导员");
+
+			Type("send " + DIALOG + " GetTaskButton");
+			Until(() => Shown(DIALOG + "/mTaskPanel"), "the npc's answer");
+			Assert.Equal("wanchengrw", Button);
+			Assert.Equal(gold, Me.gold);
+			Assert.Contains(Me.tasks, t => t.id == 150);
+		}
+	}
+}
