@@ -77,6 +77,25 @@ namespace GameServer
 			return JOB_WARRIOR;
 		}
 
+		// the gem type a hole of the item takes (its definition's mHoldType: a byte a hole, the type + 1; 100:
+		// the type of an attribute the item has), -1 no hole
+		public static int HoleType(InterItemDef d, int hole)
+		{
+			return ((d.mHoldType >> (hole * 8)) & 255) - 1;
+		}
+
+		// whether a gem fits the hole (the gem's type is its sub type % 10: 生命 物防 魔防 物攻 魔攻 道攻)
+		public static bool GemFits(InterItemDef item, int hole, InterItemDef gem)
+		{
+			int type = HoleType(item, hole), kind = gem.SubType % 10;
+			if (type < 0 || !InterItemDef.IsGemStone(gem.mTypeID) || gem.SubType == 0)
+				return false;
+			if (type != 100)
+				return kind == type;
+			int[] has = { item.mMaxHp, item.mACMax, item.mMACMax, item.mDCMax, item.mMCMax, item.mSCMax };
+			return kind < has.Length && has[kind] > 0;
+		}
+
 		// what the forge keeps on an item, as the client's item carries it
 		private void ForgeItem(WorldItem it, InterItemDef d, InterItem i)
 		{
@@ -88,6 +107,7 @@ namespace GameServer
 			i.mWashPrayflags = it.washFlags;
 			if (d == null)
 				return;
+			i.mSubType = d.SubType;		// 201: a lucky item
 			i.mComat_effectiveness = Power(ItemStats(d, it.level));
 			WorldStrengthen s = StrengthenAt(it.level);
 			if (s == null)
@@ -112,6 +132,16 @@ namespace GameServer
 		public int advancedRate = 100;			// an advanced stone's success rate (%)
 		public List<WorldStrengthen> strengthen = new List<WorldStrengthen>();	// levels 1..
 		public WorldRefine refine = new WorldRefine();
+		public WorldStrip strip = new WorldStrip();
+	}
+
+	// stripping (剥离): an item above +3 gives its level back as the advanced stone of that level (13000 +
+	// level) and goes to +0; per level the success rate (%) and the cost (costType 1 gold, 2 元宝); the lucky
+	// items the panel offers (each adds its mLuck %)
+	public class WorldStrip
+	{
+		public List<int> rates = new List<int>(), costs = new List<int>(), lucks = new List<int>();
+		public int costType = 1;
 	}
 
 	// refining (洗炼 for gold, 祈灵 for 元宝 with at least half the maximum): a random attribute of the 11

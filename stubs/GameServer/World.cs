@@ -203,6 +203,7 @@ namespace GameServer
 			i.mLevel = it.level;
 			i.mUpgradeCount = it.level;
 			InterItemDef d = FindItemDef(it.type, null);
+			i.mSubType = d == null ? 0 : d.SubType;
 			i.mDuraMax = d == null ? 0 : d.mDurationMax;
 			i.mDuration = i.mDuraMax;
 			ForgeItem(it, d, i);
@@ -230,6 +231,8 @@ namespace GameServer
 	{
 		public string name = "";
 		public List<WorldCharacter> characters = new List<WorldCharacter>();
+		public bool chinaLimit;			// under the anti-addiction limit (no adult's real name)
+		public int onlineMinutes;		// played today
 
 		public WorldCharacter Find(string name)
 		{

@@ -43,11 +43,13 @@ namespace Player
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
 			HudPrefabs();
-			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
-			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
+			BagPrefabs();
+			ChatPrefabs();
+			ShopsPrefabs();
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
 			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
@@ -121,7 +123,7 @@ namespace Player
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
 			RotaryContrillers rotary = Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
 			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
-			Add<UIJoystick>(Child(gameCon, "Joystick"));
+			Add<UIJoystick>(Child(gameCon, "Joystick")).radius = 60f;	// the knob's reach
 			Add<ExpControl>(Child(gameCon, "Exp"));
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
 			GameObject taskPanel = Child(gameCon, "LeftTaskPanel");
@@ -158,7 +160,8 @@ namespace Player
 			uimr._UICamera = uiCamScript;
 			uimr.mDengLuSound = dengLu.GetComponent<AudioSource>();
 			// music fades with GameMusic (SmelterTips lowers [1], the loop); effects with IncidentalMusic ([7]: the smelter's)
-			uimr.GameMusic = Sources(sceneSound, tenLoop, dengLu);
+			// (the login music, mDengLuSound, fades by itself: DengLuMusicUp / Down)
+			uimr.GameMusic = Sources(sceneSound, tenLoop);
 			uimr.IncidentalMusic = Sources(game.transform, attack, skill, hero, monster, npcTalk, useItem, smelterTips, levelUp);
 			loginController.GameCon = gameCon;
 			loginController.LittleMap = littleMap;
@@ -189,7 +192,8 @@ namespace Player
 			loginController.mAuthenTips.SetActive(false);
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
-			HudButtons(leftTop, rightTop);
+			HudButtons(leftTop, rightTop, uimr);
+			ChatScene(uimr._ChatMessage, rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -298,9 +302,12 @@ namespace Player
 		// a panel prefab's links: by the rule of the scene's, and by hand the ones the rule cannot tell
 		static void PrefabLinks(Component c)
 		{
+			BagPrefabsOf(c);
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);
+			ShopsLinks(c);
+			BagLinks(c);
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)
@@ -311,7 +318,7 @@ namespace Player
 			SelectCharacter character = c as SelectCharacter;
 			if (character != null)
 				character.mDelTips.SetActive(false);
-			ChatLinks(c as Chat);
+			ChatLinks(c);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{

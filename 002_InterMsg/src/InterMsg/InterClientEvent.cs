@@ -25,15 +25,28 @@ namespace InterMsg
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
+		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
+		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
+		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
+		public static event Action<Dictionary<object, object>> VIP_ONLINE;
 		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
+		public static event Action<Dictionary<object, object>> PLAYER_WALK;
+		public static event Action<Dictionary<object, object>> PLAYER_RUN;
+		public static event Action<Dictionary<object, object>> PLAYER_TURN;
+		public static event Action MAP_CHANGE;
+		public static event Action<Dictionary<object, object>> RELIVE_NOTIFY;
+		public static event Action<int> ATTACK_MODE_RES;
+		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
+		public static event Action<string> CHINA_LIMIT;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -147,6 +160,18 @@ namespace InterMsg
 			SYSTEM_MSG?.Invoke(msg);
 		}
 
+		// the mailbox: each mail's "index", "istate" (0 not read)
+		public static void Call_MAIL_LIST(List<Dictionary<string, int>> list)
+		{
+			MAIL_LIST?.Invoke(list);
+		}
+
+		// a mail (MessageType SM_MAIL_*): "index", and the title's "title", "sender" or the content's "content", "item"
+		public static void Call_MAIL(int msgtype, Dictionary<object, object> msg)
+		{
+			MAIL?.Invoke(msgtype, msg);
+		}
+
 		// a shop's goods: "srcid" (uint, the npc), "page" (int), "msg", "data" (List<InterGoods>)
 		public static void Call_BUY_NPC_SHOP(Dictionary<object, object> msg)
 		{
@@ -190,16 +215,81 @@ namespace InterMsg
 			USE_SKILL?.Invoke(msg);
 		}
 
+		// an actor walks a step: "srcid" (uint), "dir", "newx", "newy"
+		public static void Call_PLAYER_WALK(Dictionary<object, object> msg)
+		{
+			PLAYER_WALK?.Invoke(msg);
+		}
+
+		// an actor runs: "srcid" (uint), "dir", "newx", "newy"
+		public static void Call_PLAYER_RUN(Dictionary<object, object> msg)
+		{
+			PLAYER_RUN?.Invoke(msg);
+		}
+
+		// an actor turns: "srcid" (uint), "dir"
+		public static void Call_PLAYER_TURN(Dictionary<object, object> msg)
+		{
+			PLAYER_TURN?.Invoke(msg);
+		}
+
 		// a task of the list came, changed or (empty mShortDesp) went
 		public static void Call_TASK(InterTask task)
 		{
 			TASK?.Invoke(task);
 		}
 
+		public static void Call_CHINA_LIMIT(string tip)
+		{
+			CHINA_LIMIT?.Invoke(tip);
+		}
+
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
 			SKILL_DEGREE_UPDATE?.Invoke(msg);
+		}
+
+		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
+		public static void Call_MAP_CHANGE()
+		{
+			MAP_CHANGE?.Invoke();
+		}
+
+		// an actor stands again: "srcid" (uint), "hp", "x", "y"
+		public static void Call_RELIVE_NOTIFY(Dictionary<object, object> msg)
+		{
+			RELIVE_NOTIFY?.Invoke(msg);
+		}
+
+		// the attack mode the server keeps (mMainCharacter.mAttackMode)
+		public static void Call_ATTACK_MODE_RES(int mode)
+		{
+			ATTACK_MODE_RES?.Invoke(mode);
+		}
+
+		// the main character was killed: "killer?items_flag" (mFreeReliveLevel is set)
+		public static void Call_KILLED(string killer)
+		{
+			KILLED?.Invoke(killer);
+		}
+
+		// the VIP time: "level" (int), its end in seconds from entering the game
+		public static void Call_VIP_RECEIVE_STAMP(Dictionary<object, object> msg)
+		{
+			VIP_RECEIVE_STAMP?.Invoke(msg);
+		}
+
+		// the day's VIP reward: "draw" (int, 0 not drawn, 1 drawn)
+		public static void Call_VIP_RECEIVE_DRAW(Dictionary<object, object> msg)
+		{
+			VIP_RECEIVE_DRAW?.Invoke(msg);
+		}
+
+		// VIP bought: "level" (int), the new end in seconds from entering the game
+		public static void Call_VIP_ONLINE(Dictionary<object, object> msg)
+		{
+			VIP_ONLINE?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -1,5 +1,8 @@
+using System;
+using System.Net.Sockets;
 using System.Threading;
 using GameServer;
+using InterMsg;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +16,7 @@ namespace Game.Tests.InGame
 	{
 		const uint CHICKEN = 50001;			// 鸡: 60 HP, defence 2, next to 战神无双 (attack 42)
 		const string ATTACK = GAME_CON + "MainPanel/AttackButton";
+		const string REVIVAL = "UI/Camera/Center/Windows/revivalpanel(Clone)";
 
 		static DisplayObjectPlayer Actor(uint id)
 		{
@@ -42,7 +46,7 @@ namespace Game.Tests.InGame
 
 			Type("click " + ATTACK);
 			Until(() => Actor(CHICKEN).mCurHp == 20, "the first hit: 60 - (42 - 2)");
-			Assert.Contains("\"-40\"", Shown("Game"));
+			Assert.Contains("\"-40\"", Printed("Game"));
 
 			Thread.Sleep(650);		// UseSkill holds a near skill 600 ms
 			Type("click " + ATTACK);
@@ -54,8 +58,178 @@ namespace Game.Tests.InGame
 			Assert.Equal(60, Actor(CHICKEN).mCurHp);
 		}
 
+		const string JOYSTICK = GAME_CON + "Joystick";
+
+		[Fact]
+		public void Joystick_walks_the_character_and_the_server_keeps_his_place_but_not_onto_a_blocked_cell()
+		{
+			EnterGame();
+			Until(() => DisplayMap.mBlockData != null, "the map's data");
+			Type("drag " + JOYSTICK + " 640 460");		// up: world.json blocks 332,267
+			mConsole.Frames(30);
+			Assert.Equal(new Vector2(332, 268), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+			Assert.Equal(268, Me.y);
+
+			Type("drag " + JOYSTICK + " 540 360");		// left
+			Until(() => Me.x <= 330, "two steps left on the server");
+			Type("release " + JOYSTICK);
+			Until(() => DisplayMap.mTarget.mState == DisplayObjectPlayer.STATE_IDLE && Me.x == DisplayMap.mTarget.mLogicPositionX, "the stop");
+			Assert.Equal(268, Me.y);
+			Assert.Equal(6, Me.dir);
+		}
+
+		[Fact]
+		public void Another_player_appears_walks_and_leaves()
+		{
+			EnterGame();
+			using (OtherPlayer other = new OtherPlayer(mHost, "test2", "逍遥子"))
+			{
+				uint id = mHost.mWorld.FindCharacter("逍遥子").id;
+				Until(() => Actor(id) != null, "the other player");
+				Assert.Equal((int)DisplayObjectType.ObjectType_Ghost, Actor(id).mObjectType);
+				Assert.Equal("逍遥子", Actor(id).mName);
+				Assert.Equal(334, Actor(id).mLogicPositionX);
+
+				other.Walk(2, 335, 266);
+				Until(() => Actor(id).mLogicPositionX == 335 && !Actor(id).IsMove(), "his step");
+				other.Dispose();
+				Until(() => Actor(id) == null, "his going");
+			}
+		}
+
+		[Fact]
+		public void Walking_onto_an_exit_loads_the_other_map()
+		{
+			mHost.mWorld.FindMap("tc").conns[0].x = 331;	// the exit to 比奇城 one step left
+			mHost.mWorld.FindMap("tc").conns[0].y = 268;
+			EnterGame();
+			Until(() => DisplayMap.mBlockData != null && Actor(CHICKEN) != null, "the map");
+			Type("drag " + JOYSTICK + " 540 360");
+			Until(() => UI.GameCameraEffect.showLoading, "the loading screen");
+			Type("release " + JOYSTICK);
+			Until(() => !UI.GameCameraEffect.showLoading, "the other map in");
+			Assert.Equal("bq", Me.map);
+			Assert.Equal("比奇城", Text("UI/Camera/LittleMap/Label_MapName"));
+			Assert.Equal(new Vector2(141, 81), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+			Assert.Null(Actor(CHICKEN));
+			Assert.Single(GameObject.Find("Game").GetComponentsInChildren<DisplayGameObjectMain>());
+		}
+
+		[Fact]
+		public void A_monster_that_hits_back_kills_the_character_who_revives_in_town()
+		{
+			mHost.mWorld.FindMap("tc").FindMonster(CHICKEN).attack = 1000;
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Type("click " + ATTACK);
+			Until(() => Shown(REVIVAL), "the revival panel");
+			Assert.Equal(0, Me.hp);
+			Assert.Equal(DisplayObjectPlayer.STATE_DIE, DisplayMap.mTarget.mState);
+			Assert.Contains("鸡 (怪物)", Printed(REVIVAL + "/Name"));
+
+			Type("send " + REVIVAL + " BackCityRevival");
+			Until(() => DisplayMap.mTarget.mState != DisplayObjectPlayer.STATE_DIE, "the revival");
+			Assert.False(Shown(REVIVAL));
+			Assert.Equal(820, Global.mInterClient.mMainCharacter.mHp);
+			Assert.Equal(new Vector2(330, 270), new Vector2(Me.x, Me.y));
+			Assert.Equal(new Vector2(330, 270), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+		}
+
+		[Fact]
+		public void Reviving_where_he_fell_is_refused_under_the_free_level()
+		{
+			mHost.mWorld.FindMap("tc").FindMonster(CHICKEN).attack = 1000;
+			mHost.mWorld.freeReliveLevel = 40;			// 战神无双 is 35
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Type("click " + ATTACK);
+			Until(() => Shown(REVIVAL), "the revival panel");
+			Type("send " + REVIVAL + " NowRevival");
+			mConsole.Frames(20);
+			Assert.Equal(0, Me.hp);
+			Assert.True(Shown(REVIVAL));
+			Assert.Equal(0, mHost.Received(MessageType.CM_RELIVE));
+		}
+
+		[Fact]
+		public void The_pk_mode_menu_changes_the_attack_mode()
+		{
+			EnterGame();
+			Until(() => Me.attackMode == 101, "the peace mode the left top sets");
+			Type("click " + GAME_CON + "LeftTop/PeaceMode");
+			Type("click " + GAME_CON + "LeftTop/OtherPanel(Clone)/5.AllButton");
+			Until(() => Global.mInterClient.mMainCharacter.mAttackMode == 100, "the all mode");
+			Assert.Equal(100, Me.attackMode);
+		}
+
+		// a second player on the same server: a plain connection that signs in and enters as InterClient would
+		sealed class OtherPlayer : IDisposable
+		{
+			readonly TcpClient mTcp;
+
+			public OtherPlayer(GameServerHost host, string account, string name)
+			{
+				mTcp = new TcpClient(GameServerHost.HOST, host.TcpPort);
+				ByteArray ba = InterClient.BuildBA((int)MessageType.CM_AUTHENTICATE);
+				ba.writeInt(1);
+				WriteString(ba, host.IssueKey(account));
+				ba.writeInt(0);
+				ba.writeInt(0);
+				Send(ba);
+				ba = InterClient.BuildBA((int)MessageType.CM_ENTER_GAME);
+				WriteString(ba, name);
+				Send(ba);
+			}
+
+			// as InterClient.writeString
+			static void WriteString(ByteArray ba, string s)
+			{
+				ba.writeMultiByte(s, "utf-8");
+				ba.writeByte(0);
+			}
+
+			public void Walk(int dir, int x, int y)
+			{
+				ByteArray ba = InterClient.BuildBA((int)MessageType.CM_WALK);
+				ba.writeInt(y);
+				ba.writeInt(x);
+				ba.writeUnsignedInt(0);
+				ba.writeInt(dir);
+				ba.writeInt(1);
+				Send(ba);
+			}
+
+			void Send(ByteArray ba)
+			{
+				mTcp.GetStream().Write(InterFrame.EncodeRequest(ba));
+			}
+
+			public void Dispose()
+			{
+				mTcp.Close();
+			}
+		}
+
+		// the map's tiles shown (each an MmsMap under the ground's mMapItem)
+		static int Tiles()
+		{
+			return Camera.main.GetComponent<DisplayGround>().mMapItem.GetComponentsInChildren<MmsMap>().Length;
+		}
+
+		[Fact]
+		public void Entering_again_shows_the_map_tiles_from_the_cache()
+		{
+			EnterGame();
+			Until(() => Tiles() > 0, "the tiles from the web");
+			mConsole.Frames(200);
+			int tiles = Tiles();
+			Restart();
+			EnterGame();
+			Until(() => Tiles() == tiles, "the " + tiles + " tiles from the cache");
+		}
+
 		// the printed tree under path
-		new string Shown(string path)
+		string Printed(string path)
 		{
 			mOut.GetStringBuilder().Clear();
 			Type("show " + path);

@@ -45,6 +45,8 @@ public class GameMsgReceive : MonoBehaviour
     static List<GameObject> sAttackEffects = new List<GameObject>();    // lent out
     static List<GameObject> sFreeAttackEffects = new List<GameObject>();
 
+    string mKiller = string.Empty;                      // who killed the main character (SM_KILLED)
+    bool mMapLoading;                                   // the loading screen is up until the map's data is in
     Queue<Msgparam> mToGame = new Queue<Msgparam>();    // game jobs from the network threads, run in Update
     NetLoaderMaster mLoaderMaster;                      // the resource loaders of the map (made once)
 
@@ -79,16 +81,29 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
+        InterClientEvent.MAIL_LIST += OnMailList;
+        InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
+        InterClientEvent.CHINA_LIMIT += OnChinaLimit;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
+        InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
+        InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
+        InterClientEvent.VIP_ONLINE += OnVipOnline;
         InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
         InterClientEvent.USE_SKILL += OnUseSkill;
         InterClientEvent.INJURY += OnInjury;
         InterClientEvent.DIE += OnDie;
+        InterClientEvent.PLAYER_WALK += OnWalk;
+        InterClientEvent.PLAYER_RUN += OnRun;
+        InterClientEvent.PLAYER_TURN += OnTurn;
+        InterClientEvent.MAP_CHANGE += OnMapChange;
+        InterClientEvent.RELIVE_NOTIFY += OnRelive;
+        InterClientEvent.ATTACK_MODE_RES += OnAttackMode;
+        InterClientEvent.KILLED += OnKilled;
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
     }
@@ -109,16 +124,29 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
+        InterClientEvent.MAIL_LIST -= OnMailList;
+        InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
+        InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
+        InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
+        InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
+        InterClientEvent.VIP_ONLINE -= OnVipOnline;
         InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
         InterClientEvent.USE_SKILL -= OnUseSkill;
         InterClientEvent.INJURY -= OnInjury;
         InterClientEvent.DIE -= OnDie;
+        InterClientEvent.PLAYER_WALK -= OnWalk;
+        InterClientEvent.PLAYER_RUN -= OnRun;
+        InterClientEvent.PLAYER_TURN -= OnTurn;
+        InterClientEvent.MAP_CHANGE -= OnMapChange;
+        InterClientEvent.RELIVE_NOTIFY -= OnRelive;
+        InterClientEvent.ATTACK_MODE_RES -= OnAttackMode;
+        InterClientEvent.KILLED -= OnKilled;
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         if (sInstance == this)
@@ -192,6 +220,22 @@ public class GameMsgReceive : MonoBehaviour
 
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
+
+    // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
+    // attachment taken, a new mail, a mail deleted
+    void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
+
+    void OnMail(int msgtype, Dictionary<object, object> mail)
+    {
+        switch (msgtype)
+        {
+            case (int)MessageType.SM_MAIL_TITLE: ToUI(StateCode.RETURN_EMAIL_CONTENT, mail); break;
+            case (int)MessageType.SM_MAIL_DATA: ToUI(StateCode.RECIEVE_SERVEREMAIL_CONTENT, mail); break;
+            case (int)MessageType.SM_MAIL_ITEM: ToUI(StateCode.RETURN_EMAIL_ATTACHMENT, mail); break;
+            case (int)MessageType.SM_MAIL_NEW: ToUI(StateCode.RECVIE_SERVEREMAIL_MARK, mail); break;
+            case (int)MessageType.SM_MAIL_DELETE: ToUI(StateCode.DELETE_EMAIL_MARK, mail); break;
+        }
+    }
     // a shop's goods: the mall, an npc's shop (UIMsgReceive.OpenNpcShop)
     void OnNpcShop(Dictionary<object, object> shop) { ToUI(StateCode.BUY_NPC_SHOP, shop); }
 
@@ -199,12 +243,20 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+    void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
 
     // a skill's tips for the skill panel
     void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
+
+    // the VIP time, the daily draw, a VIP bought
+    void OnVipStamp(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_STAMP, vip); }
+
+    void OnVipDraw(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_DRAW, vip); }
+
+    void OnVipOnline(Dictionary<object, object> vip) { ToUI(StateCode.VIP_ONLINE, vip); }
 
     // the forge's refining result: "attr", "add" (XiLian.WashResule)
     void OnWashResule(Dictionary<object, object> wash) { ToUI(StateCode.WASH_RESULE, wash); }
@@ -229,6 +281,22 @@ public class GameMsgReceive : MonoBehaviour
     void OnInjury(Dictionary<object, object> injury) { ToGame(InterRecEvent.HPMP_CHANGE, injury); }
 
     void OnDie(Dictionary<object, object> die) { ToGame(InterRecEvent.PLAYER_DIE, die); }
+
+    void OnWalk(Dictionary<object, object> walk) { ToGame(InterRecEvent.PLAYER_WALK, walk); }
+
+    void OnRun(Dictionary<object, object> run) { ToGame(InterRecEvent.PLAYER_RUN, run); }
+
+    void OnTurn(Dictionary<object, object> turn) { ToGame(InterRecEvent.PLAYER_TURN, turn); }
+
+    // another map: entered as the first (EnterMap leaves the old one)
+    void OnMapChange() { ToGame(InterRecEvent.MAP_ENTER, null); }
+
+    void OnRelive(Dictionary<object, object> relive) { ToGame(InterRecEvent.RELIVE_NOTIFY, relive); }
+
+    void OnAttackMode(int mode) { ToGame(InterRecEvent.ATTACK_MODE_RES, mode); }
+
+    // kept for the revival panel, which opens when the death comes (delayed like the blow)
+    void OnKilled(string killer) { mKiller = killer; }
 
     void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
     #endregion
@@ -286,6 +354,25 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.PLAYER_DIE:      // "srcid"
                 Die((Dictionary<object, object>)param.param);
                 break;
+            case InterRecEvent.PLAYER_WALK:     // "srcid", "dir", "newx", "newy"
+            case InterRecEvent.PLAYER_RUN:
+                MoveGhost((Dictionary<object, object>)param.param, param.msgType == InterRecEvent.PLAYER_RUN);
+                break;
+            case InterRecEvent.RELIVE_NOTIFY:   // "srcid", "hp", "x", "y"
+                Relive((Dictionary<object, object>)param.param);
+                break;
+            case InterRecEvent.ATTACK_MODE_RES: // the mode in mMainCharacter.mAttackMode: names' colours, targets
+                DisplayMap.RefreshGhostNameLevel();
+                mUIMsgRec._DisplayGround.ChangeAttackMode();
+                break;
+            case InterRecEvent.PLAYER_TURN:     // "srcid", "dir"
+                {
+                    Dictionary<object, object> turn = (Dictionary<object, object>)param.param;
+                    DisplayObjectPlayer turner = FindPlayer((uint)turn["srcid"]);
+                    if (turner != null && turner.mIsMain != 1)
+                        turner.trun((int)turn["dir"]);
+                    break;
+                }
             case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack (FindRoadAttack stays set after a fight)
                 TalkToFoundNpc();
                 break;
@@ -305,6 +392,18 @@ public class GameMsgReceive : MonoBehaviour
             }
             interTogame(msg);
         }
+        if (mMapLoading && DisplayMap.mBlockData != null)
+        {
+            mMapLoading = false;
+            mUIMsgRec.GameCameraEffect.Out = true;
+        }
+    }
+
+    // the main character's frames (DisplayGround runs the other actors')
+    void FixedUpdate()
+    {
+        if (DisplayMap.mTarget != null && DisplayMap.mLayerMid != null && DisplayMap.mTarget.update_main((int)(Time.time * 1000)))
+            DisplayMap.mTarget.render();
     }
 
     // the main character on his map (DisplayMap loads its data, DisplayGround shows it), and the game's
@@ -312,15 +411,23 @@ public class GameMsgReceive : MonoBehaviour
     void EnterMap()
     {
         InterCharacter me = Global.mInterClient.mMainCharacter;
+        bool first = DisplayMap.mTarget == null;
+        if (!first)
+            LeaveMap();
         if (mLoaderMaster == null)
         {
             mLoaderMaster = new NetLoaderMaster();
             mLoaderMaster.TheInit(string.Empty, string.Empty, Global.serverIP);
         }
         DisplayMap.entermap(Global.mInterClient.mMap.mMapFile, 0, 0, mLoaderMaster, me.mX, me.mY);
-        mUIMsgRec._LoginController.InGame();
-        mUIMsgRec._DisplayGround._LeftTopController.start();
-        mUIMsgRec.Rotary.Init();
+        foreach (InterMapConn conn in Global.mInterClient.mMap.mConn)
+            DisplayMap.SetMapconnData(conn.mDesMapName, conn.mFromX, conn.mFromY);
+        if (first)
+        {
+            mUIMsgRec._LoginController.InGame();
+            mUIMsgRec._DisplayGround._LeftTopController.start();
+            mUIMsgRec.Rotary.Init();
+        }
         MeetList.Clear();
         List<uint> ids = new List<uint>();
         lock (Global.mInterClient.mMap.mGhosts)
@@ -330,6 +437,38 @@ public class GameMsgReceive : MonoBehaviour
         }
         foreach (uint id in ids)
             MeetGhost(id);
+    }
+
+    // off the old map: the loading screen up, its actors (the main character too) and its ground gone
+    void LeaveMap()
+    {
+        mUIMsgRec.GameCameraEffect.InMap();
+        mMapLoading = true;
+        foreach (DisplayPixesObject obj in new List<DisplayPixesObject>(DisplayMap.mLayerMid.mObjs))
+        {
+            if (obj != null)
+                obj.DestroyTheEnd(true);
+        }
+        DisplayMap.mLayerMid.mObjs.Clear();
+        DisplayMap.mTarget = null;
+        DisplayMap.CleanData(false);
+    }
+
+    // an actor stands again with its HP where the server says; the main character's revival panel closes
+    void Relive(Dictionary<object, object> relive)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)relive["srcid"]);
+        if (obj == null)
+            return;
+        obj.set_position((int)relive["x"], (int)relive["y"]);
+        obj.relive();
+        obj.SetHP((int)relive["hp"], obj.mMaxHp);
+        if (obj.mIsMain == 1)
+        {
+            Global.mInterClient.mMainCharacter.mX = (int)relive["x"];
+            Global.mInterClient.mMainCharacter.mY = (int)relive["y"];
+            mUIMsgRec.uiToui(new Msgparam((int)UIMsgtype.HideUIRevival));
+        }
     }
 
     DisplayObjectPlayer FindPlayer(uint id)
@@ -397,6 +536,18 @@ public class GameMsgReceive : MonoBehaviour
         obj.DestroyTheEnd(true);
     }
 
+    // another actor's step or run, as the server tells
+    void MoveGhost(Dictionary<object, object> move, bool run)
+    {
+        DisplayObjectPlayer obj = FindPlayer((uint)move["srcid"]);
+        if (obj == null || obj.mIsMain == 1)
+            return;
+        if (run)
+            obj.run((int)move["dir"], (int)move["newx"], (int)move["newy"]);
+        else
+            obj.walk((int)move["dir"], (int)move["newx"], (int)move["newy"]);
+    }
+
     // the owner turns to where he strikes and plays the skill: a blow (near skills) or a spell
     void Strike(Dictionary<object, object> skill)
     {
@@ -442,6 +593,11 @@ public class GameMsgReceive : MonoBehaviour
             return;
         obj.SetHP(0, obj.mMaxHp);
         obj.die();
+        if (obj.mIsMain == 1)
+        {
+            mUIMsgRec.WhoKillMe = mKiller;
+            mUIMsgRec.uiToui(new Msgparam((int)UIMessage.REVIVALPANEL_GRAY));
+        }
     }
 
     // the main player walked to the npc he looks for (NpcMap, a task's link): near it, he talks to it

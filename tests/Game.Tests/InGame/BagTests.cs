@@ -1,0 +1,143 @@
+using System.Linq;
+using GameServer;
+using InterMsg;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// The bag (Equip in its modes), item tips, using and wearing items, the depots, selling, the character panel.
+	// 战神无双's bag: 0 金创药 x12, 1 魔法药 x6, 2 铁手镯, 20 木剑, 21 炼狱 (level 40); worn 青铜剑 (-4), 轻型盔甲 (-6).
+	[Collection("InterClientEvent")]
+	public class BagTests : InGameTest
+	{
+		const string BAG = "UI/Camera/Center/BGController/equippanel(Clone)";
+		const string SLOTS = BAG + "/ItemPanel/";
+		const string TIP = "UI/Camera/Center/ItemTipPanel";
+		const string TIP_BUTTONS = TIP + "/mButtonRoot/";
+
+		void OpenBag()
+		{
+			Type("click " + GAME_CON + "ShortcutBar/Items/Equip");
+			Until(() => Shown(SLOTS + "Item0"), "the bag");
+			mConsole.Frames(2);
+		}
+
+		// the slot showing the bag's position pos (the slots are named in the order they were filled)
+		static string Slot(int pos)
+		{
+			GameObject panel = GameObject.Find(BAG + "/ItemPanel");
+			foreach (Transform t in panel.transform)
+			{
+				EquipSpr spr = t.gameObject.activeSelf ? t.GetComponent<EquipSpr>() : null;
+				if (spr != null && spr.it != null && spr.it.mPosition == pos)
+					return SLOTS + t.name;
+			}
+			return null;
+		}
+
+		// taps the slot, then the tip's button
+		void Use(int pos, string button)
+		{
+			Type("click " + Slot(pos));
+			Until(() => Shown(TIP_BUTTONS + button), "the tip's " + button);
+			Type("click " + TIP_BUTTONS + button);
+		}
+
+		[Fact]
+		public void TheBagShowsItsItemsAndMoney()
+		{
+			EnterGame();
+			OpenBag();
+			Assert.Equal("12", Text(Slot(0) + "/TheLabel"));
+			Assert.Equal("6", Text(Slot(1) + "/TheLabel"));
+			Assert.False(Shown(Slot(2) + "/TheLabel"));
+			Assert.NotNull(Slot(21));
+			Assert.Equal("52300", Text(BAG + "/CoinLabel"));
+			Assert.Equal("88", Text(BAG + "/IngotLabel"));
+		}
+
+		[Fact]
+		public void APotionRaisesHpAndItsCountFalls()
+		{
+			EnterGame();
+			Me.hp = 700;
+			OpenBag();
+			Use(0, "UseButton");
+			Until(() => Text(Slot(0) + "/TheLabel") == "11", "the potion's count");
+			Assert.Equal(730, Me.hp);
+			Assert.Equal(730, Global.mInterClient.mMainCharacter.mHp);
+		}
+
+		[Fact]
+		public void WearingAWeaponPutsTheOldOneInTheBag()
+		{
+			EnterGame();
+			OpenBag();
+			Use(20, "EquipButton");
+			Until(() => Me.ItemAt(-4).type == 20001, "the sword worn");
+			Assert.Equal(20002, Me.ItemAt(20).type);
+			Until(() => Slot(20) != null && GameObject.Find(Slot(20)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
+		}
+
+		[Fact]
+		public void APieceAboveTheLevelIsRefusedWithTheTip()
+		{
+			EnterGame();
+			Until(() => DisplayMap.mGround.initflag == 2, "the loading's end (tips show from then)");
+			OpenBag();
+			Use(21, "EquipButton");
+			Until(() => Tip("等级不足"), "the tip");
+			Assert.Equal(20003, Me.ItemAt(21).type);
+			Assert.Equal(20002, Me.ItemAt(-4).type);
+		}
+
+		// a floating tip (ChatMessage's tip labels) holding text
+		static bool Tip(string text)
+		{
+			GameObject chat = GameObject.Find("UI/Camera/Chat");
+			foreach (UILabel label in chat.GetComponentsInChildren<UILabel>())
+				if (label.text != null && label.text.Contains(text))
+					return true;
+			return false;
+		}
+
+		[Fact]
+		public void SortingJoinsTheBagInOrder()
+		{
+			EnterGame();
+			OpenBag();
+			int count = Me.items.Count(i => i.pos >= 0 && i.pos < 1000);
+			Type("send " + BAG + " arrange");
+			Until(() => Slot(count - 1) != null && Slot(21) == null, "the sorted bag");
+			int[] types = Enumerable.Range(0, count).Select(p => Me.ItemAt(p).type).ToArray();
+			Assert.Equal(types.OrderBy(t => t), types);
+		}
+
+		[Fact]
+		public void SplittingDroppingAndDestroyingEmptyTheirSlots()
+		{
+			EnterGame();
+			OpenBag();
+			Use(0, "DivideButton");
+			Until(() => Shown(BAG + "/DividePanel"), "the split dialog");
+			Type("send " + BAG + " AddDivideNum", "send " + BAG + " AddDivideNum", "send " + BAG + " enterDivide");
+			Until(() => Slot(3) != null, "the split stack");
+			Assert.Equal("3", Text(Slot(3) + "/TheLabel"));
+			Assert.Equal("9", Text(Slot(0) + "/TheLabel"));
+
+			Use(3, "DiscardButton");
+			Until(() => Shown(BAG + "/DiscardPanel"), "the drop dialog");
+			Type("send " + BAG + " enterDiscard");
+			Until(() => Slot(3) == null, "the dropped stack gone");
+
+			Use(1, "DestroyButton");
+			Until(() => Shown(BAG + "/DestroyPanel"), "the destroy dialog");
+			Type("send " + BAG + " enterDestroy");
+			Until(() => Slot(1) == null, "the destroyed stack gone");
+			Assert.Null(Me.ItemAt(1));
+			Assert.Null(Me.ItemAt(3));
+			Assert.Equal(9, Me.ItemAt(0).count);
+		}
+	}
+}
