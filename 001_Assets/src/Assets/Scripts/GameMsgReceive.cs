@@ -399,9 +399,8 @@ public class GameMsgReceive : MonoBehaviour
                         turner.trun((int)turn["dir"]);
                     break;
                 }
-            case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack
-                if (!(bool)param.param)
-                    TalkToFoundNpc();
+            case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack (FindRoadAttack stays set after a fight)
+                TalkToFoundNpc();
                 break;
         }
     }
