@@ -42,6 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			AssetBundle.PrefabScripts["rankingpanel"] = new[] { typeof(Ranking) };
 			HudPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
@@ -49,6 +50,7 @@ namespace Player
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
 			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
@@ -122,7 +124,7 @@ namespace Player
 				leftTop.powerSpriteList.Add(Child(powerGrid, "Power" + i).GetComponent<UISprite>());
 			RotaryContrillers rotary = Add<RotaryContrillers>(Child(gameCon, "MainPanel"));
 			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
-			Add<UIJoystick>(Child(gameCon, "Joystick"));
+			Add<UIJoystick>(Child(gameCon, "Joystick")).radius = 60f;	// the knob's reach
 			Add<ExpControl>(Child(gameCon, "Exp"));
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
 			GameObject taskPanel = Child(gameCon, "LeftTaskPanel");
@@ -192,7 +194,7 @@ namespace Player
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop, uimr);
-			RightTopGrids(rightTop);
+			ChatScene(uimr._ChatMessage, rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
