@@ -154,6 +154,7 @@ namespace Game.Tests.InGame
 			Type("send " + BOLI + "/ZhuangBei/0_青铜剑 EquipClick");
 			Assert.Equal("+5高级强化石", Text(BOLI + "/GetStoneName"));
 			Assert.Equal("100", Text(BOLI + "/SuccessPercent"));
+			Assert.Equal("5000", Text(BOLI + "/NeedGold"));
 
 			Type("send " + BOLI + " BoLiClick");
 			Until(() => Item(13) != null && Item(13).mUpgradeCount == 0, "the stripped sword");

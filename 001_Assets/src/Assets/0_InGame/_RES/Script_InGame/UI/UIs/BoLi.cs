@@ -374,6 +374,10 @@ public class BoLi : MonoBehaviour
 				thousands = cost / 10000;
 				NeedGold.text = thousands.ToString() + "W";
 			}
+			else
+			{
+				NeedGold.text = cost.ToString();
+			}
 
 			switch (CostType)
 			{
