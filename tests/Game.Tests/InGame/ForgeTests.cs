@@ -64,7 +64,8 @@ namespace Game.Tests.InGame
 			Until(() => Text(QIANGHUA + "/SelectedEquipUpgrade") == "+4", "the strengthened weapon");
 			Assert.Equal(4, Worn(World.POS_WEAPON).level);
 			Assert.Equal(4, Item(10).mZipNum);
-			Assert.Equal(8, Item(World.POS_WEAPON).mStrongDcMax);
+			InterItem weapon = Item(World.POS_WEAPON);
+			Assert.Contains("[ffffff]4[-]-[ffffff]8[-]", Global.mInterClient.ItemTip(weapon, Global.mInterClient.mItemDesp2[weapon.mTypeID], null, null, true, false, true)["Strengthen"]);
 			Assert.Equal(0, Global.mInterClient.mMainCharacter.mGameMoneyBind);		// bound gold first
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
 			// no +5 stone: the panel takes the advanced +6 one
