@@ -33,22 +33,31 @@ namespace Game.Tests.InGame
 			return Array.ConvertAll(labels, l => l.text);
 		}
 
+		// the attachment, better than what the character wears there (nothing), brings the toast offering to wear it
 		[Fact]
 		public void AMailOpenedGivesItsAttachmentAndGoes()
 		{
 			EnterGame();
 			Until(() => Text(COUNT) == "1", "the unread mails' count");
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the toasts wait for it
 			OpenMail();
 			Assert.Equal(new[] { "[ffff00]新手礼包[-]", "[aaaaaa]开服公告[-]" }, Rows());
 			Type("click " + ROWS + "/Res_EmailItem(Clone)");
-			Until(() => Text(PANEL + "/mContentLabel") == "欢迎来到玛法大陆！送上金创药，路上小心。", "the mail's content");
-			Assert.Equal("金创药(中)", Text(PANEL + "/mItemLabel"));
+			Until(() => Text(PANEL + "/mContentLabel") == "欢迎来到玛法大陆！送上一只手镯，路上小心。", "the mail's content");
+			Assert.Equal("铁手镯", Text(PANEL + "/mItemLabel"));
 			Assert.True(Shown(PANEL + "/mLingquButton"));
 			Type("send " + PANEL + " Lingqu_Click");
 			Until(() => Rows().Length == 1, "the mail gone");
 			Assert.Equal(new[] { "[aaaaaa]开服公告[-]" }, Rows());
-			Assert.Equal(3, Me.items.Find(i => i.type == 10002).count);
+			Assert.Equal(2, Me.items.FindAll(i => i.type == 40001).Count);
 			Assert.False(Shown(PANEL + "/mContentPanel"));
+
+			const string TIP = "UI/Camera/Center/Windows/changitemtipspanel(Clone)";
+			Until(() => Shown(TIP), "the better item's toast");
+			Assert.Equal("铁手镯", Text(TIP + "/NAME"));
+			Assert.Equal("+2", Text(TIP + "/ZHANDOULI"));
+			Type("send " + TIP + " ChangeItem_Click");
+			Until(() => Me.items.Exists(i => i.type == 40001 && i.pos == -8), "the bracelet worn");
 		}
 
 		[Fact]

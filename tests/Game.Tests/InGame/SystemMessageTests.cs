@@ -28,7 +28,7 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
-		public void AHundredFloatsAndHdtsOpensItsTip()
+		public void FloatsAndTipsShowWhereTheirLevelSays()
 		{
 			EnterGame();
 			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the floats wait for it
@@ -36,6 +36,9 @@ namespace Game.Tests.InGame
 			Until(() => Array.IndexOf(Labels(CHAT + "TipPanel"), "服务器将于十分钟后维护") >= 0, "the float");
 			GameServer.GameSession.SystemMsgAll(mHost, "<HDTS>攻城战开始了", 1, 0);
 			Until(() => Text("UI/Camera/Center/hdtspanel(Clone)/label") == "攻城战开始了", "the HDTS tip");
+			GameServer.GameSession.SystemMsgAll(mHost, "攻城战即将开始", 10000, 0);
+			Until(() => UnityEngine.Object.FindObjectOfType(typeof(ActivityTips)) != null, "the activity tip");
+			Assert.Equal("[f9ee1c]攻城战即将开始[-]", ((ActivityTips)UnityEngine.Object.FindObjectOfType(typeof(ActivityTips))).label.text);
 		}
 	}
 }
