@@ -143,6 +143,7 @@ namespace GameServer
 				return;
 			}
 			mChar.attackMode = mode;
+			GameServerHost.Log("ChangeAttackMode \"" + mChar.name + "\": " + mode);
 			InterPayload p = Msg(MessageType.SM_ATTACK_MODE);
 			p.Int(mode);
 			Send(p);

@@ -308,6 +308,9 @@ namespace Player
 			ForgeLinks(c);
 			ShopsLinks(c);
 			BagLinks(c);
+			RevivalController revival = c as RevivalController;
+			if (revival != null)
+				revival.Sce = 10;		// the revival panel's count down, in seconds
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)
