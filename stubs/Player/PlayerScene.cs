@@ -42,6 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			AssetBundle.PrefabScripts["rankingpanel"] = new[] { typeof(Ranking) };
 			HudPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
@@ -193,7 +194,7 @@ namespace Player
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop, uimr);
-			RightTopGrids(rightTop);
+			ChatScene(uimr._ChatMessage, rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })

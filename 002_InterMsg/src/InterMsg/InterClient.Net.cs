@@ -231,6 +231,24 @@ namespace InterMsg
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;
+				case (int)MessageType.SM_FRIEND_LIST:
+					netFriendList(mMsg);
+					break;
+				case (int)MessageType.SM_CHART_INFO:
+					netChartInfo(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_INFO:
+					netGroupInfo(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_STATE:
+					netGroupState(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_JOIN:
+					netGroupJoin(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_INVITE:
+					netGroupInvite(mMsg);
+					break;
 				case (int)MessageType.SM_NORMAL_CHAT:
 				case (int)MessageType.SM_PRIVATE_CHAT:
 				case (int)MessageType.SM_GUILD_CHAT:

@@ -22,6 +22,12 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action FRIENDSLIST;
+		public static event Action<List<Dictionary<object, object>>> RANKLIST;
+		public static event Action TEAMINFO;
+		public static event Action TEAMSTA;
+		public static event Action<string> TEAMREQ;
+		public static event Action<Dictionary<object, object>> TEAMINVITE;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
@@ -140,6 +146,43 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// the friends list is in mMainCharacter.mFriends
+		public static void Call_FRIENDSLIST()
+		{
+			FRIENDSLIST?.Invoke();
+		}
+
+		// a page of a chart: its rows ("DDType", "DDPage", "DDName", "DDJob", "DDRebornLevel", "DDParam");
+		// the own rank is in mChartMyRank
+		public static void Call_RANKLIST(List<Dictionary<object, object>> rows)
+		{
+			RANKLIST?.Invoke(rows);
+		}
+
+		// the team changed: mMainCharacter.mGroupID, mGroupLeader, mGroupMembers
+		public static void Call_TEAMINFO()
+		{
+			TEAMINFO?.Invoke();
+		}
+
+		// the members' states ("state", "levels" of mGroupMembers' entries)
+		public static void Call_TEAMSTA()
+		{
+			TEAMSTA?.Invoke();
+		}
+
+		// a player asks the leader to join: his name
+		public static void Call_TEAMREQ(string name)
+		{
+			TEAMREQ?.Invoke(name);
+		}
+
+		// an invitation: "leader_name", "group_id"
+		public static void Call_TEAMINVITE(Dictionary<object, object> invite)
+		{
+			TEAMINVITE?.Invoke(invite);
 		}
 
 		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
