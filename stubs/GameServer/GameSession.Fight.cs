@@ -143,6 +143,7 @@ namespace GameServer
 				return;
 			}
 			mChar.attackMode = mode;
+			GameServerHost.Log("ChangeAttackMode \"" + mChar.name + "\": " + mode);
 			InterPayload p = Msg(MessageType.SM_ATTACK_MODE);
 			p.Int(mode);
 			Send(p);
@@ -195,6 +196,7 @@ namespace GameServer
 				return;
 			}
 			m.dead = true;
+			TaskKill(m.name);
 			InterPayload die = Msg(MessageType.SM_DIE);
 			die.Uint(m.id);
 			die.Int(HIT_DELAY);

@@ -42,6 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			AssetBundle.PrefabScripts["rankingpanel"] = new[] { typeof(Ranking) };
 			HudPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
@@ -308,6 +309,9 @@ namespace Player
 			ForgeLinks(c);
 			ShopsLinks(c);
 			BagLinks(c);
+			RevivalController revival = c as RevivalController;
+			if (revival != null)
+				revival.Sce = 10;		// the revival panel's count down, in seconds
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)

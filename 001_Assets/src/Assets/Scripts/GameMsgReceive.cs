@@ -78,6 +78,12 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
+        InterClientEvent.FRIENDSLIST += OnFriendsList;
+        InterClientEvent.RANKLIST += OnRankList;
+        InterClientEvent.TEAMINFO += OnTeamInfo;
+        InterClientEvent.TEAMSTA += OnTeamState;
+        InterClientEvent.TEAMREQ += OnTeamRequest;
+        InterClientEvent.TEAMINVITE += OnTeamInvite;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
@@ -121,6 +127,12 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
+        InterClientEvent.FRIENDSLIST -= OnFriendsList;
+        InterClientEvent.RANKLIST -= OnRankList;
+        InterClientEvent.TEAMINFO -= OnTeamInfo;
+        InterClientEvent.TEAMSTA -= OnTeamState;
+        InterClientEvent.TEAMREQ -= OnTeamRequest;
+        InterClientEvent.TEAMINVITE -= OnTeamInvite;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
@@ -205,6 +217,20 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
 
+    // friends and rankings: the list is in mMainCharacter.mFriends; a chart's page is its rows
+    void OnFriendsList() { ToUI(StateCode.FRIENDSLIST, null); }
+
+    void OnRankList(List<Dictionary<object, object>> rows) { ToUI(StateCode.RANKLIST, rows); }
+
+    // the team: its members are in mMainCharacter.mGroupMembers; a request to join (the asker's name);
+    // an invitation ("leader_name", "group_id")
+    void OnTeamInfo() { ToUI(StateCode.TEAMINFO, null); }
+
+    void OnTeamState() { ToUI(StateCode.TEAMSTA, null); }
+
+    void OnTeamRequest(string name) { ToUI(StateCode.TEAMREQ, name); }
+
+    void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
     // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
     // (the horn's is Update's case 3075); the player's own line to the open chat window (Chat.GetResMsg)
     static readonly int[] sChatCodes = { StateCode.CHAT_PRIVATE, StateCode.CHAT_NORMAL, StateCode.CHAT_TEAM, StateCode.CHAT_GUILD, StateCode.CHAT_WORLD, 3075 };
@@ -373,9 +399,8 @@ public class GameMsgReceive : MonoBehaviour
                         turner.trun((int)turn["dir"]);
                     break;
                 }
-            case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack
-                if (!(bool)param.param)
-                    TalkToFoundNpc();
+            case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack (FindRoadAttack stays set after a fight)
+                TalkToFoundNpc();
                 break;
         }
     }
