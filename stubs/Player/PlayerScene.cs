@@ -42,6 +42,7 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
+			AssetBundle.PrefabScripts["rankingpanel"] = new[] { typeof(Ranking) };
 			HudPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
@@ -49,6 +50,7 @@ namespace Player
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
+			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
 			ForgePrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
@@ -192,7 +194,7 @@ namespace Player
 			loginController.mServerFullTips.SetActive(false);
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop, uimr);
-			RightTopGrids(rightTop);
+			ChatScene(uimr._ChatMessage, rightTop);
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -307,6 +309,9 @@ namespace Player
 			ForgeLinks(c);
 			ShopsLinks(c);
 			BagLinks(c);
+			RevivalController revival = c as RevivalController;
+			if (revival != null)
+				revival.Sce = 10;		// the revival panel's count down, in seconds
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)

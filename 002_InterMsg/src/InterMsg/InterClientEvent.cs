@@ -22,6 +22,12 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action FRIENDSLIST;
+		public static event Action<List<Dictionary<object, object>>> RANKLIST;
+		public static event Action TEAMINFO;
+		public static event Action TEAMSTA;
+		public static event Action<string> TEAMREQ;
+		public static event Action<Dictionary<object, object>> TEAMINVITE;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
@@ -41,6 +47,10 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
+		public static event Action MAP_CHANGE;
+		public static event Action<Dictionary<object, object>> RELIVE_NOTIFY;
+		public static event Action<int> ATTACK_MODE_RES;
+		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
 
@@ -136,6 +146,43 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// the friends list is in mMainCharacter.mFriends
+		public static void Call_FRIENDSLIST()
+		{
+			FRIENDSLIST?.Invoke();
+		}
+
+		// a page of a chart: its rows ("DDType", "DDPage", "DDName", "DDJob", "DDRebornLevel", "DDParam");
+		// the own rank is in mChartMyRank
+		public static void Call_RANKLIST(List<Dictionary<object, object>> rows)
+		{
+			RANKLIST?.Invoke(rows);
+		}
+
+		// the team changed: mMainCharacter.mGroupID, mGroupLeader, mGroupMembers
+		public static void Call_TEAMINFO()
+		{
+			TEAMINFO?.Invoke();
+		}
+
+		// the members' states ("state", "levels" of mGroupMembers' entries)
+		public static void Call_TEAMSTA()
+		{
+			TEAMSTA?.Invoke();
+		}
+
+		// a player asks the leader to join: his name
+		public static void Call_TEAMREQ(string name)
+		{
+			TEAMREQ?.Invoke(name);
+		}
+
+		// an invitation: "leader_name", "group_id"
+		public static void Call_TEAMINVITE(Dictionary<object, object> invite)
+		{
+			TEAMINVITE?.Invoke(invite);
 		}
 
 		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
@@ -244,6 +291,30 @@ namespace InterMsg
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
 			SKILL_DEGREE_UPDATE?.Invoke(msg);
+		}
+
+		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
+		public static void Call_MAP_CHANGE()
+		{
+			MAP_CHANGE?.Invoke();
+		}
+
+		// an actor stands again: "srcid" (uint), "hp", "x", "y"
+		public static void Call_RELIVE_NOTIFY(Dictionary<object, object> msg)
+		{
+			RELIVE_NOTIFY?.Invoke(msg);
+		}
+
+		// the attack mode the server keeps (mMainCharacter.mAttackMode)
+		public static void Call_ATTACK_MODE_RES(int mode)
+		{
+			ATTACK_MODE_RES?.Invoke(mode);
+		}
+
+		// the main character was killed: "killer?items_flag" (mFreeReliveLevel is set)
+		public static void Call_KILLED(string killer)
+		{
+			KILLED?.Invoke(killer);
 		}
 
 		// the VIP time: "level" (int), its end in seconds from entering the game
