@@ -285,7 +285,7 @@ namespace GameServer
 			{
 				ArriveOnMap();
 				lock (mHost.mWorld)
-					Send(MailList());
+					Send(MailList(), MyGuild());
 			}
 		}
 

@@ -46,6 +46,7 @@ namespace Player
 			HudPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
+			GuildPrefabs();
 			ShopsPrefabs();
 			// the actors of the map: the main character (DisplayMap.entermap) and the others (GameMsgReceive)
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
@@ -323,6 +324,7 @@ namespace Player
 			if (character != null)
 				character.mDelTips.SetActive(false);
 			ChatLinks(c);
+			GuildLinks(c);
 			SelectServer select = c as SelectServer;
 			if (select != null)		// the page arrows sit in one frame (GetServerData hides it while the list loads)
 			{

@@ -162,6 +162,18 @@ namespace InterMsg
 				case (int)MessageType.SM_TASK:
 					netTask(mMsg);
 					break;
+				case (int)MessageType.SM_GUILD_LIST:
+					netGuildList(mMsg);
+					break;
+				case (int)MessageType.SM_GUILD_INFO:
+					netGuildInfo(mMsg);
+					break;
+				case (int)MessageType.SM_MY_GUILD:
+					netMyGuild(mMsg);
+					break;
+				case (int)MessageType.SM_GUILD_MEMBERS:
+					netGuildMembers(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;

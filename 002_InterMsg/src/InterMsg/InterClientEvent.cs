@@ -19,6 +19,10 @@ namespace InterMsg
 		public static event Action<int> DELETE_CHARACTER;
 		public static event Action<int> ENTER_GAME;
 		public static event Action<string> SESSION_CLOSED;
+		public static event Action RETURN_GUILD_LIST;
+		public static event Action GET_GUILD_DATA;
+		public static event Action GET_MY_GUILD_DATA;
+		public static event Action GET_GUILDMEMBER_LIST;
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
@@ -333,6 +337,30 @@ namespace InterMsg
 		public static void Call_VIP_ONLINE(Dictionary<object, object> msg)
 		{
 			VIP_ONLINE?.Invoke(msg);
+		}
+
+		// the guilds are in InterClient.mGuildList
+		public static void Call_RETURN_GUILD_LIST()
+		{
+			RETURN_GUILD_LIST?.Invoke();
+		}
+
+		// a guild's details are in mGuildList
+		public static void Call_GET_GUILD_DATA()
+		{
+			GET_GUILD_DATA?.Invoke();
+		}
+
+		// the main character's guild, title and contribution changed
+		public static void Call_GET_MY_GUILD_DATA()
+		{
+			GET_MY_GUILD_DATA?.Invoke();
+		}
+
+		// the guild's members (or applicants) are in its mRealMembers
+		public static void Call_GET_GUILDMEMBER_LIST()
+		{
+			GET_GUILDMEMBER_LIST?.Invoke();
 		}
 
 		public static void debug(string msg)

@@ -48,6 +48,17 @@ namespace InterMsg
 		CM_GROUP_SET_LEADER = 14432,    // string player
 		CM_FAST_TEAM = 16371,           // string player: invites him (a team is made first if there is none)
 		CM_PING = 15120,                // Ping
+		// the guild (InterClient.cs; answered with SM_GUILD_* and SM_MY_GUILD, a refusal with SM_SYSTEM_MSG's tip)
+		CM_LIST_GUILD = 14080,          // ListGuild: int page
+		CM_GET_GUILD_INFO = 14096,      // GetGuildInfo: string guild, int flags
+		CM_CREATE_GUILD = 14112,        // CreateGuild: string guild, int flags
+		CM_JOIN_GUILD = 14128,          // JoinGuild: string guild, int flags
+		CM_SET_GUILD_INFO = 14144,      // SetGuildInfo: string guild, string desp, string notice
+		CM_LIST_GUILD_MEMBER = 14160,   // ListGuildMember: string guild, int list (101 the members, 100 the applicants)
+		CM_CHANGE_GUILD_MEMBER_TITLE = 14208,   // ChangeGuildMemberTitle: string guild, string member, int dir (1 up, 0 down / out, 1000 / 200 hand over)
+		CM_LEAVE_GUILD = 14256,         // LeaveGuild
+		CM_DONATE = 16259,              // Donate: int type (StorageType: gold, 元宝, 元宝)
+		CM_CHANGE_GUILD_SET = 16387,    // ChangeGuildSet: string guild, uint auto-approve
 		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
 		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
 		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
@@ -142,6 +153,10 @@ namespace InterMsg
 		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)
 		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
 		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
+		SM_GUILD_LIST = 14081,          // ListGuild + 1: int page, int count, count x InterClient.GuildRow
+		SM_GUILD_INFO = 14097,          // GetGuildInfo + 1: InterClient.GuildRow, int my donation, int next level's funds, string notice, int king
+		SM_MY_GUILD = 14113,            // CreateGuild + 1 (and after entering, joining, leaving, donating): string guild, int title, int auto-approve, int funds, int my donation
+		SM_GUILD_MEMBERS = 14161,       // ListGuildMember + 1: string guild, int list, int count, count x (string name, int level, int donation, int title, int lasttime, int reborn)
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 		// friends, rankings (InterClient.Social)
 		SM_FRIEND_LIST = 14609,         // FriendFresh + 1 (also after FriendChange): int count, count x InterClient.FriendFields

@@ -75,6 +75,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ENTER_GAME += OnEnterGame;
         InterClientEvent.NOTIFY_DISCONNECT += OnDisconnect;
         InterClientEvent.SESSION_CLOSED += OnSessionClosed;
+        InterClientEvent.RETURN_GUILD_LIST += OnGuildList;
+        InterClientEvent.GET_GUILD_DATA += OnGuildData;
+        InterClientEvent.GET_MY_GUILD_DATA += OnMyGuildData;
+        InterClientEvent.GET_GUILDMEMBER_LIST += OnGuildMemberList;
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
@@ -124,6 +128,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ENTER_GAME -= OnEnterGame;
         InterClientEvent.NOTIFY_DISCONNECT -= OnDisconnect;
         InterClientEvent.SESSION_CLOSED -= OnSessionClosed;
+        InterClientEvent.RETURN_GUILD_LIST -= OnGuildList;
+        InterClientEvent.GET_GUILD_DATA -= OnGuildData;
+        InterClientEvent.GET_MY_GUILD_DATA -= OnMyGuildData;
+        InterClientEvent.GET_GUILDMEMBER_LIST -= OnGuildMemberList;
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
@@ -209,6 +217,15 @@ public class GameMsgReceive : MonoBehaviour
 
     // the server ended the session: back to login with the reason as the tip
     void OnSessionClosed(string reason) { ToUI(StateCode.RETURN_NET_LOST, reason); }
+
+    // the guild: the panel's pages read mGuildList and the main character's guild fields
+    void OnGuildList() { ToUI(StateCode.RETURN_GUILD_LIST, null); }
+
+    void OnGuildData() { ToUI(StateCode.GET_GUILD_DATA, null); }
+
+    void OnMyGuildData() { ToUI(StateCode.GET_MY_GUILD_DATA, null); }
+
+    void OnGuildMemberList() { ToUI(StateCode.GET_GUILDMEMBER_LIST, null); }
 
     // the server's scripts: an npc's dialog, a script's answer to its panel, a talk to the player
     void OnNpcTalk(Dictionary<object, object> talk) { ToUI(StateCode.NPC_TALK, talk); }

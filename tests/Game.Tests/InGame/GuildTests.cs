@@ -1,0 +1,189 @@
+using System.Collections.Generic;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// The guild panel from the HUD's Guild button, against the world's guilds (龙腾天下: leader 逍遥子 of the
+	// account test2, member 小白; 傲视群雄: auto-approves).
+	[Collection("InterClientEvent")]
+	public class GuildTests : InGameTest
+	{
+		const string PANEL = "UI/Camera/Center/BGController/guildpanel(Clone)";
+		const string LIST = PANEL + "/MyPanel/4_guildlist(Clone)/GuildListGrid/";
+		const string MY = PANEL + "/MyPanel/1_myguild(Clone)/";
+		const string MEMBERS = PANEL + "/MyPanel/2_member(Clone)/";
+		const string CREATE = PANEL + "/MyPanel/5_creatguild(Clone)/";
+		const string LONG = "【1区】龙腾天下", AOSHI = "【1区】傲视群雄";
+
+		void OpenGuild(string user = "test")
+		{
+			EnterGame(user);
+			Type("click " + GAME_CON + "ShortcutBar/Items/Guild");
+			Until(() => Shown(PANEL), "the guild panel");
+		}
+
+		WorldGuild Guild(string name)
+		{
+			lock (mHost.mWorld)
+				return mHost.mWorld.FindGuild(name);
+		}
+
+		// the tip (Global.Alert) shown last
+		string Alert()
+		{
+			TaskTips[] tips = UI.mPopupParent.GetComponentsInChildren<TaskTips>();
+			return tips.Length == 0 ? null : tips[tips.Length - 1].label.text;
+		}
+
+		// a floating tip of the server (ChatMessage's tip labels) holding text
+		static bool ServerTip(string text)
+		{
+			foreach (UILabel label in GameObject.Find("UI/Camera/Chat").GetComponentsInChildren<UILabel>())
+				if (label.text != null && label.text.Contains(text))
+					return true;
+			return false;
+		}
+
+		[Fact]
+		public void WithoutAGuildThePanelListsTheGuildsByFundsAndSearchesThemByName()
+		{
+			OpenGuild();
+			Until(() => Shown(LIST + AOSHI), "the guild list");
+			Assert.Equal("1", Text(LIST + LONG + "/paiming"));
+			Assert.Equal("龙腾天下", Text(LIST + LONG + "/name"));
+			Assert.Equal("2", Text(LIST + LONG + "/level"));
+			Assert.Equal("2/40", Text(LIST + LONG + "/renshu"));
+			Assert.Equal("逍遥子", Text(LIST + LONG + "/master"));
+			Assert.Equal("25000", Text(LIST + LONG + "/fanrong"));
+			Assert.Equal("2", Text(LIST + AOSHI + "/paiming"));
+
+			// the list at its end asks for the next page, which has no more (it lists all again when it comes)
+			Until(() => mHost.Received(global::InterMsg.MessageType.CM_LIST_GUILD) == 2, "the next page");
+			System.Threading.Thread.Sleep(200);
+			Type("frames 2", "type " + PANEL + "/SearchLabel 傲视", "send " + PANEL + " Search", "frames 2");
+			Assert.True(Shown(LIST + AOSHI));
+			Assert.False(Shown(LIST + LONG));
+		}
+
+		// the form's own checks, then the server's (level and gold), then the guild made and the panel on it
+		[Fact]
+		public void CreatingChecksTheNameThenTheServerAsksLevelAndGoldAndThePanelTurnsToMyGuild()
+		{
+			OpenGuild();
+			Type("send " + PANEL + " CreatGuild_Click", "type " + CREATE + "NameInput 龙#队", "send " + CREATE.TrimEnd('/') + " Sure");
+			Until(() => Alert() == "含有'_、#、##、:、?'等非法字符,无法创建!", "the name's tip");
+			Type("type " + CREATE + "NameInput 一二三四五六七八", "send " + CREATE.TrimEnd('/') + " Sure");
+			Until(() => Alert() == "公会名限7字以内,请重新输入", "the length's tip");
+			Assert.Equal(0, mHost.Received(global::InterMsg.MessageType.CM_CREATE_GUILD));
+
+			Until(() => DisplayMap.mGround.initflag == 2, "the loading's end (tips show from then)");
+			lock (mHost.mWorld)
+				Me.gold = 100;
+			Type("type " + CREATE + "NameInput 龙之队", "send " + CREATE.TrimEnd('/') + " Sure");
+			Until(() => ServerTip("金币不足"), "the gold tip");
+			Assert.Null(Guild("【1区】龙之队"));
+
+			lock (mHost.mWorld)
+				Me.gold = 60000;
+			Type("send " + PANEL + " CreatGuild_Click", "type " + CREATE + "NameInput 龙之队", "type " + CREATE + "NoteInput 欢迎", "send " + CREATE.TrimEnd('/') + " Sure");
+			Until(() => Text(MY + "mGuildName") == "龙之队", "my guild");
+			Assert.Equal("会长", Text(MY + "mGuildJob"));
+			Assert.Equal("欢迎", Text(MY + "mGuildNoticeInput"));
+			Assert.Equal(10000, Me.gold);
+			Assert.Equal("战神无双", Guild("【1区】龙之队").Leader.name);
+		}
+
+		// a tap on a guild of the list applies; an auto-approving guild takes the player in at once
+		[Fact]
+		public void JoiningAnAutoApprovingGuildMakesAMemberAndShowsMyGuild()
+		{
+			OpenGuild();
+			Until(() => Shown(LIST + AOSHI), "the guild list");
+			Type("click " + LIST + AOSHI);
+			Until(() => Text(MY + "mGuildName") == "傲视群雄", "my guild");
+			Assert.Equal("会员", Text(MY + "mGuildJob"));
+			Assert.Equal("2/40", Text(MY + "mGuildNumb"));
+			Assert.Equal(World.GUILD_MEMBER, Guild(AOSHI).members.Find(m => m.name == "战神无双").title);
+		}
+
+		// a guild that does not auto-approve keeps the player waiting until its leader takes him in
+		[Fact]
+		public void TheLeaderTakesAnApplicantInFromTheRequestsPage()
+		{
+			OpenGuild();
+			Until(() => Shown(LIST + LONG), "the guild list");
+			Type("click " + LIST + LONG);
+			Until(() => Global.mInterClient.mMainCharacter.mGuildTitle == World.GUILD_APPLICANT, "the application");
+			Type("send " + PANEL + " MyGuild_Click");
+			Until(() => Alert() == "您还未加入任何公会", "the applicant's tip");
+			Restart();
+
+			OpenGuild("test2");		// 逍遥子, the leader
+			Type("send " + PANEL + " ReqList_Click");
+			string row = PANEL + "/MyPanel/3_reqlist(Clone)/ReqListGrid/战神无双";
+			Until(() => Shown(row), "the applicant");
+			Assert.Equal("35", Text(row + "/level"));
+			Type("click " + row + "/agree");
+			Until(() => Guild(LONG).members.Find(m => m.name == "战神无双").title == World.GUILD_MEMBER, "the member");
+			Until(() => !Shown(row), "the requests page without him");
+		}
+
+		// my guild: the leader's notice kept, a donation spends the gold and raises the funds and the level
+		[Fact]
+		public void TheLeaderEditsTheNoticeAndADonationRaisesTheFunds()
+		{
+			OpenGuild("test2");
+			Type("send " + PANEL + " MyGuild_Click");
+			Until(() => Text(MY + "mGuildProsperity") == "25000", "my guild");
+			Assert.Equal("每晚八点攻城", Text(MY + "mGuildNoticeInput"));
+			Assert.Equal("[ff0000]5000[-]", Text(MY + "NeedPro"));
+			Type("type " + MY + "mGuildNoticeInput 明晚集合", "send " + MY.TrimEnd('/') + " SaveNote");
+			Until(() => Guild(LONG).notice == "明晚集合", "the notice");
+
+			int gold = Me.gold;
+			lock (mHost.mWorld)
+				Guild(LONG).funds = 29950;
+			Type("send " + MY.TrimEnd('/') + " GiveGold");
+			Until(() => Text(MY + "mGuildProsperity") == "30050", "the funds");
+			Assert.Equal(gold - 10000, Me.gold);
+			Assert.Equal(3, Guild(LONG).level);
+			Assert.Equal("20100", Text(MY + "mGuildContribution"));
+		}
+
+		// the members page: titles; the leader raises a member to elder and lowers him out of the guild; a
+		// member may not
+		[Fact]
+		public void TheLeaderRaisesAndExpelsAMemberFromTheMembersPage()
+		{
+			OpenGuild("test2");
+			Type("send " + PANEL + " MemberList_Click");
+			Until(() => Member("小白") != null, "the members");
+			Assert.Equal("逍遥子", Text(MEMBERS + "MemberList/MemberListPref(Clone)/MEMBERNAME"));	// the leader first
+			Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 小白", "send " + MEMBERS.TrimEnd('/') + " tisheng");
+			Until(() => Guild(LONG).members.Find(m => m.name == "小白").title == World.GUILD_ELDER, "the elder");
+			Until(() => Member("小白") != null && Member("小白").Find("MEMBERZHIWEI").GetComponent<UILabel>().text == "长老", "the elder's row");
+			Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 小白", "send " + MEMBERS.TrimEnd('/') + " jiangdi");
+			Until(() => Guild(LONG).members.Find(m => m.name == "小白").title == World.GUILD_MEMBER, "the member again");
+			Until(() => Member("小白") != null, "the member's row");
+			Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 小白", "send " + MEMBERS.TrimEnd('/') + " tichu");
+			Until(() => Guild(LONG).members.Find(m => m.name == "小白") == null, "the member out");
+		}
+
+		// the members page's row of this member (the rows share one name)
+		Transform Member(string name)
+		{
+			GameObject list = GameObject.Find(MEMBERS + "MemberList");
+			if (list != null)
+				for (int i = 0; i < list.transform.childCount; i++)
+				{
+					Transform row = list.transform.GetChild(i);
+					Transform label = row.Find("MEMBERNAME");
+					if (label != null && label.GetComponent<UILabel>().text == name)
+						return row;
+				}
+			return null;
+		}
+	}
+}
