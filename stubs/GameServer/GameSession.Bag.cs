@@ -179,6 +179,26 @@ namespace GameServer
 			Send(ItemMsg(pos, 0));
 		}
 
+		// more places in the depot, for 元宝 (Equip: 200 a place)
+		[Request(MessageType.CM_ADD_DEPOT_SLOT)]
+		private void AddDepotSlot(ByteArray msg)
+		{
+			int n = msg.readInt();
+			int price = n * World.depotSlotPrice;
+			if (n < 1 || mChar.vcoin < price)
+			{
+				GameServerHost.Log("AddDepotSlot " + n + ": refused, 元宝 " + mChar.vcoin + " < " + price);
+				SystemMsg("元宝不足,无法扩充仓库!", 100);
+				return;
+			}
+			mChar.vcoin -= price;
+			mChar.depotSlotAdd += n;
+			InterPayload p = Msg(MessageType.SM_DEPOT_SLOT_ADD);
+			p.Int(mChar.depotSlotAdd);
+			GameServerHost.Log("AddDepotSlot " + n + ": " + World.DepotSize(mChar) + " places");
+			Send(MoneyUpdate(), p.Buffer);
+		}
+
 		// ---- the answers ----
 
 		// what is now at pos: the item, or the empty slot

@@ -10,6 +10,7 @@ namespace GameServer
 		public const int BAG_FIRST = 0;							// .. bagSize - 1
 		public const int DEPOT_FIRST = 1000, DEPOT_SIZE = 48;	// Equip.PutToDepot: 1000 .. 1048 + the bought slots
 		public const int TREASURE_FIRST = 2000, TREASURE_SIZE = 100;
+		public int depotSlotPrice = 200;						// 元宝 a depot place (Equip.Update: UpLvPrice)
 
 		// the first empty position of a store (bag, depot, treasure depot), -1 when full
 		public static int FreeSlot(WorldCharacter c, int first, int size)

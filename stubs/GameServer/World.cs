@@ -161,6 +161,7 @@ namespace GameServer
 			m.mY = c.y;
 			m.mDir = c.dir;
 			m.mVip = c.vip;
+			m.mDepotSlotAdd = c.depotSlotAdd;
 			m.mWeapon = WornResource(c, POS_WEAPON);
 			m.mCloth = WornResource(c, POS_CLOTH);
 			return m;

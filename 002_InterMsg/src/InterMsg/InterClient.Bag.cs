@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace InterMsg
 {
 	// InterClient: the main character's bag, worn equipment and depots emptied, and his HP/MP, as the server
-	// changes them (an item added or changed and the money: InterClient.Shop), raised as ITEM_ADD
+	// changes them (an item added or changed and the money: InterClient.Shop), raised as ITEM_ADD; the depot's places bought (ICON_SLOTADD)
 	public partial class InterClient
 	{
 		private void netItemRemove(ByteArray msg)
@@ -20,6 +20,12 @@ namespace InterMsg
 			d["position"] = position;
 			d["show_flags"] = show_flags;
 			return d;
+		}
+
+		private void netDepotSlotAdd(ByteArray msg)
+		{
+			mMainCharacter.mDepotSlotAdd = InterPayload.Reader(msg).Int(0);
+			InterClientEvent.Call_ICON_SLOTADD();
 		}
 
 		private void netHpMpUpdate(ByteArray msg)

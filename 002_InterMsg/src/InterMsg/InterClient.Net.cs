@@ -171,6 +171,9 @@ namespace InterMsg
 				case (int)MessageType.SM_HPMP_UPDATE:
 					netHpMpUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_DEPOT_SLOT_ADD:
+					netDepotSlotAdd(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_ADD:
 					netItemAdd(mMsg);
 					break;

@@ -7,6 +7,7 @@ namespace InterMsg
 	// raises them with Call_*. They are raised on the network and timer threads.
 	public static class InterClientEvent
 	{
+		public static event Action ICON_SLOTADD;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
 		public static event Action<Dictionary<object, object>> DIE;
@@ -333,6 +334,12 @@ namespace InterMsg
 		public static void Call_VIP_ONLINE(Dictionary<object, object> msg)
 		{
 			VIP_ONLINE?.Invoke(msg);
+		}
+
+		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them
+		public static void Call_ICON_SLOTADD()
+		{
+			ICON_SLOTADD?.Invoke();
 		}
 
 		public static void debug(string msg)

@@ -13,6 +13,7 @@ namespace Game.Tests.InGame
 	{
 		const string BAG = "UI/Camera/Center/BGController/equippanel(Clone)";
 		const string SLOTS = BAG + "/ItemPanel/";
+		const string DEPOT = "UI/Camera/Center/BGController/depotpanel(Clone)";
 		const string ROLE = "UI/Camera/Center/BGController/attributepanel(Clone)";
 		const string TIP = "UI/Camera/Center/ItemTipPanel";
 		const string TIP_BUTTONS = TIP + "/mButtonRoot/";
@@ -156,6 +157,35 @@ namespace Game.Tests.InGame
 			Type("click " + ROLE + "/Equip6");
 			Until(() => Shown(TIP), "the tip");
 			Assert.Contains("轻型盔甲", Text(TIP + "/mNameLabel"));
+		}
+
+		// a VIP (the card bought from the bag's depot tip) stores from the bag and opens the depot from it
+		[Fact]
+		public void TheDepotStoresTakesBackAndBuysPlaces()
+		{
+			mHost.mWorld.FindCharacter("战神无双").vcoin = 1000;
+			EnterGame();
+			OpenBag();
+			Type("send " + BAG + " VIP_openDepot", "send " + BAG + " BuyVip");
+			Until(() => UIMsgReceive.VIPTIME > 0, "the VIP time");
+			Use(0, "PutToDepotButton");
+			Until(() => Me.ItemAt(World.DEPOT_FIRST) != null && Slot(0) == null, "the potions in the depot");
+
+			Type("send " + BAG + " VIP_openDepot");
+			Until(() => Shown(DEPOT + "/ItemPanel/Item0"), "the depot");
+			mConsole.Frames(2);
+			Assert.Equal("12", Text(DEPOT + "/ItemPanel/Item0/TheLabel"));
+
+			Type("send " + DEPOT + " UpLvDepot", "frames 10", "send " + DEPOT + " SureButton_Click");
+			Until(() => Global.mInterClient.mMainCharacter.mDepotSlotAdd == 1, "the place bought");
+			Assert.Equal(440, Me.vcoin);
+			Assert.Equal(1, Me.depotSlotAdd);
+
+			Type("click " + DEPOT + "/ItemPanel/Item0");
+			Until(() => Shown(TIP_BUTTONS + "PutToEquipButton"), "the tip's PutToEquipButton");
+			Type("click " + TIP_BUTTONS + "PutToEquipButton");
+			Until(() => Me.ItemAt(0) != null && !Shown(DEPOT + "/ItemPanel/Item0"), "the potions back in the bag");
+			Assert.Equal(10001, Me.ItemAt(0).type);
 		}
 	}
 }

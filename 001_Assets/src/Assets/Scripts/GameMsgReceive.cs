@@ -112,6 +112,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED += OnKilled;
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD += OnSlotAdd;
     }
 
     void OnDestroy()
@@ -161,6 +162,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED -= OnKilled;
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
         if (sInstance == this)
             sInstance = null;
     }
@@ -269,6 +271,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // the depot's places bought: the depot panel grows
+    void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
 
     // a task of the list: the task tracker (InsertTask)
