@@ -1,6 +1,7 @@
 // Stand-in for the game server's answers to the HUD, lets the project's code run here: UpdateChinaLimit,
 // the client's first request once in the game, is answered with the character's money (the left top's
-// labels) and, for an account under the anti-addiction limit, the tip of its time played today.
+// labels), for an account under the anti-addiction limit the tip of its time played today, and the
+// functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0).
 using System.Collections.Generic;
 using InterMsg;
 
@@ -28,8 +29,36 @@ namespace GameServer
 				p.String(tip);
 				msgs.Add(p.Buffer);
 			}
+			msgs.AddRange(Functions());
 			GameServerHost.Log("UpdateChinaLimit \"" + id + "\" \"" + name + "\" " + type + ": " + (tip ?? "no limit"));
 			Send(msgs.ToArray());
+		}
+
+		// the functions open at the character's level, then the one that opens next (its level and what it does)
+		private List<ByteArray> Functions()
+		{
+			List<ByteArray> msgs = new List<ByteArray>();
+			WorldFunction next = null;
+			foreach (WorldFunction f in World.functions)
+			{
+				if (f.level <= mChar.level)
+					msgs.Add(FunctionInfo(2, f.icon, f.icon + "已开启", f.detail));
+				else if (next == null || f.level < next.level)
+					next = f;
+			}
+			if (next != null)
+				msgs.Add(FunctionInfo(0, next.icon, next.level + "级开启" + next.icon, next.detail));
+			return msgs;
+		}
+
+		private ByteArray FunctionInfo(int flag, string icon, string msg, string detail)
+		{
+			InterPayload p = Msg(MessageType.SM_NEWFUNCTION_INFO);
+			p.Int(flag);
+			p.String(icon);
+			p.String(msg);
+			p.String(detail);
+			return p.Buffer;
 		}
 	}
 }

@@ -70,6 +70,8 @@ namespace Player
 			LittleMap(rightTop.THButton, map, "Activity_TeHui");
 			LittleMap(rightTop.FLButton, map, "Activity_FuLi");
 			LittleMap(map.PickUpButton, map, "PickUpMapPanel");
+			// the next function's preview, shown when the server names it
+			uimr.rightAnchor.transform.Find("FunPreNotice").GetComponent<FunPreNotice>().whole.SetActive(false);
 
 			// the anti-addiction window (FCM_OPEN shows it with its tip), hidden until then
 			uimr.FCM.transform.parent = uimr.CenterAnchor.transform;

@@ -132,6 +132,7 @@ namespace Player
 			GameObject littleMap = Child(uiCamera, "LittleMap", false);
 			Add<LittleMap>(littleMap);
 			RightTopIcon rightTop = Add<RightTopIcon>(Child(littleMap, "RightTopIcon"));
+			Add<FunPreNotice>(Child(right.gameObject, "FunPreNotice"));	// (there from the start: the server names the next function as the game is entered)
 			ChatButtons(Add<ChatMessage>(Child(uiCamera, "Chat", false)));
 			GameObject dieExp = Child(uiCamera, "DieExp", false);
 

@@ -1,8 +1,22 @@
+using System.Collections.Generic;
+
 namespace InterMsg
 {
-	// InterClient: what the HUD is told once in the game: the anti-addiction tip (UpdateChinaLimit's answer)
+	// InterClient: what the HUD is told once in the game (UpdateChinaLimit's answer): the anti-addiction tip,
+	// the functions open and the next to open (the dictionary UIMsgReceive.processNewFunction reads)
 	public partial class InterClient
 	{
+		private void netNewFunctionInfo(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			Dictionary<string, object> d = new Dictionary<string, object>();
+			d["flag"] = p.Int(0);
+			d["Icon"] = p.String(null);
+			d["msg"] = p.String(null);
+			d["msgDetail"] = p.String(null);
+			InterClientEvent.Call_NEWFUNCTION_INFO(d);
+		}
+
 		private void netChinaLimit(ByteArray msg)
 		{
 			InterPayload p = InterPayload.Reader(msg);

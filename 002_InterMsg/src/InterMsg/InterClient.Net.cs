@@ -180,6 +180,9 @@ namespace InterMsg
 				case (int)MessageType.SM_CHINA_LIMIT:
 					netChinaLimit(mMsg);
 					break;
+				case (int)MessageType.SM_NEWFUNCTION_INFO:
+					netNewFunctionInfo(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;

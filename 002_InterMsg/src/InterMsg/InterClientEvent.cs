@@ -37,6 +37,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
+		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -214,6 +215,11 @@ namespace InterMsg
 		public static void Call_CHINA_LIMIT(string tip)
 		{
 			CHINA_LIMIT?.Invoke(tip);
+		}
+
+		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)
+		{
+			NEWFUNCTION_INFO?.Invoke(info);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)

@@ -125,5 +125,6 @@ namespace InterMsg
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 		// the HUD
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
+		SM_NEWFUNCTION_INFO = 15154,    // UpdateChinaLimit + 2: int flag (2 open, 0 the next to open), string function, string msg, string detail
 	}
 }

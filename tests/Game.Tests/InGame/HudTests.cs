@@ -59,6 +59,28 @@ namespace Game.Tests.InGame
 			Assert.Equal("您是防沉迷用户，今日已累计在线75分钟，累计在线满3小时后游戏收益减半", Text("UI/Camera/Center/FCM/mChinaLimitTipsLab"));
 		}
 
+		// new functions: at level 35 the functions up to 元神系统 (33) are open on the shortcut bar, 坐骑系统 (40)
+		// and later ones stay locked, and the preview names the next with its level
+		[Fact]
+		public void TheFunctionsOfTheLevelAreOpenAndTheNextIsPreviewed()
+		{
+			const string NOTICE = "UI/Camera/Right/FunPreNotice/whole";
+			EnterGame();
+			Until(() => Shown(NOTICE), "the next function's preview");
+			Assert.Equal("40级开启坐骑系统", Text("UI/Camera/Right/FunPreNotice/tipTop"));
+			foreach (string open in new[] { "Skill", "Furnace", "Guild", "Ranking", "Spirit" })
+			{
+				Assert.True(Shown(BAR + open + "/ItemIcon"), open);
+				Assert.False(Shown(BAR + open + "/ItemIconForeground"), open);
+			}
+			foreach (string locked in new[] { "Mount", "Wing", "Medal" })
+			{
+				Assert.False(Shown(BAR + locked + "/ItemIcon"), locked);
+				Assert.True(Shown(BAR + locked + "/ItemIconForeground"), locked);
+				Assert.False(GameObject.Find(BAR + locked).GetComponent<Collider>().enabled, locked);
+			}
+		}
+
 		static string Sprite(string path)
 		{
 			UISprite[] sprites = GameObject.Find(path).GetComponents<UISprite>();

@@ -85,6 +85,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT += OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
@@ -118,6 +119,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
@@ -222,6 +224,7 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
+    void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
