@@ -42,8 +42,8 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
-			AssetBundle.PrefabScripts["rankingpanel"] = new[] { typeof(Ranking) };
 			HudPrefabs();
+			SocialPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
 			ShopsPrefabs();
@@ -195,6 +195,7 @@ namespace Player
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop, uimr);
 			ChatScene(uimr._ChatMessage, rightTop);
+			SocialScene();
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })

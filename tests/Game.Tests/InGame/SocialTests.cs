@@ -15,6 +15,10 @@ namespace Game.Tests.InGame
 		const string PANELS = "UI/Camera/Center/BGController/";
 		const string FRIENDS = PANELS + "friendspanel(Clone)";
 		const string RANKING = PANELS + "rankingpanel(Clone)";
+		const string TEAM = PANELS + "teampanel(Clone)";
+		const string WINDOWS = "UI/Camera/Center/Windows/";
+		const string CHAT = "UI/Camera/Chat/";
+		const string CHAT_PANEL = CHAT + "chattingpanel(Clone)";
 
 		List<string> Rows(string path)
 		{
@@ -32,6 +36,19 @@ namespace Game.Tests.InGame
 			GameObject go = PlayerConsole.FindPath(path);
 			UILabel[] labels = go == null ? new UILabel[0] : go.GetComponents<UILabel>();
 			return labels.Length == 0 ? null : labels[0].text;
+		}
+
+		static string Sprite(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			UISprite[] sprites = go == null ? new UISprite[0] : go.GetComponents<UISprite>();
+			return sprites.Length == 0 ? null : sprites[0].spriteName;
+		}
+
+		WorldCharacter Character(string name)
+		{
+			lock (mHost.mWorld)
+				return mHost.mWorld.FindCharacter(name);
 		}
 
 		WorldFriend Friend(string name)
@@ -100,6 +117,84 @@ namespace Game.Tests.InGame
 			Type("send " + RANKING + " AddFriend");
 			Until(() => Friend("小白") != null && Friend("小白").title == World.FRIEND, "the new friend");
 			Assert.False(Shown(RANKING + "/OperatePanel"));
+		}
+
+		// the other player says a line in the world; its name in the own chat window opens the name menu
+		void OtherSays(OtherPlayer other, string text)
+		{
+			other.Type("click " + CHAT + "ChattingButton");
+			other.Shows(CHAT_PANEL, "(?m)^chattingpanel");
+			other.Type("send " + CHAT_PANEL + " SelectWorldButton_Click");
+			other.Type("type " + CHAT_PANEL + "/input " + text);
+			other.Type("send " + CHAT_PANEL + " SendMesButton_Click");
+			Type("click " + CHAT + "ChattingButton");
+			Until(() => Shown(CHAT_PANEL + "/uiMessagePanel/changePref(Clone)"), "his line");
+		}
+
+		void NameMenu(string name)
+		{
+			Type("click " + CHAT_PANEL + "/uiMessagePanel/changePref(Clone) event:local_name_" + name);
+			Until(() => Shown(CHAT_PANEL + "/buttonPanel(Clone)"), "the name menu");
+		}
+
+		[Fact]
+		public void ATeamOfTwoInvitedFromTheNameMenuChangesLeaderKicksAndEnds()
+		{
+			EnterGame();
+			using (OtherPlayer other = new OtherPlayer(mHost, "test2"))
+			{
+				other.EnterGame(mHost, "逍遥子");
+				OtherSays(other, "组队吗");
+
+				// while his team panel's setting refuses teams, an invitation is refused with the tip
+				other.Type("click " + BAR + "Team");
+				other.Shows(TEAM, "(?m)^teampanel");
+				other.Type("click " + TEAM + "/checkbox");
+				other.Type("send " + TEAM + " Enable_Team");
+				other.Show(TEAM);		// (his lines so far are done)
+				NameMenu("逍遥子");
+				Type("click " + CHAT_PANEL + "/buttonPanel(Clone)/yqzd");
+				Until(() => other.Output.Contains("已拒绝加入战神无双 的队伍"), "his refusal");
+				Assert.DoesNotMatch("(?m)^ +mTeamInviteIncon", other.Show(GAME_CON + "GamePanel"));
+
+				other.Type("click " + TEAM + "/checkbox");
+				other.Type("send " + TEAM + " Enable_Team");
+				other.Show(TEAM);		// (his lines so far are done)
+				NameMenu("逍遥子");
+				Type("click " + CHAT_PANEL + "/buttonPanel(Clone)/yqzd");
+
+				// he sees the invitation's icon, opens it and agrees
+				other.Shows(GAME_CON + "GamePanel", "(?m)^ +mTeamInviteIncon");
+				other.Type("send " + GAME_CON + "GamePanel OnTeamInviteClick");
+				other.Shows(WINDOWS + "teaminvitepanel(Clone)/NAME", "战神无双[\\s\\S]*邀请你加入队伍");
+				other.Type("send " + WINDOWS + "teaminvitepanel(Clone) AgreeJoinGroup");
+
+				// the team panel lists both, the leader (the inviter) marked, with level and state
+				Type("click " + BAR + "Team");
+				Until(() => Rows(TEAM + "/TeamItem").Count == 2 && Text(TEAM + "/TeamItem/逍遥子/STATE") == "在线", "the team of two");
+				Assert.Equal("huangying", Sprite(TEAM + "/TeamItem/战神无双/ICON"));
+				Assert.Equal("baiying", Sprite(TEAM + "/TeamItem/逍遥子/ICON"));
+				Assert.Equal("40", Text(TEAM + "/TeamItem/逍遥子/LEVEL"));
+				Assert.Equal("道士", Text(TEAM + "/TeamItem/逍遥子/JOB"));
+
+				// he leads now
+				Type("send " + TEAM + "/TeamItem/逍遥子 Mem_Click", "send " + TEAM + " Transfer_Captain");
+				Until(() => Sprite(TEAM + "/TeamItem/逍遥子/ICON") == "huangying", "the new leader");
+				lock (mHost.mWorld)
+					Assert.Equal("逍遥子", mHost.mWorld.TeamOf(Me).leader.name);
+
+				// he kicks me out: my panel empties, his lists himself
+				other.Type("click " + BAR + "Team");
+				other.Shows(TEAM + "/TeamItem", "(?m)^ +战神无双");
+				other.Type("send " + TEAM + "/TeamItem/战神无双 Mem_Click");
+				other.Type("send " + TEAM + " Kick_Out");
+				Until(() => Rows(TEAM + "/TeamItem").Count == 0 && Global.mInterClient.mMainCharacter.mGroupID == 0, "out of the team");
+				other.Shows(TEAM + "/TeamItem", "^(?![\\s\\S]*战神无双)[\\s\\S]*逍遥子");
+
+				// the last one leaving ends the team
+				other.Type("send " + TEAM + " Leave_Team");
+				Until(() => { lock (mHost.mWorld) return mHost.mWorld.TeamOf(Character("逍遥子")) == null; }, "the team's end");
+			}
 		}
 	}
 }
