@@ -150,6 +150,123 @@ namespace GameServer
 			new ScriptCall { Session = this, Name = "UpgradeSystem" }.Icon(GameScripts.FORGE_STRIP_RESULT, done ? "10?" : "11?");
 		}
 
+		// DoGemStoneInlay(the bag positions of the gems for the four holes, or int.MaxValue; the item's position):
+		// each gem leaves the bag into its hole (the gem it replaces goes back to the bag)
+		[Request(MessageType.CM_GEM_INLAY)]
+		private void DoGemStoneInlay(ByteArray msg)
+		{
+			int[] gemPos = { msg.readInt(), msg.readInt(), msg.readInt(), msg.readInt() };
+			int pos = msg.readInt();
+			WorldItem item = pos < 50 ? mChar.items.Find(i => i.pos == pos) : null;
+			InterItemDef d = item == null ? null : World.FindItemDef(item.type, null);
+			string refused = d == null ? "no item at " + pos : null;
+			WorldItem[] gems = new WorldItem[4];
+			for (int h = 0; h < 4 && refused == null; h++)
+			{
+				if (gemPos[h] == int.MaxValue)
+					continue;
+				gems[h] = gemPos[h] >= 0 && gemPos[h] < 50 ? mChar.items.Find(i => i.pos == gemPos[h]) : null;
+				InterItemDef gem = gems[h] == null ? null : World.FindItemDef(gems[h].type, null);
+				if (gem == null || !World.GemFits(d, h, gem) || gems[h].count < Array.FindAll(gems, g => g == gems[h]).Length)
+					refused = "hole " + h + " does not take the gem at " + gemPos[h];
+			}
+			if (refused != null)
+			{
+				GameServerHost.Log("DoGemStoneInlay: refused, " + refused);
+				SystemMsg("宝石与宝石孔不符!");
+				return;
+			}
+			List<ByteArray> msgs = new List<ByteArray>();
+			for (int h = 0; h < 4; h++)
+			{
+				if (gems[h] == null)
+					continue;
+				int old = item.gems[h];
+				item.gems[h] = gems[h].type;
+				gems[h].count--;
+				if (gems[h].count <= 0)
+					mChar.items.Remove(gems[h]);
+				msgs.Add(ItemAdd(gems[h], 0));
+				if (old != 0)
+					foreach (KeyValuePair<WorldItem, int> back in World.BagAdd(mChar, old, 1))
+						msgs.Add(ItemAdd(back.Key, back.Value));
+				GameServerHost.Log("DoGemStoneInlay " + pos + " hole " + h + ": " + item.gems[h]);
+			}
+			msgs.Insert(0, ItemAdd(item, 0));
+			Send(msgs.ToArray());
+			new ScriptCall { Session = this, Name = "UpgradeSystem" }.Icon(GameScripts.FORGE_INLAY_RESULT, "10?");
+		}
+
+		// DoGemStoneFusion(the bag positions of the fused (a position once for each taken from it, or
+		// int.MaxValue), the type made, the lucky item's position, a lucky item to buy): the fusion number of
+		// one level's stone (feather, gem, war soul) make one of the next level at the source's rate (its
+		// mLuck) plus the lucky item's; failed, the fused are lost
+		[Request(MessageType.CM_GEM_FUSION)]
+		private void DoGemStoneFusion(ByteArray msg)
+		{
+			int[] from = { msg.readInt(), msg.readInt(), msg.readInt(), msg.readInt() };
+			int made = msg.readInt();
+			int luckPos = msg.readInt();
+			int buy = msg.readInt();
+			InterItemDef source = World.FindItemDef(made - 1, null);
+			WorldItem luck = luckPos >= 0 && luckPos < 50 ? mChar.items.Find(i => i.pos == luckPos) : null;
+			InterItemDef luckDef = World.FindItemDef(luck != null ? luck.type : buy, null);
+			Dictionary<WorldItem, int> taken = new Dictionary<WorldItem, int>();
+			string refused = source == null || World.FindItemDef(made, null) == null || World.FusionNum(made) == 0 ? "nothing fuses into " + made : null;
+			foreach (int p in from)
+			{
+				if (p == int.MaxValue || refused != null)
+					continue;
+				WorldItem it = p >= 0 && p < 50 ? mChar.items.Find(i => i.pos == p) : null;
+				int n;
+				taken.TryGetValue(it ?? new WorldItem(), out n);
+				if (it == null || it.type != made - 1 || it.count <= n)
+					refused = "no " + (made - 1) + " at " + p;
+				else
+					taken[it] = n + 1;
+			}
+			int count = 0;
+			foreach (int n in taken.Values)
+				count += n;
+			if (refused == null && count != World.FusionNum(made))
+				refused = count + " fused, " + World.FusionNum(made) + " needed";
+			else if (refused == null && luck == null && buy != 0 && (luckDef == null || mChar.vcoin < luckDef.mPrice))
+				refused = "元宝不足,无法购买幸运符!";
+			else if (refused == null && !World.BagFits(mChar, made, 1))
+				refused = "背包已满!";
+			if (refused != null)
+			{
+				GameServerHost.Log("DoGemStoneFusion " + made + ": refused, " + refused);
+				SystemMsg("合成失败: 材料不足!");
+				return;
+			}
+			List<ByteArray> msgs = new List<ByteArray>();
+			int rate = source.mLuck;
+			if (luck != null || buy != 0)
+			{
+				rate += luckDef.mLuck;
+				if (luck == null)
+					mChar.vcoin -= luckDef.mPrice;
+				else
+					taken[luck] = (taken.ContainsKey(luck) ? taken[luck] : 0) + 1;
+			}
+			foreach (KeyValuePair<WorldItem, int> t in taken)
+			{
+				t.Key.count -= t.Value;
+				if (t.Key.count <= 0)
+					mChar.items.Remove(t.Key);
+				msgs.Add(ItemAdd(t.Key, 0));
+			}
+			bool done = sForgeRandom.Next(100) < rate;
+			if (done)
+				foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, made, 1))
+					msgs.Add(ItemAdd(added.Key, added.Value));
+			GameServerHost.Log("DoGemStoneFusion " + made + " at " + rate + "%: " + (done ? "made" : "failed"));
+			msgs.Add(MoneyUpdate());
+			Send(msgs.ToArray());
+			new ScriptCall { Session = this, Name = "FusionSystem" }.Icon(GameScripts.FUSION_RESULT, done ? "1?" : "0?");
+		}
+
 		// the panel's stats of an item at a level: power, hp, attack, attack max, ac, ac max, mac, mac max
 		private string StrengthenData(InterItemDef d, int level)
 		{

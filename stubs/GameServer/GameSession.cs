@@ -97,6 +97,7 @@ namespace GameServer
 					GameServerHost.Log("connection: " + ex.Message);
 			}
 			Close();
+			LeaveMap();
 			mHost.Remove(this);
 		}
 
@@ -249,6 +250,7 @@ namespace GameServer
 				{
 					result = InterResult.SUCCESS;
 					mChar = c;
+					mEnteredAt = DateTime.UtcNow;
 					InterPayload p = Msg(MessageType.SM_MAIN_CHARACTER);
 					p.MainCharacter(w.ToMainCharacter(c));
 					msgs.Add(p.Buffer);
@@ -259,11 +261,7 @@ namespace GameServer
 					p.List(c.items.ConvertAll(w.ToItem), p.Item);
 					msgs.Add(p.Buffer);
 					foreach (WorldTask t in c.tasks)
-					{
-						p = Msg(MessageType.SM_TASK);
-						p.Task(w.ToTask(t));
-						msgs.Add(p.Buffer);
-					}
+						msgs.Add(TaskMsg(w.ToTask(t)));
 					p = Msg(MessageType.SM_SKILL_LIST);
 					p.Count(c.skills.Count);
 					foreach (WorldSkill s in c.skills)
@@ -285,11 +283,9 @@ namespace GameServer
 			Send(msgs.ToArray());
 			if (result == InterResult.SUCCESS)
 			{
+				ArriveOnMap();
 				lock (mHost.mWorld)
-				{
-					Send(MapMeets().ToArray());
 					Send(MailList());
-				}
 			}
 		}
 

@@ -14,6 +14,8 @@ namespace Player
 			AssetBundle.PrefabScripts["zbqhpanel"] = new[] { typeof(QiangHua) };
 			AssetBundle.PrefabScripts["zbxlpanel"] = new[] { typeof(XiLian) };
 			AssetBundle.PrefabScripts["zbblpanel"] = new[] { typeof(BoLi) };
+			AssetBundle.PrefabScripts["bsxqpanel"] = new[] { typeof(XiangQian) };
+			AssetBundle.PrefabScripts["djhcpanel"] = new[] { typeof(HeCheng) };
 		}
 
 		static void ForgeLinks(Component c)
@@ -59,6 +61,40 @@ namespace Player
 				boli.HelpPanel.SetActive(false);
 				boli.AutoBuyTip.SetActive(false);
 				boli.TeXiao.SetActive(false);
+			}
+			HeCheng hecheng = c as HeCheng;
+			if (hecheng != null)
+			{
+				// the 4 fused and the result's positions, the lucky item and the one to buy (7 sent); the five
+				// item pictures and each sent place's effects, the three sounds; hidden until shown: the lucky items, help, effects
+				Ints(hecheng.SendPostion, 7, int.MaxValue);
+				Fill(hecheng, hecheng.ItemTex, "ItemTex", 5);
+				Fill(hecheng, hecheng.TeXiao_Bao, "TeXiao_Bao", 7);
+				Fill(hecheng, hecheng.TeXiao_He, "TeXiao_He", 7);
+				Fill(hecheng, hecheng.Sound, "Sound", 3);		// fusing, fused, failed
+				hecheng.AllLucks.SetActive(false);
+				hecheng.HelpPanel.SetActive(false);
+				hecheng.TeXiao.SetActive(false);
+				hecheng.AutoBuyTip.SetActive(false);
+			}
+			XiangQian xiangqian = c as XiangQian;
+			if (xiangqian != null)
+			{
+				// the four gem holes and the gem picker work for this panel; the gem level's status windows;
+				// hidden until shown: the picker (and its gem template), help, the confirm's collider
+				Fill(xiangqian, xiangqian.Gems, "Gems", 4);
+				foreach (BSXQHole hole in xiangqian.Gems)
+					hole.XiangQianPanel = xiangqian;
+				Fill(xiangqian, xiangqian.levelStatusWindow, "levelStatusWindow", 10);
+				if (xiangqian.gemsPopup.XiangQianPanel != null)		// (the rule gave the picker a panel of its own)
+					Object.DestroyImmediate(xiangqian.gemsPopup.XiangQianPanel.gameObject);
+				xiangqian.gemsPopup.XiangQianPanel = xiangqian;
+				xiangqian.gemsPopup.origin.GemsPanel = xiangqian.gemsPopup;
+				xiangqian.gemsPopup.origin.transform.parent = xiangqian.gemsPopup.gemParent.transform;
+				xiangqian.gemsPopup.origin.gameObject.SetActive(false);
+				xiangqian.gemsPopup.gameObject.SetActive(false);
+				xiangqian.HelpPanel.SetActive(false);
+				xiangqian.ConfirmWindowCollider.SetActive(false);
 			}
 		}
 

@@ -192,17 +192,65 @@ namespace InterMsg
 				case (int)MessageType.SM_SKILL_DESP:
 					netSkillDesp(mMsg);
 					break;
+				case (int)MessageType.SM_VIP_STAMP:
+					InterClientEvent.Call_VIP_RECEIVE_STAMP(netVip(mMsg, "level"));
+					break;
+				case (int)MessageType.SM_VIP_DRAW:
+					InterClientEvent.Call_VIP_RECEIVE_DRAW(netVip(mMsg, "draw"));
+					break;
+				case (int)MessageType.SM_VIP_ONLINE:
+					InterClientEvent.Call_VIP_ONLINE(netVip(mMsg, "level"));
+					break;
 				case (int)MessageType.SM_MAP_MEET:
 					netMapMeet(mMsg);
 					break;
 				case (int)MessageType.SM_MAP_BYE:
 					netMapBye(mMsg);
 					break;
+				case (int)MessageType.SM_WALK:
+					netMove(mMsg, false);
+					break;
+				case (int)MessageType.SM_RUN:
+					netMove(mMsg, true);
+					break;
+				case (int)MessageType.SM_TURN:
+					netTurn(mMsg);
+					break;
+				case (int)MessageType.SM_MAP_CHANGE:
+					netMapChange(mMsg);
+					break;
+				case (int)MessageType.SM_RELIVE:
+					netRelive(mMsg);
+					break;
+				case (int)MessageType.SM_ATTACK_MODE:
+					netAttackMode(mMsg);
+					break;
+				case (int)MessageType.SM_KILLED:
+					netKilled(mMsg);
+					break;
 				case (int)MessageType.SM_USE_SKILL:
 					netUseSkill(mMsg);
 					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
+					break;
+				case (int)MessageType.SM_FRIEND_LIST:
+					netFriendList(mMsg);
+					break;
+				case (int)MessageType.SM_CHART_INFO:
+					netChartInfo(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_INFO:
+					netGroupInfo(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_STATE:
+					netGroupState(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_JOIN:
+					netGroupJoin(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_INVITE:
+					netGroupInvite(mMsg);
 					break;
 				case (int)MessageType.SM_NORMAL_CHAT:
 				case (int)MessageType.SM_PRIVATE_CHAT:

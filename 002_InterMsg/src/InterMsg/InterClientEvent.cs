@@ -22,6 +22,12 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action FRIENDSLIST;
+		public static event Action<List<Dictionary<object, object>>> RANKLIST;
+		public static event Action TEAMINFO;
+		public static event Action TEAMSTA;
+		public static event Action<string> TEAMREQ;
+		public static event Action<Dictionary<object, object>> TEAMINVITE;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
@@ -31,10 +37,20 @@ namespace InterMsg
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
+		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
+		public static event Action<Dictionary<object, object>> VIP_ONLINE;
 		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
 		public static event Action<Dictionary<object, object>> USE_SKILL;
+		public static event Action<Dictionary<object, object>> PLAYER_WALK;
+		public static event Action<Dictionary<object, object>> PLAYER_RUN;
+		public static event Action<Dictionary<object, object>> PLAYER_TURN;
+		public static event Action MAP_CHANGE;
+		public static event Action<Dictionary<object, object>> RELIVE_NOTIFY;
+		public static event Action<int> ATTACK_MODE_RES;
+		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
@@ -133,6 +149,43 @@ namespace InterMsg
 			PLAYERTALK?.Invoke(msg);
 		}
 
+		// the friends list is in mMainCharacter.mFriends
+		public static void Call_FRIENDSLIST()
+		{
+			FRIENDSLIST?.Invoke();
+		}
+
+		// a page of a chart: its rows ("DDType", "DDPage", "DDName", "DDJob", "DDRebornLevel", "DDParam");
+		// the own rank is in mChartMyRank
+		public static void Call_RANKLIST(List<Dictionary<object, object>> rows)
+		{
+			RANKLIST?.Invoke(rows);
+		}
+
+		// the team changed: mMainCharacter.mGroupID, mGroupLeader, mGroupMembers
+		public static void Call_TEAMINFO()
+		{
+			TEAMINFO?.Invoke();
+		}
+
+		// the members' states ("state", "levels" of mGroupMembers' entries)
+		public static void Call_TEAMSTA()
+		{
+			TEAMSTA?.Invoke();
+		}
+
+		// a player asks the leader to join: his name
+		public static void Call_TEAMREQ(string name)
+		{
+			TEAMREQ?.Invoke(name);
+		}
+
+		// an invitation: "leader_name", "group_id"
+		public static void Call_TEAMINVITE(Dictionary<object, object> invite)
+		{
+			TEAMINVITE?.Invoke(invite);
+		}
+
 		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
 		public static void Call_CHAT(int channel, Dictionary<object, object> msg)
 		{
@@ -206,6 +259,24 @@ namespace InterMsg
 			USE_SKILL?.Invoke(msg);
 		}
 
+		// an actor walks a step: "srcid" (uint), "dir", "newx", "newy"
+		public static void Call_PLAYER_WALK(Dictionary<object, object> msg)
+		{
+			PLAYER_WALK?.Invoke(msg);
+		}
+
+		// an actor runs: "srcid" (uint), "dir", "newx", "newy"
+		public static void Call_PLAYER_RUN(Dictionary<object, object> msg)
+		{
+			PLAYER_RUN?.Invoke(msg);
+		}
+
+		// an actor turns: "srcid" (uint), "dir"
+		public static void Call_PLAYER_TURN(Dictionary<object, object> msg)
+		{
+			PLAYER_TURN?.Invoke(msg);
+		}
+
 		// a task of the list came, changed or (empty mShortDesp) went
 		public static void Call_TASK(InterTask task)
 		{
@@ -226,6 +297,48 @@ namespace InterMsg
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
 			SKILL_DEGREE_UPDATE?.Invoke(msg);
+		}
+
+		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
+		public static void Call_MAP_CHANGE()
+		{
+			MAP_CHANGE?.Invoke();
+		}
+
+		// an actor stands again: "srcid" (uint), "hp", "x", "y"
+		public static void Call_RELIVE_NOTIFY(Dictionary<object, object> msg)
+		{
+			RELIVE_NOTIFY?.Invoke(msg);
+		}
+
+		// the attack mode the server keeps (mMainCharacter.mAttackMode)
+		public static void Call_ATTACK_MODE_RES(int mode)
+		{
+			ATTACK_MODE_RES?.Invoke(mode);
+		}
+
+		// the main character was killed: "killer?items_flag" (mFreeReliveLevel is set)
+		public static void Call_KILLED(string killer)
+		{
+			KILLED?.Invoke(killer);
+		}
+
+		// the VIP time: "level" (int), its end in seconds from entering the game
+		public static void Call_VIP_RECEIVE_STAMP(Dictionary<object, object> msg)
+		{
+			VIP_RECEIVE_STAMP?.Invoke(msg);
+		}
+
+		// the day's VIP reward: "draw" (int, 0 not drawn, 1 drawn)
+		public static void Call_VIP_RECEIVE_DRAW(Dictionary<object, object> msg)
+		{
+			VIP_RECEIVE_DRAW?.Invoke(msg);
+		}
+
+		// VIP bought: "level" (int), the new end in seconds from entering the game
+		public static void Call_VIP_ONLINE(Dictionary<object, object> msg)
+		{
+			VIP_ONLINE?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

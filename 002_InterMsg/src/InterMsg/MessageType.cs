@@ -16,11 +16,18 @@ namespace InterMsg
 		CM_DELETE_CHARACTER = 12336,    // 0x3030
 		CM_ENTER_GAME = 12352,          // 0x3040: string character name
 		CM_NORMAL_CHAT = 12544,         // 0x3100, before PrivateChat 0x3110
+		CM_WALK = 12800,                // 0x3200 Walk: int newy, int newx, uint time, int dir, int step
+		CM_RUN = 12816,                 // 0x3210 Run: int step, int dir, int newy, int newx, uint time
+		CM_TURN = 12832,                // 0x3220 Turn: int dir
+		CM_SLOW_WALK = 13509,           // SlowWalk: as Walk (the path finder's and the joystick's steps)
 		CM_PRIVATE_CHAT = 12560,        // 0x3110 PrivateChat: string target, string msg, int pos (the shown item's bag place)
 		CM_GUILD_CHAT = 12576,          // 0x3120 GuildChat: string msg, int pos (so the other chats)
 		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
 		CM_HORN_CHAT = 12624,           // 0x3150 HornChat
 		CM_WORLD_CHAT = 12640,          // 0x3160 WorldChat
+		CM_RELIVE = 12912,              // 0x3270 Relive: int type (100 in town, 101 where he fell), int cost
+		CM_CHANGE_ATTACK_MODE = 13056,  // 0x3300 ChangeAttackMode: int mode (AttackMode 100-105)
+		CM_FLY = 16273,                 // Fly: string map, int x, int y, int level, string npc, int type
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -29,6 +36,17 @@ namespace InterMsg
 		CM_SERVER_SCRIPT = 15200,       // ServerScript: string script
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
+		CM_FRIEND_CHANGE = 14592,       // 0x3900 FriendChange: string name, int title (100 friend, 50 enemy, 20 black list, -1 delete)
+		CM_FRIEND_FRESH = 14608,        // 0x3910 FriendFresh
+		CM_GET_CHART_INFO = 15184,      // GetChartInfo: int chart (Ranking.QYRANK ...), int page
+		// the team (InterClient.cs: CreateGroup ... GroupKickMember; FastTeam invites)
+		CM_CREATE_GROUP = 14336,        // int flags
+		CM_LEAVE_GROUP = 14352,
+		CM_JOIN_GROUP = 14368,          // int group id: asks the team's leader
+		CM_AGREE_JOIN_GROUP = 14384,    // string player (who asked)
+		CM_AGREE_INVITE_GROUP = 14416,  // string leader, int group id
+		CM_GROUP_SET_LEADER = 14432,    // string player
+		CM_FAST_TEAM = 16371,           // string player: invites him (a team is made first if there is none)
 		CM_PING = 15120,                // Ping
 		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
 		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
@@ -40,6 +58,9 @@ namespace InterMsg
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
 		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
+		CM_GET_VIP_INFO = 16262,        // GetVipinfo: int the character's vip level
+		CM_BUY_VIP = 16269,             // ReqToBuyVip: int type (0 the 元宝 card)
+		CM_VIP_DRAW = 16271,            // ReqToDraw: int x3 (0): the daily VIP reward
 		// the forge (神农坊)
 		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
 		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
@@ -100,14 +121,21 @@ namespace InterMsg
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
+		SM_MAP_CHANGE = 12360,          // after SM_MAP_ENTER in the game: int x, int y of the character on the new map
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
 		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
+		SM_WALK = 12801,                // Walk + 1: uint id, int dir, int x, int y: an actor walks a step
+		SM_RUN = 12817,                 // Run + 1: uint id, int dir, int x, int y: an actor runs
+		SM_TURN = 12833,                // Turn + 1: uint id, int dir
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
+		SM_KILLED = 12884,              // UseSkill + 4, to the killed player: string "killer?items_flag", int free relive level
+		SM_RELIVE = 12913,              // Relive + 1: uint id, int hp, int x, int y: the actor stands again
+		SM_ATTACK_MODE = 13057,         // ChangeAttackMode + 1: int mode kept
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
 		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
@@ -115,12 +143,24 @@ namespace InterMsg
 		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
 		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
+		// friends, rankings (InterClient.Social)
+		SM_FRIEND_LIST = 14609,         // FriendFresh + 1 (also after FriendChange): int count, count x InterClient.FriendFields
+		SM_GROUP_INFO = 14337,          // CreateGroup + 1 (after every change of the team, to its members): int group id (0 none),
+		                                // string leader, int count, count x InterClient.TeamMemberFields
+		SM_GROUP_STATE = 14338,         // CreateGroup + 2 (after SM_GROUP_INFO): int count, count x InterClient.TeamStateFields
+		SM_GROUP_JOIN = 14369,          // JoinGroup + 1, to the leader: string player who asks to join
+		SM_GROUP_INVITE = 16372,        // FastTeam + 1, to the invited: string leader, int group id
+		SM_CHART_INFO = 15185,          // GetChartInfo + 1: int chart, int page, int own rank (0: not ranked), int count, count x InterClient.ChartFields
 		// the main character's bag and money, changed in the game
 		SM_ITEM_ADD = 13361,            // NpcBuy + 1 (and after any change): InterPayload.Item, int show_flags (the count gained, 0 silent)
 		SM_MONEY_UPDATE = 13362,        // NpcBuy + 2 (and after any change): int gold, gold bound, vcoin, vcoin bound: the new amounts
 		// shops
 		SM_VCOIN_SHOP_LIST = 13201,     // VcoinShopList + 1: InterPayload.Shop of the 元宝 shop's npc
 		SM_NPC_SHOP = 13329,            // NpcShop + 1: InterPayload.Shop
+		// VIP: the end of the VIP time in seconds from entering the game (UIMsgReceive.VIPTIMELIMIT)
+		SM_VIP_STAMP = 16263,           // GetVipinfo + 1: int the end (VIP_RECEIVE_STAMP)
+		SM_VIP_DRAW = 16264,            // GetVipinfo + 2 (and ReqToDraw's answer): int 0 the day's reward not drawn, 1 drawn
+		SM_VIP_ONLINE = 16270,          // ReqToBuyVip + 1: int the new end (VIP_ONLINE)
 		// skills
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 		// the HUD

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.InGame
 {
 	// The forge (神农坊): HUD "Furnace" opens Smelter on its strengthening tab; the tabs' jobs against the
-	// server stand-in's forge rules (data/world.json "forge"). 战神无双 wears a +3 青铜剑 and carries three
+	// server stand-in's forge rules (data/world.json "forge"). 战神无双 wears a +3 青铜剑 and carries five
 	// +4 stones (bag position 10).
 	[Collection("InterClientEvent")]
 	public class ForgeTests : InGameTest
@@ -15,6 +15,8 @@ namespace Game.Tests.InGame
 		const string QIANGHUA = SMELTER + "/zbqhpanel(Clone)";
 		const string XILIAN = SMELTER + "/zbxlpanel(Clone)";
 		const string BOLI = SMELTER + "/zbblpanel(Clone)";
+		const string XIANGQIAN = SMELTER + "/bsxqpanel(Clone)";
+		const string HECHENG = SMELTER + "/djhcpanel(Clone)";
 		const string FURNACE = GAME_CON + "ShortcutBar/Items/Furnace";
 
 		void OpenForge()
@@ -61,8 +63,9 @@ namespace Game.Tests.InGame
 			Type("send " + QIANGHUA + " QiangHuaClick");
 			Until(() => Text(QIANGHUA + "/SelectedEquipUpgrade") == "+4", "the strengthened weapon");
 			Assert.Equal(4, Worn(World.POS_WEAPON).level);
-			Assert.Equal(2, Item(10).mZipNum);
-			Assert.Equal(8, Item(World.POS_WEAPON).mStrongDcMax);
+			Assert.Equal(4, Item(10).mZipNum);
+			InterItem weapon = Item(World.POS_WEAPON);
+			Assert.Contains("[ffffff]4[-]-[ffffff]8[-]", Global.mInterClient.ItemTip(weapon, Global.mInterClient.mItemDesp2[weapon.mTypeID], null, null, true, false, true)["Strengthen"]);
 			Assert.Equal(0, Global.mInterClient.mMainCharacter.mGameMoneyBind);		// bound gold first
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
 			// no +5 stone: the panel takes the advanced +6 one
@@ -79,7 +82,7 @@ namespace Game.Tests.InGame
 			ChooseWeapon();
 			Type("send " + QIANGHUA + " QiangHuaClick");
 			Until(() => PlayerPrefs.GetString("QiangHua") == "战神无双", "the result");		// QHResult keeps who strengthened
-			Assert.Equal(2, Item(10).mZipNum);
+			Assert.Equal(4, Item(10).mZipNum);
 			Assert.Equal(3, Worn(World.POS_WEAPON).level);
 			Assert.Equal(3, Item(World.POS_WEAPON).mUpgradeCount);
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
@@ -152,6 +155,7 @@ namespace Game.Tests.InGame
 			Type("send " + BOLI + "/ZhuangBei/0_青铜剑 EquipClick");
 			Assert.Equal("+5高级强化石", Text(BOLI + "/GetStoneName"));
 			Assert.Equal("100", Text(BOLI + "/SuccessPercent"));
+			Assert.Equal("5000", Text(BOLI + "/NeedGold"));
 
 			Type("send " + BOLI + " BoLiClick");
 			Until(() => Item(13) != null && Item(13).mUpgradeCount == 0, "the stripped sword");
@@ -159,6 +163,52 @@ namespace Game.Tests.InGame
 			Assert.Contains(Me.items, i => i.type == 13005 && i.count == 1);
 			Assert.Equal(52300 + 1200 - 5000, Me.gold + Me.goldBind);
 			Until(() => !Shown(BOLI + "/ZhuangBei/0_青铜剑"), "the list without the sword");
+		}
+
+		[Fact]
+		public void AGemChosenForAHoleIsInlaidAndShowsInTheTip()
+		{
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowBSXQPanel");
+			Until(() => Shown(XIANGQIAN + "/ZhuangBei/0_青铜剑"), "the gem inlay tab");
+			// the weapon (first) is chosen: its red hole is empty, the picker offers the bag's 物攻 gems
+			Assert.Equal("未镶嵌宝石", Text(XIANGQIAN + "/Gems0/GemName"));
+			Type("click " + XIANGQIAN + "/Gems0");
+			string gem = XIANGQIAN + "/gemsPopup/gemParent/origin(Clone)";
+			Assert.Equal("1级物攻", Text(gem + "/name"));
+			Assert.Equal("2", Text(gem + "/NumLabel"));
+			Type("send " + gem + " BeClick");
+			Assert.Equal("1级物攻宝石", Text(XIANGQIAN + "/Gems0/GemName"));
+
+			Type("send " + XIANGQIAN + " InlayButtonClick");
+			Until(() => Item(World.POS_WEAPON).mStone1 == 130300, "the inlaid weapon");
+			Assert.Equal(130300, Worn(World.POS_WEAPON).gems[0]);
+			Assert.Equal(1, Item(14).mZipNum);
+			InterItem weapon = Item(World.POS_WEAPON);
+			string tip = Global.mInterClient.ItemTip(weapon, Global.mInterClient.mItemDesp2[weapon.mTypeID], null, null, true, false, true)["Stone"];
+			Assert.Contains("1级物攻宝石", tip);
+			Assert.Contains("+5%", tip);
+		}
+
+		[Fact]
+		public void ThreeStonesFuseIntoOneOfTheNextLevel()
+		{
+			mHost.mWorld.FindItemDef(12004, null).mLuck = 100;
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowDJHCPanel");
+			// the five +4 stones offer one +5
+			Until(() => Shown(HECHENG + "/Items/0_12005"), "the synthesis tab");
+			Assert.Equal("1", Text(HECHENG + "/Items/0_12005/Num"));
+			Type("send " + HECHENG + "/Items/0_12005 ItemClick");
+			Assert.Equal("100", Text(HECHENG + "/SuccessPercent"));
+
+			Type("send " + HECHENG + " HeChengClick");
+			Until(() => Item(10).mZipNum == 2, "the fused stones gone");
+			Assert.Equal(2, Me.items.Find(i => i.type == 12004).count);
+			Assert.Contains(Me.items, i => i.type == 12005 && i.count == 1);
+			Until(() => !Shown(HECHENG + "/Items/0_12005"), "no more to fuse");
 		}
 	}
 }
