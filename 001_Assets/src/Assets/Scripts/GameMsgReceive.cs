@@ -93,6 +93,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT += OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
@@ -143,6 +144,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
@@ -275,6 +277,7 @@ public class GameMsgReceive : MonoBehaviour
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
+    void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
