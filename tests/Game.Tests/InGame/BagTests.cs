@@ -16,6 +16,7 @@ namespace Game.Tests.InGame
 		const string DEPOT = "UI/Camera/Center/BGController/depotpanel(Clone)";
 		const string ROLE = "UI/Camera/Center/BGController/attributepanel(Clone)";
 		const string TIP = "UI/Camera/Center/ItemTipPanel";
+		const string WHEEL = GAME_CON + "MainPanel/";
 		const string TIP_BUTTONS = TIP + "/mButtonRoot/";
 
 		void OpenBag()
@@ -186,6 +187,21 @@ namespace Game.Tests.InGame
 			Type("click " + TIP_BUTTONS + "PutToEquipButton");
 			Until(() => Me.ItemAt(0) != null && !Shown(DEPOT + "/ItemPanel/Item0"), "the potions back in the bag");
 			Assert.Equal(10001, Me.ItemAt(0).type);
+		}
+
+		// a potion set on the skill wheel from its tip shows its count there and is used from there
+		[Fact]
+		public void APotionOnTheWheelShowsItsCountAndIsUsedFromThere()
+		{
+			EnterGame();
+			Me.hp = 700;
+			OpenBag();
+			Use(0, "ShortcutButton");
+			Type("click " + WHEEL + "ButtonTrans2");
+			Until(() => Text(WHEEL + "ButtonTrans2/mNumLabel") == "12", "the potion on the wheel");
+			Type("click " + WHEEL + "ButtonTrans2");
+			Until(() => Text(WHEEL + "ButtonTrans2/mNumLabel") == "11", "the count on the wheel");
+			Assert.Equal(730, Me.hp);
 		}
 	}
 }
