@@ -13,7 +13,8 @@
 //   frames N                 lets N frames run before the next line
 //   show [PATH]              the active tree under PATH (every root without), labels' text, sprites' names
 //   quit                     (the game's own quit, Application.Quit, ends the Player too)
-// PATH is a scene path as GameObject.Find takes it ("Login/loginpanel(Clone)/Button"); in send and type
+// PATH is a scene path as GameObject.Find takes it ("Login/loginpanel(Clone)/Button"; an object the code names
+// with a '/', as the friends list's "0/name", is reached by its name within the path); in send and type
 // a PATH with spaces goes in double quotes.
 using System;
 using System.Collections.Concurrent;

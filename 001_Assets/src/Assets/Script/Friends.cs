@@ -64,6 +64,7 @@ public class Friends : MonoBehaviour
 				}
 			}
 		}
+		CancelInvoke("setData");
 		Invoke("setData",0.01f);
 
 	}
