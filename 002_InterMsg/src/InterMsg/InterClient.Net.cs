@@ -171,6 +171,9 @@ namespace InterMsg
 				case (int)MessageType.SM_HPMP_UPDATE:
 					netHpMpUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_DEPOT_SLOT_ADD:
+					netDepotSlotAdd(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_ADD:
 					netItemAdd(mMsg);
 					break;
@@ -179,6 +182,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_CHINA_LIMIT:
 					netChinaLimit(mMsg);
+					break;
+				case (int)MessageType.SM_NEWFUNCTION_INFO:
+					netNewFunctionInfo(mMsg);
 					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);

@@ -7,6 +7,7 @@ namespace InterMsg
 	// raises them with Call_*. They are raised on the network and timer threads.
 	public static class InterClientEvent
 	{
+		public static event Action ICON_SLOTADD;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
 		public static event Action<Dictionary<object, object>> DIE;
@@ -53,6 +54,7 @@ namespace InterMsg
 		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
+		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -287,6 +289,11 @@ namespace InterMsg
 			CHINA_LIMIT?.Invoke(tip);
 		}
 
+		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)
+		{
+			NEWFUNCTION_INFO?.Invoke(info);
+		}
+
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
@@ -333,6 +340,12 @@ namespace InterMsg
 		public static void Call_VIP_ONLINE(Dictionary<object, object> msg)
 		{
 			VIP_ONLINE?.Invoke(msg);
+		}
+
+		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them
+		public static void Call_ICON_SLOTADD()
+		{
+			ICON_SLOTADD?.Invoke();
 		}
 
 		public static void debug(string msg)
