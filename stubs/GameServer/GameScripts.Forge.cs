@@ -1,7 +1,7 @@
 // Stand-in for the game server's scripts, lets the project's code run here: the forge's (神农坊) scripts,
 // asked by its tabs as they open: "UpgradeSystem" (up100: strengthening, pray100: refining, 100: stripping)
-// and "FusionSystem" (100: synthesis, the same lucky items as stripping). Each answers its tab's data as an ICON talk of its name; the talk
-// ids are those the client's UIMsgReceive.SmelterTalk routes by.
+// and "FusionSystem" (100: synthesis, the same lucky items as stripping). Each answers its tab's data as an
+// ICON talk of its name; the talk ids are those the client's UIMsgReceive.SmelterTalk routes by.
 using System.Collections.Generic;
 
 namespace GameServer

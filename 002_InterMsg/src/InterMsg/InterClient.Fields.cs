@@ -38,7 +38,9 @@ namespace InterMsg
 		// fusion limits (HeCheng, QiangHua, BoLi, Wing), written fixed in the client ("在客户端写死数据",
 		// "见InterClient.CS"); the server's world file holds the same: 3 of a level fuse into one of the next,
 		// strengthening stones 12001.. and feathers 10846.. and war souls 19201.. of 10 levels, gems
-		// 130000 + type * 100 + level - 1 of 6 types (0..5: 生命 物防 魔防 物攻 魔攻 道攻) and 10 levels, gem chips 139000; the bound ones first
+		// 130000 + type * 100 + level - 1 of 6 types (0..5: 生命 物防 魔防 物攻 魔攻 道攻) and 10 levels; the
+		// bound ones first. The gem chips are 139000 (HeCheng compares this with an item's hundreds digit:
+		// the world has no chips)
 		public int mUpStoneFusionNum = 3;
 		public int mFeatherFusionNum = 3;
 		public int mGemStoneFusionNum = 3;
