@@ -28,6 +28,8 @@ namespace GameServer
 				if (!m.dead)
 					msgs.Add(Meet(World.ToGhost(m)));
 			}
+			foreach (WorldGroundItem it in map.ground)
+				msgs.Add(Meet(World.ToGhost(it)));
 			foreach (GameSession s in mHost.InGame())
 			{
 				if (s != this && s.mChar.map == mChar.map)
@@ -149,6 +151,33 @@ namespace GameServer
 			Send(p);
 		}
 
+		// PickUp(id): an item lying where the character stands or next to him goes into his bag (SM_ITEM_ADD)
+		// and off the map
+		[Request(MessageType.CM_PICK_UP)]
+		private void PickUp(ByteArray msg)
+		{
+			uint id = msg.readUnsignedInt();
+			WorldMap map = World.FindMap(mChar.map);
+			WorldGroundItem it = map == null ? null : map.ground.Find(g => g.id == id);
+			if (it == null || System.Math.Abs(it.x - mChar.x) > 1 || System.Math.Abs(it.y - mChar.y) > 1)
+			{
+				GameServerHost.Log("PickUp " + id + ": " + (it == null ? "nothing there" : "too far"));
+				return;
+			}
+			List<ByteArray> msgs = new List<ByteArray>();
+			foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, it.type, 1))
+				msgs.Add(ItemAdd(added.Key, added.Value));
+			if (msgs.Count == 0)
+			{
+				GameServerHost.Log("PickUp " + it.name + ": the bag is full");
+				return;
+			}
+			map.ground.Remove(it);
+			GameServerHost.Log("PickUp \"" + mChar.name + "\": " + it.name);
+			Send(msgs.ToArray());
+			ToMap(map.id, Bye(it.id));
+		}
+
 		// UseSkill(skill, x, y, target ...): the normal attack (100) or a learned skill on a monster; without a
 		// monster for target, the one next to the character is hit
 		[Request(MessageType.CM_USE_SKILL)]
@@ -201,6 +230,9 @@ namespace GameServer
 			die.Uint(m.id);
 			die.Int(HIT_DELAY);
 			ToMap(map.id, strike.Buffer, injury.Buffer, die.Buffer);
+			WorldGroundItem drop = World.Drop(map, m);
+			if (drop != null)
+				ToMap(map.id, Meet(World.ToGhost(drop)));
 			Later(BODY_TIME, () => ToMap(map.id, Bye(m.id)));
 			Later(m.respawn * 1000, () =>
 			{

@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public partial class World
 	{
-		public const int TYPE_PLAYER = 501, TYPE_MONSTER = 502;
+		public const int TYPE_PLAYER = 501, TYPE_MONSTER = 502, TYPE_GROUND_ITEM = 503;
 
 		public int freeReliveLevel;		// from this level on a character may revive where he fell
 
@@ -31,6 +31,28 @@ namespace GameServer
 			g.mMaxHp = m.hp;
 			g.mCloth = m.look;
 			g.mDead = m.dead ? 1 : 0;
+			return g;
+		}
+
+		// what a dead monster leaves where it fell (nothing when it drops nothing)
+		public WorldGroundItem Drop(WorldMap map, WorldMonster m)
+		{
+			InterItemDef d = m.drop == 0 ? null : FindItemDef(m.drop, null);
+			if (d == null)
+				return null;
+			WorldGroundItem it = new WorldGroundItem { id = mNextID++, type = d.mTypeID, name = d.mName, x = m.x, y = m.y };
+			map.ground.Add(it);
+			return it;
+		}
+
+		public InterGhost ToGhost(WorldGroundItem it)
+		{
+			InterGhost g = new InterGhost();
+			g.mID = it.id;
+			g.mName = it.name;
+			g.mType = TYPE_GROUND_ITEM;
+			g.mX = it.x;
+			g.mY = it.y;
 			return g;
 		}
 
@@ -67,6 +89,7 @@ namespace GameServer
 	{
 		public List<WorldMonster> monsters = new List<WorldMonster>();
 		public List<int[]> blocks = new List<int[]>();		// [x, y]: cells nobody walks on
+		public List<WorldGroundItem> ground = new List<WorldGroundItem>();	// items lying on the map
 
 		public WorldMonster FindMonster(uint id)
 		{
@@ -81,6 +104,7 @@ namespace GameServer
 		public string name = "";
 		public int level, hp, attack, defence, x, y, dir, look;
 		public int respawn = 10;		// seconds from its death to its coming back
+		public int drop;				// the item type it leaves when it dies (0 none)
 		public int damage;
 		public bool dead;
 
@@ -88,5 +112,13 @@ namespace GameServer
 		{
 			get { return Math.Max(0, hp - damage); }
 		}
+	}
+
+	// an item lying on a map until someone picks it up
+	public class WorldGroundItem
+	{
+		public uint id;
+		public int type, x, y;
+		public string name = "";
 	}
 }

@@ -28,6 +28,7 @@ namespace InterMsg
 		CM_RELIVE = 12912,              // 0x3270 Relive: int type (100 in town, 101 where he fell), int cost
 		CM_CHANGE_ATTACK_MODE = 13056,  // 0x3300 ChangeAttackMode: int mode (AttackMode 100-105)
 		CM_FLY = 16273,                 // Fly: string map, int x, int y, int level, string npc, int type
+		CM_PICK_UP = 12864,             // 0x3240 PickUp: uint id of the item lying on the map
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param

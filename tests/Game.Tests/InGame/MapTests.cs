@@ -58,6 +58,37 @@ namespace Game.Tests.InGame
 			Assert.Equal(60, Actor(CHICKEN).mCurHp);
 		}
 
+		[Fact]
+		public void The_dead_monster_drops_an_item_that_pick_up_takes_into_the_bag()
+		{
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Type("click " + ATTACK);
+			Until(() => Actor(CHICKEN).mCurHp == 20, "the first hit");
+			Thread.Sleep(650);
+			Type("click " + ATTACK);
+			DisplayObjectPlayer drop = null;
+			Until(() => (drop = Dropped()) != null, "the chicken's drop");
+			Assert.Equal(new Vector2(333, 268), new Vector2(drop.mLogicPositionX, drop.mLogicPositionY));
+
+			// as the auto fight does when no monster is left (DisplayGameObjectMain.autoAttack): walks there, picks it up
+			Assert.True(XmlDataParse.mInstance.CanPickUpItem(false));
+			Until(() => Dropped() == null, "the pick-up");
+			Assert.Equal(13, mHost.mWorld.BagCount(Me, 10001));		// 12 金创药(小) and the one picked up
+			Until(() => ((InterItem)Global.mInterClient.mMainCharacter.mItems[0]).mZipNum == 13, "the bag's place 0");
+		}
+
+		// the item lying on the map
+		static DisplayObjectPlayer Dropped()
+		{
+			if (DisplayMap.mLayerMid == null)
+				return null;
+			foreach (DisplayPixesObject o in DisplayMap.mLayerMid.mObjs)
+				if (o != null && o.mObjectType == World.TYPE_GROUND_ITEM)
+					return (DisplayObjectPlayer)o;
+			return null;
+		}
+
 		const string JOYSTICK = GAME_CON + "Joystick";
 
 		[Fact]
