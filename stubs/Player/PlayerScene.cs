@@ -42,8 +42,8 @@ namespace Player
 			AssetBundle.PrefabScripts["selectcharacter"] = new[] { typeof(SelectCharacter) };
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
-			AssetBundle.PrefabScripts["rankingpanel"] = new[] { typeof(Ranking) };
 			HudPrefabs();
+			SocialPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
 			ShopsPrefabs();
@@ -134,6 +134,7 @@ namespace Player
 			GameObject littleMap = Child(uiCamera, "LittleMap", false);
 			Add<LittleMap>(littleMap);
 			RightTopIcon rightTop = Add<RightTopIcon>(Child(littleMap, "RightTopIcon"));
+			Add<FunPreNotice>(Child(right.gameObject, "FunPreNotice"));	// (there from the start: the server names the next function as the game is entered)
 			ChatButtons(Add<ChatMessage>(Child(uiCamera, "Chat", false)));
 			GameObject dieExp = Child(uiCamera, "DieExp", false);
 
@@ -195,6 +196,7 @@ namespace Player
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop, uimr);
 			ChatScene(uimr._ChatMessage, rightTop);
+			SocialScene();
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
