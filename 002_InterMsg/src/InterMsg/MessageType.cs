@@ -28,6 +28,7 @@ namespace InterMsg
 		CM_RELIVE = 12912,              // 0x3270 Relive: int type (100 in town, 101 where he fell), int cost
 		CM_CHANGE_ATTACK_MODE = 13056,  // 0x3300 ChangeAttackMode: int mode (AttackMode 100-105)
 		CM_FLY = 16273,                 // Fly: string map, int x, int y, int level, string npc, int type
+		CM_PICK_UP = 12864,             // 0x3240 PickUp: uint id of the item lying on the map
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -142,6 +143,7 @@ namespace InterMsg
 		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)
 		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
 		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
+		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 		// friends, rankings (InterClient.Social)
 		SM_FRIEND_LIST = 14609,         // FriendFresh + 1 (also after FriendChange): int count, count x InterClient.FriendFields
@@ -165,5 +167,6 @@ namespace InterMsg
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 		// the HUD
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
+		SM_NEWFUNCTION_INFO = 15154,    // UpdateChinaLimit + 2: int flag (2 open, 0 the next to open), string function, string msg, string detail
 	}
 }

@@ -93,6 +93,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT += OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
@@ -112,6 +113,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED += OnKilled;
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD += OnSlotAdd;
     }
 
     void OnDestroy()
@@ -142,6 +144,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
@@ -161,6 +164,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED -= OnKilled;
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
         if (sInstance == this)
             sInstance = null;
     }
@@ -269,7 +273,11 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // the depot's places bought: the depot panel grows
+    void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
+    void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
