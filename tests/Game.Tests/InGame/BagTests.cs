@@ -181,6 +181,7 @@ namespace Game.Tests.InGame
 			Until(() => Global.mInterClient.mMainCharacter.mDepotSlotAdd == 1, "the place bought");
 			Assert.Equal(440, Me.vcoin);
 			Assert.Equal(1, Me.depotSlotAdd);
+			Until(() => Text(GAME_CON + "LeftTop/Label_Coin") == "440", "the 元宝 on the left top");
 
 			Type("click " + DEPOT + "/ItemPanel/Item0");
 			Until(() => Shown(TIP_BUTTONS + "PutToEquipButton"), "the tip's PutToEquipButton");
@@ -202,6 +203,29 @@ namespace Game.Tests.InGame
 			Type("click " + WHEEL + "ButtonTrans2");
 			Until(() => Text(WHEEL + "ButtonTrans2/mNumLabel") == "11", "the count on the wheel");
 			Assert.Equal(730, Me.hp);
+		}
+
+		[Fact]
+		public void TakingBackIntoAFullBagIsRefusedWithTheTip()
+		{
+			WorldCharacter c = mHost.mWorld.FindCharacter("战神无双");
+			c.vcoin = 1000;
+			for (int pos = 0; pos < 50; pos++)
+				if (c.ItemAt(pos) == null)
+					c.items.Add(new WorldItem { pos = pos, type = 10101 });
+			c.items.Add(new WorldItem { pos = World.DEPOT_FIRST, type = 10001, count = 5 });
+			EnterGame();
+			OpenBag();
+			Type("send " + BAG + " VIP_openDepot", "send " + BAG + " BuyVip");
+			Until(() => UIMsgReceive.VIPTIME > 0 && Me.vcoin == 640, "the VIP time");
+			Type("send " + BAG + " VIP_openDepot");
+			Until(() => Shown(DEPOT + "/ItemPanel/Item0"), "the depot");
+			mConsole.Frames(2);
+			Type("click " + DEPOT + "/ItemPanel/Item0");
+			Until(() => Shown(TIP_BUTTONS + "PutToEquipButton"), "the tip's PutToEquipButton");
+			Type("click " + TIP_BUTTONS + "PutToEquipButton");
+			Until(() => UI.mPopupParent.transform.Find("tasktipspanel(Clone)") != null, "the tip");
+			Assert.Equal(10001, Me.ItemAt(World.DEPOT_FIRST).type);
 		}
 	}
 }
