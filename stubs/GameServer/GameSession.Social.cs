@@ -81,5 +81,30 @@ namespace GameServer
 			Send(p);
 			GameServerHost.Log("GetChartInfo " + chart + " page " + page + ": " + rows.Count + " of " + all.Count);
 		}
+
+		// what a player (any of the world's) wears, with the definitions of those items
+		[Request(MessageType.CM_INFO_PLAYER)]
+		private void InfoPlayer(ByteArray msg)
+		{
+			string name = InterFrame.ReadRequestString(msg);
+			WorldCharacter c = World.FindCharacter(name);
+			GameServerHost.Log("InfoPlayer \"" + name + "\"" + (c == null ? ": no such player" : ""));
+			if (c == null)
+				return;
+			List<ByteArray> msgs = new List<ByteArray>();
+			List<WorldItem> worn = c.items.FindAll(it => it.pos < 0);
+			foreach (WorldItem it in worn)
+			{
+				InterItemDef d = World.FindItemDef(it.type, null);
+				if (d != null)
+					msgs.Add(ItemDesp(d));
+			}
+			InterPayload p = Msg(MessageType.SM_PLAYER_INFO);
+			p.Ghost(World.ToGhost(c));
+			p.Int(c.power);
+			p.List(worn.ConvertAll(World.ToItem), p.Item);
+			msgs.Add(p.Buffer);
+			Send(msgs.ToArray());
+		}
 	}
 }

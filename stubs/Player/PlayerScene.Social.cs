@@ -9,6 +9,7 @@ namespace Player
 		static void SocialPrefabs()
 		{
 			AssetBundle.PrefabScripts["rankingpanel"] = new[] { typeof(Ranking) };
+			AssetBundle.PrefabScripts["otherplayerproperty"] = new[] { typeof(OtherPlayerProperty) };
 		}
 
 		// hidden in the scene until the code shows them: the icons of a trade and of a team invitation

@@ -255,6 +255,9 @@ namespace InterMsg
 				case (int)MessageType.SM_GROUP_INVITE:
 					netGroupInvite(mMsg);
 					break;
+				case (int)MessageType.SM_PLAYER_INFO:
+					netPlayerInfo(mMsg);
+					break;
 				case (int)MessageType.SM_NORMAL_CHAT:
 				case (int)MessageType.SM_PRIVATE_CHAT:
 				case (int)MessageType.SM_GUILD_CHAT:

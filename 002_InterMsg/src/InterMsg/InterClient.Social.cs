@@ -69,5 +69,24 @@ namespace InterMsg
 			}
 			InterClientEvent.Call_RANKLIST(rows);
 		}
+
+		// a player inspected: he goes into mMap.mMiniGhosts with what he wears (mInfoItems by position)
+		private void netPlayerInfo(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			InterGhost g = new InterGhost();
+			p.Ghost(g);
+			g.mAllce = p.Int(0);
+			List<InterItem> items = new List<InterItem>();
+			p.List(items, p.Item);
+			foreach (InterItem it in items)
+				g.mInfoItems[it.mPosition] = it;
+			lock (mMap.mMiniGhosts)
+				mMap.mMiniGhosts[g.mID] = g;
+			Dictionary<object, object> d = new Dictionary<object, object>();
+			d["name"] = g.mName;
+			d["player_id"] = g.mID;
+			InterClientEvent.Call_PLAYER_INFO(d);
+		}
 	}
 }

@@ -29,6 +29,7 @@ namespace InterMsg
 		public static event Action TEAMSTA;
 		public static event Action<string> TEAMREQ;
 		public static event Action<Dictionary<object, object>> TEAMINVITE;
+		public static event Action<Dictionary<object, object>> PLAYER_INFO;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
@@ -185,6 +186,12 @@ namespace InterMsg
 		public static void Call_TEAMINVITE(Dictionary<object, object> invite)
 		{
 			TEAMINVITE?.Invoke(invite);
+		}
+
+		// an inspected player: "name", "player_id" (uint; the player is in mMap.mMiniGhosts)
+		public static void Call_PLAYER_INFO(Dictionary<object, object> info)
+		{
+			PLAYER_INFO?.Invoke(info);
 		}
 
 		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)

@@ -39,6 +39,7 @@ namespace InterMsg
 		CM_FRIEND_CHANGE = 14592,       // 0x3900 FriendChange: string name, int title (100 friend, 50 enemy, 20 black list, -1 delete)
 		CM_FRIEND_FRESH = 14608,        // 0x3910 FriendFresh
 		CM_GET_CHART_INFO = 15184,      // GetChartInfo: int chart (Ranking.QYRANK ...), int page
+		CM_INFO_PLAYER = 12944,         // InfoPlayer: string player
 		// the team (InterClient.cs: CreateGroup ... GroupKickMember; FastTeam invites)
 		CM_CREATE_GROUP = 14336,        // int flags
 		CM_LEAVE_GROUP = 14352,
@@ -151,6 +152,8 @@ namespace InterMsg
 		SM_GROUP_STATE = 14338,         // CreateGroup + 2 (after SM_GROUP_INFO): int count, count x InterClient.TeamStateFields
 		SM_GROUP_JOIN = 14369,          // JoinGroup + 1, to the leader: string player who asks to join
 		SM_GROUP_INVITE = 16372,        // FastTeam + 1, to the invited: string leader, int group id
+		SM_PLAYER_INFO = 12945,         // InfoPlayer + 1 (after the SM_ITEM_DESP of his items): InterPayload.Ghost, int power,
+		                                // int count, count x InterPayload.Item (what he wears)
 		SM_CHART_INFO = 15185,          // GetChartInfo + 1: int chart, int page, int own rank (0: not ranked), int count, count x InterClient.ChartFields
 		// the main character's bag and money, changed in the game
 		SM_ITEM_ADD = 13361,            // NpcBuy + 1 (and after any change): InterPayload.Item, int show_flags (the count gained, 0 silent)

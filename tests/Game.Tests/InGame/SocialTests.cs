@@ -16,6 +16,7 @@ namespace Game.Tests.InGame
 		const string FRIENDS = PANELS + "friendspanel(Clone)";
 		const string RANKING = PANELS + "rankingpanel(Clone)";
 		const string TEAM = PANELS + "teampanel(Clone)";
+		const string PROPERTY = PANELS + "otherplayerproperty(Clone)";
 		const string WINDOWS = "UI/Camera/Center/Windows/";
 		const string CHAT = "UI/Camera/Chat/";
 		const string CHAT_PANEL = CHAT + "chattingpanel(Clone)";
@@ -195,6 +196,23 @@ namespace Game.Tests.InGame
 				other.Type("send " + TEAM + " Leave_Team");
 				Until(() => { lock (mHost.mWorld) return mHost.mWorld.TeamOf(Character("逍遥子")) == null; }, "the team's end");
 			}
+		}
+
+		[Fact]
+		public void InspectingAPlayerFromTheRankingsShowsHisStatsAndWhatHeWears()
+		{
+			EnterGame();
+			Type("click " + BAR + "Ranking");
+			Until(() => Rows(RANKING + "/rankItem").Contains("2_逍遥子"), "the level chart");
+			Type("click " + RANKING + "/rankItem/2_逍遥子", "send " + RANKING + " CheckEquip");
+			Until(() => Text(PROPERTY + "/Label_Power") == "2140", "his stats");
+			Assert.Equal("40", Text(PROPERTY + "/Label_Level"));
+			Assert.Equal("逍遥子", Text(PROPERTY + "/Label_Name"));
+			Assert.Equal("daoshi", Sprite(PROPERTY + "/mJob"));
+			// his clothes (布衣, worn at -6) on the figure; his items' definitions came with him
+			Assert.True(Shown(PROPERTY + "/Clothing"));
+			Assert.Equal(-6, UI.PlayerProperty.Clothing.buttonPos);
+			Assert.Equal("布衣", Global.mInterClient.mItemDesp2[30001].mName);
 		}
 	}
 }

@@ -84,6 +84,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA += OnTeamState;
         InterClientEvent.TEAMREQ += OnTeamRequest;
         InterClientEvent.TEAMINVITE += OnTeamInvite;
+        InterClientEvent.PLAYER_INFO += OnPlayerInfo;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
@@ -135,6 +136,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA -= OnTeamState;
         InterClientEvent.TEAMREQ -= OnTeamRequest;
         InterClientEvent.TEAMINVITE -= OnTeamInvite;
+        InterClientEvent.PLAYER_INFO -= OnPlayerInfo;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
@@ -235,6 +237,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnTeamRequest(string name) { ToUI(StateCode.TEAMREQ, name); }
 
     void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
+
+    // an inspected player ("name", "player_id"): the other player's panel shows him
+    void OnPlayerInfo(Dictionary<object, object> info) { ToUI(StateCode.PLAYER_INFO, info); }
     // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
     // (the horn's is Update's case 3075); the player's own line to the open chat window (Chat.GetResMsg)
     static readonly int[] sChatCodes = { StateCode.CHAT_PRIVATE, StateCode.CHAT_NORMAL, StateCode.CHAT_TEAM, StateCode.CHAT_GUILD, StateCode.CHAT_WORLD, 3075 };
