@@ -183,6 +183,9 @@ namespace InterMsg
 				case (int)MessageType.SM_HPMP_UPDATE:
 					netHpMpUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_DEPOT_SLOT_ADD:
+					netDepotSlotAdd(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_ADD:
 					netItemAdd(mMsg);
 					break;
@@ -191,6 +194,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_CHINA_LIMIT:
 					netChinaLimit(mMsg);
+					break;
+				case (int)MessageType.SM_NEWFUNCTION_INFO:
+					netNewFunctionInfo(mMsg);
 					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
@@ -260,6 +266,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_GROUP_INVITE:
 					netGroupInvite(mMsg);
+					break;
+				case (int)MessageType.SM_PLAYER_INFO:
+					netPlayerInfo(mMsg);
 					break;
 				case (int)MessageType.SM_NORMAL_CHAT:
 				case (int)MessageType.SM_PRIVATE_CHAT:

@@ -7,6 +7,7 @@ namespace InterMsg
 	// raises them with Call_*. They are raised on the network and timer threads.
 	public static class InterClientEvent
 	{
+		public static event Action ICON_SLOTADD;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
 		public static event Action<Dictionary<object, object>> DIE;
@@ -32,6 +33,7 @@ namespace InterMsg
 		public static event Action TEAMSTA;
 		public static event Action<string> TEAMREQ;
 		public static event Action<Dictionary<object, object>> TEAMINVITE;
+		public static event Action<Dictionary<object, object>> PLAYER_INFO;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
@@ -57,6 +59,7 @@ namespace InterMsg
 		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
+		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -189,6 +192,12 @@ namespace InterMsg
 			TEAMINVITE?.Invoke(invite);
 		}
 
+		// an inspected player: "name", "player_id" (uint; the player is in mMap.mMiniGhosts)
+		public static void Call_PLAYER_INFO(Dictionary<object, object> info)
+		{
+			PLAYER_INFO?.Invoke(info);
+		}
+
 		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
 		public static void Call_CHAT(int channel, Dictionary<object, object> msg)
 		{
@@ -291,6 +300,11 @@ namespace InterMsg
 			CHINA_LIMIT?.Invoke(tip);
 		}
 
+		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)
+		{
+			NEWFUNCTION_INFO?.Invoke(info);
+		}
+
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
@@ -361,6 +375,12 @@ namespace InterMsg
 		public static void Call_GET_GUILDMEMBER_LIST()
 		{
 			GET_GUILDMEMBER_LIST?.Invoke();
+		}
+
+		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them
+		public static void Call_ICON_SLOTADD()
+		{
+			ICON_SLOTADD?.Invoke();
 		}
 
 		public static void debug(string msg)

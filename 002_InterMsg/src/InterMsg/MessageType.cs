@@ -28,6 +28,7 @@ namespace InterMsg
 		CM_RELIVE = 12912,              // 0x3270 Relive: int type (100 in town, 101 where he fell), int cost
 		CM_CHANGE_ATTACK_MODE = 13056,  // 0x3300 ChangeAttackMode: int mode (AttackMode 100-105)
 		CM_FLY = 16273,                 // Fly: string map, int x, int y, int level, string npc, int type
+		CM_PICK_UP = 12864,             // 0x3240 PickUp: uint id of the item lying on the map
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -39,6 +40,7 @@ namespace InterMsg
 		CM_FRIEND_CHANGE = 14592,       // 0x3900 FriendChange: string name, int title (100 friend, 50 enemy, 20 black list, -1 delete)
 		CM_FRIEND_FRESH = 14608,        // 0x3910 FriendFresh
 		CM_GET_CHART_INFO = 15184,      // GetChartInfo: int chart (Ranking.QYRANK ...), int page
+		CM_INFO_PLAYER = 12944,         // InfoPlayer: string player
 		// the team (InterClient.cs: CreateGroup ... GroupKickMember; FastTeam invites)
 		CM_CREATE_GROUP = 14336,        // int flags
 		CM_LEAVE_GROUP = 14352,
@@ -157,6 +159,7 @@ namespace InterMsg
 		SM_GUILD_INFO = 14097,          // GetGuildInfo + 1: InterClient.GuildRow, int my donation, int next level's funds, string notice, int king
 		SM_MY_GUILD = 14113,            // CreateGuild + 1 (and after entering, joining, leaving, donating): string guild, int title, int auto-approve, int funds, int my donation
 		SM_GUILD_MEMBERS = 14161,       // ListGuildMember + 1: string guild, int list, int count, count x (string name, int level, int donation, int title, int lasttime, int reborn)
+		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 		// friends, rankings (InterClient.Social)
 		SM_FRIEND_LIST = 14609,         // FriendFresh + 1 (also after FriendChange): int count, count x InterClient.FriendFields
@@ -165,6 +168,8 @@ namespace InterMsg
 		SM_GROUP_STATE = 14338,         // CreateGroup + 2 (after SM_GROUP_INFO): int count, count x InterClient.TeamStateFields
 		SM_GROUP_JOIN = 14369,          // JoinGroup + 1, to the leader: string player who asks to join
 		SM_GROUP_INVITE = 16372,        // FastTeam + 1, to the invited: string leader, int group id
+		SM_PLAYER_INFO = 12945,         // InfoPlayer + 1 (after the SM_ITEM_DESP of his items): InterPayload.Ghost, int power,
+		                                // int count, count x InterPayload.Item (what he wears)
 		SM_CHART_INFO = 15185,          // GetChartInfo + 1: int chart, int page, int own rank (0: not ranked), int count, count x InterClient.ChartFields
 		// the main character's bag and money, changed in the game
 		SM_ITEM_ADD = 13361,            // NpcBuy + 1 (and after any change): InterPayload.Item, int show_flags (the count gained, 0 silent)
@@ -180,5 +185,6 @@ namespace InterMsg
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 		// the HUD
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
+		SM_NEWFUNCTION_INFO = 15154,    // UpdateChinaLimit + 2: int flag (2 open, 0 the next to open), string function, string msg, string detail
 	}
 }

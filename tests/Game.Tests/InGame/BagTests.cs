@@ -13,8 +13,10 @@ namespace Game.Tests.InGame
 	{
 		const string BAG = "UI/Camera/Center/BGController/equippanel(Clone)";
 		const string SLOTS = BAG + "/ItemPanel/";
+		const string DEPOT = "UI/Camera/Center/BGController/depotpanel(Clone)";
 		const string ROLE = "UI/Camera/Center/BGController/attributepanel(Clone)";
 		const string TIP = "UI/Camera/Center/ItemTipPanel";
+		const string WHEEL = GAME_CON + "MainPanel/";
 		const string TIP_BUTTONS = TIP + "/mButtonRoot/";
 
 		void OpenBag()
@@ -156,6 +158,74 @@ namespace Game.Tests.InGame
 			Type("click " + ROLE + "/Equip6");
 			Until(() => Shown(TIP), "the tip");
 			Assert.Contains("轻型盔甲", Text(TIP + "/mNameLabel"));
+		}
+
+		// a VIP (the card bought from the bag's depot tip) stores from the bag and opens the depot from it
+		[Fact]
+		public void TheDepotStoresTakesBackAndBuysPlaces()
+		{
+			mHost.mWorld.FindCharacter("战神无双").vcoin = 1000;
+			EnterGame();
+			OpenBag();
+			Type("send " + BAG + " VIP_openDepot", "send " + BAG + " BuyVip");
+			Until(() => UIMsgReceive.VIPTIME > 0, "the VIP time");
+			Use(0, "PutToDepotButton");
+			Until(() => Me.ItemAt(World.DEPOT_FIRST) != null && Slot(0) == null, "the potions in the depot");
+
+			Type("send " + BAG + " VIP_openDepot");
+			Until(() => Shown(DEPOT + "/ItemPanel/Item0"), "the depot");
+			mConsole.Frames(2);
+			Assert.Equal("12", Text(DEPOT + "/ItemPanel/Item0/TheLabel"));
+
+			Type("send " + DEPOT + " UpLvDepot", "frames 10", "send " + DEPOT + " SureButton_Click");
+			Until(() => Global.mInterClient.mMainCharacter.mDepotSlotAdd == 1, "the place bought");
+			Assert.Equal(440, Me.vcoin);
+			Assert.Equal(1, Me.depotSlotAdd);
+			Until(() => Text(GAME_CON + "LeftTop/Label_Coin") == "440", "the 元宝 on the left top");
+
+			Type("click " + DEPOT + "/ItemPanel/Item0");
+			Until(() => Shown(TIP_BUTTONS + "PutToEquipButton"), "the tip's PutToEquipButton");
+			Type("click " + TIP_BUTTONS + "PutToEquipButton");
+			Until(() => Me.ItemAt(0) != null && !Shown(DEPOT + "/ItemPanel/Item0"), "the potions back in the bag");
+			Assert.Equal(10001, Me.ItemAt(0).type);
+		}
+
+		// a potion set on the skill wheel from its tip shows its count there and is used from there
+		[Fact]
+		public void APotionOnTheWheelShowsItsCountAndIsUsedFromThere()
+		{
+			EnterGame();
+			Me.hp = 700;
+			OpenBag();
+			Use(0, "ShortcutButton");
+			Type("click " + WHEEL + "ButtonTrans2");
+			Until(() => Text(WHEEL + "ButtonTrans2/mNumLabel") == "12", "the potion on the wheel");
+			Type("click " + WHEEL + "ButtonTrans2");
+			Until(() => Text(WHEEL + "ButtonTrans2/mNumLabel") == "11", "the count on the wheel");
+			Assert.Equal(730, Me.hp);
+		}
+
+		[Fact]
+		public void TakingBackIntoAFullBagIsRefusedWithTheTip()
+		{
+			WorldCharacter c = mHost.mWorld.FindCharacter("战神无双");
+			c.vcoin = 1000;
+			for (int pos = 0; pos < 50; pos++)
+				if (c.ItemAt(pos) == null)
+					c.items.Add(new WorldItem { pos = pos, type = 10101 });
+			c.items.Add(new WorldItem { pos = World.DEPOT_FIRST, type = 10001, count = 5 });
+			EnterGame();
+			OpenBag();
+			Type("send " + BAG + " VIP_openDepot", "send " + BAG + " BuyVip");
+			Until(() => UIMsgReceive.VIPTIME > 0 && Me.vcoin == 640, "the VIP time");
+			Type("send " + BAG + " VIP_openDepot");
+			Until(() => Shown(DEPOT + "/ItemPanel/Item0"), "the depot");
+			mConsole.Frames(2);
+			Type("click " + DEPOT + "/ItemPanel/Item0");
+			Until(() => Shown(TIP_BUTTONS + "PutToEquipButton"), "the tip's PutToEquipButton");
+			Type("click " + TIP_BUTTONS + "PutToEquipButton");
+			Until(() => UI.mPopupParent.transform.Find("tasktipspanel(Clone)") != null, "the tip");
+			Assert.Equal(10001, Me.ItemAt(World.DEPOT_FIRST).type);
 		}
 	}
 }

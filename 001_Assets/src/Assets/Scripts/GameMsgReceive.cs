@@ -88,6 +88,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA += OnTeamState;
         InterClientEvent.TEAMREQ += OnTeamRequest;
         InterClientEvent.TEAMINVITE += OnTeamInvite;
+        InterClientEvent.PLAYER_INFO += OnPlayerInfo;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
@@ -97,6 +98,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT += OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
@@ -116,6 +118,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED += OnKilled;
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD += OnSlotAdd;
     }
 
     void OnDestroy()
@@ -141,6 +144,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA -= OnTeamState;
         InterClientEvent.TEAMREQ -= OnTeamRequest;
         InterClientEvent.TEAMINVITE -= OnTeamInvite;
+        InterClientEvent.PLAYER_INFO -= OnPlayerInfo;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
@@ -150,6 +154,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
@@ -169,6 +174,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED -= OnKilled;
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
         if (sInstance == this)
             sInstance = null;
     }
@@ -248,6 +254,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnTeamRequest(string name) { ToUI(StateCode.TEAMREQ, name); }
 
     void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
+
+    // an inspected player ("name", "player_id"): the other player's panel shows him
+    void OnPlayerInfo(Dictionary<object, object> info) { ToUI(StateCode.PLAYER_INFO, info); }
     // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
     // (the horn's is Update's case 3075); the player's own line to the open chat window (Chat.GetResMsg)
     static readonly int[] sChatCodes = { StateCode.CHAT_PRIVATE, StateCode.CHAT_NORMAL, StateCode.CHAT_TEAM, StateCode.CHAT_GUILD, StateCode.CHAT_WORLD, 3075 };
@@ -286,7 +295,11 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // the depot's places bought: the depot panel grows
+    void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
+    void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
