@@ -21,6 +21,8 @@ namespace GameServer
 			int title = msg.readInt();
 			WorldCharacter other = World.FindCharacter(name);
 			GameServerHost.Log("FriendChange \"" + name + "\" " + title + (other == null ? ": no such player" : ""));
+			if (other == null)
+				SystemMsg("玩家 " + name + " 不存在", 100);
 			if (other == null || other == mChar)
 				return;
 			mChar.friends.RemoveAll(f => f.name == name);

@@ -139,12 +139,19 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
-		public void ATeamOfTwoInvitedFromTheNameMenuChangesLeaderKicksAndEnds()
+		public void WithTheOtherPlayerInTheGameHeIsAFriendOnLineAndJoinsATeamThatChangesLeaderKicksAndEnds()
 		{
 			EnterGame();
 			using (OtherPlayer other = new OtherPlayer(mHost, "test2"))
 			{
 				other.EnterGame(mHost, "逍遥子");
+				// in the game, he is on line on my friends list: first, with his job and level
+				Type("click " + BAR + "Friends");
+				Until(() => Rows(FRIENDS + "/friendsItem").Contains("0/逍遥子"), "my friend on line");
+				Assert.Equal("40", Label(FRIENDS + "/friendsItem/0/逍遥子/Level"));
+				Assert.Equal("道士", Label(FRIENDS + "/friendsItem/0/逍遥子/Job"));
+				Assert.Equal("[00ff00]1[-]/1", Text(FRIENDS + "/Percent"));
+
 				OtherSays(other, "组队吗");
 
 				// while his team panel's setting refuses teams, an invitation is refused with the tip
