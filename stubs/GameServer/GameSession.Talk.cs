@@ -38,6 +38,13 @@ namespace GameServer
 				GameServerHost.Log("NpcTalk " + id + " (" + param + "): no such npc here");
 				return;
 			}
+			WorldShop shop = param == "shop" ? World.FindShop(npc.name, 0) : null;
+			if (shop != null)
+			{
+				GameServerHost.Log("NpcTalk " + npc.name + " (shop): " + shop.goods.Count + " goods");
+				SendShop(MessageType.SM_NPC_SHOP, id, shop, "");	// his shop (UIMsgReceive.OpenNpcShop)
+				return;
+			}
 			ScriptCall call = new ScriptCall { Session = this, Name = npc.name, Map = mChar.map, Param = param, NpcId = id };
 			GameScripts.NpcTalk(call);
 		}

@@ -1,6 +1,6 @@
 // Stand-in for the game server's world, lets the project's code run here: the npcs of the maps as the
 // client sees them (ghosts of type 500) and their dialogs (data/world.json "npcTalks": npc name -> talk
-// param -> the dialog's markup, the {"taskroot": ...} that DialogController reads).
+// param -> the dialog's markup, the {"taskroot": ...} that DialogController reads, or a plain text).
 using System.Collections.Generic;
 using System.Text.Json;
 using InterMsg;
@@ -27,7 +27,8 @@ namespace GameServer
 			JsonElement talk;
 			if (!npcTalks.TryGetValue(npc, out talks) || !talks.TryGetValue(param, out talk))
 				return null;
-			return talk.GetRawText();
+			// a dialog's markup, or a plain talk (the npcs whose talk opens their panel: 传送员, 转生使者)
+			return talk.ValueKind == JsonValueKind.String ? talk.GetString() : talk.GetRawText();
 		}
 
 		public InterGhost ToGhost(WorldNpc n)
