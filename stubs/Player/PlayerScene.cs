@@ -43,6 +43,7 @@ namespace Player
 			AssetBundle.PrefabScripts["createcharacter"] = new[] { typeof(CreateCharacter) };
 			AssetBundle.PrefabScripts["nonetworktips"] = new[] { typeof(NoNetworkTips) };
 			HudPrefabs();
+			SocialPrefabs();
 			BagPrefabs();
 			ChatPrefabs();
 			ShopsPrefabs();
@@ -133,6 +134,7 @@ namespace Player
 			GameObject littleMap = Child(uiCamera, "LittleMap", false);
 			Add<LittleMap>(littleMap);
 			RightTopIcon rightTop = Add<RightTopIcon>(Child(littleMap, "RightTopIcon"));
+			Add<FunPreNotice>(Child(right.gameObject, "FunPreNotice"));	// (there from the start: the server names the next function as the game is entered)
 			ChatButtons(Add<ChatMessage>(Child(uiCamera, "Chat", false)));
 			GameObject dieExp = Child(uiCamera, "DieExp", false);
 
@@ -194,6 +196,7 @@ namespace Player
 			loginController.BullentinPanel.SetActive(false);
 			HudButtons(leftTop, rightTop, uimr);
 			ChatScene(uimr._ChatMessage, rightTop);
+			SocialScene();
 
 			// as the scene loads: the receivers first, the interface last
 			foreach (GameObject root in new[] { af, preload, sound, gameCamera, game, ui })
@@ -308,6 +311,9 @@ namespace Player
 			ForgeLinks(c);
 			ShopsLinks(c);
 			BagLinks(c);
+			RevivalController revival = c as RevivalController;
+			if (revival != null)
+				revival.Sce = 10;		// the revival panel's count down, in seconds
 			// (and hidden until the code shows them: the tips)
 			CreateCharacter create = c as CreateCharacter;
 			if (create != null)

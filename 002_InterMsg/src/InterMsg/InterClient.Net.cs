@@ -171,6 +171,9 @@ namespace InterMsg
 				case (int)MessageType.SM_HPMP_UPDATE:
 					netHpMpUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_DEPOT_SLOT_ADD:
+					netDepotSlotAdd(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_ADD:
 					netItemAdd(mMsg);
 					break;
@@ -179,6 +182,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_CHINA_LIMIT:
 					netChinaLimit(mMsg);
+					break;
+				case (int)MessageType.SM_NEWFUNCTION_INFO:
+					netNewFunctionInfo(mMsg);
 					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
@@ -230,6 +236,24 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
+					break;
+				case (int)MessageType.SM_FRIEND_LIST:
+					netFriendList(mMsg);
+					break;
+				case (int)MessageType.SM_CHART_INFO:
+					netChartInfo(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_INFO:
+					netGroupInfo(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_STATE:
+					netGroupState(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_JOIN:
+					netGroupJoin(mMsg);
+					break;
+				case (int)MessageType.SM_GROUP_INVITE:
+					netGroupInvite(mMsg);
 					break;
 				case (int)MessageType.SM_NORMAL_CHAT:
 				case (int)MessageType.SM_PRIVATE_CHAT:

@@ -7,6 +7,7 @@ namespace InterMsg
 	// raises them with Call_*. They are raised on the network and timer threads.
 	public static class InterClientEvent
 	{
+		public static event Action ICON_SLOTADD;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
 		public static event Action<Dictionary<object, object>> DIE;
@@ -22,6 +23,12 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
+		public static event Action FRIENDSLIST;
+		public static event Action<List<Dictionary<object, object>>> RANKLIST;
+		public static event Action TEAMINFO;
+		public static event Action TEAMSTA;
+		public static event Action<string> TEAMREQ;
+		public static event Action<Dictionary<object, object>> TEAMINVITE;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
@@ -47,6 +54,7 @@ namespace InterMsg
 		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
+		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -140,6 +148,43 @@ namespace InterMsg
 		public static void Call_PLAYERTALK(Dictionary<object, object> msg)
 		{
 			PLAYERTALK?.Invoke(msg);
+		}
+
+		// the friends list is in mMainCharacter.mFriends
+		public static void Call_FRIENDSLIST()
+		{
+			FRIENDSLIST?.Invoke();
+		}
+
+		// a page of a chart: its rows ("DDType", "DDPage", "DDName", "DDJob", "DDRebornLevel", "DDParam");
+		// the own rank is in mChartMyRank
+		public static void Call_RANKLIST(List<Dictionary<object, object>> rows)
+		{
+			RANKLIST?.Invoke(rows);
+		}
+
+		// the team changed: mMainCharacter.mGroupID, mGroupLeader, mGroupMembers
+		public static void Call_TEAMINFO()
+		{
+			TEAMINFO?.Invoke();
+		}
+
+		// the members' states ("state", "levels" of mGroupMembers' entries)
+		public static void Call_TEAMSTA()
+		{
+			TEAMSTA?.Invoke();
+		}
+
+		// a player asks the leader to join: his name
+		public static void Call_TEAMREQ(string name)
+		{
+			TEAMREQ?.Invoke(name);
+		}
+
+		// an invitation: "leader_name", "group_id"
+		public static void Call_TEAMINVITE(Dictionary<object, object> invite)
+		{
+			TEAMINVITE?.Invoke(invite);
 		}
 
 		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
@@ -244,6 +289,11 @@ namespace InterMsg
 			CHINA_LIMIT?.Invoke(tip);
 		}
 
+		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)
+		{
+			NEWFUNCTION_INFO?.Invoke(info);
+		}
+
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
@@ -290,6 +340,12 @@ namespace InterMsg
 		public static void Call_VIP_ONLINE(Dictionary<object, object> msg)
 		{
 			VIP_ONLINE?.Invoke(msg);
+		}
+
+		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them
+		public static void Call_ICON_SLOTADD()
+		{
+			ICON_SLOTADD?.Invoke();
 		}
 
 		public static void debug(string msg)

@@ -78,6 +78,12 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
+        InterClientEvent.FRIENDSLIST += OnFriendsList;
+        InterClientEvent.RANKLIST += OnRankList;
+        InterClientEvent.TEAMINFO += OnTeamInfo;
+        InterClientEvent.TEAMSTA += OnTeamState;
+        InterClientEvent.TEAMREQ += OnTeamRequest;
+        InterClientEvent.TEAMINVITE += OnTeamInvite;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
@@ -87,6 +93,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT += OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
@@ -106,6 +113,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED += OnKilled;
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD += OnSlotAdd;
     }
 
     void OnDestroy()
@@ -121,6 +129,12 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
+        InterClientEvent.FRIENDSLIST -= OnFriendsList;
+        InterClientEvent.RANKLIST -= OnRankList;
+        InterClientEvent.TEAMINFO -= OnTeamInfo;
+        InterClientEvent.TEAMSTA -= OnTeamState;
+        InterClientEvent.TEAMREQ -= OnTeamRequest;
+        InterClientEvent.TEAMINVITE -= OnTeamInvite;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
@@ -130,6 +144,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
+        InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
@@ -149,6 +164,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED -= OnKilled;
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
         if (sInstance == this)
             sInstance = null;
     }
@@ -205,6 +221,20 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnPlayerTalk(Dictionary<object, object> talk) { ToUI(StateCode.PLAYERTALK, talk); }
 
+    // friends and rankings: the list is in mMainCharacter.mFriends; a chart's page is its rows
+    void OnFriendsList() { ToUI(StateCode.FRIENDSLIST, null); }
+
+    void OnRankList(List<Dictionary<object, object>> rows) { ToUI(StateCode.RANKLIST, rows); }
+
+    // the team: its members are in mMainCharacter.mGroupMembers; a request to join (the asker's name);
+    // an invitation ("leader_name", "group_id")
+    void OnTeamInfo() { ToUI(StateCode.TEAMINFO, null); }
+
+    void OnTeamState() { ToUI(StateCode.TEAMSTA, null); }
+
+    void OnTeamRequest(string name) { ToUI(StateCode.TEAMREQ, name); }
+
+    void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
     // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
     // (the horn's is Update's case 3075); the player's own line to the open chat window (Chat.GetResMsg)
     static readonly int[] sChatCodes = { StateCode.CHAT_PRIVATE, StateCode.CHAT_NORMAL, StateCode.CHAT_TEAM, StateCode.CHAT_GUILD, StateCode.CHAT_WORLD, 3075 };
@@ -243,7 +273,11 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // the depot's places bought: the depot panel grows
+    void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
+    void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
