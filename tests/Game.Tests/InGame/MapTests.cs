@@ -59,6 +59,21 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
+		public void A_monster_picked_by_the_tab_is_walked_to_and_hit()
+		{
+			mHost.mWorld.FindMap("tc").monsters.RemoveAll(m => m.id == CHICKEN);
+			WorldMonster scarecrow = mHost.mWorld.FindMap("tc").FindMonster(50003);	// 稻草人 at 338,274: defence 6
+			EnterGame();
+			Until(() => Actor(50003) != null, "the scarecrow");
+			Type("send " + ATTACK + " TabClickMonster");
+			Until(() => DisplayMap.mTarget.AttackTarget == Actor(50003), "the nearest monster picked");
+			Type("click " + ATTACK);
+			Until(() => scarecrow.damage > 0, "the walk there and the blow");
+			Assert.Equal(36, scarecrow.damage);
+			Assert.True(System.Math.Abs(Me.x - 338) <= 1 && System.Math.Abs(Me.y - 274) <= 1);
+		}
+
+		[Fact]
 		public void The_dead_monster_drops_an_item_that_pick_up_takes_into_the_bag()
 		{
 			EnterGame();

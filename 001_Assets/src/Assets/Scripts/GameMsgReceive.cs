@@ -409,6 +409,7 @@ public class GameMsgReceive : MonoBehaviour
                 }
             case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack (FindRoadAttack stays set after a fight)
                 TalkToFoundNpc();
+                AttackFoundTarget();
                 break;
         }
     }
@@ -662,6 +663,16 @@ public class GameMsgReceive : MonoBehaviour
             mUIMsgRec._xmlDataParse.PlayNpcSound(npc.mName, mTalkNpc.transform.position);
         DisplayMap.mLastFindTargetName = string.Empty;
         Global.mInterClient.NpcTalk((int)npc.mID, "100");
+    }
+
+    // the attack button sent him to its target out of reach (DisplayGameObjectMain.AttackButton): there, he strikes
+    void AttackFoundTarget()
+    {
+        DisplayGameObjectMain me = DisplayMap.mTarget;
+        if (me == null || !DisplayMap.mOneAttack || me.AttackTarget == null || me.AttackTarget.mParam != DisplayMap.mMonTarget)
+            return;
+        DisplayMap.mOneAttack = false;
+        me.attack(DisplayMap.mDefaultKill > 0 ? DisplayMap.mDefaultKill : 100);
     }
 
     void StartMoFaDun(uint id)
