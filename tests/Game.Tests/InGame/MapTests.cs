@@ -58,6 +58,52 @@ namespace Game.Tests.InGame
 			Assert.Equal(60, Actor(CHICKEN).mCurHp);
 		}
 
+		[Fact]
+		public void A_monster_picked_by_the_tab_is_walked_to_and_hit()
+		{
+			mHost.mWorld.FindMap("tc").monsters.RemoveAll(m => m.id == CHICKEN);
+			WorldMonster scarecrow = mHost.mWorld.FindMap("tc").FindMonster(50003);	// 稻草人 at 338,274: defence 6
+			EnterGame();
+			Until(() => Actor(50003) != null, "the scarecrow");
+			Type("send " + ATTACK + " TabClickMonster");
+			Until(() => DisplayMap.mTarget.AttackTarget == Actor(50003), "the nearest monster picked");
+			Type("click " + ATTACK);
+			Until(() => scarecrow.damage > 0, "the walk there and the blow");
+			Assert.Equal(36, scarecrow.damage);
+			Assert.True(System.Math.Abs(Me.x - 338) <= 1 && System.Math.Abs(Me.y - 274) <= 1);
+		}
+
+		[Fact]
+		public void The_dead_monster_drops_an_item_that_pick_up_takes_into_the_bag()
+		{
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Type("click " + ATTACK);
+			Until(() => Actor(CHICKEN).mCurHp == 20, "the first hit");
+			Thread.Sleep(650);
+			Type("click " + ATTACK);
+			DisplayObjectPlayer drop = null;
+			Until(() => (drop = Dropped()) != null, "the chicken's drop");
+			Assert.Equal(new Vector2(333, 268), new Vector2(drop.mLogicPositionX, drop.mLogicPositionY));
+
+			// as the auto fight does when no monster is left (DisplayGameObjectMain.autoAttack): walks there, picks it up
+			Assert.True(XmlDataParse.mInstance.CanPickUpItem(false));
+			Until(() => Dropped() == null, "the pick-up");
+			Assert.Equal(13, mHost.mWorld.BagCount(Me, 10001));		// 12 金创药(小) and the one picked up
+			Until(() => ((InterItem)Global.mInterClient.mMainCharacter.mItems[0]).mZipNum == 13, "the bag's place 0");
+		}
+
+		// the item lying on the map
+		static DisplayObjectPlayer Dropped()
+		{
+			if (DisplayMap.mLayerMid == null)
+				return null;
+			foreach (DisplayPixesObject o in DisplayMap.mLayerMid.mObjs)
+				if (o != null && o.mObjectType == World.TYPE_GROUND_ITEM)
+					return (DisplayObjectPlayer)o;
+			return null;
+		}
+
 		const string JOYSTICK = GAME_CON + "Joystick";
 
 		[Fact]
