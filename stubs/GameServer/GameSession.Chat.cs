@@ -61,12 +61,23 @@ namespace GameServer
 			Send(ChatSent(id + 1, text));
 		}
 
-		// the line (the shown item's bag place after it is not used here)
-		private static string ChatText(ByteArray msg)
+		// the line; an item shown in it (its bag place after the line, the text holds ##place,name##) gets its
+		// link after the line: its name, type, stats and quality as ChatMessage.ItmeFilter and Chat.TransformItemTip
+		// read them
+		private string ChatText(ByteArray msg)
 		{
 			string text = InterFrame.ReadRequestString(msg);
-			msg.readInt();
-			return text;
+			int pos = msg.readInt();
+			WorldItem it = mChar.items.Find(i => i.pos == pos);
+			InterItemDef d = it == null ? null : World.FindItemDef(it.type, null);
+			if (d == null)
+				return text;
+			InterItem i = World.ToItem(it);
+			int[] stats = { i.mLuck, i.mDuraMax, i.mDuration, i.mItemFlags, i.mAddAC, i.mAddMAC, i.mAddDC, i.mAddMC, i.mAddSC,
+				i.mProtect, i.mAddHp, i.mAddMp, i.mUpgradeCount, i.mStone1, i.mStone2, i.mStone3, i.mStone4, i.mStrongHp,
+				i.mStrongMp, i.mStrongAc, i.mStrongAcMax, i.mStrongMac, i.mStrongMacMax, i.mStrongDc, i.mStrongDcMax,
+				i.mStrongMc, i.mStrongMcMax, i.mStrongSc, i.mStrongScMax, (int)i.mComat_effectiveness };
+			return text + "[url=event:local_tipitm_" + d.mName + "," + d.mTypeID + "," + string.Join(",", stats) + "," + d.mQuality + "]";
 		}
 
 		private ByteArray ChatLine(MessageType id, string text)

@@ -122,5 +122,31 @@ namespace Game.Tests.InGame
 			Assert.Equal(1, mHost.Received(global::InterMsg.MessageType.CM_WORLD_CHAT));
 			Assert.Single(WindowLines());
 		}
+
+		// an item shown from the bag: the line carries its link, tapping it opens the item's tip
+		[Fact]
+		public void AnItemShownInTheChatOpensItsTip()
+		{
+			const string BAG = "UI/Camera/Center/BGController/equippanel(Clone)";
+			EnterGame();
+			Type("click " + GAME_CON + "ShortcutBar/Items/Equip");
+			Until(() => Shown(BAG + "/ItemPanel/Item8/mUpgradeCount"), "the bag");
+			Type("click " + BAG + "/ItemPanel/Item8");
+			Until(() => Shown("UI/Camera/Center/ItemTipPanel/mButtonRoot/ShowButton"), "the item's tip");
+			Type("click UI/Camera/Center/ItemTipPanel/mButtonRoot/ShowButton");
+			Until(() => Shown(PANEL), "the chat panel");
+			mConsole.Frames(2);
+			Assert.Equal("##13,青铜剑##", UnityEngine.GameObject.Find(PANEL + "/input").GetComponent<UIInput>().value);
+			Type("send " + PANEL + " SendMesButton_Click");
+			Until(() => WindowLines().Length > 0, "the line");
+			Assert.StartsWith("[7030a0][世界][-] [url=event:local_name_战神无双][00FF00][ 战神无双 ][-][/url]  : [url=event:local_tipitm_青铜剑,20002,", WindowLines()[0]);
+			string link = System.Text.RegularExpressions.Regex.Match(WindowLines()[0], @"\[url=(event:local_tipitm_[^\]]+)\]").Groups[1].Value;
+			Assert.Contains("][00b1ff]青铜剑[-][/url]", WindowLines()[0]);
+			Assert.False(Shown("UI/Camera/Center/ItemTipPanel"));
+			Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) " + link);
+			Until(() => Shown("UI/Camera/Center/ItemTipPanel"), "the item's tip from the chat");
+			Assert.StartsWith("[00b1ff]青铜剑[-]", Text("UI/Camera/Center/ItemTipPanel/mNameLabel"));
+			Assert.Contains("+5", Text("UI/Camera/Center/ItemTipPanel/mAttributeLabel"));
+		}
 	}
 }
