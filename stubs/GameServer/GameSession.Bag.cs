@@ -64,11 +64,16 @@ namespace GameServer
 			}
 			int from = it.pos;
 			WorldItem old = mChar.ItemAt(to);
+			InterItemDef oldDef = old == null ? null : World.FindItemDef(old.type, null);
 			if (old != null)
 				old.pos = from;
 			it.pos = to;
-			GameServerHost.Log("Wear " + d.mName + " at " + to);
-			Send(ItemMsg(from, 0), ItemMsg(to, 0));
+			// the combat power follows the pieces worn
+			mChar.power += d.mComatEffectiveness - (oldDef == null ? 0 : oldDef.mComatEffectiveness);
+			InterPayload power = Msg(MessageType.SM_MAIN_POWER);
+			power.Int(mChar.power);
+			GameServerHost.Log("Wear " + d.mName + " at " + to + ": power " + mChar.power);
+			Send(ItemMsg(from, 0), ItemMsg(to, 0), power.Buffer);
 		}
 
 		// the worn piece goes to the first empty slot of the bag

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace InterMsg
 {
 	// InterClient: the main character's bag, worn equipment and depots emptied, and his HP/MP, as the server
-	// changes them (an item added or changed and the money: InterClient.Shop), raised as ITEM_ADD; the depot's places bought (ICON_SLOTADD)
+	// changes them (an item added or changed and the money: InterClient.Shop), raised as ITEM_ADD; the depot's places bought (ICON_SLOTADD), the combat power (RETURN_MAINPOWER)
 	public partial class InterClient
 	{
 		private void netItemRemove(ByteArray msg)
@@ -26,6 +26,16 @@ namespace InterMsg
 		{
 			mMainCharacter.mDepotSlotAdd = InterPayload.Reader(msg).Int(0);
 			InterClientEvent.Call_ICON_SLOTADD();
+		}
+
+		// the new combat power: the UI is told the old and the new
+		private void netMainPower(ByteArray msg)
+		{
+			Dictionary<object, object> d = new Dictionary<object, object>();
+			d["oldAllce"] = mMainCharacter.mAllce;
+			mMainCharacter.mAllce = InterPayload.Reader(msg).Int(0);
+			d["newAllce"] = mMainCharacter.mAllce;
+			InterClientEvent.Call_RETURN_MAINPOWER(d);
 		}
 
 		private void netHpMpUpdate(ByteArray msg)

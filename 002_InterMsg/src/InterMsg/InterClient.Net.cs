@@ -171,6 +171,9 @@ namespace InterMsg
 				case (int)MessageType.SM_HPMP_UPDATE:
 					netHpMpUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_MAIN_POWER:
+					netMainPower(mMsg);
+					break;
 				case (int)MessageType.SM_DEPOT_SLOT_ADD:
 					netDepotSlotAdd(mMsg);
 					break;

@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
 		public static event Action<Dictionary<object, object>> DIE;
@@ -353,6 +354,12 @@ namespace InterMsg
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the main character's combat power changed: "oldAllce", "newAllce" (int)
+		public static void Call_RETURN_MAINPOWER(Dictionary<object, object> msg)
+		{
+			RETURN_MAINPOWER?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

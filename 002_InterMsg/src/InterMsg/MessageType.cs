@@ -144,6 +144,7 @@ namespace InterMsg
 		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)
 		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
 		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
+		SM_MAIN_POWER = 13827,          // BagUseItem + 3 (after wearing): int the main character's combat power
 		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 		// friends, rankings (InterClient.Social)

@@ -81,6 +81,12 @@ namespace Game.Tests.InGame
 			Until(() => Me.ItemAt(-4).type == 20001, "the sword worn");
 			Assert.Equal(20002, Me.ItemAt(20).type);
 			Until(() => Slot(20) != null && GameObject.Find(Slot(20)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
+
+			// the combat power follows (青铜剑 180, 木剑 50): the character panel shows it
+			Until(() => Global.mInterClient.mMainCharacter.mAllce == 1730, "the new power");
+			Assert.Equal(1730, Me.power);
+			Type("click " + GAME_CON + "ShortcutBar/Items/Role");
+			Until(() => Text(ROLE + "/Label_Power") == "1730", "the power on the character panel");
 		}
 
 		[Fact]

@@ -115,6 +115,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.RETURN_MAINPOWER += OnMainPower;
     }
 
     void OnDestroy()
@@ -167,6 +168,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
         if (sInstance == this)
             sInstance = null;
     }
@@ -281,6 +283,9 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+
+    // the combat power changed: the character panel and the left top follow
+    void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
