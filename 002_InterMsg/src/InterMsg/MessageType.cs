@@ -159,6 +159,7 @@ namespace InterMsg
 		SM_GUILD_INFO = 14097,          // GetGuildInfo + 1: InterClient.GuildRow, int my donation, int next level's funds, string notice, int king
 		SM_MY_GUILD = 14113,            // CreateGuild + 1 (and after entering, joining, leaving, donating): string guild, int title, int auto-approve, int funds, int my donation
 		SM_GUILD_MEMBERS = 14161,       // ListGuildMember + 1: string guild, int list, int count, count x (string name, int level, int donation, int title, int lasttime, int reborn)
+		SM_MAIN_POWER = 13827,          // BagUseItem + 3 (after wearing): int the main character's combat power
 		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
 		// friends, rankings (InterClient.Social)
