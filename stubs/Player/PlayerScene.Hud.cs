@@ -107,9 +107,21 @@ namespace Player
 			FillLinks(settings.MusicSettingPanel.GetComponent<MusicSettingPanel>(), true);
 			HookPanel hook = settings.HookPanel.GetComponent<HookPanel>();
 			FillLinks(hook, true);
-			// a check box for each of the hook's options (HookController's list)
+			// a check box for each of the hook's options (HookController's list): HookOptionN, its tick "Select"
+			// (what SeletedController toggles) the list's entry
 			for (int i = hook.mSelectedSpriteList.Count; i < HookController.HOOK_OPTION_COUNT; i++)
 				hook.mSelectedSpriteList.Add(hook.transform.Find("mSelectedSpriteList" + i).gameObject);
+			for (int i = 0; i < hook.mSelectedSpriteList.Count; i++)
+			{
+				GameObject tick = hook.mSelectedSpriteList[i];
+				tick.transform.parent = hook.transform.Find("HookOption" + i);
+				tick.name = "Select";
+			}
+			// the percentages and seconds are typed into their labels' inputs
+			foreach (UILabel label in new[] { hook.mNormalAutoHPLabel, hook.mNormalAutoMPLabel, hook.mNormalAutoHPTimeLabel, hook.mNormalAutoMPTimeLabel,
+				hook.mSpecialAutoHPLabel, hook.mSpecialAutoMPLabel, hook.mSpecialAutoHPTimeLabel, hook.mSpecialAutoMPTimeLabel,
+				hook.mRandomProHPLabel, hook.mRandomProHPTimeLabel, hook.mEscapeHPLabel, hook.mEscapeHPTimeLabel })
+				label.GetComponent<UIInput>().label = label;
 		}
 
 		static void ModeButton(LeftTopSendMsg button, string name)

@@ -110,6 +110,35 @@ namespace Game.Tests.InGame
 			Assert.False(Shown(SETTINGS + "/MusicSettingPanel/checkBox1"));
 		}
 
+		// the hook (auto-fight) page: a ticked option and a potion percentage, saved, are the hook's settings,
+		// kept across a restart
+		[Fact]
+		public void TheHookPagesChoicesAreKeptAcrossARestart()
+		{
+			const string HOOK = SETTINGS + "/HookPanel";
+			EnterGame();
+			OpenSettings();
+			Type("send " + SETTINGS + " Click_Hook", "frames 2",
+				"send " + HOOK + " SeletedController " + HOOK + "/HookOption3",
+				"type " + HOOK + "/mNormalAutoHPLabel 60",
+				"send " + HOOK + " SaveSetting");
+			HookController hook = GameObject.Find("Game").GetComponent<HookController>();
+			Assert.Equal(60, hook.mNormalAutoHPHighBP);
+			Assert.Equal(1, hook.mHookSelectedList[3]);
+			Assert.Equal(0, hook.mHookSelectedList[4]);
+
+			Restart();
+			EnterGame();
+			hook = GameObject.Find("Game").GetComponent<HookController>();
+			Assert.Equal(60, hook.mNormalAutoHPHighBP);
+			Assert.Equal(1, hook.mHookSelectedList[3]);
+			OpenSettings();
+			Type("send " + SETTINGS + " Click_Hook", "frames 2");
+			Assert.True(Shown(HOOK + "/HookOption3/Select"));
+			Assert.False(Shown(HOOK + "/HookOption4/Select"));
+			Assert.Equal("60", Text(HOOK + "/mNormalAutoHPLabel"));
+		}
+
 		// leaving: change role, change account (settings panel), the back key
 
 		// (once the map's loading panel has gone: the way back shows it again)
