@@ -113,6 +113,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED += OnKilled;
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD += OnSlotAdd;
     }
 
     void OnDestroy()
@@ -163,6 +164,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.KILLED -= OnKilled;
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
+        InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
         if (sInstance == this)
             sInstance = null;
     }
@@ -271,6 +273,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnItemAdd(Dictionary<string, int> item) { ToUI(StateCode.ITEM_ADD, item); }
 
     void OnMoneyUpdate(Dictionary<object, object> money) { ToUI(StateCode.MONEY_UPDATE, money); }
+
+    // the depot's places bought: the depot panel grows
+    void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
