@@ -171,6 +171,9 @@ namespace InterMsg
 				case (int)MessageType.SM_HPMP_UPDATE:
 					netHpMpUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_MAIN_POWER:
+					netMainPower(mMsg);
+					break;
 				case (int)MessageType.SM_DEPOT_SLOT_ADD:
 					netDepotSlotAdd(mMsg);
 					break;
@@ -254,6 +257,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_GROUP_INVITE:
 					netGroupInvite(mMsg);
+					break;
+				case (int)MessageType.SM_PLAYER_INFO:
+					netPlayerInfo(mMsg);
 					break;
 				case (int)MessageType.SM_NORMAL_CHAT:
 				case (int)MessageType.SM_PRIVATE_CHAT:

@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
 		public static event Action<Dictionary<object, object>> DIE;
@@ -29,6 +30,7 @@ namespace InterMsg
 		public static event Action TEAMSTA;
 		public static event Action<string> TEAMREQ;
 		public static event Action<Dictionary<object, object>> TEAMINVITE;
+		public static event Action<Dictionary<object, object>> PLAYER_INFO;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
@@ -185,6 +187,12 @@ namespace InterMsg
 		public static void Call_TEAMINVITE(Dictionary<object, object> invite)
 		{
 			TEAMINVITE?.Invoke(invite);
+		}
+
+		// an inspected player: "name", "player_id" (uint; the player is in mMap.mMiniGhosts)
+		public static void Call_PLAYER_INFO(Dictionary<object, object> info)
+		{
+			PLAYER_INFO?.Invoke(info);
 		}
 
 		// a chat line from another player on a channel (InterClient.CHAT_*): "name", "msg", "vipflag" (int)
@@ -346,6 +354,12 @@ namespace InterMsg
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the main character's combat power changed: "oldAllce", "newAllce" (int)
+		public static void Call_RETURN_MAINPOWER(Dictionary<object, object> msg)
+		{
+			RETURN_MAINPOWER?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

@@ -84,6 +84,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA += OnTeamState;
         InterClientEvent.TEAMREQ += OnTeamRequest;
         InterClientEvent.TEAMINVITE += OnTeamInvite;
+        InterClientEvent.PLAYER_INFO += OnPlayerInfo;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
@@ -114,6 +115,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.RETURN_MAINPOWER += OnMainPower;
     }
 
     void OnDestroy()
@@ -135,6 +137,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA -= OnTeamState;
         InterClientEvent.TEAMREQ -= OnTeamRequest;
         InterClientEvent.TEAMINVITE -= OnTeamInvite;
+        InterClientEvent.PLAYER_INFO -= OnPlayerInfo;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
@@ -165,6 +168,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
         if (sInstance == this)
             sInstance = null;
     }
@@ -235,6 +239,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnTeamRequest(string name) { ToUI(StateCode.TEAMREQ, name); }
 
     void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
+
+    // an inspected player ("name", "player_id"): the other player's panel shows him
+    void OnPlayerInfo(Dictionary<object, object> info) { ToUI(StateCode.PLAYER_INFO, info); }
     // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
     // (the horn's is Update's case 3075); the player's own line to the open chat window (Chat.GetResMsg)
     static readonly int[] sChatCodes = { StateCode.CHAT_PRIVATE, StateCode.CHAT_NORMAL, StateCode.CHAT_TEAM, StateCode.CHAT_GUILD, StateCode.CHAT_WORLD, 3075 };
@@ -276,6 +283,9 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+
+    // the combat power changed: the character panel and the left top follow
+    void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
@@ -409,6 +419,7 @@ public class GameMsgReceive : MonoBehaviour
                 }
             case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack (FindRoadAttack stays set after a fight)
                 TalkToFoundNpc();
+                AttackFoundTarget();
                 break;
         }
     }
@@ -662,6 +673,16 @@ public class GameMsgReceive : MonoBehaviour
             mUIMsgRec._xmlDataParse.PlayNpcSound(npc.mName, mTalkNpc.transform.position);
         DisplayMap.mLastFindTargetName = string.Empty;
         Global.mInterClient.NpcTalk((int)npc.mID, "100");
+    }
+
+    // the attack button sent him to its target out of reach (DisplayGameObjectMain.AttackButton): there, he strikes
+    void AttackFoundTarget()
+    {
+        DisplayGameObjectMain me = DisplayMap.mTarget;
+        if (me == null || !DisplayMap.mOneAttack || me.AttackTarget == null || me.AttackTarget.mParam != DisplayMap.mMonTarget)
+            return;
+        DisplayMap.mOneAttack = false;
+        me.attack(DisplayMap.mDefaultKill > 0 ? DisplayMap.mDefaultKill : 100);
     }
 
     void StartMoFaDun(uint id)
