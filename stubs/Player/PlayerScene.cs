@@ -53,6 +53,7 @@ namespace Player
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
 			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
 			ForgePrefabs();
+			ActivitiesPrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -311,6 +312,7 @@ namespace Player
 			HudPrefabLinks(c);
 			ForgeLinks(c);
 			ShopsLinks(c);
+			ActivitiesLinks(c);
 			BagLinks(c);
 			RevivalController revival = c as RevivalController;
 			if (revival != null)
