@@ -164,6 +164,13 @@ namespace Game.Tests.InGame
 			Type("click " + ROLE + "/Equip6");
 			Until(() => Shown(TIP), "the tip");
 			Assert.Contains("轻型盔甲", Text(TIP + "/mNameLabel"));
+
+			// a piece whose definition the client does not know: the tip asks for it (GetItemDesp) and shows it when it comes
+			lock (Global.mInterClient.mItemDesp2)
+				Global.mInterClient.mItemDesp2.Remove(20002);
+			Type("click " + ROLE + "/Equip4");
+			Until(() => Text(TIP + "/mNameLabel") != null && Text(TIP + "/mNameLabel").Contains("青铜剑"), "the tip after the definition");
+			Assert.True(mHost.Received(MessageType.CM_GET_ITEM_DESP) > 0);
 		}
 
 		// a VIP (the card bought from the bag's depot tip) stores from the bag and opens the depot from it
