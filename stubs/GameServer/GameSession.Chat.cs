@@ -1,5 +1,5 @@
 // Stand-in for the game server's chat, lets the project's code run here: a line is relayed to the players
-// its channel reaches (normal: the same map; world and horn: everyone in the game; private: the named
+// its channel reaches (normal: the same map; world and horn: everyone in the game; team: its members; private: the named
 // character, or the "not online" answer) and sent back to its sender.
 using InterMsg;
 
@@ -29,6 +29,20 @@ namespace GameServer
 		private void HornChat(ByteArray msg)
 		{
 			ChatEveryone(MessageType.SM_HORN_CHAT, ChatText(msg));
+		}
+
+		[Request(MessageType.CM_GROUP_CHAT)]
+		private void GroupChat(ByteArray msg)
+		{
+			string text = ChatText(msg);
+			WorldTeam t = World.TeamOf(mChar);
+			GameServerHost.Log("GroupChat \"" + mChar.name + "\": " + (t == null ? "in no team" : text));
+			if (t == null)
+				return;
+			foreach (GameSession s in mHost.InGame())
+				if (s != this && t.members.Contains(s.mChar))
+					s.Send(ChatLine(MessageType.SM_GROUP_CHAT, text));
+			Send(ChatSent(MessageType.SM_GROUP_CHAT_SENT, text));
 		}
 
 		[Request(MessageType.CM_PRIVATE_CHAT)]

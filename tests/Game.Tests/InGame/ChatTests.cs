@@ -148,5 +148,29 @@ namespace Game.Tests.InGame
 			Assert.StartsWith("[00b1ff]青铜剑[-]", Text("UI/Camera/Center/ItemTipPanel/mNameLabel"));
 			Assert.Contains("+5", Text("UI/Camera/Center/ItemTipPanel/mAttributeLabel"));
 		}
+
+		// the team channel: refused in no team (the code's tip), said to the team once there is one
+		[Fact]
+		public void TheTeamChannelWantsATeam()
+		{
+			EnterGame();
+			OpenChat();
+			Type("send " + PANEL + " SelectTeamButton_Click",
+				"type " + PANEL + "/input 集合",
+				"send " + PANEL + " SendMesButton_Click");
+			Until(() => Tip() != null, "the tip");
+			Assert.Equal("您未加入任何队伍，不能发言", Tip());
+			Type("send " + PANEL + " CloseButton_Click",
+				"click " + GAME_CON + "ShortcutBar/Items/Team");
+			Until(() => Shown("UI/Camera/Center/BGController/teampanel(Clone)"), "the team panel");
+			Type("send UI/Camera/Center/BGController/teampanel(Clone) Creat_Team");
+			Until(() => Global.mInterClient.mMainCharacter.mGroupMembers.Count > 0, "the team");
+			OpenChat();
+			Type("send " + PANEL + " SelectTeamButton_Click",
+				"type " + PANEL + "/input 集合",
+				"send " + PANEL + " SendMesButton_Click");
+			Until(() => WindowLines().Length > 0, "the line");
+			Assert.Equal("[00b0f0][队伍][-] [url=event:local_name_战神无双][00FF00][ 战神无双 ][-][/url]  : 集合", WindowLines()[0]);
+		}
 	}
 }
