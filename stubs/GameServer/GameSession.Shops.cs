@@ -1,6 +1,6 @@
 // Stand-in for the game server's shops, lets the project's code run here: the 元宝 shop's pages
-// (VcoinShopList), buying (NpcBuy: the money spent on the server, the goods put in the bag) and the updates
-// of the bag and the money they send.
+// (VcoinShopList), buying from it or from an npc's shop on the character's map (NpcBuy: the money spent on
+// the server, the goods put in the bag) and the updates of the bag and the money they send.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -20,7 +20,7 @@ namespace GameServer
 				SendShop(MessageType.SM_VCOIN_SHOP_LIST, World.vcoinShopNpc, shop, "");
 		}
 
-		private void SendShop(MessageType id, uint npc, WorldShop shop, string text)
+		public void SendShop(MessageType id, uint npc, WorldShop shop, string text)
 		{
 			List<ByteArray> msgs = new List<ByteArray>();
 			HashSet<int> sent = new HashSet<int>();
@@ -49,7 +49,8 @@ namespace GameServer
 			msg.readInt();	// good_id: the goods' place, as pos
 			int type = msg.readInt();
 			int num = msg.readInt();
-			WorldShop shop = npc == World.vcoinShopNpc ? World.FindShop("", page) : null;
+			WorldNpc shopNpc = World.FindNpc(World.FindMap(mChar.map), npc);
+			WorldShop shop = npc == World.vcoinShopNpc ? World.FindShop("", page) : shopNpc == null ? null : World.FindShop(shopNpc.name, page);
 			WorldGoods g = shop == null || pos < 0 || pos >= shop.goods.Count ? null : shop.goods[pos];
 			string refused = null;
 			if (g == null || g.type != type || num < 1 || num > g.number)

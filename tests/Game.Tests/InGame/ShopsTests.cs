@@ -58,6 +58,32 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
+		public void AnNpcsShopSellsForGold()
+		{
+			const string DIALOG = "UI/Camera/Center/DialogPanel/ListLabel";
+			const string SHOP = MALL + "/mNpcShopItemList/";
+			EnterGame();
+			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + GAME_CON + "LeftTaskPanel/tasklabels0");
+			Until(() => (Text(DIALOG) ?? "").Contains("talk_about"), "the guide's dialog");
+			Type("click " + DIALOG + " event:talk_about");
+			Until(() => Text(DIALOG).Contains("药店老板"), "the guide's next talk");
+			Type("click " + DIALOG + " event:local_goto_tc_335_263_药店老板");
+			Until(() => Text(DIALOG).Contains("talk_buy"), "the druggist's dialog");
+			Type("click " + DIALOG + " event:talk_buy");
+			Until(() => Shown(SHOP + "Item2"), "the druggist's shop");
+			Assert.Equal("金创药(小)", Text(SHOP + "Item0/mNameLabel"));
+			Assert.Equal("10", Text(SHOP + "Item0/mSpriceLabel"));
+
+			Type("send " + MALL + " BuyButtonClick " + SHOP + "Item0/mBuyButton");
+			for (int i = 1; i < 5; i++)
+				Type("send " + MALL + " Plus");
+			mConsole.Frames(1);
+			Type("send " + MALL + " SureButton_Click");
+			Until(() => Me.gold == 52250 && BagCount(10001) == 17, "the potions in the bag");
+			Assert.Contains(Me.items, i => i.type == 10001 && i.pos == 0 && i.count == 17);
+		}
+
+		[Fact]
 		public void NotEnoughVcoinShowsTheTipAndBuysNothing()
 		{
 			mHost.mWorld.FindCharacter("战神无双").vcoin = 29;
