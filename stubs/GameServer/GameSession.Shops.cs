@@ -70,6 +70,31 @@ namespace GameServer
 			Send(msgs.ToArray());
 		}
 
+		// NpcRepair(npc, pos, type, flags 4: all): the worn items whole again for the gold they take
+		[Request(MessageType.CM_NPC_REPAIR)]
+		private void NpcRepair(ByteArray msg)
+		{
+			uint npc = msg.readUnsignedInt();
+			msg.readInt();
+			msg.readInt();
+			int flags = msg.readInt();
+			List<WorldItem> worn = new List<WorldItem>();
+			int cost = World.RepairCost(mChar, worn);
+			string refused = World.FindNpc(World.FindMap(mChar.map), npc) == null && npc != World.vcoinShopNpc ? "no such npc here"
+				: worn.Count == 0 ? "nothing to repair" : mChar.gold < cost ? "gold " + mChar.gold + " < " + cost : null;
+			GameServerHost.Log("NpcRepair " + npc + " flags " + flags + ": " + (refused ?? worn.Count + " items for " + cost + " gold"));
+			if (refused != null)
+				return;
+			mChar.gold -= cost;
+			foreach (WorldItem it in worn)
+				it.dura = -1;
+			List<ByteArray> msgs = new List<ByteArray>();
+			foreach (WorldItem it in worn)
+				msgs.Add(ItemAdd(it, 0));
+			msgs.Add(MoneyUpdate());
+			Send(msgs.ToArray());
+		}
+
 		// the definitions of these items, for the panels that show them before the bag holds them
 		public void SendItemDefs(IEnumerable<int> types)
 		{

@@ -112,6 +112,30 @@ namespace GameServer
 			return changed;
 		}
 
+		// the places Mall.ShowRepairPanel repairs: the worn equipment's and the bag's
+		static readonly int[] sRepairPlaces = { -4, -6, -8, -10, -11, -12, -13, -14, -16, -18, -20, -22, -62 };
+
+		// the gold repairing the worn items takes, as the mall's repair panel counts it; the items it repairs
+		public int RepairCost(WorldCharacter c, List<WorldItem> worn)
+		{
+			int cost = 0;
+			foreach (WorldItem it in c.items)
+			{
+				InterItemDef d = FindItemDef(it.type, null);
+				if (d == null || d.mDurationMax <= 0 || it.dura < 0 || it.dura >= d.mDurationMax)
+					continue;
+				if (System.Array.IndexOf(sRepairPlaces, it.pos) < 0 && (it.pos < 0 || it.pos >= 100))
+					continue;
+				int used = d.mPrice / 3 * it.dura / d.mDurationMax;
+				if (used <= 0)
+					cost += d.mPrice / 3;
+				else if (it.dura > 0)
+					cost += (int)System.Math.Round((float)used * (d.mDurationMax - it.dura) / it.dura, System.MidpointRounding.ToEven);
+				worn.Add(it);
+			}
+			return cost;
+		}
+
 		// how many of this item the bag holds
 		public int BagCount(WorldCharacter c, int type)
 		{
@@ -140,6 +164,11 @@ namespace GameServer
 			}
 			return changed;
 		}
+	}
+
+	public partial class WorldItem
+	{
+		public int dura = -1;		// its durability, -1 whole (its definition's mDurationMax)
 	}
 
 	public class WorldShop

@@ -205,7 +205,7 @@ namespace GameServer
 			InterItemDef d = FindItemDef(it.type, null);
 			i.mSubType = d == null ? 0 : d.SubType;
 			i.mDuraMax = d == null ? 0 : d.mDurationMax;
-			i.mDuration = i.mDuraMax;
+			i.mDuration = it.dura >= 0 && it.dura < i.mDuraMax ? it.dura : i.mDuraMax;
 			ForgeItem(it, d, i);
 			return i;
 		}

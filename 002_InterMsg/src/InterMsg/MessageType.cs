@@ -42,6 +42,7 @@ namespace InterMsg
 		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
 		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
+		CM_NPC_REPAIR = 13344,          // uint npc id, int pos, int type_id, int flags (4: all the worn and bag items)
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
 		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
 		CM_GET_VIP_INFO = 16262,        // GetVipinfo: int the character's vip level

@@ -58,7 +58,7 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
-		public void AnNpcsShopSellsForGold()
+		public void AnNpcsShopSellsForGoldAndRepairs()
 		{
 			const string DIALOG = "UI/Camera/Center/DialogPanel/ListLabel";
 			const string SHOP = MALL + "/mNpcShopItemList/";
@@ -81,6 +81,14 @@ namespace Game.Tests.InGame
 			Type("send " + MALL + " SureButton_Click");
 			Until(() => Me.gold == 52250 && BagCount(10001) == 17, "the potions in the bag");
 			Assert.Contains(Me.items, i => i.type == 10001 && i.pos == 0 && i.count == 17);
+
+			// the worn sword at 4000 of 8000: its repair's gold, then whole
+			Type("send " + MALL + " ShowRepairPanel");
+			Assert.Equal("133", Text(MALL + "/mRepairGoldLab"));
+			Type("send " + MALL + " Repair");
+			Until(() => Me.gold == 52117, "the repair");
+			Assert.Contains(Me.items, i => i.pos == -4 && i.dura == -1);
+			Until(() => ((InterItem)Global.mInterClient.mMainCharacter.mItems[-4]).mDuration == 8000, "the sword whole");
 		}
 
 		[Fact]
