@@ -25,6 +25,10 @@ namespace InterMsg
 		CM_GROUP_CHAT = 12592,          // 0x3130 GroupChat
 		CM_HORN_CHAT = 12624,           // 0x3150 HornChat
 		CM_WORLD_CHAT = 12640,          // 0x3160 WorldChat
+		CM_RELIVE = 12912,              // 0x3270 Relive: int type (100 in town, 101 where he fell), int cost
+		CM_CHANGE_ATTACK_MODE = 13056,  // 0x3300 ChangeAttackMode: int mode (AttackMode 100-105)
+		CM_FLY = 16273,                 // Fly: string map, int x, int y, int level, string npc, int type
+		CM_PICK_UP = 12864,             // 0x3240 PickUp: uint id of the item lying on the map
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -33,6 +37,18 @@ namespace InterMsg
 		CM_SERVER_SCRIPT = 15200,       // ServerScript: string script
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
+		CM_FRIEND_CHANGE = 14592,       // 0x3900 FriendChange: string name, int title (100 friend, 50 enemy, 20 black list, -1 delete)
+		CM_FRIEND_FRESH = 14608,        // 0x3910 FriendFresh
+		CM_GET_CHART_INFO = 15184,      // GetChartInfo: int chart (Ranking.QYRANK ...), int page
+		CM_INFO_PLAYER = 12944,         // InfoPlayer: string player
+		// the team (InterClient.cs: CreateGroup ... GroupKickMember; FastTeam invites)
+		CM_CREATE_GROUP = 14336,        // int flags
+		CM_LEAVE_GROUP = 14352,
+		CM_JOIN_GROUP = 14368,          // int group id: asks the team's leader
+		CM_AGREE_JOIN_GROUP = 14384,    // string player (who asked)
+		CM_AGREE_INVITE_GROUP = 14416,  // string leader, int group id
+		CM_GROUP_SET_LEADER = 14432,    // string player
+		CM_FAST_TEAM = 16371,           // string player: invites him (a team is made first if there is none)
 		CM_PING = 15120,                // Ping
 		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
 		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
@@ -108,6 +124,7 @@ namespace InterMsg
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
+		SM_MAP_CHANGE = 12360,          // after SM_MAP_ENTER in the game: int x, int y of the character on the new map
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
@@ -119,13 +136,27 @@ namespace InterMsg
 		SM_TURN = 12833,                // Turn + 1: uint id, int dir
 		SM_INJURY = 12881,              // UseSkill + 1: uint srcid, int newhp, int change, int delay (ms)
 		SM_DIE = 12882,                 // UseSkill + 2: uint srcid, int delay (ms)
+		SM_KILLED = 12884,              // UseSkill + 4, to the killed player: string "killer?items_flag", int free relive level
+		SM_RELIVE = 12913,              // Relive + 1: uint id, int hp, int x, int y: the actor stands again
+		SM_ATTACK_MODE = 13057,         // ChangeAttackMode + 1: int mode kept
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
 		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
 		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)
 		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
 		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
+		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
+		// friends, rankings (InterClient.Social)
+		SM_FRIEND_LIST = 14609,         // FriendFresh + 1 (also after FriendChange): int count, count x InterClient.FriendFields
+		SM_GROUP_INFO = 14337,          // CreateGroup + 1 (after every change of the team, to its members): int group id (0 none),
+		                                // string leader, int count, count x InterClient.TeamMemberFields
+		SM_GROUP_STATE = 14338,         // CreateGroup + 2 (after SM_GROUP_INFO): int count, count x InterClient.TeamStateFields
+		SM_GROUP_JOIN = 14369,          // JoinGroup + 1, to the leader: string player who asks to join
+		SM_GROUP_INVITE = 16372,        // FastTeam + 1, to the invited: string leader, int group id
+		SM_PLAYER_INFO = 12945,         // InfoPlayer + 1 (after the SM_ITEM_DESP of his items): InterPayload.Ghost, int power,
+		                                // int count, count x InterPayload.Item (what he wears)
+		SM_CHART_INFO = 15185,          // GetChartInfo + 1: int chart, int page, int own rank (0: not ranked), int count, count x InterClient.ChartFields
 		// the main character's bag and money, changed in the game
 		SM_ITEM_ADD = 13361,            // NpcBuy + 1 (and after any change): InterPayload.Item, int show_flags (the count gained, 0 silent)
 		SM_MONEY_UPDATE = 13362,        // NpcBuy + 2 (and after any change): int gold, gold bound, vcoin, vcoin bound: the new amounts
@@ -140,5 +171,6 @@ namespace InterMsg
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 		// the HUD
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
+		SM_NEWFUNCTION_INFO = 15154,    // UpdateChinaLimit + 2: int flag (2 open, 0 the next to open), string function, string msg, string detail
 	}
 }
