@@ -115,6 +115,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.RETURN_MAINPOWER += OnMainPower;
     }
 
     void OnDestroy()
@@ -167,6 +168,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
         if (sInstance == this)
             sInstance = null;
     }
@@ -281,6 +283,9 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+
+    // the combat power changed: the character panel and the left top follow
+    void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
@@ -414,6 +419,7 @@ public class GameMsgReceive : MonoBehaviour
                 }
             case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack (FindRoadAttack stays set after a fight)
                 TalkToFoundNpc();
+                AttackFoundTarget();
                 break;
         }
     }
@@ -667,6 +673,16 @@ public class GameMsgReceive : MonoBehaviour
             mUIMsgRec._xmlDataParse.PlayNpcSound(npc.mName, mTalkNpc.transform.position);
         DisplayMap.mLastFindTargetName = string.Empty;
         Global.mInterClient.NpcTalk((int)npc.mID, "100");
+    }
+
+    // the attack button sent him to its target out of reach (DisplayGameObjectMain.AttackButton): there, he strikes
+    void AttackFoundTarget()
+    {
+        DisplayGameObjectMain me = DisplayMap.mTarget;
+        if (me == null || !DisplayMap.mOneAttack || me.AttackTarget == null || me.AttackTarget.mParam != DisplayMap.mMonTarget)
+            return;
+        DisplayMap.mOneAttack = false;
+        me.attack(DisplayMap.mDefaultKill > 0 ? DisplayMap.mDefaultKill : 100);
     }
 
     void StartMoFaDun(uint id)
