@@ -68,9 +68,9 @@ namespace Game.Tests.InGame
 			Type("click " + DIALOG + " event:talk_about");
 			Until(() => Text(DIALOG).Contains("药店老板"), "the guide's next talk");
 			Type("click " + DIALOG + " event:local_goto_tc_335_263_药店老板");
-			Until(() => Text(DIALOG).Contains("talk_buy"), "the druggist's dialog");
-			Type("click " + DIALOG + " event:talk_buy");
-			Until(() => Shown(SHOP + "Item2"), "the druggist's shop");
+			Until(() => Text(DIALOG).Contains("talk_shop"), "the druggist's dialog");
+			Type("click " + DIALOG + " event:talk_shop");
+			Until(() => Shown(SHOP + "Item1"), "the druggist's shop");
 			Assert.Equal("金创药(小)", Text(SHOP + "Item0/mNameLabel"));
 			Assert.Equal("10", Text(SHOP + "Item0/mSpriceLabel"));
 
