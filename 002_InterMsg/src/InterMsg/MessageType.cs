@@ -50,6 +50,17 @@ namespace InterMsg
 		CM_GROUP_SET_LEADER = 14432,    // string player
 		CM_FAST_TEAM = 16371,           // string player: invites him (a team is made first if there is none)
 		CM_PING = 15120,                // Ping
+		// the guild (InterClient.cs; answered with SM_GUILD_* and SM_MY_GUILD, a refusal with SM_SYSTEM_MSG's tip)
+		CM_LIST_GUILD = 14080,          // ListGuild: int page
+		CM_GET_GUILD_INFO = 14096,      // GetGuildInfo: string guild, int flags
+		CM_CREATE_GUILD = 14112,        // CreateGuild: string guild, int flags
+		CM_JOIN_GUILD = 14128,          // JoinGuild: string guild, int flags
+		CM_SET_GUILD_INFO = 14144,      // SetGuildInfo: string guild, string desp, string notice
+		CM_LIST_GUILD_MEMBER = 14160,   // ListGuildMember: string guild, int list (101 the members, 100 the applicants)
+		CM_CHANGE_GUILD_MEMBER_TITLE = 14208,   // ChangeGuildMemberTitle: string guild, string member, int dir (1 up, 0 down / out, 1000 / 200 hand over)
+		CM_LEAVE_GUILD = 14256,         // LeaveGuild
+		CM_DONATE = 16259,              // Donate: int type (StorageType: gold, 元宝, 元宝)
+		CM_CHANGE_GUILD_SET = 16387,    // ChangeGuildSet: string guild, uint auto-approve
 		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
 		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
 		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
@@ -58,6 +69,7 @@ namespace InterMsg
 		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
 		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
+		CM_NPC_REPAIR = 13344,          // uint npc id, int pos, int type_id, int flags (4: all the worn and bag items)
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
 		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
 		CM_GET_VIP_INFO = 16262,        // GetVipinfo: int the character's vip level
@@ -144,6 +156,10 @@ namespace InterMsg
 		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)
 		SM_ITEM_REMOVE = 13825,         // BagUseItem + 1: int position: the place is empty
 		SM_HPMP_UPDATE = 13826,         // BagUseItem + 2: int hp, max hp, mp, max mp of the main character
+		SM_GUILD_LIST = 14081,          // ListGuild + 1: int page, int count, count x InterClient.GuildRow
+		SM_GUILD_INFO = 14097,          // GetGuildInfo + 1: InterClient.GuildRow, int my donation, int next level's funds, string notice, int king
+		SM_MY_GUILD = 14113,            // CreateGuild + 1 (and after entering, joining, leaving, donating): string guild, int title, int auto-approve, int funds, int my donation
+		SM_GUILD_MEMBERS = 14161,       // ListGuildMember + 1: string guild, int list, int count, count x (string name, int level, int donation, int title, int lasttime, int reborn)
 		SM_MAIN_POWER = 13827,          // BagUseItem + 3 (after wearing): int the main character's combat power
 		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all
 		SM_PING = 15121,                // Ping + 1: int server time; resets the watchdog
