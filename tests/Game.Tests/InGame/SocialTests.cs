@@ -120,6 +120,24 @@ namespace Game.Tests.InGame
 			Assert.False(Shown(RANKING + "/OperatePanel"));
 		}
 
+		// more than a page: the second page is asked while the list's scroll bar stands at its end, its rows
+		// follow the first page's
+		[Fact]
+		public void AChartOfMoreThanAPageLoadsItsNextPage()
+		{
+			lock (mHost.mWorld)
+			{
+				WorldAccount newbie = mHost.mWorld.FindAccount("newbie");
+				for (int i = 0; i < 8; i++)
+					newbie.characters.Add(new WorldCharacter { name = "新人" + i, job = World.JOB_WARRIOR, level = 10 - i });
+			}
+			EnterGame();
+			Type("click " + BAR + "Ranking");
+			Until(() => Rows(RANKING + "/rankItem").Count == 13, "two pages");
+			Assert.Equal("13_新人7", Rows(RANKING + "/rankItem")[12]);
+			Assert.Equal(2, mHost.Received(MessageType.CM_GET_CHART_INFO));
+		}
+
 		// the other player says a line in the world; its name in the own chat window opens the name menu
 		void OtherSays(OtherPlayer other, string text)
 		{
