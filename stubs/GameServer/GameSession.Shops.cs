@@ -1,6 +1,6 @@
 // Stand-in for the game server's shops, lets the project's code run here: the 元宝 shop's pages
-// (VcoinShopList), buying (NpcBuy: the money spent on the server, the goods put in the bag) and the updates
-// of the bag and the money they send.
+// (VcoinShopList), buying from it or from an npc's shop on the character's map (NpcBuy: the money spent on
+// the server, the goods put in the bag) and the updates of the bag and the money they send.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -20,7 +20,7 @@ namespace GameServer
 				SendShop(MessageType.SM_VCOIN_SHOP_LIST, World.vcoinShopNpc, shop, "");
 		}
 
-		private void SendShop(MessageType id, uint npc, WorldShop shop, string text)
+		public void SendShop(MessageType id, uint npc, WorldShop shop, string text)
 		{
 			List<ByteArray> msgs = new List<ByteArray>();
 			HashSet<int> sent = new HashSet<int>();
@@ -49,7 +49,8 @@ namespace GameServer
 			msg.readInt();	// good_id: the goods' place, as pos
 			int type = msg.readInt();
 			int num = msg.readInt();
-			WorldShop shop = npc == World.vcoinShopNpc ? World.FindShop("", page) : null;
+			WorldNpc shopNpc = World.FindNpc(World.FindMap(mChar.map), npc);
+			WorldShop shop = npc == World.vcoinShopNpc ? World.FindShop("", page) : shopNpc == null ? null : World.FindShop(shopNpc.name, page);
 			WorldGoods g = shop == null || pos < 0 || pos >= shop.goods.Count ? null : shop.goods[pos];
 			string refused = null;
 			if (g == null || g.type != type || num < 1 || num > g.number)
@@ -66,6 +67,31 @@ namespace GameServer
 			msgs.Add(MoneyUpdate());
 			foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, type, num))
 				msgs.Add(ItemAdd(added.Key, added.Value));
+			Send(msgs.ToArray());
+		}
+
+		// NpcRepair(npc, pos, type, flags 4: all): the worn items whole again for the gold they take
+		[Request(MessageType.CM_NPC_REPAIR)]
+		private void NpcRepair(ByteArray msg)
+		{
+			uint npc = msg.readUnsignedInt();
+			msg.readInt();
+			msg.readInt();
+			int flags = msg.readInt();
+			List<WorldItem> worn = new List<WorldItem>();
+			int cost = World.RepairCost(mChar, worn);
+			string refused = World.FindNpc(World.FindMap(mChar.map), npc) == null && npc != World.vcoinShopNpc ? "no such npc here"
+				: worn.Count == 0 ? "nothing to repair" : mChar.gold < cost ? "gold " + mChar.gold + " < " + cost : null;
+			GameServerHost.Log("NpcRepair " + npc + " flags " + flags + ": " + (refused ?? worn.Count + " items for " + cost + " gold"));
+			if (refused != null)
+				return;
+			mChar.gold -= cost;
+			foreach (WorldItem it in worn)
+				it.dura = -1;
+			List<ByteArray> msgs = new List<ByteArray>();
+			foreach (WorldItem it in worn)
+				msgs.Add(ItemAdd(it, 0));
+			msgs.Add(MoneyUpdate());
 			Send(msgs.ToArray());
 		}
 
