@@ -1,5 +1,5 @@
 // Stand-in for the game server's chat, lets the project's code run here: a line is relayed to the players
-// its channel reaches (normal: the same map; world and horn: everyone in the game; private: the named
+// its channel reaches (normal: the same map; world and horn: everyone in the game; team: its members; private: the named
 // character, or the "not online" answer) and sent back to its sender.
 using InterMsg;
 
@@ -29,6 +29,20 @@ namespace GameServer
 		private void HornChat(ByteArray msg)
 		{
 			ChatEveryone(MessageType.SM_HORN_CHAT, ChatText(msg));
+		}
+
+		[Request(MessageType.CM_GROUP_CHAT)]
+		private void GroupChat(ByteArray msg)
+		{
+			string text = ChatText(msg);
+			WorldTeam t = World.TeamOf(mChar);
+			GameServerHost.Log("GroupChat \"" + mChar.name + "\": " + (t == null ? "in no team" : text));
+			if (t == null)
+				return;
+			foreach (GameSession s in mHost.InGame())
+				if (s != this && t.members.Contains(s.mChar))
+					s.Send(ChatLine(MessageType.SM_GROUP_CHAT, text));
+			Send(ChatSent(MessageType.SM_GROUP_CHAT_SENT, text));
 		}
 
 		[Request(MessageType.CM_PRIVATE_CHAT)]
@@ -61,12 +75,23 @@ namespace GameServer
 			Send(ChatSent(id + 1, text));
 		}
 
-		// the line (the shown item's bag place after it is not used here)
-		private static string ChatText(ByteArray msg)
+		// the line; an item shown in it (its bag place after the line, the text holds ##place,name##) gets its
+		// link after the line: its name, type, stats and quality as ChatMessage.ItmeFilter and Chat.TransformItemTip
+		// read them
+		private string ChatText(ByteArray msg)
 		{
 			string text = InterFrame.ReadRequestString(msg);
-			msg.readInt();
-			return text;
+			int pos = msg.readInt();
+			WorldItem it = mChar.items.Find(i => i.pos == pos);
+			InterItemDef d = it == null ? null : World.FindItemDef(it.type, null);
+			if (d == null)
+				return text;
+			InterItem i = World.ToItem(it);
+			int[] stats = { i.mLuck, i.mDuraMax, i.mDuration, i.mItemFlags, i.mAddAC, i.mAddMAC, i.mAddDC, i.mAddMC, i.mAddSC,
+				i.mProtect, i.mAddHp, i.mAddMp, i.mUpgradeCount, i.mStone1, i.mStone2, i.mStone3, i.mStone4, i.mStrongHp,
+				i.mStrongMp, i.mStrongAc, i.mStrongAcMax, i.mStrongMac, i.mStrongMacMax, i.mStrongDc, i.mStrongDcMax,
+				i.mStrongMc, i.mStrongMcMax, i.mStrongSc, i.mStrongScMax, (int)i.mComat_effectiveness };
+			return text + "[url=event:local_tipitm_" + d.mName + "," + d.mTypeID + "," + string.Join(",", stats) + "," + d.mQuality + "]";
 		}
 
 		private ByteArray ChatLine(MessageType id, string text)

@@ -162,6 +162,18 @@ namespace InterMsg
 				case (int)MessageType.SM_TASK:
 					netTask(mMsg);
 					break;
+				case (int)MessageType.SM_GUILD_LIST:
+					netGuildList(mMsg);
+					break;
+				case (int)MessageType.SM_GUILD_INFO:
+					netGuildInfo(mMsg);
+					break;
+				case (int)MessageType.SM_MY_GUILD:
+					netMyGuild(mMsg);
+					break;
+				case (int)MessageType.SM_GUILD_MEMBERS:
+					netGuildMembers(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;
@@ -170,6 +182,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_HPMP_UPDATE:
 					netHpMpUpdate(mMsg);
+					break;
+				case (int)MessageType.SM_MAIN_POWER:
+					netMainPower(mMsg);
 					break;
 				case (int)MessageType.SM_DEPOT_SLOT_ADD:
 					netDepotSlotAdd(mMsg);

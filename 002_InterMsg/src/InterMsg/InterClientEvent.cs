@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
 		public static event Action<Dictionary<object, object>> DIE;
@@ -20,6 +21,10 @@ namespace InterMsg
 		public static event Action<int> DELETE_CHARACTER;
 		public static event Action<int> ENTER_GAME;
 		public static event Action<string> SESSION_CLOSED;
+		public static event Action RETURN_GUILD_LIST;
+		public static event Action GET_GUILD_DATA;
+		public static event Action GET_MY_GUILD_DATA;
+		public static event Action GET_GUILDMEMBER_LIST;
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
@@ -349,10 +354,40 @@ namespace InterMsg
 			VIP_ONLINE?.Invoke(msg);
 		}
 
+		// the guilds are in InterClient.mGuildList
+		public static void Call_RETURN_GUILD_LIST()
+		{
+			RETURN_GUILD_LIST?.Invoke();
+		}
+
+		// a guild's details are in mGuildList
+		public static void Call_GET_GUILD_DATA()
+		{
+			GET_GUILD_DATA?.Invoke();
+		}
+
+		// the main character's guild, title and contribution changed
+		public static void Call_GET_MY_GUILD_DATA()
+		{
+			GET_MY_GUILD_DATA?.Invoke();
+		}
+
+		// the guild's members (or applicants) are in its mRealMembers
+		public static void Call_GET_GUILDMEMBER_LIST()
+		{
+			GET_GUILDMEMBER_LIST?.Invoke();
+		}
+
 		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the main character's combat power changed: "oldAllce", "newAllce" (int)
+		public static void Call_RETURN_MAINPOWER(Dictionary<object, object> msg)
+		{
+			RETURN_MAINPOWER?.Invoke(msg);
 		}
 
 		public static void debug(string msg)

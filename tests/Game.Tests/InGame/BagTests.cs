@@ -81,6 +81,12 @@ namespace Game.Tests.InGame
 			Until(() => Me.ItemAt(-4).type == 20001, "the sword worn");
 			Assert.Equal(20002, Me.ItemAt(20).type);
 			Until(() => Slot(20) != null && GameObject.Find(Slot(20)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
+
+			// the combat power follows (青铜剑 180, 木剑 50): the character panel shows it
+			Until(() => Global.mInterClient.mMainCharacter.mAllce == 1730, "the new power");
+			Assert.Equal(1730, Me.power);
+			Type("click " + GAME_CON + "ShortcutBar/Items/Role");
+			Until(() => Text(ROLE + "/Label_Power") == "1730", "the power on the character panel");
 		}
 
 		[Fact]
@@ -158,6 +164,13 @@ namespace Game.Tests.InGame
 			Type("click " + ROLE + "/Equip6");
 			Until(() => Shown(TIP), "the tip");
 			Assert.Contains("轻型盔甲", Text(TIP + "/mNameLabel"));
+
+			// a piece whose definition the client does not know: the tip asks for it (GetItemDesp) and shows it when it comes
+			lock (Global.mInterClient.mItemDesp2)
+				Global.mInterClient.mItemDesp2.Remove(20002);
+			Type("click " + ROLE + "/Equip4");
+			Until(() => Text(TIP + "/mNameLabel") != null && Text(TIP + "/mNameLabel").Contains("青铜剑"), "the tip after the definition");
+			Assert.True(mHost.Received(MessageType.CM_GET_ITEM_DESP) > 0);
 		}
 
 		// a VIP (the card bought from the bag's depot tip) stores from the bag and opens the depot from it

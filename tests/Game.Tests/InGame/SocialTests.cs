@@ -120,6 +120,24 @@ namespace Game.Tests.InGame
 			Assert.False(Shown(RANKING + "/OperatePanel"));
 		}
 
+		// more than a page: the second page is asked while the list's scroll bar stands at its end, its rows
+		// follow the first page's
+		[Fact]
+		public void AChartOfMoreThanAPageLoadsItsNextPage()
+		{
+			lock (mHost.mWorld)
+			{
+				WorldAccount newbie = mHost.mWorld.FindAccount("newbie");
+				for (int i = 0; i < 8; i++)
+					newbie.characters.Add(new WorldCharacter { name = "新人" + i, job = World.JOB_WARRIOR, level = 10 - i });
+			}
+			EnterGame();
+			Type("click " + BAR + "Ranking");
+			Until(() => Rows(RANKING + "/rankItem").Count == 13, "two pages");
+			Assert.Equal("13_新人7", Rows(RANKING + "/rankItem")[12]);
+			Assert.Equal(2, mHost.Received(MessageType.CM_GET_CHART_INFO));
+		}
+
 		// the other player says a line in the world; its name in the own chat window opens the name menu
 		void OtherSays(OtherPlayer other, string text)
 		{
@@ -139,12 +157,19 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
-		public void ATeamOfTwoInvitedFromTheNameMenuChangesLeaderKicksAndEnds()
+		public void WithTheOtherPlayerInTheGameHeIsAFriendOnLineAndJoinsATeamThatChangesLeaderKicksAndEnds()
 		{
 			EnterGame();
 			using (OtherPlayer other = new OtherPlayer(mHost, "test2"))
 			{
 				other.EnterGame(mHost, "逍遥子");
+				// in the game, he is on line on my friends list: first, with his job and level
+				Type("click " + BAR + "Friends");
+				Until(() => Rows(FRIENDS + "/friendsItem").Contains("0/逍遥子"), "my friend on line");
+				Assert.Equal("40", Label(FRIENDS + "/friendsItem/0/逍遥子/Level"));
+				Assert.Equal("道士", Label(FRIENDS + "/friendsItem/0/逍遥子/Job"));
+				Assert.Equal("[00ff00]1[-]/1", Text(FRIENDS + "/Percent"));
+
 				OtherSays(other, "组队吗");
 
 				// while his team panel's setting refuses teams, an invitation is refused with the tip

@@ -75,6 +75,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ENTER_GAME += OnEnterGame;
         InterClientEvent.NOTIFY_DISCONNECT += OnDisconnect;
         InterClientEvent.SESSION_CLOSED += OnSessionClosed;
+        InterClientEvent.RETURN_GUILD_LIST += OnGuildList;
+        InterClientEvent.GET_GUILD_DATA += OnGuildData;
+        InterClientEvent.GET_MY_GUILD_DATA += OnMyGuildData;
+        InterClientEvent.GET_GUILDMEMBER_LIST += OnGuildMemberList;
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
@@ -115,6 +119,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.RETURN_MAINPOWER += OnMainPower;
     }
 
     void OnDestroy()
@@ -127,6 +132,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ENTER_GAME -= OnEnterGame;
         InterClientEvent.NOTIFY_DISCONNECT -= OnDisconnect;
         InterClientEvent.SESSION_CLOSED -= OnSessionClosed;
+        InterClientEvent.RETURN_GUILD_LIST -= OnGuildList;
+        InterClientEvent.GET_GUILD_DATA -= OnGuildData;
+        InterClientEvent.GET_MY_GUILD_DATA -= OnMyGuildData;
+        InterClientEvent.GET_GUILDMEMBER_LIST -= OnGuildMemberList;
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
@@ -167,6 +176,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
         if (sInstance == this)
             sInstance = null;
     }
@@ -215,6 +225,15 @@ public class GameMsgReceive : MonoBehaviour
 
     // the server ended the session: back to login with the reason as the tip
     void OnSessionClosed(string reason) { ToUI(StateCode.RETURN_NET_LOST, reason); }
+
+    // the guild: the panel's pages read mGuildList and the main character's guild fields
+    void OnGuildList() { ToUI(StateCode.RETURN_GUILD_LIST, null); }
+
+    void OnGuildData() { ToUI(StateCode.GET_GUILD_DATA, null); }
+
+    void OnMyGuildData() { ToUI(StateCode.GET_MY_GUILD_DATA, null); }
+
+    void OnGuildMemberList() { ToUI(StateCode.GET_GUILDMEMBER_LIST, null); }
 
     // the server's scripts: an npc's dialog, a script's answer to its panel, a talk to the player
     void OnNpcTalk(Dictionary<object, object> talk) { ToUI(StateCode.NPC_TALK, talk); }
@@ -281,6 +300,9 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+
+    // the combat power changed: the character panel and the left top follow
+    void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
