@@ -52,9 +52,7 @@ namespace GameServer
 				msgs.Add(call.Session.TaskMsg(new InterTask { mTaskID = d.id }));
 				call.Me.gold += d.gold;
 				msgs.Add(call.Session.MoneyUpdate());
-				foreach (WorldItem it in d.items)
-					foreach (KeyValuePair<WorldItem, int> added in call.World.BagAdd(call.Me, it.type, it.count))
-						msgs.Add(call.Session.ItemAdd(added.Key, added.Value));
+				msgs.AddRange(call.Session.BagGive(d.items));
 			}
 			call.Session.Send(msgs.ToArray());
 			// the npc goes on with what he has next (the task after it), if anything

@@ -51,6 +51,7 @@ namespace GameServer
 		public string Param = "";
 		public uint NpcId;			// NpcTalk: the npc talked to
 		public int Seed;			// ItemTalk: the item's seed
+		public int ItemType;		// ItemTalk: the item's type (the item dialog's srcid)
 
 		public WorldCharacter Me
 		{

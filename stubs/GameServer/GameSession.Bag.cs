@@ -28,6 +28,8 @@ namespace GameServer
 				Wear(it, d);
 				return;
 			}
+			if (d.HPChange == 0 && d.MPChange == 0 && ItemUse(it, d))
+				return;
 			if (d.HPChange == 0 && d.MPChange == 0)
 			{
 				GameServerHost.Log("BagUseItem " + d.mName + ": nothing to use");

@@ -1,5 +1,6 @@
 // Stand-in for the game server, lets the project's code run here: the talk requests, handed to the
 // server's scripts (GameScripts).
+using System.Collections.Generic;
 using InterMsg;
 
 namespace GameServer
@@ -47,6 +48,57 @@ namespace GameServer
 			}
 			ScriptCall call = new ScriptCall { Session = this, Name = npc.name, Map = mChar.map, Param = param, NpcId = id };
 			GameScripts.NpcTalk(call);
+		}
+
+		// an item whose definition has a talk (world.json "itemTalks") used from the bag: its dialog, the item's
+		// type for the npc (XmlDataParse.mCurNpcID, which ItemTalk sends back); false: it has none
+		public bool ItemUse(WorldItem it, InterItemDef d)
+		{
+			WorldItemTalk talk;
+			if (!World.itemTalks.TryGetValue(it.type, out talk))
+				return false;
+			GameServerHost.Log("BagUseItem " + d.mName + ": its talk");
+			ScriptCall call = new ScriptCall { Session = this, Name = talk.script, ItemType = it.type };
+			call.Npc((uint)it.type, d.mName, talk.talk.GetRawText());
+			return true;
+		}
+
+		// ItemTalk(item id, seed, param): the script of the item's talk
+		[Request(MessageType.CM_ITEM_TALK)]
+		private void ItemTalk(ByteArray msg)
+		{
+			int type = msg.readInt();
+			int seed = msg.readInt();
+			string param = InterFrame.ReadRequestString(msg);
+			WorldItemTalk talk;
+			if (!World.itemTalks.TryGetValue(type, out talk))
+			{
+				GameServerHost.Log("ItemTalk " + type + " (" + param + "): the item has no talk");
+				return;
+			}
+			GameScripts.Run(new ScriptCall { Session = this, Name = talk.script, Param = param, Seed = seed, ItemType = type });
+		}
+
+		// items put in the bag: the definitions of their types first (the client reads them), then the places
+		public List<ByteArray> BagGive(List<WorldItem> items)
+		{
+			List<ByteArray> msgs = new List<ByteArray>();
+			foreach (WorldItem it in items)
+			{
+				InterItemDef d = World.FindItemDef(it.type, null);
+				if (d != null)
+					msgs.Add(ItemDesp(d));
+			}
+			foreach (WorldItem it in items)
+				foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, it.type, it.count))
+					msgs.Add(ItemAdd(added.Key, added.Value));
+			return msgs;
+		}
+
+		// the bag's place as it is now (for the scripts)
+		public ByteArray BagItem(int pos)
+		{
+			return ItemMsg(pos, 0);
 		}
 	}
 }

@@ -13,6 +13,8 @@ namespace GameServer
 		public const string FIRST_TALK = "100";		// NpcTalk's param when the player comes to the npc
 
 		public Dictionary<string, Dictionary<string, JsonElement>> npcTalks = new Dictionary<string, Dictionary<string, JsonElement>>();
+		// the items whose use opens a talk (by type): their dialog and the script their links (ItemTalk) reach
+		public Dictionary<int, WorldItemTalk> itemTalks = new Dictionary<int, WorldItemTalk>();
 
 		// the npc of this id on that map, or null
 		public WorldNpc FindNpc(WorldMap map, uint id)
@@ -35,5 +37,12 @@ namespace GameServer
 		{
 			return new InterGhost { mID = n.id, mName = n.name, mType = GHOST_NPC, mX = n.x, mY = n.y, mLevel = 1, mHp = 1, mMaxHp = 1 };
 		}
+	}
+
+	public class WorldItemTalk
+	{
+		public string script = "";
+		public JsonElement talk;		// the dialog's markup, its links event:itemtalk_PARAM
+		public List<WorldItem> gives = new List<WorldItem>();	// what a gift bag holds
 	}
 }
