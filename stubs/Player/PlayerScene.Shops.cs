@@ -11,6 +11,7 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
 			AssetBundle.PrefabScripts["medalpanel"] = new[] { typeof(Medal) };
+			AssetBundle.PrefabScripts["mountpanel"] = new[] { typeof(Mount) };
 		}
 
 		static void ShopsLinks(Component c)

@@ -207,6 +207,12 @@ namespace InterMsg
 				case (int)MessageType.SM_NPC_SHOP:
 					netNpcShop(mMsg);
 					break;
+				case (int)MessageType.SM_MOUNT_DESP:
+					netMountDesp(mMsg);
+					break;
+				case (int)MessageType.SM_MOUNT:
+					netMount(mMsg);
+					break;
 				case (int)MessageType.SM_SKILL_DESP:
 					netSkillDesp(mMsg);
 					break;

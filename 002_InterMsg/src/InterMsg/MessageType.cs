@@ -71,6 +71,7 @@ namespace InterMsg
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_REPAIR = 13344,          // uint npc id, int pos, int type_id, int flags (4: all the worn and bag items)
 		CM_NPC_BUY = 13360,             // uint npc id, int page, int pos, int good_id, int type_id, int num
+		CM_GET_MOUNT_DESP = 16378,      // GetMountDesp: int mount type
 		CM_GET_SKILL_DESP = 16385,      // GetSkillDesp: int skill id, int level (0: the character's)
 		CM_GET_VIP_INFO = 16262,        // GetVipinfo: int the character's vip level
 		CM_BUY_VIP = 16269,             // ReqToBuyVip: int type (0 the 元宝 card)
@@ -184,6 +185,8 @@ namespace InterMsg
 		SM_VIP_DRAW = 16264,            // GetVipinfo + 2 (and ReqToDraw's answer): int 0 the day's reward not drawn, 1 drawn
 		SM_VIP_ONLINE = 16270,          // ReqToBuyVip + 1: int the new end (VIP_ONLINE)
 		// skills
+		SM_MOUNT_DESP = 16379,          // GetMountDesp + 1: the mount type's InterMountDef (type, resource, grade, next exp, speed, the adds)
+		SM_MOUNT = 16380,               // GetMountDesp + 2: the character's mount (type, index, exp, resource id)
 		SM_SKILL_DESP = 16386,          // GetSkillDesp + 1: int version (-1 none), int skill id, string this level's effect, string the next's
 		// the HUD
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
