@@ -94,6 +94,7 @@ namespace GameServer
 		// (SM_MAP_CHANGE), then its actors
 		private void ChangeMap(WorldMap to, int x, int y)
 		{
+			WorldMap from = World.FindMap(mChar.map);
 			LeaveMap();
 			mChar.map = to.id;
 			mChar.x = x;
@@ -106,6 +107,7 @@ namespace GameServer
 			at.Int(y);
 			Send(enter.Buffer, at.Buffer);
 			ArriveOnMap();
+			DungeonTime(from, to);
 		}
 
 		// to the other players on this character's map

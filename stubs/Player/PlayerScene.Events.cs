@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's loading of the first scene (the events' panels: the new player's
-// tips), lets the project's code run here.
+// tips, a dungeon's count down), lets the project's code run here.
 using UnityEngine;
 
 namespace Player
@@ -10,6 +10,7 @@ namespace Player
 		static void EventsPrefabs()
 		{
 			AssetBundle.PrefabScripts["NewPlayerTips"] = new[] { typeof(NewPlayerTips) };	// Resources: the first entry's tips
+			AssetBundle.PrefabScripts["fbcounttime"] = new[] { typeof(FBCOUNTTIME) };		// a dungeon's count down
 		}
 	}
 }

@@ -195,6 +195,9 @@ namespace InterMsg
 				case (int)MessageType.SM_MONEY_UPDATE:
 					netMoneyUpdate(mMsg);
 					break;
+				case (int)MessageType.SM_FBCOUNT_TIME:
+					netFBCountTime(mMsg);
+					break;
 				case (int)MessageType.SM_CHINA_LIMIT:
 					netChinaLimit(mMsg);
 					break;

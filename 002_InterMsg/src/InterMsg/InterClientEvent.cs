@@ -60,6 +60,7 @@ namespace InterMsg
 		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
+		public static event Action<Dictionary<object, object>> FBCOUNT_TIME;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 
 		// where: the part of InterClient that lost the connection
@@ -294,6 +295,12 @@ namespace InterMsg
 		public static void Call_TASK(InterTask task)
 		{
 			TASK?.Invoke(task);
+		}
+
+		// a dungeon's count down: "limittime" (int seconds, 0 none), "msg" (its title)
+		public static void Call_FBCOUNT_TIME(Dictionary<object, object> time)
+		{
+			FBCOUNT_TIME?.Invoke(time);
 		}
 
 		public static void Call_CHINA_LIMIT(string tip)

@@ -136,6 +136,8 @@ namespace InterMsg
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
 		SM_MAP_CHANGE = 12360,          // after SM_MAP_ENTER in the game: int x, int y of the character on the new map
+		SM_FBCOUNT_TIME = 12361,        // after SM_MAP_CHANGE onto or off a dungeon's map (and its time ending): int seconds left
+		                                // (0: no count down), string title (the floor)
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg

@@ -4,12 +4,15 @@ using Xunit;
 namespace Game.Tests.InGame
 {
 	// The events' jobs as the Player runs them (stubs/Player/runs/events.txt): a new character's first entry
-	// (in the new players' village) shows the new player's tips, whose "start game" opens the main interface.
+	// (in the new players' village) shows the new player's tips, whose "start game" opens the main interface;
+	// entering a dungeon (神识之塔, by its exit in 土城) starts its count down with the floor's banner, and its
+	// time ending puts the character out and closes it.
 	[Collection("InterClientEvent")]
 	public class EventsTests : InGameTest
 	{
 		const string CREATE_CHAR = LOGIN + "createcharacter(Clone)";
 		const string TIPS = LOGIN + "NewPlayerTips(Clone)";
+		const string COUNT_DOWN = "UI/Camera/Center/Windows/fbcounttime(Clone)";
 
 		// the first entry is the program's (static): the next program starts without it
 		public override void Dispose()
@@ -36,6 +39,23 @@ namespace Game.Tests.InGame
 			Until(() => !Shown(TIPS) && Shown("UI/Camera/LittleMap"), "the main interface");
 			Assert.False(DisplayMap.mIsFirstInGame);
 			Assert.Equal("新手村", Text("UI/Camera/LittleMap/Label_MapName"));
+		}
+
+		[Fact]
+		public void ADungeonsCountDownStartsOnEnteringAndItsTimeEndingPutsTheCharacterOut()
+		{
+			mHost.mWorld.FindMap("sszt").limitTime = 3;
+			EnterGame();
+			Until(() => DisplayMap.mBlockData != null, "the map");
+			Type("drag " + GAME_CON + "Joystick 540 260");		// down left: the exit to 神识之塔
+			Until(() => Me.map == "sszt", "the dungeon");
+			Type("release " + GAME_CON + "Joystick");
+			Until(() => (Text(COUNT_DOWN + "/time") ?? "").StartsWith("00:0"), "the count down");
+			Assert.Equal("第1层", GameObject.Find(COUNT_DOWN).GetComponent<FBCOUNTTIME>().title.text);	// (hidden: the banner shows it)
+			Assert.Equal("D1L", GameObject.Find("UI/Camera/Center/Windows").GetComponentsInChildren<ShenShiZhiTaLevel>()[0]._Label.text);
+
+			Until(() => Me.map == "tc" && !Shown(COUNT_DOWN), "the time's end");
+			Until(() => Text("UI/Camera/LittleMap/Label_MapName") == "土城", "the town");
 		}
 	}
 }
