@@ -3,7 +3,7 @@
 // GAMESERVER_HTTP_PORT), --world FILE (default data/world.json), --www DIR (default www/).
 // Typed lines: "drop" closes every client connection, "pings off" / "pings on", "mail NAME TITLE CONTENT [ITEM [COUNT]]"
 // (a mail from the system to the character), "say LV FLAGS TEXT" (a system message to everyone in the game; LV's
-// digits say where it shows), "quit".
+// digits say where it shows), "board [TEXT]" (the war's black board to everyone in the game; none: closes it), "quit".
 using System;
 using System.Threading;
 
@@ -52,6 +52,11 @@ namespace GameServer
 					string[] w = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
 					if (w.Length == 4)
 						GameSession.SystemMsgAll(host, w[3], int.Parse(w[1]), int.Parse(w[2]));
+					continue;
+				}
+				if (line.StartsWith("board"))
+				{
+					GameSession.BlackBoardAll(host, line.Length > 6 ? line.Substring(6) : string.Empty);
 					continue;
 				}
 				switch (line.Trim())

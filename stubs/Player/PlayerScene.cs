@@ -52,6 +52,7 @@ namespace Player
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
 			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
+			AssetBundle.PrefabScripts["zyzpanel"] = new[] { typeof(ZYZ) };
 			ForgePrefabs();
 			ActivitiesPrefabs();
 			EventsPrefabs();

@@ -162,6 +162,9 @@ namespace InterMsg
 				case (int)MessageType.SM_TASK:
 					netTask(mMsg);
 					break;
+				case (int)MessageType.SM_BLACKBOARD:
+					netBlackBoard(mMsg);
+					break;
 				case (int)MessageType.SM_GUILD_LIST:
 					netGuildList(mMsg);
 					break;

@@ -60,6 +60,7 @@ namespace InterMsg
 		public static event Action<string> KILLED;
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
+		public static event Action RETURN_BLACKBOARD;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 
 		// where: the part of InterClient that lost the connection
@@ -299,6 +300,12 @@ namespace InterMsg
 		public static void Call_CHINA_LIMIT(string tip)
 		{
 			CHINA_LIMIT?.Invoke(tip);
+		}
+
+		// the black board changed (InterClient.mBlackBoardMsg holds it)
+		public static void Call_RETURN_BLACKBOARD()
+		{
+			RETURN_BLACKBOARD?.Invoke();
 		}
 
 		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)

@@ -141,6 +141,7 @@ namespace InterMsg
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
 		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
+		SM_BLACKBOARD = 13318,          // IconTalk + 2, pushed by a map's war script: string the board (empty: none; ZYZ.setData's text)
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_WALK = 12801,                // Walk + 1: uint id, int dir, int x, int y: an actor walks a step
 		SM_RUN = 12817,                 // Run + 1: uint id, int dir, int x, int y: an actor runs

@@ -1,0 +1,28 @@
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// The war's black board (RETURN_BLACKBOARD: InterClient.mBlackBoardMsg) as the server stand-in pushes it
+	// (its typed line board): it opens the ZYZ panel in place of the task list; an empty board closes it.
+	[Collection("InterClientEvent")]
+	public class BlackBoardTests : InGameTest
+	{
+		const string BOARD = "UI/Camera/Center/Windows/zyzpanel(Clone)";
+
+		[Fact]
+		public void TheBoardShowsInPlaceOfTheTasksUntilItIsEmpty()
+		{
+			EnterGame();
+			GameServer.GameSession.BlackBoardAll(mHost, "0_120_340_55");
+			Until(() => Shown(BOARD), "the black board");
+			ZYZ zyz = UnityEngine.GameObject.Find(BOARD).GetComponent<ZYZ>();
+			Assert.Equal("0", zyz.mCampNum.text);
+			Assert.Equal("55", zyz.mCampLabels[2].text);
+			Assert.False(Shown(GAME_CON + "LeftTaskPanel"));
+
+			GameServer.GameSession.BlackBoardAll(mHost, "");
+			Until(() => !Shown(BOARD), "the board closed");
+			Assert.True(Shown(GAME_CON + "LeftTaskPanel"));
+		}
+	}
+}
