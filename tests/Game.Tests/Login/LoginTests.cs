@@ -9,6 +9,7 @@ using InterMsg;
 using Player;
 using UnityEngine;
 using Xunit;
+using Game.Tests.InGame;
 
 namespace Game.Tests.Login
 {
@@ -16,90 +17,9 @@ namespace Game.Tests.Login
 	// PlayerConsole, against the server stand-in in-process on free ports. InterClientEvent's events are static:
 	// the tests that raise them share one collection.
 	[Collection("InterClientEvent")]
-	public class LoginTests : IDisposable
+	public class LoginTests : InGameTest
 	{
-		const string LOGIN = "UI/Camera/Center/Login/";
-		const string LOGIN_PANEL = LOGIN + "loginpanel(Clone)";
-		const string SELECT_CHAR = LOGIN + "selectcharacter(Clone)";
 		const string CREATE_CHAR = LOGIN + "createcharacter(Clone)";
-
-		readonly GameServerHost mHost = new GameServerHost();
-		readonly string mData = Path.Combine(Path.GetTempPath(), "login-tests-" + Guid.NewGuid().ToString("N"));
-		readonly StringWriter mOut = new StringWriter();
-		PlayerConsole mConsole;
-
-		public LoginTests()
-		{
-			mHost.Start();
-		}
-
-		public void Dispose()
-		{
-			Restart();
-			mHost.Stop();
-			DisplayMap.mTarget = null;
-			DisplayMap.mLayerMid = null;
-			PlayerPrefs.FilePath = null;
-			WWW.UrlMap = null;
-			if (Directory.Exists(mData))
-				Directory.Delete(mData, true);
-		}
-
-		// the Player's start: settings, the first scene, the console
-		void StartPlayer(string user = "test")
-		{
-			PlayerSettings s = new PlayerSettings { ServerPort = mHost.TcpPort, WebUrl = mHost.ResUrl, UserId = user, DataFolder = mData };
-			PlayerScene.Build(s);
-			mConsole = new PlayerConsole(TextReader.Null, mOut) { Fps = 0 };
-		}
-
-		// the program ends: its connection with it
-		void Restart()
-		{
-			if (Global.mInterClient != null)
-				Global.mInterClient.DestroyTheEnd();
-			Global.mInterClient = null;
-			EngineLoop.Reset();
-			DisplayMap.isStart = false;		// the next program's map starts anew, with no automatic login
-			DisplayMap.mIsAutoLogin = false;
-			DisplayMap.mConnectState = 0;
-		}
-
-		void Type(params string[] lines)
-		{
-			foreach (string line in lines)
-				Assert.True(mConsole.Execute(line));
-		}
-
-		// frames until done (the network answers on its threads meanwhile), at most 20 s
-		void Until(Func<bool> done, string what)
-		{
-			DateTime end = DateTime.Now.AddSeconds(20);
-			while (!done())
-			{
-				Assert.True(DateTime.Now < end, "timed out waiting for " + what + "\n" + mOut);
-				mConsole.Frames(1);
-				Thread.Sleep(4);
-			}
-		}
-
-		static bool Shown(string path)
-		{
-			return GameObject.Find(path) != null;
-		}
-
-		// the text of the label at path (GetComponents: GetComponent would add one to a placeholder)
-		static string Text(string path)
-		{
-			GameObject go = GameObject.Find(path);
-			UILabel[] labels = go == null ? new UILabel[0] : go.GetComponents<UILabel>();
-			return labels.Length == 0 ? null : labels[0].text;
-		}
-
-		static UIMsgReceive UI
-		{
-			get { return Global.mUIReceive.GetComponent<UIMsgReceive>(); }
-		}
 
 		// signed in and on the login panel (the recommended or last server chosen)
 		void ToLoginPanel(string user = "test")
