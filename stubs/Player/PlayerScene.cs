@@ -53,6 +53,7 @@ namespace Player
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
 			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
 			ForgePrefabs();
+			ActivitiesPrefabs();
 			EventsPrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
@@ -312,6 +313,7 @@ namespace Player
 			HudPrefabLinks(c);
 			ForgeLinks(c);
 			ShopsLinks(c);
+			ActivitiesLinks(c);
 			BagLinks(c);
 			RevivalController revival = c as RevivalController;
 			if (revival != null)
