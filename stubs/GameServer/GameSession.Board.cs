@@ -1,4 +1,5 @@
-// Stand-in for the game server's war scripts (the black board of a war map), lets the project's code run here.
+// Stand-in for the game server's war scripts (the black board of a war map) and its notice of a character's new
+// name to those in the game, lets the project's code run here.
 using InterMsg;
 
 namespace GameServer
@@ -21,6 +22,21 @@ namespace GameServer
 			{
 				foreach (GameSession s in host.InGame())
 					s.BlackBoard(board);
+			}
+		}
+
+		// the character's name as the world has it now, to everyone in the game (who sees him on the map)
+		public static void SendNamesAll(GameServerHost host, WorldCharacter c)
+		{
+			lock (host.mWorld)
+			{
+				foreach (GameSession s in host.InGame())
+				{
+					InterPayload p = Msg(MessageType.SM_SENDNAMES);
+					p.Uint(c.id);
+					p.String(c.name);
+					s.Send(p);
+				}
 			}
 		}
 	}

@@ -61,6 +61,7 @@ namespace InterMsg
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
 		public static event Action RETURN_BLACKBOARD;
+		public static event Action<uint> RETURN_SENDNAMES;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 
 		// where: the part of InterClient that lost the connection
@@ -306,6 +307,12 @@ namespace InterMsg
 		public static void Call_RETURN_BLACKBOARD()
 		{
 			RETURN_BLACKBOARD?.Invoke();
+		}
+
+		// id: the actor of the map whose name changed (its InterGhost holds the new one)
+		public static void Call_RETURN_SENDNAMES(uint id)
+		{
+			RETURN_SENDNAMES?.Invoke(id);
 		}
 
 		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)

@@ -4,6 +4,7 @@ namespace Game.Tests.InGame
 {
 	// The war's black board (RETURN_BLACKBOARD: InterClient.mBlackBoardMsg) as the server stand-in pushes it
 	// (its typed line board): it opens the ZYZ panel in place of the task list; an empty board closes it.
+	// An actor's new name (RETURN_SENDNAMES) reaches its name on the map.
 	[Collection("InterClientEvent")]
 	public class BlackBoardTests : InGameTest
 	{
@@ -23,6 +24,16 @@ namespace Game.Tests.InGame
 			GameServer.GameSession.BlackBoardAll(mHost, "");
 			Until(() => !Shown(BOARD), "the board closed");
 			Assert.True(Shown(GAME_CON + "LeftTaskPanel"));
+		}
+
+		[Fact]
+		public void ANewNameReachesTheActorOnTheMap()
+		{
+			EnterGame();
+			Until(() => DisplayMap.mLayerMid != null && DisplayMap.mLayerMid.find_object(Me.id) != null, "the hero on the map");
+			Me.name = "战神无敌";
+			GameServer.GameSession.SendNamesAll(mHost, Me);
+			Until(() => ((DisplayObjectPlayer)DisplayMap.mLayerMid.find_object(Me.id)).mName == "战神无敌", "the new name");
 		}
 	}
 }

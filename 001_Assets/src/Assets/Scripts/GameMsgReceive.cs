@@ -99,6 +99,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT += OnChinaLimit;
         InterClientEvent.RETURN_BLACKBOARD += OnBlackBoard;
+        InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
@@ -157,6 +158,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
         InterClientEvent.RETURN_BLACKBOARD -= OnBlackBoard;
+        InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
@@ -307,6 +309,7 @@ public class GameMsgReceive : MonoBehaviour
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
     void OnBlackBoard() { ToUI(StateCode.RETURN_BLACKBOARD, null); }
+    void OnSendNames(uint id) { ToUI(StateCode.RETURN_SENDNAMES, id); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
     // a task of the list: the task tracker (InsertTask)
