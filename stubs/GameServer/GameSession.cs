@@ -286,6 +286,8 @@ namespace GameServer
 				ArriveOnMap();
 				lock (mHost.mWorld)
 					Send(MailList(), MyGuild());
+				lock (mHost.mWorld)
+					Send(ActivityList());
 			}
 		}
 

@@ -292,6 +292,12 @@ namespace InterMsg
 				case (int)MessageType.SM_SYSTEM_MSG:
 					netSystemMsg(mMsg);
 					break;
+				case (int)MessageType.SM_ACTIVITY_LIST:
+					netActivityList(mMsg);
+					break;
+				case (int)MessageType.SM_ACTIVITY_FLAG:
+					netActivityFlag(mMsg);
+					break;
 				case (int)MessageType.SM_MAIL_LIST:
 					netMailList(mMsg);
 					break;

@@ -38,6 +38,8 @@ namespace InterMsg
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
+		public static event Action ACTIVITY_STARTED;
+		public static event Action<Dictionary<string, int>> ACTIVITY_FLAG;
 		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
 		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
@@ -215,6 +217,18 @@ namespace InterMsg
 		public static void Call_SYSTEM_MSG(Dictionary<object, object> msg)
 		{
 			SYSTEM_MSG?.Invoke(msg);
+		}
+
+		// the open activities are in mEnable_Window
+		public static void Call_ACTIVITY_STARTED()
+		{
+			ACTIVITY_STARTED?.Invoke();
+		}
+
+		// an activity's "windowid", "flag" (count * 10 + state: 0 running, else ended)
+		public static void Call_ACTIVITY_FLAG(Dictionary<string, int> flag)
+		{
+			ACTIVITY_FLAG?.Invoke(flag);
 		}
 
 		// the mailbox: each mail's "index", "istate" (0 not read)

@@ -9,12 +9,29 @@ namespace Game.Tests.InGame
 	[Collection("InterClientEvent")]
 	public class ActivitiesTests : InGameTest
 	{
+		const string ACTIVITY = "UI/Camera/Center/BGController/activitypanel(Clone)";
 		const string SIGN_IN = "UI/Camera/Center/BGController/signinpanel(Clone)";
 
 		void OpenSignIn()
 		{
 			Type("click " + GAME_CON + "LeftTop/mActivityButtonList/mEveryDayButton");
 			Until(() => Shown(SIGN_IN) && UnityEngine.GameObject.Find(SIGN_IN).GetComponent<EveryDay>().GetData, "the sign-in's days");
+		}
+
+		// the server's open activities count on the right top's activity button; a tap opens the activity panel
+		[Fact]
+		public void TheOpenActivitiesCountOnTheActivityButtonWhichOpensTheirPanel()
+		{
+			EnterGame();
+			const string ICONS = "UI/Camera/LittleMap/RightTopIcon";
+			Until(() => Text(ICONS + "/HDNumLabel") == "2", "the two open activities counted");
+			Assert.True(Shown(ICONS + "/HDNumObj"));
+
+			Type("click " + ICONS + "/TopGrid/HDButton");
+			Until(() => Shown(ACTIVITY), "the activity panel");
+			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
+			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
+			Assert.Equal(new[] { 146, 151 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
 		static int BagCount(int type)

@@ -92,6 +92,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
+        InterClientEvent.ACTIVITY_STARTED += OnActivityStarted;
+        InterClientEvent.ACTIVITY_FLAG += OnActivityFlag;
         InterClientEvent.MAIL_LIST += OnMailList;
         InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
@@ -149,6 +151,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
+        InterClientEvent.ACTIVITY_STARTED -= OnActivityStarted;
+        InterClientEvent.ACTIVITY_FLAG -= OnActivityFlag;
         InterClientEvent.MAIL_LIST -= OnMailList;
         InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
@@ -277,6 +281,8 @@ public class GameMsgReceive : MonoBehaviour
 
     // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
     // attachment taken, a new mail, a mail deleted
+    void OnActivityStarted() { ToUI(StateCode.RETURN_ACTIVITY_STARTED, null); }
+    void OnActivityFlag(Dictionary<string, int> flag) { ToUI(StateCode.REFLASH_ACTIVITY, flag); }
     void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
 
     void OnMail(int msgtype, Dictionary<object, object> mail)
