@@ -171,6 +171,20 @@ namespace Game.Tests.InGame
 			Until(() => Guild(LONG).members.Find(m => m.name == "小白") == null, "the member out");
 		}
 
+		// the guild channel of the chat: a member's line goes to the server, which sends it to the members
+		[Fact]
+		public void AMembersGuildChatLineGoesToTheGuild()
+		{
+			const string CHAT = "UI/Camera/Chat/chattingpanel(Clone)";
+			EnterGame("test2");
+			Until(() => Global.mInterClient.mMainCharacter.mGuildTitle == World.GUILD_LEADER, "the guild");
+			Type("click UI/Camera/Chat/ChattingButton");
+			Until(() => Shown(CHAT), "the chat panel");
+			Type("frames 2", "send " + CHAT + " SelectGuildButton_Click", "type " + CHAT + "/input 今晚攻城", "send " + CHAT + " SendMesButton_Click");
+			Until(() => mHost.Received(global::InterMsg.MessageType.CM_GUILD_CHAT) == 1, "the guild line");
+			Until(() => System.Array.Exists(GameObject.Find(CHAT + "/uiMessagePanel").GetComponentsInChildren<ChatText>(), t => t.label.text.Contains("今晚攻城")), "the line in the window");
+		}
+
 		// the members page's row of this member (the rows share one name)
 		Transform Member(string name)
 		{
