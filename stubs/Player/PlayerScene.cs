@@ -52,7 +52,9 @@ namespace Player
 			AssetBundle.PrefabScripts["Hero"] = new[] { typeof(DisplayGameObjectMain) };
 			AssetBundle.PrefabScripts["Player"] = new[] { typeof(DisplayObjectPlayer) };
 			AssetBundle.PrefabScripts["revivalpanel"] = new[] { typeof(RevivalController) };
+			AssetBundle.PrefabScripts["zyzpanel"] = new[] { typeof(ZYZ) };
 			ForgePrefabs();
+			ActivitiesPrefabs();
 			EventsPrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
@@ -312,6 +314,7 @@ namespace Player
 			HudPrefabLinks(c);
 			ForgeLinks(c);
 			ShopsLinks(c);
+			ActivitiesLinks(c);
 			BagLinks(c);
 			RevivalController revival = c as RevivalController;
 			if (revival != null)

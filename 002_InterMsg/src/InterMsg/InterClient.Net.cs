@@ -162,6 +162,12 @@ namespace InterMsg
 				case (int)MessageType.SM_TASK:
 					netTask(mMsg);
 					break;
+				case (int)MessageType.SM_BLACKBOARD:
+					netBlackBoard(mMsg);
+					break;
+				case (int)MessageType.SM_SENDNAMES:
+					netSendNames(mMsg);
+					break;
 				case (int)MessageType.SM_GUILD_LIST:
 					netGuildList(mMsg);
 					break;
@@ -294,6 +300,12 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_SYSTEM_MSG:
 					netSystemMsg(mMsg);
+					break;
+				case (int)MessageType.SM_ACTIVITY_LIST:
+					netActivityList(mMsg);
+					break;
+				case (int)MessageType.SM_ACTIVITY_FLAG:
+					netActivityFlag(mMsg);
 					break;
 				case (int)MessageType.SM_MAIL_LIST:
 					netMailList(mMsg);

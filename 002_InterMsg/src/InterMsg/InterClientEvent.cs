@@ -38,6 +38,8 @@ namespace InterMsg
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
+		public static event Action ACTIVITY_STARTED;
+		public static event Action<Dictionary<string, int>> ACTIVITY_FLAG;
 		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
 		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
@@ -61,6 +63,8 @@ namespace InterMsg
 		public static event Action<InterTask> TASK;
 		public static event Action<string> CHINA_LIMIT;
 		public static event Action<Dictionary<object, object>> FBCOUNT_TIME;
+		public static event Action RETURN_BLACKBOARD;
+		public static event Action<uint> RETURN_SENDNAMES;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 
 		// where: the part of InterClient that lost the connection
@@ -218,6 +222,18 @@ namespace InterMsg
 			SYSTEM_MSG?.Invoke(msg);
 		}
 
+		// the open activities are in mEnable_Window
+		public static void Call_ACTIVITY_STARTED()
+		{
+			ACTIVITY_STARTED?.Invoke();
+		}
+
+		// an activity's "windowid", "flag" (count * 10 + state: 0 running, else ended)
+		public static void Call_ACTIVITY_FLAG(Dictionary<string, int> flag)
+		{
+			ACTIVITY_FLAG?.Invoke(flag);
+		}
+
 		// the mailbox: each mail's "index", "istate" (0 not read)
 		public static void Call_MAIL_LIST(List<Dictionary<string, int>> list)
 		{
@@ -306,6 +322,18 @@ namespace InterMsg
 		public static void Call_CHINA_LIMIT(string tip)
 		{
 			CHINA_LIMIT?.Invoke(tip);
+		}
+
+		// the black board changed (InterClient.mBlackBoardMsg holds it)
+		public static void Call_RETURN_BLACKBOARD()
+		{
+			RETURN_BLACKBOARD?.Invoke();
+		}
+
+		// id: the actor of the map whose name changed (its InterGhost holds the new one)
+		public static void Call_RETURN_SENDNAMES(uint id)
+		{
+			RETURN_SENDNAMES?.Invoke(id);
 		}
 
 		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)
