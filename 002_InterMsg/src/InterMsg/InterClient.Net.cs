@@ -162,6 +162,12 @@ namespace InterMsg
 				case (int)MessageType.SM_TASK:
 					netTask(mMsg);
 					break;
+				case (int)MessageType.SM_BLACKBOARD:
+					netBlackBoard(mMsg);
+					break;
+				case (int)MessageType.SM_SENDNAMES:
+					netSendNames(mMsg);
+					break;
 				case (int)MessageType.SM_GUILD_LIST:
 					netGuildList(mMsg);
 					break;
@@ -194,6 +200,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_MONEY_UPDATE:
 					netMoneyUpdate(mMsg);
+					break;
+				case (int)MessageType.SM_FBCOUNT_TIME:
+					netFBCountTime(mMsg);
 					break;
 				case (int)MessageType.SM_CHINA_LIMIT:
 					netChinaLimit(mMsg);
@@ -297,6 +306,12 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_SYSTEM_MSG:
 					netSystemMsg(mMsg);
+					break;
+				case (int)MessageType.SM_ACTIVITY_LIST:
+					netActivityList(mMsg);
+					break;
+				case (int)MessageType.SM_ACTIVITY_FLAG:
+					netActivityFlag(mMsg);
 					break;
 				case (int)MessageType.SM_MAIL_LIST:
 					netMailList(mMsg);
