@@ -98,6 +98,9 @@ namespace GameServer
 			}
 			Close();
 			LeaveMap();
+			if (mChar != null)
+				lock (mHost.mWorld)
+					mChar.logout = DateTime.UtcNow.Ticks;
 			mHost.Remove(this);
 		}
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's loading of the first scene, lets the project's code run here: the panel
-// prefabs of the activities (the daily sign-in) and their scripts.
+// prefabs of the activities (the daily sign-in, the offline exp) and their scripts.
 using UnityEngine;
 
 namespace Player
@@ -9,6 +9,7 @@ namespace Player
 		static void ActivitiesPrefabs()
 		{
 			AssetBundle.PrefabScripts["signinpanel"] = new[] { typeof(EveryDay) };
+			AssetBundle.PrefabScripts["offlinepanel"] = new[] { typeof(Offline) };
 		}
 
 		// the sign-in's day (EveryDay.ItemPrefab) is a prefab of its own, copied for each day

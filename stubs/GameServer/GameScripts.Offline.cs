@@ -1,0 +1,68 @@
+// Stand-in for the game server's scripts, lets the project's code run here: the offline exp "lxgj" (Offline):
+// 101 (after entering) and 100 (the left top's tip) the panel when there is exp to take (talk 0:
+// "offSeconds#secondsLeft;exp#expNext;exp1,0,next1,nextMax1,ups1#exp2,vcoin2,next2,nextMax2,ups2"), 1 taking
+// it once, 2 taking it twice for 元宝; the exp (and the levels it fills) added to the character.
+using System;
+
+namespace GameServer
+{
+	public static partial class GameScripts
+	{
+		[Script("lxgj")]
+		static void Offline(ScriptCall call)
+		{
+			int p;
+			int.TryParse(call.Param, out p);
+			WorldOffline o = call.World.offline;
+			WorldCharacter c = call.Me;
+			DateTime entered = call.Session.mEnteredAt;
+			int off = c.logout > 0 ? (int)((entered.Ticks - c.logout) / TimeSpan.TicksPerSecond) : 0;
+			int minutes = Math.Min(off / 60, o.maxMinutes);
+			int left = o.keepSeconds - (int)(DateTime.UtcNow - entered).TotalSeconds;
+			if (minutes < o.minMinutes || left <= 0)
+			{
+				GameServerHost.Log("lxgj " + p + ": no offline exp (" + minutes + " minutes, " + left + " s left)");
+				return;
+			}
+			uint exp = (uint)(minutes * o.expPerMinute);
+			int vcoin = (minutes + 59) / 60 * o.vcoinPerHour;
+			if (p == 100 || p == 101)
+			{
+				call.Icon(0, minutes * 60 + "#" + left + ";" + c.exp + "#" + c.expNext + ";"
+					+ exp + ",0," + Levels(c, exp) + "#" + exp * 2 + "," + vcoin + "," + Levels(c, exp * 2));
+				return;
+			}
+			if (p != 1 && p != 2)
+				return;
+			if (p == 2)
+			{
+				if (c.vcoin < vcoin)
+				{
+					GameServerHost.Log("lxgj 2: refused, 元宝 " + c.vcoin + " < " + vcoin);
+					call.Session.SystemMsg("您当前元宝不足，请充值！", 100);
+					return;
+				}
+				c.vcoin -= vcoin;
+				exp *= 2;
+			}
+			c.logout = 0;
+			uint total = c.exp + exp;
+			if (c.expNext > 0)
+			{
+				c.level += (int)(total / c.expNext);
+				total %= c.expNext;
+			}
+			c.exp = total;
+			GameServerHost.Log("lxgj " + p + ": " + exp + " exp, level " + c.level + " exp " + c.exp);
+			call.Session.Send(call.Session.MoneyUpdate());
+			call.Session.SystemMsg("获得离线经验" + exp, 100);
+		}
+
+		// where exp more leaves the bar: "exp,expMax,levels filled"
+		static string Levels(WorldCharacter c, uint exp)
+		{
+			uint total = c.exp + exp, max = c.expNext > 0 ? c.expNext : 1;
+			return total % max + "," + max + "," + total / max;
+		}
+	}
+}

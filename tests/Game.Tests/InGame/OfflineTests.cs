@@ -1,0 +1,47 @@
+using System;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// The offline exp as the Player runs it (stubs/Player/runs/offline.txt): entering after a time offline
+	// (逍遥子's last logout in world.json, 24 hours counted at most) the offline panel ("lxgj") offers the exp.
+	[Collection("InterClientEvent")]
+	public class OfflineTests : InGameTest
+	{
+		const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
+
+		// 2x costs 元宝 (48 for 24 hours begun, 逍遥子 has 40: refused); with enough it adds twice the exp once
+		[Fact]
+		public void TheOfflinePanelOffersTheExpAndTwiceForVcoin()
+		{
+			EnterGame("test2");
+			Until(() => Shown(OFFLINE) && Text(OFFLINE + "/LabelExp") == "14400", "the offline panel");
+			Assert.Equal("24", Text(OFFLINE + "/LabelHour"));
+			Assert.Equal("28800", Text(OFFLINE + "/LabelExpDouble"));
+			Assert.Equal("（花费48元宝）", Text(OFFLINE + "/LabelYuanBaoDouble"));
+
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the floats wait for it
+			Type("send " + OFFLINE + " AddExpDouble");
+			Until(() => Array.IndexOf(Labels("UI/Camera/Chat/TipPanel"), "您当前元宝不足，请充值！") >= 0, "the refusal");
+			Assert.Equal(8000u, Me.exp);
+			Assert.Equal(40, Me.vcoin);
+
+			lock (mHost.mWorld)
+				Me.vcoin = 100;
+			Type("send " + OFFLINE + " AddExpDouble");
+			Until(() => Me.exp == 8000 + 28800, "twice the exp added");
+			Until(() => Global.mInterClient.mMainCharacter.mVCoin == 52, "the 元宝 spent");
+			Type("send " + OFFLINE + " AddExp");
+			mConsole.Frames(20);
+			Assert.Equal(8000u + 28800, Me.exp);
+			Assert.Equal(52, Me.vcoin);
+		}
+
+		static string[] Labels(string path)
+		{
+			UnityEngine.GameObject go = UnityEngine.GameObject.Find(path);
+			if (go == null) return new string[0];
+			return Array.ConvertAll(go.GetComponentsInChildren<UILabel>(), l => l.text);
+		}
+	}
+}
