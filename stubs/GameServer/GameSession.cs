@@ -289,6 +289,8 @@ namespace GameServer
 				ArriveOnMap();
 				lock (mHost.mWorld)
 					Send(MailList(), MyGuild());
+				lock (mHost.mWorld)
+					Send(ActivityList());
 			}
 		}
 

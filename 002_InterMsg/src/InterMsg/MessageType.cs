@@ -126,6 +126,8 @@ namespace InterMsg
 		SM_WORLD_CHAT_SENT = 12642,
 		SM_MAIL_NEW = 12657,            // the server's notices after the system message: int index, a new mail
 		SM_MAIL_DELETE = 12658,         // int index: the mail is gone (its attachment taken)
+		SM_ACTIVITY_LIST = 16416,       // after entering: int count, count x int the open activities' window ids (mEnable_Window)
+		SM_ACTIVITY_FLAG = 16417,       // after SM_ACTIVITY_LIST (and when one starts or ends): int window id, int flag (count * 10 + state: 0 running, else ended)
 		SM_MAIL_LIST = 16364,           // OpenMail + 1: int count, count x (int index, int istate: 0 not read, 1 read)
 		SM_MAIL_TITLE = 16366,          // GetMailTitle + 1: int index, string title, string sender
 		SM_MAIL_DATA = 16368,           // GetMailData + 1: int index, string content, int item (the attachment's type, 0 none)
@@ -136,11 +138,15 @@ namespace InterMsg
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
 		SM_MAP_CHANGE = 12360,          // after SM_MAP_ENTER in the game: int x, int y of the character on the new map
+		SM_FBCOUNT_TIME = 12362,        // after SM_MAP_CHANGE onto or off a dungeon's map (and its time ending): int seconds left
+		                                // (0: no count down), string title (the floor)
+		SM_SENDNAMES = 12361,           // after the actor's SM_MAP_MEET: uint id, string name: the actor's name changed (RETURN_SENDNAMES)
 		// the server's scripts (GameScripts on the stand-in)
 		SM_NPC_TALK = 13313,            // NpcTalk + 1: uint npc id, int flags, int param, string title, string msg (GetTalkData's markup)
 		SM_ICON_TALK = 13317,           // IconTalk + 1: string title (the script), int talkid, string msg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
 		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
+		SM_BLACKBOARD = 13318,          // IconTalk + 2, pushed by a map's war script: string the board (empty: none; ZYZ.setData's text)
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_WALK = 12801,                // Walk + 1: uint id, int dir, int x, int y: an actor walks a step
 		SM_RUN = 12817,                 // Run + 1: uint id, int dir, int x, int y: an actor runs

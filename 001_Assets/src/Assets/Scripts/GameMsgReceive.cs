@@ -92,12 +92,17 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
+        InterClientEvent.ACTIVITY_STARTED += OnActivityStarted;
+        InterClientEvent.ACTIVITY_FLAG += OnActivityFlag;
         InterClientEvent.MAIL_LIST += OnMailList;
         InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
         InterClientEvent.ITEM_ADD += OnItemAdd;
         InterClientEvent.MONEY_UPDATE += OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT += OnChinaLimit;
+        InterClientEvent.FBCOUNT_TIME += OnFBCountTime;
+        InterClientEvent.RETURN_BLACKBOARD += OnBlackBoard;
+        InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
@@ -149,12 +154,17 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
+        InterClientEvent.ACTIVITY_STARTED -= OnActivityStarted;
+        InterClientEvent.ACTIVITY_FLAG -= OnActivityFlag;
         InterClientEvent.MAIL_LIST -= OnMailList;
         InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
         InterClientEvent.ITEM_ADD -= OnItemAdd;
         InterClientEvent.MONEY_UPDATE -= OnMoneyUpdate;
         InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
+        InterClientEvent.FBCOUNT_TIME -= OnFBCountTime;
+        InterClientEvent.RETURN_BLACKBOARD -= OnBlackBoard;
+        InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
@@ -277,6 +287,8 @@ public class GameMsgReceive : MonoBehaviour
 
     // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
     // attachment taken, a new mail, a mail deleted
+    void OnActivityStarted() { ToUI(StateCode.RETURN_ACTIVITY_STARTED, null); }
+    void OnActivityFlag(Dictionary<string, int> flag) { ToUI(StateCode.REFLASH_ACTIVITY, flag); }
     void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
 
     void OnMail(int msgtype, Dictionary<object, object> mail)
@@ -304,6 +316,11 @@ public class GameMsgReceive : MonoBehaviour
     // the combat power changed: the character panel and the left top follow
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
+
+    // a dungeon's count down starts (its floor's banner in 神识之塔) or, at 0, closes
+    void OnFBCountTime(Dictionary<object, object> time) { ToUI(StateCode.RETURN_FBCOUNT_TIME, time); }
+    void OnBlackBoard() { ToUI(StateCode.RETURN_BLACKBOARD, null); }
+    void OnSendNames(uint id) { ToUI(StateCode.RETURN_SENDNAMES, id); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
 
     // a task of the list: the task tracker (InsertTask)
