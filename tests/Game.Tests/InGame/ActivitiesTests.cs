@@ -34,16 +34,6 @@ namespace Game.Tests.InGame
 			Assert.Equal(new[] { 146, 151 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
-		static int BagCount(int type)
-		{
-			int n = 0;
-			lock (Global.mInterClient.mMainCharacter.mItems)
-				foreach (object o in Global.mInterClient.mMainCharacter.mItems.Values)
-					if (((InterItem)o).mTypeID == type && ((InterItem)o).mPosition >= 0)
-						n += ((InterItem)o).mZipNum;
-			return n;
-		}
-
 		[Fact]
 		public void SigningInTodayGivesItsRewardOnce()
 		{

@@ -101,16 +101,6 @@ namespace Game.Tests.InGame
 			Assert.Equal(20002, Me.ItemAt(-4).type);
 		}
 
-		// a floating tip (ChatMessage's tip labels) holding text
-		static bool Tip(string text)
-		{
-			GameObject chat = GameObject.Find("UI/Camera/Chat");
-			foreach (UILabel label in chat.GetComponentsInChildren<UILabel>())
-				if (label.text != null && label.text.Contains(text))
-					return true;
-			return false;
-		}
-
 		[Fact]
 		public void SortingJoinsTheBagInOrder()
 		{

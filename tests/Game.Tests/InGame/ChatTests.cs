@@ -102,13 +102,6 @@ namespace Game.Tests.InGame
 			Assert.Equal("[FFFF00][系统][-] " + GameServer.GameSession.NOT_ONLINE, WindowLines()[0]);
 		}
 
-		// the tip (Global.Alert) shown last
-		string Tip()
-		{
-			TaskTips[] tips = UI.mPopupParent.GetComponentsInChildren<TaskTips>();
-			return tips.Length == 0 ? null : tips[tips.Length - 1].label.text;
-		}
-
 		[Fact]
 		public void AnEmptyLineIsNotSentAndTheWorldWaitsTwentySeconds()
 		{
@@ -121,8 +114,8 @@ namespace Game.Tests.InGame
 				"send " + PANEL + " SendMesButton_Click",
 				"type " + PANEL + "/input 第二句",
 				"send " + PANEL + " SendMesButton_Click");
-			Until(() => Tip() != null, "the tip");
-			Assert.Matches("世界频道发言还需间隔(19|20)秒！", Tip());
+			Until(() => Alert() != null, "the tip");
+			Assert.Matches("世界频道发言还需间隔(19|20)秒！", Alert());
 			Until(() => WindowLines().Length > 0, "the first line");
 			mConsole.Frames(20);
 			Assert.Equal(1, mHost.Received(global::InterMsg.MessageType.CM_WORLD_CHAT));
@@ -164,8 +157,8 @@ namespace Game.Tests.InGame
 			Type("send " + PANEL + " SelectTeamButton_Click",
 				"type " + PANEL + "/input 集合",
 				"send " + PANEL + " SendMesButton_Click");
-			Until(() => Tip() != null, "the tip");
-			Assert.Equal("您未加入任何队伍，不能发言", Tip());
+			Until(() => Alert() != null, "the tip");
+			Assert.Equal("您未加入任何队伍，不能发言", Alert());
 			Type("send " + PANEL + " CloseButton_Click",
 				"click " + GAME_CON + "ShortcutBar/Items/Team");
 			Until(() => Shown("UI/Camera/Center/BGController/teampanel(Clone)"), "the team panel");

@@ -30,22 +30,6 @@ namespace Game.Tests.InGame
 				return mHost.mWorld.FindGuild(name);
 		}
 
-		// the tip (Global.Alert) shown last
-		string Alert()
-		{
-			TaskTips[] tips = UI.mPopupParent.GetComponentsInChildren<TaskTips>();
-			return tips.Length == 0 ? null : tips[tips.Length - 1].label.text;
-		}
-
-		// a floating tip of the server (ChatMessage's tip labels) holding text
-		static bool ServerTip(string text)
-		{
-			foreach (UILabel label in GameObject.Find("UI/Camera/Chat").GetComponentsInChildren<UILabel>())
-				if (label.text != null && label.text.Contains(text))
-					return true;
-			return false;
-		}
-
 		[Fact]
 		public void WithoutAGuildThePanelListsTheGuildsByFundsAndSearchesThemByName()
 		{
@@ -82,7 +66,7 @@ namespace Game.Tests.InGame
 			lock (mHost.mWorld)
 				Me.gold = 100;
 			Type("type " + CREATE + "NameInput 龙之队", "send " + CREATE.TrimEnd('/') + " Sure");
-			Until(() => ServerTip("金币不足"), "the gold tip");
+			Until(() => Tip("金币不足"), "the gold tip");
 			Assert.Null(Guild("【1区】龙之队"));
 
 			lock (mHost.mWorld)

@@ -114,6 +114,33 @@ namespace Game.Tests.InGame
 			return labels.Length == 0 ? null : labels[0].text;
 		}
 
+		// a floating tip of the server (ChatMessage's tip labels) holding text
+		protected static bool Tip(string text)
+		{
+			foreach (UILabel label in GameObject.Find("UI/Camera/Chat").GetComponentsInChildren<UILabel>())
+				if (label.text != null && label.text.Contains(text))
+					return true;
+			return false;
+		}
+
+		// the tip (Global.Alert) shown last
+		protected static string Alert()
+		{
+			TaskTips[] tips = UI.mPopupParent.GetComponentsInChildren<TaskTips>();
+			return tips.Length == 0 ? null : tips[tips.Length - 1].label.text;
+		}
+
+		// how many of this item the client's bag holds
+		protected static int BagCount(int type)
+		{
+			int n = 0;
+			lock (Global.mInterClient.mMainCharacter.mItems)
+				foreach (object o in Global.mInterClient.mMainCharacter.mItems.Values)
+					if (((InterItem)o).mTypeID == type && ((InterItem)o).mPosition >= 0)
+						n += ((InterItem)o).mZipNum;
+			return n;
+		}
+
 		protected static UIMsgReceive UI
 		{
 			get { return Global.mUIReceive.GetComponent<UIMsgReceive>(); }

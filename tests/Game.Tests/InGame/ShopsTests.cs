@@ -29,16 +29,6 @@ namespace Game.Tests.InGame
 			Type("send " + MALL + " SureButton_Click");
 		}
 
-		static int BagCount(int type)
-		{
-			int n = 0;
-			lock (Global.mInterClient.mMainCharacter.mItems)
-				foreach (object o in Global.mInterClient.mMainCharacter.mItems.Values)
-					if (((InterItem)o).mTypeID == type && ((InterItem)o).mPosition >= 0)
-						n += ((InterItem)o).mZipNum;
-			return n;
-		}
-
 		[Fact]
 		public void TheMallListsItsPagesAndBuyingSpendsVcoinForTheGoods()
 		{
