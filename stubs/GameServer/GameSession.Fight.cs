@@ -1,6 +1,7 @@
 // Stand-in for the game server, lets the project's code run here: the actors of the map shown to a player,
 // and fighting (UseSkill): a hit by the plain rule, the injury and the death sent to the map's players, the
-// dead monster's body going and the monster coming back after its respawn time.
+// dead monster's body going and the monster coming back after its respawn time; the kill's exp (SM_EXP_UPDATE)
+// and a skill's cool-down (SM_SKILL_CD; a use before it ends is refused).
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using InterMsg;
@@ -13,6 +14,8 @@ namespace GameServer
 		private const int BODY_TIME = 2000;		// ms a dead monster's body stays
 		private const int HIT_BACK_DELAY = 500;	// ms from the character's blow to the monster's
 		private const int RELIVE_HERE = 101;
+
+		private readonly Dictionary<int, System.DateTime> mSkillUsed = new Dictionary<int, System.DateTime>();	// a skill with a cool-down: its last use
 
 		// the living actors of the character's map, each as an SM_MAP_MEET
 		private List<ByteArray> MapMeets()
@@ -194,6 +197,13 @@ namespace GameServer
 				GameServerHost.Log("UseSkill " + skill + ": not learned");
 				return;
 			}
+			int cd;
+			System.DateTime used;
+			if (World.skillCDs.TryGetValue(skill, out cd) && mSkillUsed.TryGetValue(skill, out used) && System.DateTime.UtcNow < used.AddSeconds(cd))
+			{
+				GameServerHost.Log("UseSkill " + skill + ": cooling down");
+				return;
+			}
 			WorldMap map = World.FindMap(mChar.map);
 			WorldMonster m = map == null ? null : map.FindMonster(target);
 			if (m == null && map != null)
@@ -202,6 +212,14 @@ namespace GameServer
 			{
 				GameServerHost.Log("UseSkill " + skill + ": no target");
 				return;
+			}
+			if (cd > 0)
+			{
+				mSkillUsed[skill] = System.DateTime.UtcNow;
+				InterPayload wait = Msg(MessageType.SM_SKILL_CD);
+				wait.Int(skill);
+				wait.Int(cd);
+				Send(wait);
 			}
 			int hit = World.Hit(mChar.dc, m.defence);
 			m.damage += hit;
@@ -226,6 +244,17 @@ namespace GameServer
 			}
 			m.dead = true;
 			TaskKill(m.name);
+			if (m.exp > 0)
+			{
+				World.AddExp(mChar, m.exp);
+				GameServerHost.Log("\"" + mChar.name + "\" +" + m.exp + " exp: level " + mChar.level + " exp " + mChar.exp);
+				InterPayload exp = Msg(MessageType.SM_EXP_UPDATE);
+				exp.Int(m.exp);
+				exp.Uint(mChar.exp);
+				exp.Uint(mChar.expNext);
+				exp.Int(mChar.level);
+				Send(exp);
+			}
 			InterPayload die = Msg(MessageType.SM_DIE);
 			die.Uint(m.id);
 			die.Int(HIT_DELAY);

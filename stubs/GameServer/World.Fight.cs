@@ -11,6 +11,19 @@ namespace GameServer
 		public const int TYPE_PLAYER = 501, TYPE_MONSTER = 502, TYPE_GROUND_ITEM = 503;
 
 		public int freeReliveLevel;		// from this level on a character may revive where he fell
+		public Dictionary<int, int> skillCDs = new Dictionary<int, int>();	// skill: seconds from one use to the next
+
+		// the exp of a kill: a full bar is a level more (the bar's length stays)
+		public static void AddExp(WorldCharacter c, int exp)
+		{
+			uint total = c.exp + (uint)exp;
+			if (c.expNext > 0)
+			{
+				c.level += (int)(total / c.expNext);
+				total %= c.expNext;
+			}
+			c.exp = total;
+		}
 
 		public static int Hit(int attack, int defence)
 		{
@@ -104,6 +117,7 @@ namespace GameServer
 		public string name = "";
 		public int level, hp, attack, defence, x, y, dir, look;
 		public int respawn = 10;		// seconds from its death to its coming back
+		public int exp;					// what its killer gains
 		public int drop;				// the item type it leaves when it dies (0 none)
 		public int damage;
 		public bool dead;

@@ -124,5 +124,26 @@ namespace InterMsg
 			mFreeReliveLevel = p.Int(0);
 			InterClientEvent.Call_KILLED(killer);
 		}
+	
+		// the main character's exp after a kill: the bar (ExpControl) and the number (RecieveEXPMessage) read it
+		private void netExpUpdate(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			Dictionary<object, object> d = new Dictionary<object, object>();
+			d["ExperienceChangeValue"] = p.Int(0);
+			mMainCharacter.mExperience = p.Uint(0);
+			mMainCharacter.mExperienceNext = p.Uint(0);
+			int level = p.Int(0);
+			d["levelup"] = level != mMainCharacter.mLevel;
+			mMainCharacter.mLevel = level;
+			InterClientEvent.Call_EXP_UPDATE(d);
+		}
+
+		private void netSkillCD(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			int skill = p.Int(0);
+			InterClientEvent.Call_SKILL_CD(skill, p.Int(0));
+		}
 	}
 }

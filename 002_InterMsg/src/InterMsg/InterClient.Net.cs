@@ -264,6 +264,12 @@ namespace InterMsg
 				case (int)MessageType.SM_USE_SKILL:
 					netUseSkill(mMsg);
 					break;
+				case (int)MessageType.SM_EXP_UPDATE:
+					netExpUpdate(mMsg);
+					break;
+				case (int)MessageType.SM_SKILL_CD:
+					netSkillCD(mMsg);
+					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);
 					break;

@@ -55,6 +55,8 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
+		public static event Action<Dictionary<object, object>> EXP_UPDATE;
+		public static event Action<int, int> SKILL_CD;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 		public static event Action MAP_CHANGE;
 		public static event Action<Dictionary<object, object>> RELIVE_NOTIFY;
@@ -299,6 +301,18 @@ namespace InterMsg
 		public static void Call_PLAYER_RUN(Dictionary<object, object> msg)
 		{
 			PLAYER_RUN?.Invoke(msg);
+		}
+
+		// the main character's exp changed (mExperience, mExperienceNext, mLevel): "ExperienceChangeValue", "levelup" (bool)
+		public static void Call_EXP_UPDATE(Dictionary<object, object> msg)
+		{
+			EXP_UPDATE?.Invoke(msg);
+		}
+
+		// a skill of the main character waits: its id and the seconds
+		public static void Call_SKILL_CD(int skill, int seconds)
+		{
+			SKILL_CD?.Invoke(skill, seconds);
 		}
 
 		// an actor turns: "srcid" (uint), "dir"

@@ -29,6 +29,7 @@ namespace InterMsg
 		CM_CHANGE_ATTACK_MODE = 13056,  // 0x3300 ChangeAttackMode: int mode (AttackMode 100-105)
 		CM_FLY = 16273,                 // Fly: string map, int x, int y, int level, string npc, int type
 		CM_PICK_UP = 12864,             // 0x3240 PickUp: uint id of the item lying on the map
+		CM_COLLECT_PLANT = 12976,       // 0x32B0 CollectPlant: uint id of the plant
 		CM_USE_SKILL = 12880,           // 0x3250 UseSkill: int skill, int x, int y, uint target, int tag, uint time, int auto
 		CM_NPC_TALK = 13312,            // 0x3400 NpcTalk: uint npc id, string param
 		CM_ICON_TALK = 13316,           // 0x3404 IconTalk: string script (npc name), string map, string param
@@ -158,6 +159,8 @@ namespace InterMsg
 		SM_RELIVE = 12913,              // Relive + 1: uint id, int hp, int x, int y: the actor stands again
 		SM_ATTACK_MODE = 13057,         // ChangeAttackMode + 1: int mode kept
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
+		SM_EXP_UPDATE = 12885,          // UseSkill + 5 (after a kill): int exp gained, uint exp, uint next level's exp, int level
+		SM_SKILL_CD = 12886,            // UseSkill + 6 (a skill used): int skill, int seconds its button waits (RIGHTROTARY_SKILLCD)
 		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
 		// the main character's bag, worn equipment and depots (InterClient.Bag; an item added or changed: SM_ITEM_ADD)

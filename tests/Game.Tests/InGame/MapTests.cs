@@ -93,6 +93,52 @@ namespace Game.Tests.InGame
 			Until(() => ((InterItem)Global.mInterClient.mMainCharacter.mItems[0]).mZipNum == 13, "the bag's place 0");
 		}
 
+		[Fact]
+		public void A_kill_gives_its_exp_and_a_full_bar_a_level()
+		{
+			mHost.mWorld.FindCharacter("战神无双").exp = 41990;		// 10 short of 42000
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null && DisplayMap.mGround.initflag == 2, "the chicken, the loading's end");
+			Type("click " + ATTACK);
+			Until(() => Actor(CHICKEN).mCurHp == 20, "the first hit");
+			Thread.Sleep(650);
+			Type("click " + ATTACK);
+			Until(() => Global.mInterClient.mMainCharacter.mLevel == 36, "the level up");
+			Assert.Contains("\"#+30\"", Printed("Game"));
+			Assert.Equal(36, Me.level);
+			Assert.Equal(20u, Me.exp);
+			Until(() => UI._DisplayGround.EXP.ExpPoint.text == "20/42000", "the exp bar");
+			Until(() => GameObject.Find(GAME_CON + "LeftTop/levelSpriteList1").GetComponent<UISprite>().spriteName == "6", "36 on the left top");
+		}
+
+		[Fact]
+		public void A_skill_with_a_cool_down_holds_its_wheel_button()
+		{
+			const string SKILLS = "UI/Camera/Center/BGController/skillpanel(Clone)";
+			const string BUTTON = GAME_CON + "MainPanel/ButtonTrans3";
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Type("click " + GAME_CON + "ShortcutBar/Items/Skill");
+			Until(() => Shown(SKILLS + "/mItemList/4_Item斩月攻杀"), "the skill panel");
+			string item = null;
+			foreach (Transform t in GameObject.Find(SKILLS + "/mItemList").transform)
+				if (t.name.EndsWith("_Item逐日杀戮"))
+					item = t.name;
+			Type("click " + SKILLS + "/mItemList/" + item, "send " + SKILLS + " FitOutSkill", "click " + BUTTON);
+			mConsole.Frames(2);
+			Assert.Equal(107, UI.Rotary.ButtonTrans[3].ButtonID);
+
+			Type("click " + BUTTON);
+			Until(() => UI.Rotary.ButtonTrans[3].mCDBegin, "the cool-down");
+			Assert.Equal(10f, UI.Rotary.ButtonTrans[3].mCDTime);
+			Assert.Equal(40, mHost.mWorld.FindMap("tc").FindMonster(CHICKEN).damage);
+			Thread.Sleep(1100);			// past UseSkill's own second
+			Type("click " + BUTTON);
+			Until(() => Alert() == "技能冷却中", "the tip");
+			mConsole.Frames(10);
+			Assert.Equal(1, mHost.Received(MessageType.CM_USE_SKILL));
+		}
+
 		// the item lying on the map
 		static DisplayObjectPlayer Dropped()
 		{

@@ -125,6 +125,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
         InterClientEvent.RETURN_MAINPOWER += OnMainPower;
+        InterClientEvent.EXP_UPDATE += OnExpUpdate;
+        InterClientEvent.SKILL_CD += OnSkillCD;
     }
 
     void OnDestroy()
@@ -187,6 +189,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
         InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
+        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
+        InterClientEvent.SKILL_CD -= OnSkillCD;
         if (sInstance == this)
             sInstance = null;
     }
@@ -317,6 +321,14 @@ public class GameMsgReceive : MonoBehaviour
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
 
+    // the exp gained (the number rises, the bar follows); a new level shows on the left top
+    void OnExpUpdate(Dictionary<object, object> exp)
+    {
+        ToUI(StateCode.EXP_UPDATE, exp);
+        if ((bool)exp["levelup"])
+            ToGame(InterRecEvent.UPDATE_ROLEDATE, null);
+    }
+
     // a dungeon's count down starts (its floor's banner in 神识之塔) or, at 0, closes
     void OnFBCountTime(Dictionary<object, object> time) { ToUI(StateCode.RETURN_FBCOUNT_TIME, time); }
     void OnBlackBoard() { ToUI(StateCode.RETURN_BLACKBOARD, null); }
@@ -377,6 +389,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnKilled(string killer) { mKiller = killer; }
 
     void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
+
+    // a skill used waits its seconds: its wheel button's cool-down (UIMessage.SKILLADD)
+    void OnSkillCD(int skill, int seconds) { ToGame(InterRecEvent.USESKILL_EX, new int[] { skill, seconds }); }
     #endregion
 
     #region uiTogame
@@ -455,6 +470,18 @@ public class GameMsgReceive : MonoBehaviour
                 TalkToFoundNpc();
                 AttackFoundTarget();
                 break;
+            case InterRecEvent.UPDATE_ROLEDATE: // the main character's level changed
+                mUIMsgRec._DisplayGround._LeftTopController.UpdateLevel();
+                break;
+            case InterRecEvent.USESKILL_EX:     // param: the skill and the seconds it waits
+                {
+                    int[] cd = (int[])param.param;
+                    Msgparam ui = new Msgparam((int)UIMessage.SKILLADD);
+                    ui.param = cd[0];
+                    ui.msgDirection = cd[1];
+                    mUIMsgRec.uiToui(ui);
+                    break;
+                }
         }
     }
 
