@@ -506,7 +506,7 @@ public class DialogController : MonoBehaviour
                         rewardImg.transform.parent = mRewardGrid.gameObject.transform;
                         rewardImg.transform.localScale = Vector3.one;
                         
-	                    rewardImg.SetData("data/" + rewardImgUrl[0], rewardImgUrl[1], rewardImgUrl[2], "1", 0);
+	                    rewardImg.SetData("data/" + rewardImgUrl[0], string.Empty, rewardImgUrl[2], rewardImgUrl[1], 0);
 						
 						UIDragScrollView dragScrollView = rewardImg.GetComponent<UIDragScrollView>();
 						if (dragScrollView != null)

@@ -5,8 +5,9 @@ using Xunit;
 namespace Game.Tests.InGame
 {
 	// Tasks: the server's task list in the tracker, handing a task in at its npc (the dialog's task button:
-	// its reward, the next task offered and taken), a kill moving a task's count, the npc keeping a task
-	// whose reward does not fit the bag.
+	// its reward and counts, the next task offered and taken), a kill moving a task's count and its npc
+	// calling from afar (PLAYERTALK far_npc) to take it back, the npc keeping a task whose reward does not
+	// fit the bag.
 	[Collection("InterClientEvent")]
 	public class TaskTests : InGameTest
 	{
@@ -47,7 +48,9 @@ namespace Game.Tests.InGame
 			TalkOverTask("去找新手指导员");
 			Assert.Equal("wanchengrw", Button);
 			Assert.Contains("你终于来了", Text(DIALOG + "/ListLabel"));
-			Assert.Contains("\"金创药(小)\"", Printed(DIALOG + "/mRewardGrid"));
+			string rewards = Printed(DIALOG + "/mRewardGrid");
+			Assert.Contains("\"金创药(小)\"", rewards);
+			Assert.Contains("mNumLabel  \"2\"", rewards);		// the reward's count (2 金创药)
 
 			Type("send " + DIALOG + " GetTaskButton");
 			Until(() => Shown(DIALOG + "/mTaskPanel") && Button == "lingqurw", "the next task offered");
@@ -62,7 +65,7 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
-		public void KillingTheTasksMonsterMakesItReadyToHandIn()
+		public void KillingTheTasksMonsterMakesItReadyAndItsNpcCallsFromAfar()
 		{
 			Hero.tasks.Clear();
 			Hero.tasks.Add(new WorldTask { id = 151, state = World.TASK_DOING });
@@ -77,6 +80,15 @@ namespace Game.Tests.InGame
 			Type("click " + GAME_CON + "MainPanel/AttackButton");
 			Until(() => (Text(TASK) ?? "").Contains("回去找新手指导员"), "the task ready to hand in");
 			Assert.Equal(World.TASK_DONE, Me.tasks.Find(t => t.id == 151).state);
+
+			// the guide's dialog from afar (PLAYERTALK far_npc): his button hands the task in where he stands
+			Until(() => Shown(DIALOG + "/mTaskPanel") && Text(DIALOG + "/ListLabel").Contains("干得好"), "the npc's call from afar");
+			Assert.Equal("新手指导员", Text(DIALOG + "/mNpcNameLabel"));
+			Assert.Equal("wanchengrw", Button);
+			int gold = Me.gold;
+			Type("send " + DIALOG + " GetTaskButton");
+			Until(() => Me.gold == gold + 1000, "the task's reward");
+			Assert.DoesNotContain(Me.tasks, t => t.id == 151);
 		}
 
 		[Fact]
