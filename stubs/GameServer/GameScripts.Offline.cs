@@ -58,6 +58,18 @@ namespace GameServer
 			call.Session.SystemMsg("获得离线经验" + exp, 100);
 		}
 
+		// the server's typed line "logout NAME MINUTES": the character's last logout that long ago
+		public static void SetLogout(GameServerHost host, string name, int minutes)
+		{
+			lock (host.mWorld)
+			{
+				WorldCharacter c = host.mWorld.FindCharacter(name);
+				GameServerHost.Log("logout \"" + name + "\": " + (c == null ? "no such character" : minutes + " minutes ago"));
+				if (c != null)
+					c.logout = DateTime.UtcNow.AddMinutes(-minutes).Ticks;
+			}
+		}
+
 		// where exp more leaves the bar: "exp,expMax,levels filled"
 		static string Levels(WorldCharacter c, uint exp)
 		{

@@ -2,7 +2,8 @@
 // Settings: --port N (TCP, default 7867, or GAMESERVER_PORT), --http-port N (default 7868, or
 // GAMESERVER_HTTP_PORT), --world FILE (default data/world.json), --www DIR (default www/).
 // Typed lines: "drop" closes every client connection, "pings off" / "pings on", "mail NAME TITLE CONTENT [ITEM [COUNT]]"
-// (a mail from the system to the character), "say LV FLAGS TEXT" (a system message to everyone in the game; LV's
+// (a mail from the system to the character), "logout NAME MINUTES" (the character's last logout that long ago: his
+// offline exp), "say LV FLAGS TEXT" (a system message to everyone in the game; LV's
 // digits say where it shows), "board [TEXT]" (the war's black board to everyone in the game; none: closes it), "quit".
 using System;
 using System.Threading;
@@ -45,6 +46,13 @@ namespace GameServer
 					string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					if (w.Length >= 4)
 						GameSession.SendMail(host, w[1], w[2], w[3], w.Length > 4 ? int.Parse(w[4]) : 0, w.Length > 5 ? int.Parse(w[5]) : 1);
+					continue;
+				}
+				if (line.StartsWith("logout "))
+				{
+					string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					if (w.Length == 3)
+						GameScripts.SetLogout(host, w[1], int.Parse(w[2]));
 					continue;
 				}
 				if (line.StartsWith("say "))

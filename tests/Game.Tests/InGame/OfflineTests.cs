@@ -1,10 +1,11 @@
 using System;
+using GameServer;
 using Xunit;
 
 namespace Game.Tests.InGame
 {
 	// The offline exp as the Player runs it (stubs/Player/runs/offline.txt): entering after a time offline
-	// (逍遥子's last logout in world.json, 24 hours counted at most) the offline panel ("lxgj") offers the exp.
+	// (逍遥子's last logout two days ago, the server's typed line "logout"; 24 hours counted at most) the offline panel ("lxgj") offers the exp.
 	[Collection("InterClientEvent")]
 	public class OfflineTests : InGameTest
 	{
@@ -14,6 +15,7 @@ namespace Game.Tests.InGame
 		[Fact]
 		public void TheOfflinePanelOffersTheExpAndTwiceForVcoin()
 		{
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
 			EnterGame("test2");
 			Until(() => Shown(OFFLINE) && Text(OFFLINE + "/LabelExp") == "14400", "the offline panel");
 			Assert.Equal("24", Text(OFFLINE + "/LabelHour"));
