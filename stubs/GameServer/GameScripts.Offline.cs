@@ -1,7 +1,8 @@
 // Stand-in for the game server's scripts, lets the project's code run here: the offline exp "lxgj" (Offline):
 // 101 (after entering) and 100 (the left top's tip) the panel when there is exp to take (talk 0:
 // "offSeconds#secondsLeft;exp#expNext;exp1,0,next1,nextMax1,ups1#exp2,vcoin2,next2,nextMax2,ups2"), 1 taking
-// it once, 2 taking it twice for 元宝; the exp (and the levels it fills) added to the character.
+// it once, 2 taking it twice for 元宝; the exp (and the levels it fills) added to the character, a level filled
+// told by its float.
 using System;
 
 namespace GameServer
@@ -47,6 +48,7 @@ namespace GameServer
 			}
 			c.logout = 0;
 			uint total = c.exp + exp;
+			int level = c.level;
 			if (c.expNext > 0)
 			{
 				c.level += (int)(total / c.expNext);
@@ -56,6 +58,8 @@ namespace GameServer
 			GameServerHost.Log("lxgj " + p + ": " + exp + " exp, level " + c.level + " exp " + c.exp);
 			call.Session.Send(call.Session.MoneyUpdate());
 			call.Session.SystemMsg("获得离线经验" + exp, 100);
+			if (c.level > level)
+				call.Session.SystemMsg("恭喜你升到了" + c.level + "级", 100);	// the level up's float
 		}
 
 		// the server's typed line "logout NAME MINUTES": the character's last logout that long ago

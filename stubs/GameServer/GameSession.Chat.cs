@@ -107,11 +107,16 @@ namespace GameServer
 		// system line, 100 a floating tip, 10000 the activity tip, 20 a war mail (flags 1-3)
 		public void SystemMsg(string text, int lv = 10, int flags = 0)
 		{
+			Send(SystemMsgBuffer(text, lv, flags));
+		}
+
+		public static ByteArray SystemMsgBuffer(string text, int lv, int flags)
+		{
 			InterPayload p = Msg(MessageType.SM_SYSTEM_MSG);
 			p.String(text);
 			p.Int(lv);
 			p.Int(flags);
-			Send(p);
+			return p.Buffer;
 		}
 
 		// a system message to everyone in the game (the server's typed line say)

@@ -1,6 +1,6 @@
 // Stand-in for the game server, lets the project's code run here: the actors of the map shown to a player,
 // and fighting (UseSkill): a hit by the plain rule, the injury and the death sent to the map's players, the
-// dead monster's body going and the monster coming back after its respawn time.
+// dead monster's body going and its drop told to the map, the monster coming back after its respawn time.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using InterMsg;
@@ -232,7 +232,12 @@ namespace GameServer
 			ToMap(map.id, strike.Buffer, injury.Buffer, die.Buffer);
 			WorldGroundItem drop = World.Drop(map, m);
 			if (drop != null)
+			{
 				ToMap(map.id, Meet(World.ToGhost(drop)));
+				// the drop told to the map's players (their chat's system line: the name's and the item's links)
+				InterItemDef d = World.FindItemDef(drop.type, null);
+				ToMap(map.id, SystemMsgBuffer("[name]" + mChar.name + "[/name]击杀了" + m.name + "，掉落了##" + d.mName + ":" + d.mQuality + "##", 10, 0));
+			}
 			Later(BODY_TIME, () => ToMap(map.id, Bye(m.id)));
 			Later(m.respawn * 1000, () =>
 			{

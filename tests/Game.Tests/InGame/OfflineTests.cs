@@ -39,6 +39,21 @@ namespace Game.Tests.InGame
 			Assert.Equal(52, Me.vcoin);
 		}
 
+		// the exp taken fills the bar: the level rises on the server and its float shows
+		[Fact]
+		public void AClaimThatFillsTheBarFloatsTheLevelUp()
+		{
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
+			lock (mHost.mWorld)
+				mHost.mWorld.FindCharacter("逍遥子").exp = 40000;	// of 52000: the 14400 taken fill it
+			EnterGame("test2");
+			Until(() => Shown(OFFLINE) && DisplayMap.mGround.initflag == 2, "the offline panel on the map");
+			Type("send " + OFFLINE + " AddExp");
+			Until(() => Tip("恭喜你升到了41级"), "the level up's float");
+			Assert.Equal(41, Me.level);
+			Assert.Equal(2400u, Me.exp);
+		}
+
 		static string[] Labels(string path)
 		{
 			UnityEngine.GameObject go = UnityEngine.GameObject.Find(path);

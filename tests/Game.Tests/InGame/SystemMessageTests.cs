@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.InGame
 {
 	// System messages (SYSTEM_MSG: ChatMessage.ShowSystemMessage, the <HDTS> tip) and the floats of the main
-	// screen, as the server stand-in sends them (its typed line say, a mail's attachment).
+	// screen, as the server stand-in sends them (its typed line say, a mail's attachment, a monster's drop).
 	[Collection("InterClientEvent")]
 	public class SystemMessageTests : InGameTest
 	{
@@ -25,6 +25,21 @@ namespace Game.Tests.InGame
 			Until(() => Labels(CHAT + "MessPanel").Length > 0, "the ticker's line");
 			Assert.Equal("[FFFF00][系统][-]恭喜[url=event:local_name_逍遥子][00FF00][逍遥子][-][/url]获得[url=event:local_tipitm_魔法药(中)][f100ff]魔法药(中)[-][/url]",
 				Labels(CHAT + "MessPanel")[0]);
+		}
+
+		// a monster's drop told to the map: the killer's name and the item as links in the ticker's line
+		[Fact]
+		public void AKillsDropIsToldInTheTicker()
+		{
+			EnterGame();
+			Until(() => DisplayMap.mLayerMid.find_object(50001) != null, "the chicken");
+			Type("click " + GAME_CON + "MainPanel/AttackButton");
+			Until(() => mHost.mWorld.FindMap("tc").FindMonster(50001).damage > 0, "the first hit");
+			System.Threading.Thread.Sleep(650);		// a near skill holds 600 ms
+			Type("click " + GAME_CON + "MainPanel/AttackButton");
+			Until(() => Array.Exists(Labels(CHAT + "MessPanel"), l => l.Contains("掉落了")), "the drop's line");
+			Assert.Contains("[url=event:local_name_战神无双][00FF00][战神无双][-][/url]击杀了鸡，掉落了[url=event:local_tipitm_金创药(小)]",
+				Array.Find(Labels(CHAT + "MessPanel"), l => l.Contains("掉落了")));
 		}
 
 		[Fact]
