@@ -1,7 +1,7 @@
 // Stand-in for the game server's guilds, lets the project's code run here: the guild list, a guild's
 // details, creating (level and gold asked), joining (auto-approved or as an applicant the leader answers),
 // the notice and the auto-approve setting, titles, leaving, donations to the funds, and the guild chat,
-// all on the world's guilds. A refused request answers with its tip (a floating system message).
+// all on the world's guilds, and the guild shop (goods paid with the member's contribution). A refused request answers with its tip (a floating system message).
 using System;
 using System.Collections.Generic;
 using InterMsg;
@@ -214,6 +214,70 @@ namespace GameServer
 				g.level++;
 			GameServerHost.Log("Donate " + type + " to \"" + g.name + "\": funds " + g.funds + ", level " + g.level);
 			Send(MoneyUpdate(), MyGuild(), GuildInfo(g));
+		}
+
+		// ReqGuildShop(page): the goods with how many the member may still buy, their definitions first
+		[Request(MessageType.CM_REQ_GUILD_SHOP)]
+		private void ReqGuildShop(ByteArray msg)
+		{
+			int page = msg.readInt();
+			WorldGuildMember me;
+			if (World.GuildOf(mChar.name, out me) == null || me.title == World.GUILD_APPLICANT)
+				return;
+			List<int> types = new List<int>();
+			List<InterGoods> goods = new List<InterGoods>();
+			for (int i = 0; i < World.guildShop.Count; i++)
+			{
+				WorldGoods g = World.guildShop[i];
+				types.Add(g.type);
+				goods.Add(new InterGoods { type_id = g.type, good_id = i, pos = i, price = g.price, price_type = g.priceType, number = g.number, limit_param = me.ShopLeft(i, g) });
+			}
+			SendItemDefs(types);
+			InterPayload p = Msg(MessageType.SM_GUILD_SHOP);
+			p.Int(page);
+			p.List(goods, p.Goods);
+			Send(p);
+		}
+
+		// GuildBuy(page, index, num): the price times num off the member's contribution, the goods in the bag
+		[Request(MessageType.CM_GUILD_BUY)]
+		private void GuildBuy(ByteArray msg)
+		{
+			msg.readInt();
+			int pos = msg.readInt();
+			int num = msg.readInt();
+			WorldGuildMember me;
+			WorldGuild guild = World.GuildOf(mChar.name, out me);
+			WorldGoods g = pos < 0 || pos >= World.guildShop.Count ? null : World.guildShop[pos];
+			string refused = null;
+			if (guild == null || me.title == World.GUILD_APPLICANT || g == null || num < 1)
+				refused = "no such goods";
+			else if (num > me.ShopLeft(pos, g))
+				refused = "超出购买限制";
+			else if (me.donation < g.price * num)
+				refused = "贡献值不足";
+			else if (!World.BagFits(mChar, g.type, num))
+				refused = "背包已满";
+			GameServerHost.Log("GuildBuy " + pos + " x" + num + ": " + (refused ?? "bought"));
+			if (refused != null)
+			{
+				if (guild != null && g != null)
+					SystemMsg(refused, TIP);
+				return;
+			}
+			me.donation -= g.price * num;
+			int had;
+			me.shopBought.TryGetValue(pos, out had);
+			me.shopBought[pos] = had + num;
+			List<ByteArray> msgs = new List<ByteArray>();
+			foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, g.type, num))
+				msgs.Add(ItemAdd(added.Key, added.Value));
+			msgs.Add(MyGuild());
+			InterPayload p = Msg(MessageType.SM_GUILD_BUY);
+			p.Int(pos);
+			p.Int(me.ShopLeft(pos, g));
+			msgs.Add(p.Buffer);
+			Send(msgs.ToArray());
 		}
 
 		[Request(MessageType.CM_GUILD_CHAT)]

@@ -1,6 +1,7 @@
 // Stand-in for the game server's world (the guilds), lets the project's code run here: each guild's level,
 // notice, funds (繁荣度), auto-approve flag and members with their titles and contribution; the applicants
-// are members of title 101 until the leader answers.
+// are members of title 101 until the leader answers; the guild shop's goods (price: contribution, limit: how
+// many a member may buy).
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +17,7 @@ namespace GameServer
 		public int guildMaxMembers = 40;
 		public List<int> guildLevelFunds = new List<int>();		// the funds a level needs to rise to the next
 		public List<WorldGuildDonate> guildDonate = new List<WorldGuildDonate>();	// by InterMsg.StorageType
+		public List<WorldGoods> guildShop = new List<WorldGoods>();		// paid with contribution, limit each a member
 
 		public WorldGuild FindGuild(string name)
 		{
@@ -64,6 +66,15 @@ namespace GameServer
 		public string name = "";
 		public int title = World.GUILD_MEMBER, donation;
 		public long lasttime;		// the last time in the game (seconds since 1970)
+		public Dictionary<int, int> shopBought = new Dictionary<int, int>();	// the guild shop's goods (pos) he bought
+
+		// how many of the guild shop's goods he may still buy
+		public int ShopLeft(int pos, WorldGoods g)
+		{
+			int n;
+			shopBought.TryGetValue(pos, out n);
+			return g.limit - n;
+		}
 	}
 
 	public class WorldGuildDonate

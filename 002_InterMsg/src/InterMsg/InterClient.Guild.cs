@@ -101,5 +101,31 @@ namespace InterMsg
 				Guild(name).mRealMembers = members;
 			InterClientEvent.Call_GET_GUILDMEMBER_LIST();
 		}
+
+		// the guild shop's page: its goods by pos in mMainCharacter.mGuildGoods (ReqGuildShop emptied them)
+		private void netGuildShop(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			p.Int(0);
+			List<InterGoods> goods = new List<InterGoods>();
+			p.List(goods, p.Goods);
+			lock (mMainCharacter.mGuildGoods)
+				foreach (InterGoods g in goods)
+					mMainCharacter.mGuildGoods[g.pos] = g;
+			InterClientEvent.Call_GUILD_SHOP();
+		}
+
+		// goods bought: how many more of them the member may buy
+		private void netGuildBuy(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			Dictionary<string, int> d = new Dictionary<string, int>();
+			d["index"] = p.Int(0);
+			d["num"] = p.Int(0);
+			lock (mMainCharacter.mGuildGoods)
+				if (mMainCharacter.mGuildGoods.ContainsKey(d["index"]))
+					mMainCharacter.mGuildGoods[d["index"]].limit_param = d["num"];
+			InterClientEvent.Call_RETURN_GUILD_DATA(d);
+		}
 	}
 }

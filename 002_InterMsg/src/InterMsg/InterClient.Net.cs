@@ -180,6 +180,12 @@ namespace InterMsg
 				case (int)MessageType.SM_GUILD_MEMBERS:
 					netGuildMembers(mMsg);
 					break;
+				case (int)MessageType.SM_GUILD_SHOP:
+					netGuildShop(mMsg);
+					break;
+				case (int)MessageType.SM_GUILD_BUY:
+					netGuildBuy(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;

@@ -25,6 +25,8 @@ namespace InterMsg
 		public static event Action GET_GUILD_DATA;
 		public static event Action GET_MY_GUILD_DATA;
 		public static event Action GET_GUILDMEMBER_LIST;
+		public static event Action GUILD_SHOP;
+		public static event Action<Dictionary<string, int>> RETURN_GUILD_DATA;
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
@@ -411,6 +413,18 @@ namespace InterMsg
 		public static void Call_GET_GUILDMEMBER_LIST()
 		{
 			GET_GUILDMEMBER_LIST?.Invoke();
+		}
+
+		// the guild shop's goods are in mMainCharacter.mGuildGoods (by pos)
+		public static void Call_GUILD_SHOP()
+		{
+			GUILD_SHOP?.Invoke();
+		}
+
+		// a guild shop's goods bought: "index" (its pos), "num" (how many the member may still buy)
+		public static void Call_RETURN_GUILD_DATA(Dictionary<string, int> msg)
+		{
+			RETURN_GUILD_DATA?.Invoke(msg);
 		}
 
 		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them

@@ -61,6 +61,8 @@ namespace InterMsg
 		CM_LEAVE_GUILD = 14256,         // LeaveGuild
 		CM_DONATE = 16259,              // Donate: int type (StorageType: gold, 元宝, 元宝)
 		CM_CHANGE_GUILD_SET = 16387,    // ChangeGuildSet: string guild, uint auto-approve
+		CM_REQ_GUILD_SHOP = 16337,      // ReqGuildShop: int page
+		CM_GUILD_BUY = 16341,           // GuildBuy: int page, int index (the goods' pos), int num: paid with the member's contribution
 		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
 		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
 		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
@@ -166,6 +168,9 @@ namespace InterMsg
 		SM_GUILD_LIST = 14081,          // ListGuild + 1: int page, int count, count x InterClient.GuildRow
 		SM_GUILD_INFO = 14097,          // GetGuildInfo + 1: InterClient.GuildRow, int my donation, int next level's funds, string notice, int king
 		SM_MY_GUILD = 14113,            // CreateGuild + 1 (and after entering, joining, leaving, donating): string guild, int title, int auto-approve, int funds, int my donation
+		SM_GUILD_SHOP = 16338,          // ReqGuildShop + 1 (after the SM_ITEM_DESP of its goods): int page, int count, count x InterPayload.Goods
+		                                // (limit_param: how many the member may still buy)
+		SM_GUILD_BUY = 16342,           // GuildBuy + 1 (after SM_ITEM_ADD and SM_MY_GUILD): int index, int how many he may still buy
 		SM_GUILD_MEMBERS = 14161,       // ListGuildMember + 1: string guild, int list, int count, count x (string name, int level, int donation, int title, int lasttime, int reborn)
 		SM_MAIN_POWER = 13827,          // BagUseItem + 3 (after wearing): int the main character's combat power
 		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all

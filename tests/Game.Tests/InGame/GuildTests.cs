@@ -169,6 +169,38 @@ namespace Game.Tests.InGame
 			Until(() => System.Array.Exists(GameObject.Find(CHAT + "/uiMessagePanel").GetComponentsInChildren<ChatText>(), t => t.label.text.Contains("今晚攻城")), "the line in the window");
 		}
 
+		// the guild shop from my guild: the mall in its guild mode, goods paid with the member's contribution and
+		// limited each a member; too little contribution is refused
+		[Fact]
+		public void TheGuildShopSellsForContributionUpToEachGoodsLimit()
+		{
+			const string MALL = "UI/Camera/Center/Windows/mallpanel(Clone)";
+			const string GOODS = MALL + "/mGuildShopItemList/";
+			OpenGuild("test2");
+			Type("send " + PANEL + " MyGuild_Click");
+			Until(() => Text(MY + "mGuildContribution") == "20000", "my guild");
+			Type("send " + MY.TrimEnd('/') + " GuildShop");
+			Until(() => Shown(GOODS + "Item1"), "the guild shop");
+			Assert.Equal(2, DisplayMap.mMallState);
+			Assert.Equal("+1强化石", Text(GOODS + "Item0/mNameLabel"));
+			Assert.Equal("3", Text(GOODS + "Item0/mLimitNumLab"));
+			Assert.Equal("20000", Text(MALL + "/mGongxianzhiLab"));
+
+			int stones = BagCount(12001);
+			Type("send " + MALL + " BuyButtonClick " + GOODS + "Item0/mBuyButton", "send " + MALL + " Plus", "frames 1", "send " + MALL + " SureButton_Click");
+			Until(() => Text(GOODS + "Item0/mLimitNumLab") == "1", "what is left to buy");
+			Assert.Equal("19800", Text(MALL + "/mGongxianzhiLab"));
+			Assert.Equal(stones + 2, BagCount(12001));
+			Assert.Equal(19800, Guild(LONG).members.Find(m => m.name == "逍遥子").donation);
+
+			Until(() => DisplayMap.mGround.initflag == 2, "the loading's end (tips show from then)");
+			lock (mHost.mWorld)
+				Guild(LONG).members.Find(m => m.name == "逍遥子").donation = 100;
+			Type("send " + MALL + " BuyButtonClick " + GOODS + "Item1/mBuyButton", "frames 1", "send " + MALL + " SureButton_Click");
+			Until(() => Tip("贡献值不足"), "the contribution's tip");
+			Assert.Equal(0, BagCount(18001));
+		}
+
 		// the members page's row of this member (the rows share one name)
 		Transform Member(string name)
 		{

@@ -79,6 +79,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.GET_GUILD_DATA += OnGuildData;
         InterClientEvent.GET_MY_GUILD_DATA += OnMyGuildData;
         InterClientEvent.GET_GUILDMEMBER_LIST += OnGuildMemberList;
+        InterClientEvent.GUILD_SHOP += OnGuildShop;
+        InterClientEvent.RETURN_GUILD_DATA += OnGuildBought;
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
@@ -141,6 +143,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.GET_GUILD_DATA -= OnGuildData;
         InterClientEvent.GET_MY_GUILD_DATA -= OnMyGuildData;
         InterClientEvent.GET_GUILDMEMBER_LIST -= OnGuildMemberList;
+        InterClientEvent.GUILD_SHOP -= OnGuildShop;
+        InterClientEvent.RETURN_GUILD_DATA -= OnGuildBought;
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
@@ -244,6 +248,19 @@ public class GameMsgReceive : MonoBehaviour
     void OnMyGuildData() { ToUI(StateCode.GET_MY_GUILD_DATA, null); }
 
     void OnGuildMemberList() { ToUI(StateCode.GET_GUILDMEMBER_LIST, null); }
+
+    // the guild shop: its goods as Mall.RecieveCommmessage reads them in the guild mode (OpenNpcShop opens
+    // the mall so for what is not an npc's shop); a purchase: how many more the member may buy (Mall.UpdateGuildData)
+    void OnGuildShop()
+    {
+        Dictionary<object, InterGoods> goods = new Dictionary<object, InterGoods>();
+        lock (Global.mInterClient.mMainCharacter.mGuildGoods)
+            foreach (KeyValuePair<int, InterGoods> g in Global.mInterClient.mMainCharacter.mGuildGoods)
+                goods[g.Key] = g.Value;
+        ToUI(StateCode.BUY_NPC_SHOP, goods);
+    }
+
+    void OnGuildBought(Dictionary<string, int> bought) { ToUI(StateCode.RETURN_GUILD_DATA, bought); }
 
     // the server's scripts: an npc's dialog, a script's answer to its panel, a talk to the player
     void OnNpcTalk(Dictionary<object, object> talk) { ToUI(StateCode.NPC_TALK, talk); }
