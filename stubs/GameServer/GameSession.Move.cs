@@ -92,7 +92,7 @@ namespace GameServer
 
 		// the character leaves his map for a place of this one: the map (SM_MAP_ENTER), where he stands on it
 		// (SM_MAP_CHANGE), then its actors
-		private void ChangeMap(WorldMap to, int x, int y)
+		internal void ChangeMap(WorldMap to, int x, int y)
 		{
 			WorldMap from = World.FindMap(mChar.map);
 			LeaveMap();

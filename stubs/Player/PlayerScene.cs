@@ -56,6 +56,7 @@ namespace Player
 			ForgePrefabs();
 			ActivitiesPrefabs();
 			EventsPrefabs();
+			MapPrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -316,6 +317,7 @@ namespace Player
 			ShopsLinks(c);
 			ActivitiesLinks(c);
 			BagLinks(c);
+			MapLinks(c);
 			RevivalController revival = c as RevivalController;
 			if (revival != null)
 				revival.Sce = 10;		// the revival panel's count down, in seconds

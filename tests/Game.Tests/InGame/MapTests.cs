@@ -103,11 +103,11 @@ namespace Game.Tests.InGame
 			Until(() => Actor(CHICKEN).mCurHp == 20, "the first hit");
 			Thread.Sleep(650);
 			Type("click " + ATTACK);
-			Until(() => Global.mInterClient.mMainCharacter.mLevel == 36, "the level up");
+			Until(() => UI._DisplayGround.EXP.ExpPoint.text == "20/42000", "the exp bar");
 			Assert.Contains("\"#+30\"", Printed("Game"));
+			Assert.Equal(36, Global.mInterClient.mMainCharacter.mLevel);
 			Assert.Equal(36, Me.level);
 			Assert.Equal(20u, Me.exp);
-			Until(() => UI._DisplayGround.EXP.ExpPoint.text == "20/42000", "the exp bar");
 			Until(() => GameObject.Find(GAME_CON + "LeftTop/levelSpriteList1").GetComponent<UISprite>().spriteName == "6", "36 on the left top");
 		}
 
@@ -205,6 +205,28 @@ namespace Game.Tests.InGame
 			Assert.Equal(new Vector2(141, 81), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
 			Assert.Null(Actor(CHICKEN));
 			Assert.Single(GameObject.Find("Game").GetComponentsInChildren<DisplayGameObjectMain>());
+		}
+
+		[Fact]
+		public void The_teleporters_panel_flies_to_the_place_chosen()
+		{
+			const string DIALOG = "UI/Camera/Center/DialogPanel";
+			const string TRANSFER = "UI/Camera/Center/BGController/transferpanel(Clone)";
+			EnterGame();
+			Until(() => (Text(GAME_CON + "LeftTaskPanel/tasklabels0") ?? "").Contains("去找新手指导员"), "the task in the tracker");
+			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + GAME_CON + "LeftTaskPanel/tasklabels0");
+			Until(() => Shown(DIALOG), "the guide's dialog");
+			Type("click " + DIALOG + "/ListLabel event:talk_about");
+			Until(() => Text(DIALOG + "/ListLabel").Contains("传送员"), "the guide's next talk");
+			Type("click " + DIALOG + "/ListLabel event:local_goto_tc_331_266_传送员");
+			Until(() => Shown(TRANSFER), "the transfer panel");
+
+			mConsole.Frames(2);
+			Type("click " + TRANSFER + "/1_bqwc");
+			Until(() => Me.map == "bq", "the flight");
+			Assert.False(Shown(TRANSFER));
+			Until(() => Text("UI/Camera/LittleMap/Label_MapName") == "比奇城" && !UI.GameCameraEffect.showLoading, "the other map in");
+			Assert.Equal(new Vector2(120, 100), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
 		}
 
 		[Fact]
