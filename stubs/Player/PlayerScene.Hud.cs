@@ -70,6 +70,10 @@ namespace Player
 			LittleMap(rightTop.THButton, map, "Activity_TeHui");
 			LittleMap(rightTop.FLButton, map, "Activity_FuLi");
 			LittleMap(map.PickUpButton, map, "PickUpMapPanel");
+			// the hook button (the shortcut bar's and the skill wheel's, one object) starts and stops hooking
+			ShortcutBarController bar = uimr.mShortcutBar;
+			uimr.Rotary.mHookButton = bar.mHookButton.transform;
+			Message(bar.mHookButton, uimr.gameObject, "HookButton_Click");
 			// the next function's preview, shown when the server names it
 			uimr.rightAnchor.transform.Find("FunPreNotice").GetComponent<FunPreNotice>().whole.SetActive(false);
 

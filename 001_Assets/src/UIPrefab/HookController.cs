@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using InterMsg;
 
 // On "Game": the auto-fight (hook) settings the hook panel edits, kept in PlayerPrefs, and what they do
-// while the player hooks: HP/MP potions below the set percentages, the taoist's summon.
+// while the player hooks: HP/MP potions below the set percentages, the taoist's summon; and the hooking
+// itself (the HUD's hook button): the main character finds the monsters near him and fights them.
 public class HookController : MonoBehaviour
 {
 	public const int HOOK_OPTION_COUNT = 22;		// HookPanel's check boxes, PlayerPrefs "hook0".."hook21"
@@ -28,6 +29,8 @@ public class HookController : MonoBehaviour
 
 	private float mNextHP;
 	private float mNextMP;
+	private float mNextAttack;
+	public float mAttackInterval = 1f;		// seconds between two blows while hooking
 
 	void Awake()
 	{
@@ -91,6 +94,20 @@ public class HookController : MonoBehaviour
 		Global.mUIReceive.SendMessage("uiToui", new GarteRel.Msgparam((int)UIMessage.HOOKPANEL_CLOSE));
 	}
 
+	// the HUD's hook button (ShortcutBarController.mHookButton, GuildTips "点击挂机"): hooking starts, or stops
+	public void HookButton_Click()
+	{
+		if (DisplayMap.mAutoFightState == AutoFightState.AUTO_NONE)
+		{
+			DisplayMap.mAutoFightState = AutoFightState.AUTO_HOOKING;
+			DisplayMap.mStartFindTarget = true;
+		}
+		else
+		{
+			StopHook();
+		}
+	}
+
 	public void StopHook()
 	{
 		DisplayMap.mAutoFightState = AutoFightState.AUTO_NONE;
@@ -132,10 +149,30 @@ public class HookController : MonoBehaviour
 		InterCharacter me = Global.mInterClient.mMainCharacter;
 		if (me == null || me.mMaxHp <= 0)
 			return;
+		Fight();
 		if (me.mHp * 100 < me.mMaxHp * mNormalAutoHPHighBP && Time.time >= mNextHP && UseDrug(true))
 			mNextHP = Time.time + mNormalAutoHPTime;
 		if (me.mMaxMp > 0 && me.mMp * 100 < me.mMaxMp * mNormalAutoMPHighBP && Time.time >= mNextMP && UseDrug(false))
 			mNextMP = Time.time + mNormalAutoMPTime;
+	}
+
+	// while hooking, once a blow's time: the target (the nearest monsters, a new one when it died:
+	// mStartFindTarget) walked to and hit with the skill the wheel queued (mOneSkill) or the default one
+	void Fight()
+	{
+		DisplayGameObjectMain main = DisplayMap.mTarget;
+		if (main == null || main.mState != (int)InterCharacter.CT_ACTION.CT_NONE || Time.time < mNextAttack)
+			return;
+		mNextAttack = Time.time + mAttackInterval;
+		int skill = DisplayMap.mDefaultKill > 0 ? DisplayMap.mDefaultKill : 100;
+		if (DisplayMap.mSkillState == 2 && DisplayMap.mOneSkill != 0)
+		{
+			skill = DisplayMap.mOneSkill;
+			DisplayMap.mSkillState = 0;
+		}
+		DisplayMap.mStartFindTarget = false;
+		if (main.autoAttack(skill))
+			main.attack(skill);
 	}
 
 	// uses a bag potion that restores HP (or MP); false when there is none

@@ -1,3 +1,4 @@
+using GameServer;
 using InterMsg;
 using UnityEngine;
 using Xunit;
@@ -137,6 +138,26 @@ namespace Game.Tests.InGame
 			Assert.True(Shown(HOOK + "/HookOption3/Select"));
 			Assert.False(Shown(HOOK + "/HookOption4/Select"));
 			Assert.Equal("60", Text(HOOK + "/mNormalAutoHPLabel"));
+		}
+
+		// auto-fight: the hook button starts it, the character fights the monsters near him one after the
+		// other by himself (walking to them), until the button stops it
+		[Fact]
+		public void TheHookButtonFightsTheMonstersNearByItselfUntilStopped()
+		{
+			WorldMap tc = mHost.mWorld.FindMap("tc");
+			tc.monsters.RemoveAll(m => m.id == 50002);
+			WorldMonster chicken = tc.FindMonster(50001), scarecrow = tc.FindMonster(50003);
+			chicken.respawn = scarecrow.respawn = 600;
+			scarecrow.damage = 180;		// one blow left
+			EnterGame();
+			Until(() => DisplayMap.mLayerMid != null && DisplayMap.mLayerMid.find_object(50003) != null, "the monsters");
+			Type("click " + GAME_CON + "ShortcutBar/mHookButton");
+			Until(() => chicken.dead && scarecrow.dead, "both monsters killed");
+			Assert.True(mHost.Received(MessageType.CM_WALK) + mHost.Received(MessageType.CM_SLOW_WALK) > 0, "the walk to the scarecrow, 6 cells off");
+
+			Type("click " + GAME_CON + "ShortcutBar/mHookButton");
+			Assert.Equal(AutoFightState.AUTO_NONE, DisplayMap.mAutoFightState);
 		}
 
 		// leaving: change role, change account (settings panel), the back key
