@@ -100,7 +100,10 @@ namespace GameServer
 			LeaveMap();
 			if (mChar != null)
 				lock (mHost.mWorld)
+				{
+					mChar.online = OnlineSeconds();
 					mChar.logout = DateTime.UtcNow.Ticks;
+				}
 			mHost.Remove(this);
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player's loading of the first scene, lets the project's code run here: the panel
-// prefabs of the activities (the activity panel, the daily sign-in, the offline exp) and their scripts.
+// prefabs of the activities (the activity panel, the daily sign-in, the offline exp) and their scripts; the
+// activity panel's buttons (ActivityItem: its window id and the panel's method it calls, by the method's name).
 using UnityEngine;
 
 namespace Player
@@ -10,8 +11,18 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["signinpanel"] = new[] { typeof(EveryDay) };
 			AssetBundle.PrefabScripts["activitypanel"] = new[] { typeof(ActivityController) };
+			AssetBundle.PrefabScripts["livenesspanel"] = new[] { typeof(LivenessController) };
 			AssetBundle.PrefabScripts["offlinepanel"] = new[] { typeof(Offline) };
 		}
+
+		// the activity panel's buttons with a window id (ActivityController.Init's pages): 活动 146 活跃度, 151 诸侯争霸,
+		// 140 世界BOSS; 特惠 207 首充, 126 助广宝旗, 120 黄金武器, 119 至尊会员, 136 超值礼包, 121 终极技能, 123 千万福缘;
+		// 日常 148 每日活动, 147 我要变强; 福利 143 七天, 141 每日签到, 112 在线奖励, 144 等级礼包, 138 邮件
+		static readonly object[] ACTIVITY_BUTTONS = {
+			146, "Liveness", 151, "huangchengzhengba", 140, "boss",
+			207, "shouchonglibao", 126, "zhuguangbaoqi", 120, "huangjinwuqi", 119, "zhizunhuiyuan", 136, "chaozhilibao", 121, "zhongjijineng", 123, "qianwanfuweng",
+			148, "meirihuodong", 147, "woyaobianqiang",
+			143, "Show7DayPane", 141, "ShowEveryDayPanel", 112, "zaixianjiangli", 144, "dengjilibao", 138, "EMail" };
 
 		// the sign-in's day (EveryDay.ItemPrefab) is a prefab of its own, copied for each day
 		static void ActivitiesLinks(Component c)
@@ -19,6 +30,35 @@ namespace Player
 			EveryDay signIn = c as EveryDay;
 			if (signIn != null)
 				FillLinks(signIn.ItemPrefab.GetComponent<EVERYDayObj>(), true);
+			ActivityController activity = c as ActivityController;
+			if (activity != null)
+				ActivityButtons(activity);
+		}
+
+		// the buttons sit in the panel's grid (Items), hidden until Init shows the open ones; those without an
+		// id (the page's own: 激活码, 闲人挂机, 私货, 副本 ...) are shown by Init by name
+		static void ActivityButtons(ActivityController activity)
+		{
+			for (int i = 0; i < ACTIVITY_BUTTONS.Length; i += 2)
+			{
+				ActivityItem item = activity.Items.transform.Find("Activity" + ACTIVITY_BUTTONS[i]).GetComponent<ActivityItem>();
+				item.ActivityID = (int)ACTIVITY_BUTTONS[i];
+				item.FunctionName = (string)ACTIVITY_BUTTONS[i + 1];
+				item.Target = activity.gameObject;
+				activity.ActivityItemList.Add(item);
+			}
+			ActivityItem[] own = { activity.WYBQ_S, activity.JHMDH_S, activity.HCZB_S, activity.BOSS_S, activity.OffDeadTime_S, activity.SiHuoTime_S, activity.FuBen_S };
+			string[] calls = { "woyaobianqiang", "jihuomaduihuan", "huangchengzhengba", "boss", "openOffTime", "openSiHuo", "OpenFuBen" };
+			for (int i = 0; i < own.Length; i++)
+			{
+				own[i].transform.parent = activity.Items.transform;
+				own[i].FunctionName = calls[i];
+				own[i].Target = activity.gameObject;
+				own[i].gameObject.SetActive(false);
+				own[i].Sign.SetActive(false);		// (Init readies only the listed ones: these start as it leaves them)
+				own[i].Movies.SetActive(false);
+				own[i].Ring.SetActive(false);
+			}
 		}
 	}
 }

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 namespace InterMsg
 {
 	// InterClient: the open activities, as ActivityController and LittleMap read them (mEnable_Window's
-	// "num", "windownid"; REFLASH_ACTIVITY's "windowid", "flag")
+	// "num", "windownid"; REFLASH_ACTIVITY's "windowid", "flag"; mCountDownTime's "id", "NowTime" (seconds),
+	// "delay"), and the liveness points (ACTIVITYLEVEL_CHANGE's "allpoint", "addpoint", "addCnt", "addtype")
 	public partial class InterClient
 	{
 		private void netActivityList(ByteArray msg)
@@ -27,6 +28,28 @@ namespace InterMsg
 			flag["windowid"] = p.Int(0);
 			flag["flag"] = p.Int(0);
 			InterClientEvent.Call_ACTIVITY_FLAG(flag);
+		}
+
+		private void netCountDown(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			Dictionary<object, object> count = new Dictionary<object, object>();
+			count["id"] = p.Int(0);
+			count["delay"] = p.Int(0);
+			count["NowTime"] = System.DateTime.Now.ToUniversalTime().Ticks / 10000000;
+			lock (mCountDownTime)
+				mCountDownTime[count["id"]] = count;
+		}
+
+		private void netLiveness(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			Dictionary<string, object> change = new Dictionary<string, object>();
+			change["allpoint"] = p.Int(0);
+			change["addpoint"] = p.Int(0);
+			change["addCnt"] = p.Int(0);
+			change["addtype"] = p.String(null);
+			InterClientEvent.Call_ACTIVITYLEVEL_CHANGE(change);
 		}
 	}
 }

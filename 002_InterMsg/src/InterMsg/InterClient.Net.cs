@@ -313,6 +313,12 @@ namespace InterMsg
 				case (int)MessageType.SM_ACTIVITY_FLAG:
 					netActivityFlag(mMsg);
 					break;
+				case (int)MessageType.SM_COUNTDOWN:
+					netCountDown(mMsg);
+					break;
+				case (int)MessageType.SM_LIVENESS:
+					netLiveness(mMsg);
+					break;
 				case (int)MessageType.SM_MAIL_LIST:
 					netMailList(mMsg);
 					break;

@@ -40,6 +40,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
 		public static event Action ACTIVITY_STARTED;
 		public static event Action<Dictionary<string, int>> ACTIVITY_FLAG;
+		public static event Action<Dictionary<string, object>> ACTIVITYLEVEL_CHANGE;
 		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
 		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
@@ -232,6 +233,12 @@ namespace InterMsg
 		public static void Call_ACTIVITY_FLAG(Dictionary<string, int> flag)
 		{
 			ACTIVITY_FLAG?.Invoke(flag);
+		}
+
+		// the liveness: "allpoint", "addpoint", "addCnt" (int: the points, those just added, the most), "addtype"
+		public static void Call_ACTIVITYLEVEL_CHANGE(Dictionary<string, object> change)
+		{
+			ACTIVITYLEVEL_CHANGE?.Invoke(change);
 		}
 
 		// the mailbox: each mail's "index", "istate" (0 not read)

@@ -11,6 +11,8 @@ namespace Game.Tests.InGame
 	{
 		const string ACTIVITY = "UI/Camera/Center/BGController/activitypanel(Clone)";
 		const string SIGN_IN = "UI/Camera/Center/BGController/signinpanel(Clone)";
+		const string LIVENESS = "UI/Camera/Center/Windows/livenesspanel(Clone)";
+		const string ICONS = "UI/Camera/LittleMap/RightTopIcon";
 
 		void OpenSignIn()
 		{
@@ -23,7 +25,6 @@ namespace Game.Tests.InGame
 		public void TheOpenActivitiesCountOnTheActivityButtonWhichOpensTheirPanel()
 		{
 			EnterGame();
-			const string ICONS = "UI/Camera/LittleMap/RightTopIcon";
 			Until(() => Text(ICONS + "/HDNumLabel") == "2", "the two open activities counted");
 			Assert.True(Shown(ICONS + "/HDNumObj"));
 
@@ -31,7 +32,55 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 112, 144 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+		}
+
+		// the activity page shows the open ones (146, 151: the buttons "1", "2" of ActivityController's places, the
+		// closed 140 "3" not) with their red dots and counts; one ending (the server's typed line "activity 151 0")
+		// takes its button away; 146's button opens the liveness panel with the server's points
+		[Fact]
+		public void TheActivityPageShowsTheOpenActivitiesWithTheirCountsAndLosesAnEndedOne()
+		{
+			EnterGame();
+			Until(() => Text(ICONS + "/HDNumLabel") == "2", "the two open activities counted");
+			Type("click " + ICONS + "/TopGrid/HDButton");
+			Until(() => Shown(ACTIVITY + "/Items/2/Sign"), "the activities' red dots");
+			Assert.True(Shown(ACTIVITY + "/Items/1/Sign"));
+			Assert.Equal("2", Text(ACTIVITY + "/Items/2/activityNum"));
+			Assert.False(Shown(ACTIVITY + "/Items/3"));
+
+			GameServer.GameSession.SetActivity(mHost, 151, 0);
+			Until(() => !Shown(ACTIVITY + "/Items/2"), "the ended activity's button gone");
+			Until(() => Text(ICONS + "/HDNumLabel") == "1", "one activity counted");
+			Assert.True(Shown(ACTIVITY + "/Items/1/Sign"));
+
+			Type("click " + ACTIVITY + "/Items/1");
+			Until(() => Shown(LIVENESS), "the liveness panel");
+			Assert.Equal("40/220", Text(LIVENESS + "/mPointLabel"));
+		}
+
+		// the online gift (112, the welfare page's "3") counts down to its next row (1 minute online, 58 s were
+		// before); once it is due the page shows its red dot
+		[Fact]
+		public void TheOnlineGiftCountsDownOnTheWelfarePageAndThenShowsItsRedDot()
+		{
+			mHost.mWorld.FindCharacter("战神无双").online = 58;
+			EnterGame();
+			Type("click " + ICONS + "/TopGrid/FLButton");
+			Until(() => Shown(ACTIVITY + "/Items/3"), "the online gift's button");
+			string left = Text(ACTIVITY + "/countdown/mTimeLabel");
+			Assert.True(left == "00:02" || left == "00:01", left);
+			Assert.False(Shown(ACTIVITY + "/Items/3/Sign"));
+			Until(() => Text(ACTIVITY + "/countdown/mTimeLabel") == "", "the count down's end");
+
+			// the page opened again once the gift is due (by the clock, as the count down's start is kept): its red dot
+			Type("send " + ACTIVITY + " Close");
+			System.Collections.Generic.Dictionary<object, object> due = (System.Collections.Generic.Dictionary<object, object>)Global.mInterClient.mCountDownTime[112];
+			Until(() => DateTime.UtcNow.Ticks / 10000000 >= (long)due["NowTime"] + (int)due["delay"], "the gift due");
+			Until(() => !Shown(ACTIVITY), "the panel closed");
+			Type("click " + ICONS + "/TopGrid/FLButton");
+			Until(() => Shown(ACTIVITY + "/Items/3/Sign"), "the online gift due");
+			Assert.Equal("1", Text(ACTIVITY + "/Items/3/activityNum"));
 		}
 
 		[Fact]

@@ -94,6 +94,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
         InterClientEvent.ACTIVITY_STARTED += OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG += OnActivityFlag;
+        InterClientEvent.ACTIVITYLEVEL_CHANGE += OnActivityLevelChange;
         InterClientEvent.MAIL_LIST += OnMailList;
         InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
@@ -156,6 +157,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
         InterClientEvent.ACTIVITY_STARTED -= OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG -= OnActivityFlag;
+        InterClientEvent.ACTIVITYLEVEL_CHANGE -= OnActivityLevelChange;
         InterClientEvent.MAIL_LIST -= OnMailList;
         InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
@@ -289,6 +291,7 @@ public class GameMsgReceive : MonoBehaviour
     // attachment taken, a new mail, a mail deleted
     void OnActivityStarted() { ToUI(StateCode.RETURN_ACTIVITY_STARTED, null); }
     void OnActivityFlag(Dictionary<string, int> flag) { ToUI(StateCode.REFLASH_ACTIVITY, flag); }
+    void OnActivityLevelChange(Dictionary<string, object> change) { ToUI(StateCode.ACTIVITYLEVEL_CHANGE, change); }
     void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
 
     void OnMail(int msgtype, Dictionary<object, object> mail)
