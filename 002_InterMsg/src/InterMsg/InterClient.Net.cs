@@ -180,6 +180,12 @@ namespace InterMsg
 				case (int)MessageType.SM_GUILD_MEMBERS:
 					netGuildMembers(mMsg);
 					break;
+				case (int)MessageType.SM_GUILD_SHOP:
+					netGuildShop(mMsg);
+					break;
+				case (int)MessageType.SM_GUILD_BUY:
+					netGuildBuy(mMsg);
+					break;
 				case (int)MessageType.SM_ITEM_DESP:
 					netItemDesp(mMsg);
 					break;
@@ -312,6 +318,12 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_ACTIVITY_FLAG:
 					netActivityFlag(mMsg);
+					break;
+				case (int)MessageType.SM_COUNTDOWN:
+					netCountDown(mMsg);
+					break;
+				case (int)MessageType.SM_LIVENESS:
+					netLiveness(mMsg);
 					break;
 				case (int)MessageType.SM_MAIL_LIST:
 					netMailList(mMsg);

@@ -25,6 +25,8 @@ namespace InterMsg
 		public static event Action GET_GUILD_DATA;
 		public static event Action GET_MY_GUILD_DATA;
 		public static event Action GET_GUILDMEMBER_LIST;
+		public static event Action GUILD_SHOP;
+		public static event Action<Dictionary<string, int>> RETURN_GUILD_DATA;
 		public static event Action<Dictionary<object, object>> NPC_TALK;
 		public static event Action<Dictionary<object, object>> ICON;
 		public static event Action<Dictionary<object, object>> PLAYERTALK;
@@ -40,6 +42,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
 		public static event Action ACTIVITY_STARTED;
 		public static event Action<Dictionary<string, int>> ACTIVITY_FLAG;
+		public static event Action<Dictionary<string, object>> ACTIVITYLEVEL_CHANGE;
 		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
 		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
@@ -234,6 +237,12 @@ namespace InterMsg
 			ACTIVITY_FLAG?.Invoke(flag);
 		}
 
+		// the liveness: "allpoint", "addpoint", "addCnt" (int: the points, those just added, the most), "addtype"
+		public static void Call_ACTIVITYLEVEL_CHANGE(Dictionary<string, object> change)
+		{
+			ACTIVITYLEVEL_CHANGE?.Invoke(change);
+		}
+
 		// the mailbox: each mail's "index", "istate" (0 not read)
 		public static void Call_MAIL_LIST(List<Dictionary<string, int>> list)
 		{
@@ -411,6 +420,18 @@ namespace InterMsg
 		public static void Call_GET_GUILDMEMBER_LIST()
 		{
 			GET_GUILDMEMBER_LIST?.Invoke();
+		}
+
+		// the guild shop's goods are in mMainCharacter.mGuildGoods (by pos)
+		public static void Call_GUILD_SHOP()
+		{
+			GUILD_SHOP?.Invoke();
+		}
+
+		// a guild shop's goods bought: "index" (its pos), "num" (how many the member may still buy)
+		public static void Call_RETURN_GUILD_DATA(Dictionary<string, int> msg)
+		{
+			RETURN_GUILD_DATA?.Invoke(msg);
 		}
 
 		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them

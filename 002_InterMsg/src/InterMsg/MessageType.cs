@@ -61,6 +61,8 @@ namespace InterMsg
 		CM_LEAVE_GUILD = 14256,         // LeaveGuild
 		CM_DONATE = 16259,              // Donate: int type (StorageType: gold, 元宝, 元宝)
 		CM_CHANGE_GUILD_SET = 16387,    // ChangeGuildSet: string guild, uint auto-approve
+		CM_REQ_GUILD_SHOP = 16337,      // ReqGuildShop: int page
+		CM_GUILD_BUY = 16341,           // GuildBuy: int page, int index (the goods' pos), int num: paid with the member's contribution
 		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
 		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
 		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
@@ -129,6 +131,8 @@ namespace InterMsg
 		SM_MAIL_DELETE = 12658,         // int index: the mail is gone (its attachment taken)
 		SM_ACTIVITY_LIST = 16416,       // after entering: int count, count x int the open activities' window ids (mEnable_Window)
 		SM_ACTIVITY_FLAG = 16417,       // after SM_ACTIVITY_LIST (and when one starts or ends): int window id, int flag (count * 10 + state: 0 running, else ended)
+		SM_COUNTDOWN = 16418,           // before SM_ACTIVITY_LIST: int activity id, int seconds until it is due (mCountDownTime)
+		SM_LIVENESS = 16419,            // after entering (and when it changes): int points, int points added, int points at most, string what added them ("" none)
 		SM_MAIL_LIST = 16364,           // OpenMail + 1: int count, count x (int index, int istate: 0 not read, 1 read)
 		SM_MAIL_TITLE = 16366,          // GetMailTitle + 1: int index, string title, string sender
 		SM_MAIL_DATA = 16368,           // GetMailData + 1: int index, string content, int item (the attachment's type, 0 none)
@@ -166,6 +170,9 @@ namespace InterMsg
 		SM_GUILD_LIST = 14081,          // ListGuild + 1: int page, int count, count x InterClient.GuildRow
 		SM_GUILD_INFO = 14097,          // GetGuildInfo + 1: InterClient.GuildRow, int my donation, int next level's funds, string notice, int king
 		SM_MY_GUILD = 14113,            // CreateGuild + 1 (and after entering, joining, leaving, donating): string guild, int title, int auto-approve, int funds, int my donation
+		SM_GUILD_SHOP = 16338,          // ReqGuildShop + 1 (after the SM_ITEM_DESP of its goods): int page, int count, count x InterPayload.Goods
+		                                // (limit_param: how many the member may still buy)
+		SM_GUILD_BUY = 16342,           // GuildBuy + 1 (after SM_ITEM_ADD and SM_MY_GUILD): int index, int how many he may still buy
 		SM_GUILD_MEMBERS = 14161,       // ListGuildMember + 1: string guild, int list, int count, count x (string name, int level, int donation, int title, int lasttime, int reborn)
 		SM_MAIN_POWER = 13827,          // BagUseItem + 3 (after wearing): int the main character's combat power
 		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all

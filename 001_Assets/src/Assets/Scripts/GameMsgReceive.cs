@@ -79,6 +79,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.GET_GUILD_DATA += OnGuildData;
         InterClientEvent.GET_MY_GUILD_DATA += OnMyGuildData;
         InterClientEvent.GET_GUILDMEMBER_LIST += OnGuildMemberList;
+        InterClientEvent.GUILD_SHOP += OnGuildShop;
+        InterClientEvent.RETURN_GUILD_DATA += OnGuildBought;
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
@@ -94,6 +96,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
         InterClientEvent.ACTIVITY_STARTED += OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG += OnActivityFlag;
+        InterClientEvent.ACTIVITYLEVEL_CHANGE += OnActivityLevelChange;
         InterClientEvent.MAIL_LIST += OnMailList;
         InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
@@ -141,6 +144,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.GET_GUILD_DATA -= OnGuildData;
         InterClientEvent.GET_MY_GUILD_DATA -= OnMyGuildData;
         InterClientEvent.GET_GUILDMEMBER_LIST -= OnGuildMemberList;
+        InterClientEvent.GUILD_SHOP -= OnGuildShop;
+        InterClientEvent.RETURN_GUILD_DATA -= OnGuildBought;
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
@@ -156,6 +161,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
         InterClientEvent.ACTIVITY_STARTED -= OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG -= OnActivityFlag;
+        InterClientEvent.ACTIVITYLEVEL_CHANGE -= OnActivityLevelChange;
         InterClientEvent.MAIL_LIST -= OnMailList;
         InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
@@ -245,6 +251,19 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnGuildMemberList() { ToUI(StateCode.GET_GUILDMEMBER_LIST, null); }
 
+    // the guild shop: its goods as Mall.RecieveCommmessage reads them in the guild mode (OpenNpcShop opens
+    // the mall so for what is not an npc's shop); a purchase: how many more the member may buy (Mall.UpdateGuildData)
+    void OnGuildShop()
+    {
+        Dictionary<object, InterGoods> goods = new Dictionary<object, InterGoods>();
+        lock (Global.mInterClient.mMainCharacter.mGuildGoods)
+            foreach (KeyValuePair<int, InterGoods> g in Global.mInterClient.mMainCharacter.mGuildGoods)
+                goods[g.Key] = g.Value;
+        ToUI(StateCode.BUY_NPC_SHOP, goods);
+    }
+
+    void OnGuildBought(Dictionary<string, int> bought) { ToUI(StateCode.RETURN_GUILD_DATA, bought); }
+
     // the server's scripts: an npc's dialog, a script's answer to its panel, a talk to the player
     void OnNpcTalk(Dictionary<object, object> talk) { ToUI(StateCode.NPC_TALK, talk); }
 
@@ -289,6 +308,7 @@ public class GameMsgReceive : MonoBehaviour
     // attachment taken, a new mail, a mail deleted
     void OnActivityStarted() { ToUI(StateCode.RETURN_ACTIVITY_STARTED, null); }
     void OnActivityFlag(Dictionary<string, int> flag) { ToUI(StateCode.REFLASH_ACTIVITY, flag); }
+    void OnActivityLevelChange(Dictionary<string, object> change) { ToUI(StateCode.ACTIVITYLEVEL_CHANGE, change); }
     void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
 
     void OnMail(int msgtype, Dictionary<object, object> mail)
