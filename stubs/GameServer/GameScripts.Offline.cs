@@ -59,7 +59,10 @@ namespace GameServer
 			call.Session.Send(call.Session.MoneyUpdate());
 			call.Session.SystemMsg("获得离线经验" + exp, 100);
 			if (c.level > level)
+			{
 				call.Session.SystemMsg("恭喜你升到了" + c.level + "级", 100);	// the level up's float
+				call.Session.LevelReached();
+			}
 		}
 
 		// the server's typed line "logout NAME MINUTES": the character's last logout that long ago

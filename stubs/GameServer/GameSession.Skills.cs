@@ -1,5 +1,5 @@
 // Stand-in for the game server's skills, lets the project's code run here: a skill's tips (GetSkillDesp) for
-// the level the character has and the next, from the world's skill tips.
+// the level the character has and the next, from the world's skill tips; the skills a level reached teaches.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -7,6 +7,34 @@ namespace GameServer
 {
 	public partial class GameSession
 	{
+		// the character's skills (as entering the game sends them)
+		public ByteArray SkillList()
+		{
+			InterPayload p = Msg(MessageType.SM_SKILL_LIST);
+			p.Count(mChar.skills.Count);
+			foreach (WorldSkill s in mChar.skills)
+				p.Skill(new InterSkill { mTypeID = s.type, mLevel = s.level, mExp = s.exp }, World.SkillDef(s.type));
+			return p.Buffer;
+		}
+
+		// the character's level rose: the skills it reaches are learnt, each told by its toast (SM_SKILL_ACTIVE)
+		public void LevelReached()
+		{
+			List<int> learnt = World.SkillsReached(mChar);
+			if (learnt.Count == 0)
+				return;
+			GameServerHost.Log("level " + mChar.level + ": learnt " + string.Join(", ", learnt));
+			List<ByteArray> msgs = new List<ByteArray> { SkillList() };
+			foreach (int type in learnt)
+			{
+				InterPayload p = Msg(MessageType.SM_SKILL_ACTIVE);
+				p.Int(type);
+				p.Int(0);
+				msgs.Add(p.Buffer);
+			}
+			Send(msgs.ToArray());
+		}
+
 		// GetSkillDesp(skill, level): level 0 asks for the character's level of the skill
 		[Request(MessageType.CM_GET_SKILL_DESP)]
 		private void GetSkillDesp(ByteArray msg)

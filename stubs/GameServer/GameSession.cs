@@ -265,11 +265,7 @@ namespace GameServer
 					msgs.Add(p.Buffer);
 					foreach (WorldTask t in c.tasks)
 						msgs.Add(TaskMsg(w.ToTask(t)));
-					p = Msg(MessageType.SM_SKILL_LIST);
-					p.Count(c.skills.Count);
-					foreach (WorldSkill s in c.skills)
-						p.Skill(new InterSkill { mTypeID = s.type, mLevel = s.level, mExp = s.exp }, w.SkillDef(s.type));
-					msgs.Add(p.Buffer);
+					msgs.Add(SkillList());
 					HashSet<int> sent = new HashSet<int>();
 					foreach (WorldItem it in c.items)
 					{

@@ -231,6 +231,9 @@ namespace InterMsg
 				case (int)MessageType.SM_SKILL_DESP:
 					netSkillDesp(mMsg);
 					break;
+				case (int)MessageType.SM_SKILL_ACTIVE:
+					netSkillActive(mMsg);
+					break;
 				case (int)MessageType.SM_VIP_STAMP:
 					InterClientEvent.Call_VIP_RECEIVE_STAMP(netVip(mMsg, "level"));
 					break;

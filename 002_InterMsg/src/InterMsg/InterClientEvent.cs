@@ -48,6 +48,7 @@ namespace InterMsg
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> SKILL_ACTIVE;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
 		public static event Action<Dictionary<object, object>> VIP_ONLINE;
@@ -347,6 +348,12 @@ namespace InterMsg
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
 			SKILL_DEGREE_UPDATE?.Invoke(msg);
+		}
+
+		// a skill activated: "skill_type", "skill_isactive" (int; 0 just activated)
+		public static void Call_SKILL_ACTIVE(Dictionary<object, object> msg)
+		{
+			SKILL_ACTIVE?.Invoke(msg);
 		}
 
 		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands

@@ -39,19 +39,26 @@ namespace Game.Tests.InGame
 			Assert.Equal(52, Me.vcoin);
 		}
 
-		// the exp taken fills the bar: the level rises on the server and its float shows
+		// the exp taken fills the bar: the level rises on the server and its float shows; the taoist's skill of
+		// that level (乾坤防御术, 44) is learnt and its toast (ActivateTips) shows
 		[Fact]
-		public void AClaimThatFillsTheBarFloatsTheLevelUp()
+		public void AClaimThatFillsTheBarFloatsTheLevelUpAndToastsItsSkill()
 		{
 			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
 			lock (mHost.mWorld)
+			{
+				mHost.mWorld.FindCharacter("逍遥子").level = 43;
 				mHost.mWorld.FindCharacter("逍遥子").exp = 40000;	// of 52000: the 14400 taken fill it
+			}
 			EnterGame("test2");
 			Until(() => Shown(OFFLINE) && DisplayMap.mGround.initflag == 2, "the offline panel on the map");
 			Type("send " + OFFLINE + " AddExp");
-			Until(() => Tip("恭喜你升到了41级"), "the level up's float");
-			Assert.Equal(41, Me.level);
+			Until(() => Tip("恭喜你升到了44级"), "the level up's float");
+			Assert.Equal(44, Me.level);
 			Assert.Equal(2400u, Me.exp);
+			Until(() => Shown("UI/Camera/Center/Windows/activatetipspanel(Clone)"), "the new skill's toast");
+			Assert.Equal("乾坤防御术", Text("UI/Camera/Center/Windows/activatetipspanel(Clone)/NameLabel"));
+			Assert.Contains(Me.skills, s => s.type == 509 && s.level == 1);
 		}
 
 		static string[] Labels(string path)

@@ -107,6 +107,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
+        InterClientEvent.SKILL_ACTIVE += OnSkillActive;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
         InterClientEvent.VIP_ONLINE += OnVipOnline;
@@ -171,6 +172,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
+        InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
         InterClientEvent.VIP_ONLINE -= OnVipOnline;
@@ -345,6 +347,8 @@ public class GameMsgReceive : MonoBehaviour
 
     // a skill's tips for the skill panel
     void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
+    // a skill activated: its toast (ChatMessage.GetSkillActive -> ActivateTips) and the wheel's button
+    void OnSkillActive(Dictionary<object, object> skill) { ToUI(StateCode.BOTTOM_SHORTCUT_UPDATE, skill); }
 
     // the VIP time, the daily draw, a VIP bought
     void OnVipStamp(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_STAMP, vip); }
