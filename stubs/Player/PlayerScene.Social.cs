@@ -10,14 +10,39 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["rankingpanel"] = new[] { typeof(Ranking) };
 			AssetBundle.PrefabScripts["otherplayerproperty"] = new[] { typeof(OtherPlayerProperty) };
+			AssetBundle.PrefabScripts["transactionpanel"] = new[] { typeof(Transaction) };
 		}
 
-		// hidden in the scene until the code shows them: the icons of a trade and of a team invitation
+		// before the rule's links: the trade panel's items are copies of the bag's item prefab (its button opens
+		// the item's tip, Transaction.showPanel)
+		static void SocialPrefabsOf(Component c)
+		{
+			Transaction trade = c as Transaction;
+			if (trade != null)
+				trade.Res_Item = ItemSlot();
+		}
+
+		// hidden until the code shows them: the trade panel's amount picker and its item tip
+		static void SocialLinks(Component c)
+		{
+			Transaction trade = c as Transaction;
+			if (trade != null)
+			{
+				trade.AddPanel.SetActive(false);
+				trade.mItemTip.gameObject.SetActive(false);
+			}
+		}
+
+		// hidden in the scene until the code shows them: the icons of a trade and of a team invitation, the
+		// other player's status (a target chosen) and its menu
 		static void SocialScene()
 		{
 			GamePanelController panel = (GamePanelController)sScripts.Find(s => s is GamePanelController);
 			panel.mTransactionIcon.SetActive(false);
 			panel.mTeamInviteIncon.SetActive(false);
+			OtherPlayerStatus status = (OtherPlayerStatus)sScripts.Find(s => s is OtherPlayerStatus);
+			status.PortraitPanel.gameObject.SetActive(false);
+			status.OtherButtonPanel.SetActive(false);
 		}
 	}
 }

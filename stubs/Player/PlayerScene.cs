@@ -130,7 +130,7 @@ namespace Player
 			ShortcutButtons(Add<ShortcutBarController>(Child(gameCon, "ShortcutBar")));
 			Add<UIJoystick>(Child(gameCon, "Joystick")).radius = 60f;	// the knob's reach
 			Add<ExpControl>(Child(gameCon, "Exp"));
-			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus", false));
+			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus"));
 			GameObject taskPanel = Child(gameCon, "LeftTaskPanel");
 			TaskLabelData taskLabels = Add<TaskLabelData>(taskPanel);
 			taskLabels.arrowControl = Child(taskPanel, "arrowControl");	// the task arrows (ShowArrow / HideAll)
@@ -310,12 +310,14 @@ namespace Player
 		static void PrefabLinks(Component c)
 		{
 			BagPrefabsOf(c);
+			SocialPrefabsOf(c);
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);
 			ShopsLinks(c);
 			ActivitiesLinks(c);
 			BagLinks(c);
+			SocialLinks(c);
 			RevivalController revival = c as RevivalController;
 			if (revival != null)
 				revival.Sce = 10;		// the revival panel's count down, in seconds

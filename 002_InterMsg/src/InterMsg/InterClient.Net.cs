@@ -180,6 +180,12 @@ namespace InterMsg
 				case (int)MessageType.SM_GUILD_MEMBERS:
 					netGuildMembers(mMsg);
 					break;
+				case (int)MessageType.SM_TRADE_INVITE:
+					netTradeInvite(mMsg);
+					break;
+				case (int)MessageType.SM_TRADE:
+					netTrade(mMsg);
+					break;
 				case (int)MessageType.SM_GUILD_SHOP:
 					netGuildShop(mMsg);
 					break;

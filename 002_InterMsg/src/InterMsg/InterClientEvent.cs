@@ -36,6 +36,8 @@ namespace InterMsg
 		public static event Action TEAMSTA;
 		public static event Action<string> TEAMREQ;
 		public static event Action<Dictionary<object, object>> TEAMINVITE;
+		public static event Action<string> TRADE_INVITE;
+		public static event Action RESPOND_TRADE;
 		public static event Action<Dictionary<object, object>> PLAYER_INFO;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
@@ -425,6 +427,18 @@ namespace InterMsg
 		public static void Call_RETURN_GUILD_DATA(Dictionary<string, int> msg)
 		{
 			RETURN_GUILD_DATA?.Invoke(msg);
+		}
+
+		// a trade invitation: the inviter's name
+		public static void Call_TRADE_INVITE(string inviter)
+		{
+			TRADE_INVITE?.Invoke(inviter);
+		}
+
+		// the trade changed: the main character's mTrade* fields and mDesTradeItems hold it
+		public static void Call_RESPOND_TRADE()
+		{
+			RESPOND_TRADE?.Invoke();
 		}
 
 		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them

@@ -50,6 +50,14 @@ namespace InterMsg
 		CM_GROUP_SET_LEADER = 14432,    // string player
 		CM_FAST_TEAM = 16371,           // string player: invites him (a team is made first if there is none)
 		CM_PING = 15120,                // Ping
+		// the trade (InterClient.cs: TradeInvite ... TradeAddItem; answered with SM_TRADE to both sides)
+		CM_TRADE_INVITE = 13568,        // string player: asks him
+		CM_AGREE_TRADE_INVITE = 13584,  // string inviter: the trade opens
+		CM_CLOSE_TRADE = 13600,         // ends it, what was put in goes back
+		CM_TRADE_SUBMIT = 13616,        // this side agrees; when both have, the goods change hands
+		CM_TRADE_ADD_GAME_MONEY = 13632,        // int gold added (taken from the bag's gold until the trade ends)
+		CM_TRADE_ADD_VCOIN = 13664,     // int 元宝 added (so)
+		CM_TRADE_ADD_ITEM = 13728,      // int bag place, int type id
 		// the guild (InterClient.cs; answered with SM_GUILD_* and SM_MY_GUILD, a refusal with SM_SYSTEM_MSG's tip)
 		CM_LIST_GUILD = 14080,          // ListGuild: int page
 		CM_GET_GUILD_INFO = 14096,      // GetGuildInfo: string guild, int flags
@@ -180,6 +188,9 @@ namespace InterMsg
 		SM_GROUP_INFO = 14337,          // CreateGroup + 1 (after every change of the team, to its members): int group id (0 none),
 		                                // string leader, int count, count x InterClient.TeamMemberFields
 		SM_GROUP_STATE = 14338,         // CreateGroup + 2 (after SM_GROUP_INFO): int count, count x InterClient.TeamStateFields
+		SM_TRADE_INVITE = 13569,        // TradeInvite + 1, to the invited: string inviter
+		SM_TRADE = 13585,               // AgreeTradeInvite + 1 (after every change, to both): string the other ("" ended), int his level,
+		                                // int my gold, my 元宝, my submit, his gold, his 元宝, his submit, int count, count x InterPayload.Item (his)
 		SM_GROUP_JOIN = 14369,          // JoinGroup + 1, to the leader: string player who asks to join
 		SM_GROUP_INVITE = 16372,        // FastTeam + 1, to the invited: string leader, int group id
 		SM_PLAYER_INFO = 12945,         // InfoPlayer + 1 (after the SM_ITEM_DESP of his items): InterPayload.Ghost, int power,

@@ -90,6 +90,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA += OnTeamState;
         InterClientEvent.TEAMREQ += OnTeamRequest;
         InterClientEvent.TEAMINVITE += OnTeamInvite;
+        InterClientEvent.TRADE_INVITE += OnTradeInvite;
+        InterClientEvent.RESPOND_TRADE += OnTrade;
         InterClientEvent.PLAYER_INFO += OnPlayerInfo;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
@@ -154,6 +156,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA -= OnTeamState;
         InterClientEvent.TEAMREQ -= OnTeamRequest;
         InterClientEvent.TEAMINVITE -= OnTeamInvite;
+        InterClientEvent.TRADE_INVITE -= OnTradeInvite;
+        InterClientEvent.RESPOND_TRADE -= OnTrade;
         InterClientEvent.PLAYER_INFO -= OnPlayerInfo;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
@@ -283,6 +287,11 @@ public class GameMsgReceive : MonoBehaviour
     void OnTeamRequest(string name) { ToUI(StateCode.TEAMREQ, name); }
 
     void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
+
+    // the trade: an invitation (the inviter's name: the trade icon), the trade changed (the trade panel)
+    void OnTradeInvite(string inviter) { ToUI(StateCode.TRADE_INVITE, inviter); }
+
+    void OnTrade() { ToUI(StateCode.RESPOND_TRADE, null); }
 
     // an inspected player ("name", "player_id"): the other player's panel shows him
     void OnPlayerInfo(Dictionary<object, object> info) { ToUI(StateCode.PLAYER_INFO, info); }

@@ -7,5 +7,5 @@ public enum ToUI
 	OPEN_GAMEPLAYER = (int)UIMessage.LOADINGPANEL_OUT,			// first map loaded: the login loading panel closes
 	OPEN_FIRST_VIEW = (int)UIMessage.NEWPLAYERTIPS_OPEN,			// first time in the game: new player tips
 	SHOW_WAIGUA = 0x5100,									// clock cheat found (no uiToui case)
-	SHOW_GAMEPLAYERHP,										// target chosen (no uiToui case)
+	SHOW_GAMEPLAYERHP = (int)UIMessage.PLAYERPROPERTY_OTHER,	// target chosen: its status (OtherPlayerStatus: name, HP, the menu)
 }
