@@ -36,12 +36,15 @@ namespace InterMsg
 		public static event Action TEAMSTA;
 		public static event Action<string> TEAMREQ;
 		public static event Action<Dictionary<object, object>> TEAMINVITE;
+		public static event Action<string> TRADE_INVITE;
+		public static event Action RESPOND_TRADE;
 		public static event Action<Dictionary<object, object>> PLAYER_INFO;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
 		public static event Action ACTIVITY_STARTED;
 		public static event Action<Dictionary<string, int>> ACTIVITY_FLAG;
+		public static event Action<Dictionary<string, object>> ACTIVITYLEVEL_CHANGE;
 		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
 		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
@@ -235,6 +238,12 @@ namespace InterMsg
 		public static void Call_ACTIVITY_FLAG(Dictionary<string, int> flag)
 		{
 			ACTIVITY_FLAG?.Invoke(flag);
+		}
+
+		// the liveness: "allpoint", "addpoint", "addCnt" (int: the points, those just added, the most), "addtype"
+		public static void Call_ACTIVITYLEVEL_CHANGE(Dictionary<string, object> change)
+		{
+			ACTIVITYLEVEL_CHANGE?.Invoke(change);
 		}
 
 		// the mailbox: each mail's "index", "istate" (0 not read)
@@ -432,6 +441,18 @@ namespace InterMsg
 		public static void Call_RETURN_GUILD_DATA(Dictionary<string, int> msg)
 		{
 			RETURN_GUILD_DATA?.Invoke(msg);
+		}
+
+		// a trade invitation: the inviter's name
+		public static void Call_TRADE_INVITE(string inviter)
+		{
+			TRADE_INVITE?.Invoke(inviter);
+		}
+
+		// the trade changed: the main character's mTrade* fields and mDesTradeItems hold it
+		public static void Call_RESPOND_TRADE()
+		{
+			RESPOND_TRADE?.Invoke();
 		}
 
 		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them

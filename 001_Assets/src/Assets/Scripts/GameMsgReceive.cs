@@ -90,12 +90,15 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA += OnTeamState;
         InterClientEvent.TEAMREQ += OnTeamRequest;
         InterClientEvent.TEAMINVITE += OnTeamInvite;
+        InterClientEvent.TRADE_INVITE += OnTradeInvite;
+        InterClientEvent.RESPOND_TRADE += OnTrade;
         InterClientEvent.PLAYER_INFO += OnPlayerInfo;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
         InterClientEvent.ACTIVITY_STARTED += OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG += OnActivityFlag;
+        InterClientEvent.ACTIVITYLEVEL_CHANGE += OnActivityLevelChange;
         InterClientEvent.MAIL_LIST += OnMailList;
         InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
@@ -155,12 +158,15 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA -= OnTeamState;
         InterClientEvent.TEAMREQ -= OnTeamRequest;
         InterClientEvent.TEAMINVITE -= OnTeamInvite;
+        InterClientEvent.TRADE_INVITE -= OnTradeInvite;
+        InterClientEvent.RESPOND_TRADE -= OnTrade;
         InterClientEvent.PLAYER_INFO -= OnPlayerInfo;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
         InterClientEvent.ACTIVITY_STARTED -= OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG -= OnActivityFlag;
+        InterClientEvent.ACTIVITYLEVEL_CHANGE -= OnActivityLevelChange;
         InterClientEvent.MAIL_LIST -= OnMailList;
         InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
@@ -286,6 +292,11 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
 
+    // the trade: an invitation (the inviter's name: the trade icon), the trade changed (the trade panel)
+    void OnTradeInvite(string inviter) { ToUI(StateCode.TRADE_INVITE, inviter); }
+
+    void OnTrade() { ToUI(StateCode.RESPOND_TRADE, null); }
+
     // an inspected player ("name", "player_id"): the other player's panel shows him
     void OnPlayerInfo(Dictionary<object, object> info) { ToUI(StateCode.PLAYER_INFO, info); }
     // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
@@ -308,6 +319,7 @@ public class GameMsgReceive : MonoBehaviour
     // attachment taken, a new mail, a mail deleted
     void OnActivityStarted() { ToUI(StateCode.RETURN_ACTIVITY_STARTED, null); }
     void OnActivityFlag(Dictionary<string, int> flag) { ToUI(StateCode.REFLASH_ACTIVITY, flag); }
+    void OnActivityLevelChange(Dictionary<string, object> change) { ToUI(StateCode.ACTIVITYLEVEL_CHANGE, change); }
     void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
 
     void OnMail(int msgtype, Dictionary<object, object> mail)
