@@ -180,6 +180,12 @@ namespace InterMsg
 				case (int)MessageType.SM_GUILD_MEMBERS:
 					netGuildMembers(mMsg);
 					break;
+				case (int)MessageType.SM_TRADE_INVITE:
+					netTradeInvite(mMsg);
+					break;
+				case (int)MessageType.SM_TRADE:
+					netTrade(mMsg);
+					break;
 				case (int)MessageType.SM_GUILD_SHOP:
 					netGuildShop(mMsg);
 					break;
@@ -230,6 +236,9 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_SKILL_DESP:
 					netSkillDesp(mMsg);
+					break;
+				case (int)MessageType.SM_SKILL_ACTIVE:
+					netSkillActive(mMsg);
 					break;
 				case (int)MessageType.SM_VIP_STAMP:
 					InterClientEvent.Call_VIP_RECEIVE_STAMP(netVip(mMsg, "level"));
