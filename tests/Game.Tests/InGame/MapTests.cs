@@ -223,8 +223,7 @@ namespace Game.Tests.InGame
 
 			mConsole.Frames(2);
 			Type("click " + TRANSFER + "/1_bqwc");
-			Until(() => Me.map == "bq", "the flight");
-			Assert.False(Shown(TRANSFER));
+			Until(() => Me.map == "bq" && !Shown(TRANSFER), "the flight, the panel closed");
 			Until(() => Text("UI/Camera/LittleMap/Label_MapName") == "比奇城" && !UI.GameCameraEffect.showLoading, "the other map in");
 			Assert.Equal(new Vector2(120, 100), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
 		}
