@@ -206,6 +206,103 @@ namespace GameServer
 			Send(MoneyUpdate(), p.Buffer);
 		}
 
+		// NPCSell(npc, pos, type): one of the stack to a shop npc here (or the 元宝 shop's) for gold: a third of its
+		// price, equipment by its durability, at least 1 (as Equip.SellPriceHander and the tip show it)
+		[Request(MessageType.CM_NPC_SELL)]
+		private void NpcSell(ByteArray msg)
+		{
+			uint npc = msg.readUnsignedInt();
+			int pos = msg.readInt();
+			int type = msg.readInt();
+			WorldItem it = mChar.ItemAt(pos);
+			if (!SellsTo(npc) || it == null || it.type != type || pos < World.BAG_FIRST || pos >= World.BAG_FIRST + World.bagSize)
+			{
+				GameServerHost.Log("NPCSell " + npc + " " + pos + " " + type + ": refused");
+				return;
+			}
+			Sell(it, 1);
+			Send(ItemMsg(pos, 0), MoneyUpdate());
+		}
+
+		// BatchNpcSell(npc, the bag's 50 places: the type sold there or 0): each whole stack (PortableShop.Sell)
+		[Request(MessageType.CM_BATCH_NPC_SELL)]
+		private void BatchNpcSell(ByteArray msg)
+		{
+			uint npc = msg.readUnsignedInt();
+			List<ByteArray> msgs = new List<ByteArray>();
+			for (int pos = World.BAG_FIRST; msg.length - msg.position >= 4; pos++)
+			{
+				int type = msg.readInt();
+				WorldItem it = type == 0 ? null : mChar.ItemAt(pos);
+				if (it == null || it.type != type || !SellsTo(npc))
+					continue;
+				Sell(it, it.count);
+				msgs.Add(ItemMsg(pos, 0));
+			}
+			msgs.Add(MoneyUpdate());
+			Send(msgs.ToArray());
+		}
+
+		private bool SellsTo(uint npc)
+		{
+			WorldNpc shopNpc = World.FindNpc(World.FindMap(mChar.map), npc);
+			return npc == World.vcoinShopNpc || (shopNpc != null && World.FindShop(shopNpc.name, 0) != null);
+		}
+
+		private void Sell(WorldItem it, int n)
+		{
+			InterItemDef d = World.FindItemDef(it.type, null);
+			InterItem i = World.ToItem(it);
+			int price = d == null ? 0 : d.mPrice / 3;
+			if (InterItemDef.IsEquipment(it.type) && i.mDuraMax > 0)
+				price = price * i.mDuration / i.mDuraMax;
+			price = Math.Max(1, price) * n;
+			it.count -= n;
+			if (it.count <= 0)
+				mChar.items.Remove(it);
+			mChar.gold += price;
+			GameServerHost.Log("Sell " + (d == null ? it.type.ToString() : d.mName) + " x" + n + ": " + price + " gold, " + mChar.gold);
+		}
+
+		// GetFromTreasuresDepot(count, 0 all): the treasure depot's items into the bag's empty places while they last
+		[Request(MessageType.CM_GET_FROM_TREASURES_DEPOT)]
+		private void GetFromTreasuresDepot(ByteArray msg)
+		{
+			int count = msg.readInt();
+			List<ByteArray> msgs = new List<ByteArray>();
+			List<WorldItem> store = mChar.items.FindAll(i => i.pos >= World.TREASURE_FIRST && i.pos < World.TREASURE_FIRST + World.TREASURE_SIZE);
+			store.Sort((a, b) => a.pos.CompareTo(b.pos));
+			foreach (WorldItem it in store)
+			{
+				int to = World.FreeSlot(mChar, World.BAG_FIRST, World.bagSize);
+				if (to < 0 || (count > 0 && msgs.Count / 2 >= count))
+					break;
+				int from = it.pos;
+				it.pos = to;
+				msgs.Add(ItemMsg(from, 0));
+				msgs.Add(ItemMsg(to, 0));
+			}
+			if (store.Count > 0 && msgs.Count == 0)
+				SystemMsg("背包已满,无法取出", 100);
+			GameServerHost.Log("GetFromTreasuresDepot " + count + ": " + msgs.Count / 2 + " taken");
+			Send(msgs.ToArray());
+		}
+
+		// RecoverEquipmentFromTreasuresDepot: the treasure depot's equipment sold back for gold, as to a shop
+		[Request(MessageType.CM_RECOVER_TREASURES_EQUIPMENT)]
+		private void RecoverEquipmentFromTreasuresDepot(ByteArray msg)
+		{
+			List<ByteArray> msgs = new List<ByteArray>();
+			foreach (WorldItem it in mChar.items.FindAll(i => i.pos >= World.TREASURE_FIRST && i.pos < World.TREASURE_FIRST + World.TREASURE_SIZE
+				&& InterItemDef.IsEquipment(i.type)))
+			{
+				Sell(it, it.count);
+				msgs.Add(ItemMsg(it.pos, 0));
+			}
+			msgs.Add(MoneyUpdate());
+			Send(msgs.ToArray());
+		}
+
 		// ---- the answers ----
 
 		// what is now at pos: the item, or the empty slot

@@ -39,10 +39,11 @@ namespace GameServer
 				GameServerHost.Log("NpcTalk " + id + " (" + param + "): no such npc here");
 				return;
 			}
-			WorldShop shop = param == "shop" ? World.FindShop(npc.name, 0) : null;
+			// "shop" his goods, "sell" the same message for the sell panel (the client asked with XmlDataParse.mIsSell)
+			WorldShop shop = param == "shop" || param == "sell" ? World.FindShop(npc.name, 0) : null;
 			if (shop != null)
 			{
-				GameServerHost.Log("NpcTalk " + npc.name + " (shop): " + shop.goods.Count + " goods");
+				GameServerHost.Log("NpcTalk " + npc.name + " (" + param + "): " + shop.goods.Count + " goods");
 				SendShop(MessageType.SM_NPC_SHOP, id, shop, "");	// his shop (UIMsgReceive.OpenNpcShop)
 				return;
 			}

@@ -9,7 +9,7 @@ namespace Player
 	{
 		static void BagPrefabs()
 		{
-			foreach (string bag in new[] { "equippanel", "depotpanel", "bonusdepotpanel", "bonusitempanel" })
+			foreach (string bag in new[] { "equippanel", "depotpanel", "bonusdepotpanel", "bonusitempanel", "sellpanel" })
 				AssetBundle.PrefabScripts[bag] = new[] { typeof(Equip) };
 			AssetBundle.PrefabScripts["attributepanel"] = new[] { typeof(Attribute) };
 		}

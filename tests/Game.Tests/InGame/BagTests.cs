@@ -18,6 +18,7 @@ namespace Game.Tests.InGame
 		const string TIP = "UI/Camera/Center/ItemTipPanel";
 		const string WHEEL = GAME_CON + "MainPanel/";
 		const string TIP_BUTTONS = TIP + "/mButtonRoot/";
+		const string SELL = "UI/Camera/Center/BGController/sellpanel(Clone)";
 
 		void OpenBag()
 		{
@@ -27,14 +28,14 @@ namespace Game.Tests.InGame
 		}
 
 		// the slot showing the bag's position pos (the slots are named in the order they were filled)
-		static string Slot(int pos)
+		static string Slot(int pos, string bag = BAG)
 		{
-			GameObject panel = GameObject.Find(BAG + "/ItemPanel");
+			GameObject panel = GameObject.Find(bag + "/ItemPanel");
 			foreach (Transform t in panel.transform)
 			{
 				EquipSpr spr = t.gameObject.activeSelf ? t.GetComponent<EquipSpr>() : null;
 				if (spr != null && spr.it != null && spr.it.mPosition == pos)
-					return SLOTS + t.name;
+					return bag + "/ItemPanel/" + t.name;
 			}
 			return null;
 		}
@@ -229,6 +230,51 @@ namespace Game.Tests.InGame
 			Type("click " + TIP_BUTTONS + "PutToEquipButton");
 			Until(() => UI.mPopupParent.transform.Find("tasktipspanel(Clone)") != null, "the tip");
 			Assert.Equal(10001, Me.ItemAt(World.DEPOT_FIRST).type);
+		}
+
+		// the druggist's 卖东西 opens the bag as the sell panel (XmlDataParse.mIsSell); a tapped item's 出售 opens the
+		// count dialog with the price (a third of the potion's 10), its confirm sells them for gold (NPCSell)
+		[Fact]
+		public void TheDruggistBuysPotionsForGold()
+		{
+			const string DIALOG = "UI/Camera/Center/DialogPanel/ListLabel";
+			EnterGame();
+			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + GAME_CON + "LeftTaskPanel/tasklabels0");
+			Until(() => (Text(DIALOG) ?? "").Contains("talk_about"), "the guide's dialog");
+			Type("click " + DIALOG + " event:talk_about");
+			Until(() => Text(DIALOG).Contains("药店老板"), "the guide's next talk");
+			Type("click " + DIALOG + " event:local_goto_tc_335_263_药店老板");
+			Until(() => Text(DIALOG).Contains("talk_sell"), "the druggist's dialog");
+			Type("click " + DIALOG + " event:talk_sell");
+			Until(() => Shown(SELL + "/ItemPanel/Item0"), "the sell panel");
+			mConsole.Frames(2);
+			Assert.Null(GameObject.Find("UI/Camera/Center/Windows/mallpanel(Clone)"));
+
+			Type("click " + SELL + "/ItemPanel/Item0");
+			Until(() => Shown(TIP_BUTTONS + "SellButton"), "the tip's SellButton");
+			Type("click " + TIP_BUTTONS + "SellButton", "send " + SELL + " AddSellNum", "frames 2");
+			Assert.Equal("2", Text(SELL + "/SellPanlNumLabel"));
+			Assert.Equal("6", Text(SELL + "/SellPrice"));
+			Type("send " + SELL + " Sell_Click");
+			Until(() => Me.gold == 52306 && Text(SELL + "/CoinLabel") == "52306", "the gold");
+			Assert.Equal(10, Me.ItemAt(0).count);
+			Until(() => Text(Slot(0, SELL) + "/TheLabel") == "10", "the potions' count");
+		}
+
+		// the character panel's tip of a worn piece takes it off (UndressItem): the place empties, the piece is in the bag
+		[Fact]
+		public void TakingOffAPiecePutsItInTheBag()
+		{
+			EnterGame();
+			Type("click " + GAME_CON + "ShortcutBar/Items/Role");
+			Until(() => Shown(ROLE + "/Equip6"), "the character panel");
+			mConsole.Frames(2);
+			Type("click " + ROLE + "/Equip6");
+			Until(() => Shown(TIP_BUTTONS + "UndressButton"), "the tip's UndressButton");
+			Type("click " + TIP_BUTTONS + "UndressButton");
+			Until(() => Me.ItemAt(-6) == null && Global.mInterClient.mMainCharacter.mItems.ContainsKey(3), "the armour in the bag");
+			Assert.Equal(30002, Me.ItemAt(3).type);
+			Until(() => GameObject.Find(ROLE + "/Equip6").GetComponent<AttributeButton>().BuiTexture.mainTexture == null, "the place's icon gone");
 		}
 	}
 }

@@ -108,6 +108,7 @@ public class XmlDataParse : MonoBehaviour
 
         if (body.StartsWith("talk_"))
         {
+            mIsSell = body == "talk_sell";      // the shop the npc answers opens as the sell panel (UIMsgReceive.OpenNpcShop)
             Global.mInterClient.NpcTalk((int)mCurNpcID, body.Substring("talk_".Length));
         }
         else if (body.StartsWith("itemtalk_"))

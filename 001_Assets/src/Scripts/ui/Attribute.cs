@@ -33,6 +33,8 @@ public class Attribute : MonoBehaviour
 
     private string ImageFormat = ".png";
 
+    private int mTipPos;            //提示中的装备位置
+
     void Start()
     {
         if (_UIMsgReceive == null)
@@ -84,6 +86,7 @@ public class Attribute : MonoBehaviour
         if (it == null)
         {
             button.BuiTexture.mainTexture = null;
+            button.BuiTexture.material = null;
             button.OpenEffect = false;
             button.EffectColor = string.Empty;
             button.StartLoading = false;
@@ -136,14 +139,24 @@ public class Attribute : MonoBehaviour
         }
     }
 
-    //格子点击: 显示物品提示
+    //格子点击: 显示物品提示, 带卸下按钮
     void Equip_Click(int Pos)
     {
         InterItem it = GetItem(Pos);
         if (it != null && _UIMsgReceive.itemTipPanel != null)
         {
             _UIMsgReceive.itemTipPanel.Init(it, it.mTypeID);
+            mTipPos = Pos;
+            Dictionary<string, string> buttons = new Dictionary<string, string>();
+            buttons.Add("UndressButton", "Undress_Click");
+            _UIMsgReceive.itemTipPanel.InitButton(buttons, gameObject);
         }
+    }
+
+    //提示的卸下按钮: 装备放回背包 (服务器回应后 ChangeItem)
+    void Undress_Click()
+    {
+        Global.mInterClient.UndressItem(mTipPos);
     }
 
     private string IconUrl(InterItemDef def)

@@ -254,7 +254,7 @@ public class Equip : MonoBehaviour
 			mTitle.spriteName = "beibao";
 			break;
 		case EquipMode.Sell:
-			mButtonList.Add("SellButton", "Sell_Click");
+			mButtonList.Add("SellButton", "AddSellPanel");
 			mTitle.spriteName = "beibao";
 			break;
 		case EquipMode.Depot:
@@ -471,6 +471,7 @@ public class Equip : MonoBehaviour
 		mItemTipPanel.InitButton(mButtonList, base.gameObject);
 		mItemTipPanel.transform.position = new Vector3(Gobj.transform.position.x, Gobj.transform.position.y, -0.6f);
 		TargetObj.it = component.it;
+		SellTarget.it = component.it;
 		TargetObj.Binding = component.Binding;
 		DivideTarget = component;
 		DivideNameLabel.text = Global.mInterClient.mItemDesp2[component.it.mTypeID].mName;
