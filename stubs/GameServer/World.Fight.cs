@@ -76,6 +76,8 @@ namespace GameServer
 			g.mWeapon = WornResource(c, POS_WEAPON);
 			g.mVip = c.vip;
 			g.mDead = c.hp <= 0 ? 1 : 0;
+			WorldTeam t = TeamOf(c);
+			g.mGroupID = t == null ? 0 : t.id;
 			return g;
 		}
 	}

@@ -189,6 +189,7 @@ namespace InterMsg
 			I(ref g.mVip);
 			I(ref g.mDead);
 			S(ref g.mGuildName);
+			I(ref g.mGroupID);
 		}
 
 		// an item of the bag (position 0..) or worn (negative position)

@@ -155,6 +155,26 @@ namespace Game.Tests.InGame
 			Until(() => Guild(LONG).members.Find(m => m.name == "小白") == null, "the member out");
 		}
 
+		// the members page: a row's menu invites the member (on line) to a team (FastTeam): a team is made and
+		// he sees the invitation's icon
+		[Fact]
+		public void TheMembersPageInvitesAMemberToATeam()
+		{
+			lock (mHost.mWorld)
+				Guild(LONG).members.Add(new WorldGuildMember { name = "战神无双" });
+			using (OtherPlayer other = new OtherPlayer(mHost, "test"))
+			{
+				other.EnterGame(mHost, "战神无双");
+				OpenGuild("test2");
+				Type("send " + PANEL + " MemberList_Click");
+				Until(() => Member("战神无双") != null, "the members");
+				Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 战神无双", "send " + MEMBERS.TrimEnd('/') + " yaoqing");
+				other.Shows(GAME_CON + "GamePanel", "(?m)^ +mTeamInviteIncon");
+				lock (mHost.mWorld)
+					Assert.Equal("逍遥子", mHost.mWorld.TeamOf(mHost.mWorld.FindCharacter("逍遥子")).leader.name);
+			}
+		}
+
 		// the guild channel of the chat: a member's line goes to the server, which sends it to the members
 		[Fact]
 		public void AMembersGuildChatLineGoesToTheGuild()

@@ -223,6 +223,37 @@ namespace Game.Tests.InGame
 			}
 		}
 
+		// a player in a team, chosen as the target (the attack button's player tab): his status's menu asks to
+		// join his team (JoinGroup); he, the leader, sees the request (TEAMREQ: teamreqpanel) and takes me in
+		[Fact]
+		public void AskingToJoinAnotherPlayersTeamFromHisStatusBringsTheLeadersAnswer()
+		{
+			const string STATUS = GAME_CON + "OtherPlayerStatus";
+			using (OtherPlayer other = new OtherPlayer(mHost, "test2"))
+			{
+				other.EnterGame(mHost, "逍遥子");
+				other.Type("click " + BAR + "Team");
+				other.Shows(TEAM, "(?m)^teampanel");
+				other.Type("send " + TEAM + " Creat_Team");
+				other.Shows(TEAM + "/TeamItem", "(?m)^ +逍遥子");
+				EnterGame();
+				Until(() => System.Linq.Enumerable.Any(Global.mInterClient.mMap.mGhosts.Values, g => g.mName == "逍遥子" && g.mGroupID != 0), "him and his team on the map");
+				Type("send " + GAME_CON + "MainPanel/AttackButton TabClickPlayer");
+				Until(() => Text(STATUS + "/Label_name") == "逍遥子", "his status");
+				Type("send " + STATUS + " OtherButton", "send " + STATUS + " InTeam");
+
+				other.Shows(WINDOWS + "teamreqpanel(Clone)/NAME", "战神无双[\\s\\S]*申请加入你的队伍");
+				other.Type("send " + WINDOWS + "teamreqpanel(Clone) AgreeJoinGroup");
+				Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0, "my team");
+				lock (mHost.mWorld)
+				{
+					WorldTeam t = mHost.mWorld.TeamOf(Me);
+					Assert.Equal("逍遥子", t.leader.name);
+					Assert.Equal(2, t.members.Count);
+				}
+			}
+		}
+
 		[Fact]
 		public void InspectingAPlayerFromTheRankingsShowsHisStatsAndWhatHeWears()
 		{
