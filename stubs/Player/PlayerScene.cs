@@ -315,6 +315,7 @@ namespace Player
 			ForgeLinks(c);
 			ShopsLinks(c);
 			ActivitiesLinks(c);
+			EventsLinks(c);
 			BagLinks(c);
 			RevivalController revival = c as RevivalController;
 			if (revival != null)

@@ -31,7 +31,7 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 144 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
 		[Fact]

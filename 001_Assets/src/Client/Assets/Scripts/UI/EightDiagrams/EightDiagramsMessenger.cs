@@ -126,6 +126,9 @@ public class EightDiagramsMsg : MonoBehaviour
         var idlist = new List<int>();
         try
         {
+            sr = new StringReader(singleMsg);
+            var serializer = new XmlSerializer(typeof(int[]), new XmlRootAttribute("yudubagualibao"));
+            idlist.AddRange((int[])serializer.Deserialize(sr));
         }
         catch (Exception e)
         {
@@ -155,6 +158,9 @@ public class EightDiagramsMsg : MonoBehaviour
         var idlist = new List<int>();
         try
         {
+            sr = new StringReader(singleMsg);
+            var serializer = new XmlSerializer(typeof(int[]), new XmlRootAttribute("yudugouyulibao"));
+            idlist.AddRange((int[])serializer.Deserialize(sr));
         }
         catch (Exception e)
         {
@@ -220,6 +226,9 @@ public class EightDiagramsMsg : MonoBehaviour
         var idlist = new List<int>();
         try
         {
+            sr = new StringReader(singleMsg);
+            var serializer = new XmlSerializer(typeof(int[]), new XmlRootAttribute("bagualibao"));
+            idlist.AddRange((int[])serializer.Deserialize(sr));
         }
         catch (Exception e)
         {
@@ -249,6 +258,9 @@ public class EightDiagramsMsg : MonoBehaviour
         List<int> idlist = new List<int>();
         try
         {
+            sr = new StringReader(singleMsg);
+            var serializer = new XmlSerializer(typeof(int[]), new XmlRootAttribute("gouyulibao"));
+            idlist.AddRange((int[])serializer.Deserialize(sr));
         }
         catch (Exception e)
         {
@@ -303,6 +315,9 @@ public class EightDiagramsMsg : MonoBehaviour
         var data = new EightDiagramsState();
         try
         {
+            sr = new StringReader(singleMsg);
+            var serializer = new XmlSerializer(typeof(EightDiagramsState), new XmlRootAttribute("bagua"));
+            data = (EightDiagramsState)serializer.Deserialize(sr);
         }
         catch (Exception e)
         {
