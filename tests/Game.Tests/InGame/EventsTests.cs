@@ -13,6 +13,7 @@ namespace Game.Tests.InGame
 		const string CREATE_CHAR = LOGIN + "createcharacter(Clone)";
 		const string TIPS = LOGIN + "NewPlayerTips(Clone)";
 		const string COUNT_DOWN = "UI/Camera/Center/Windows/fbcounttime(Clone)";
+		const string PK_COUNT = "UI/Camera/Center/Windows/pkcounttime(Clone)";
 
 		// the first entry is the program's (static): the next program starts without it
 		public override void Dispose()
@@ -56,6 +57,31 @@ namespace Game.Tests.InGame
 
 			Until(() => Me.map == "tc" && !Shown(COUNT_DOWN), "the time's end");
 			Until(() => Text("UI/Camera/LittleMap/Label_MapName") == "土城", "the town");
+		}
+
+		// the arena (竞技场, down right of the character): its count down "竞猜倒计时" at 00:08 starts the PK
+		// count down (PKCOUNTTIME: it flies in, then 4 .. 0 in the middle), which goes at its end
+		[Fact]
+		public void TheArenasCountDownStartsThePKCountDown()
+		{
+			mHost.mWorld.FindMap("jjc").limitTime = 10;
+			EnterGame();
+			Until(() => DisplayMap.mBlockData != null, "the map");
+			Type("drag " + GAME_CON + "Joystick 740 260");
+			Until(() => Me.map == "jjc", "the arena");
+			Type("release " + GAME_CON + "Joystick");
+			Until(() => Text(COUNT_DOWN + "/time") == "00:09", "the arena's count down");
+			Assert.False(Shown(PK_COUNT));
+			Until(() => Shown(PK_COUNT), "the PK count down");
+			PKCOUNTTIME pk = GameObject.Find(PK_COUNT).GetComponent<PKCOUNTTIME>();
+			System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+			Until(() =>
+			{
+				if (pk != null && !shown.Contains(pk.Tex.spriteName))
+					shown.Add(pk.Tex.spriteName);
+				return !Shown(PK_COUNT);
+			}, "its end");
+			Assert.Equal(new[] { null, "4", "3", "2", "1", "0" }, shown);	// (none yet while it flies in)
 		}
 	}
 }
