@@ -50,6 +50,14 @@ namespace InterMsg
 		CM_GROUP_SET_LEADER = 14432,    // string player
 		CM_FAST_TEAM = 16371,           // string player: invites him (a team is made first if there is none)
 		CM_PING = 15120,                // Ping
+		// the trade (InterClient.cs: TradeInvite ... TradeAddItem; answered with SM_TRADE to both sides)
+		CM_TRADE_INVITE = 13568,        // string player: asks him
+		CM_AGREE_TRADE_INVITE = 13584,  // string inviter: the trade opens
+		CM_CLOSE_TRADE = 13600,         // ends it, what was put in goes back
+		CM_TRADE_SUBMIT = 13616,        // this side agrees; when both have, the goods change hands
+		CM_TRADE_ADD_GAME_MONEY = 13632,        // int gold added (taken from the bag's gold until the trade ends)
+		CM_TRADE_ADD_VCOIN = 13664,     // int 元宝 added (so)
+		CM_TRADE_ADD_ITEM = 13728,      // int bag place, int type id
 		// the guild (InterClient.cs; answered with SM_GUILD_* and SM_MY_GUILD, a refusal with SM_SYSTEM_MSG's tip)
 		CM_LIST_GUILD = 14080,          // ListGuild: int page
 		CM_GET_GUILD_INFO = 14096,      // GetGuildInfo: string guild, int flags
@@ -61,6 +69,8 @@ namespace InterMsg
 		CM_LEAVE_GUILD = 14256,         // LeaveGuild
 		CM_DONATE = 16259,              // Donate: int type (StorageType: gold, 元宝, 元宝)
 		CM_CHANGE_GUILD_SET = 16387,    // ChangeGuildSet: string guild, uint auto-approve
+		CM_REQ_GUILD_SHOP = 16337,      // ReqGuildShop: int page
+		CM_GUILD_BUY = 16341,           // GuildBuy: int page, int index (the goods' pos), int num: paid with the member's contribution
 		CM_OPEN_MAIL = 16363,           // OpenMail: the mailbox's list
 		CM_GET_MAIL_TITLE = 16365,      // GetMailTitle: int index
 		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
@@ -111,6 +121,8 @@ namespace InterMsg
 		SM_MAP_ENTER = 12355,           // InterPayload.Map
 		SM_ITEM_LIST = 12356,           // int count, count x InterPayload.Item: the main character's bag and worn items
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
+		SM_SKILL_ACTIVE = 12363,        // after SM_SKILL_LIST in the game (a level reached teaches a skill): int skill type,
+		                                // int isactive (0: just activated, its toast shows: ChatMessage.GetSkillActive)
 		// chat (InterClient.Chat): a line relayed to the players the channel reaches (X_CHAT + 1), and the
 		// sender's own line back to the sender (X_CHAT + 2)
 		SM_NORMAL_CHAT = 12545,         // NormalChat + 1: string name, string msg, int vipflag
@@ -129,6 +141,8 @@ namespace InterMsg
 		SM_MAIL_DELETE = 12658,         // int index: the mail is gone (its attachment taken)
 		SM_ACTIVITY_LIST = 16416,       // after entering: int count, count x int the open activities' window ids (mEnable_Window)
 		SM_ACTIVITY_FLAG = 16417,       // after SM_ACTIVITY_LIST (and when one starts or ends): int window id, int flag (count * 10 + state: 0 running, else ended)
+		SM_COUNTDOWN = 16418,           // before SM_ACTIVITY_LIST: int activity id, int seconds until it is due (mCountDownTime)
+		SM_LIVENESS = 16419,            // after entering (and when it changes): int points, int points added, int points at most, string what added them ("" none)
 		SM_MAIL_LIST = 16364,           // OpenMail + 1: int count, count x (int index, int istate: 0 not read, 1 read)
 		SM_MAIL_TITLE = 16366,          // GetMailTitle + 1: int index, string title, string sender
 		SM_MAIL_DATA = 16368,           // GetMailData + 1: int index, string content, int item (the attachment's type, 0 none)
@@ -166,6 +180,9 @@ namespace InterMsg
 		SM_GUILD_LIST = 14081,          // ListGuild + 1: int page, int count, count x InterClient.GuildRow
 		SM_GUILD_INFO = 14097,          // GetGuildInfo + 1: InterClient.GuildRow, int my donation, int next level's funds, string notice, int king
 		SM_MY_GUILD = 14113,            // CreateGuild + 1 (and after entering, joining, leaving, donating): string guild, int title, int auto-approve, int funds, int my donation
+		SM_GUILD_SHOP = 16338,          // ReqGuildShop + 1 (after the SM_ITEM_DESP of its goods): int page, int count, count x InterPayload.Goods
+		                                // (limit_param: how many the member may still buy)
+		SM_GUILD_BUY = 16342,           // GuildBuy + 1 (after SM_ITEM_ADD and SM_MY_GUILD): int index, int how many he may still buy
 		SM_GUILD_MEMBERS = 14161,       // ListGuildMember + 1: string guild, int list, int count, count x (string name, int level, int donation, int title, int lasttime, int reborn)
 		SM_MAIN_POWER = 13827,          // BagUseItem + 3 (after wearing): int the main character's combat power
 		SM_DEPOT_SLOT_ADD = 15105,      // AddDepotSlot + 1: int the depot's places bought in all
@@ -175,6 +192,9 @@ namespace InterMsg
 		SM_GROUP_INFO = 14337,          // CreateGroup + 1 (after every change of the team, to its members): int group id (0 none),
 		                                // string leader, int count, count x InterClient.TeamMemberFields
 		SM_GROUP_STATE = 14338,         // CreateGroup + 2 (after SM_GROUP_INFO): int count, count x InterClient.TeamStateFields
+		SM_TRADE_INVITE = 13569,        // TradeInvite + 1, to the invited: string inviter
+		SM_TRADE = 13585,               // AgreeTradeInvite + 1 (after every change, to both): string the other ("" ended), int his level,
+		                                // int my gold, my 元宝, my submit, his gold, his 元宝, his submit, int count, count x InterPayload.Item (his)
 		SM_GROUP_JOIN = 14369,          // JoinGroup + 1, to the leader: string player who asks to join
 		SM_GROUP_INVITE = 16372,        // FastTeam + 1, to the invited: string leader, int group id
 		SM_PLAYER_INFO = 12945,         // InfoPlayer + 1 (after the SM_ITEM_DESP of his items): InterPayload.Ghost, int power,
