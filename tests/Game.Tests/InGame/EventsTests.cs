@@ -59,12 +59,15 @@ namespace Game.Tests.InGame
 			Until(() => Text("UI/Camera/LittleMap/Label_MapName") == "土城", "the town");
 		}
 
-		// the arena (竞技场, down right of the character): its count down "竞猜倒计时" at 00:08 starts the PK
+		// the arena (竞技场, its exit put down right of the character): its count down "竞猜倒计时" at 00:08 starts the PK
 		// count down (PKCOUNTTIME: it flies in, then 4 .. 0 in the middle), which goes at its end
 		[Fact]
 		public void TheArenasCountDownStartsThePKCountDown()
 		{
 			mHost.mWorld.FindMap("jjc").limitTime = 10;
+			GameServer.WorldConn arena = mHost.mWorld.FindMap("tc").conns.Find(c => c.to == "jjc");
+			arena.x = 333;		// its exit down right of the character
+			arena.y = 269;
 			EnterGame();
 			Until(() => DisplayMap.mBlockData != null, "the map");
 			Type("drag " + GAME_CON + "Joystick 740 260");
