@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's loading of the first scene (the events' panels: the new player's
-// tips, a dungeon's count down), lets the project's code run here.
+// tips, a dungeon's count down, the Eight Diagrams), lets the project's code run here.
 using UnityEngine;
 
 namespace Player
@@ -11,6 +11,17 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["NewPlayerTips"] = new[] { typeof(NewPlayerTips) };	// Resources: the first entry's tips
 			AssetBundle.PrefabScripts["fbcounttime"] = new[] { typeof(FBCOUNTTIME) };		// a dungeon's count down
+			AssetBundle.PrefabScripts["eightdiagramspanel"] = new[] { typeof(EightDiagrams), typeof(EightDiagramsMsg) };
+		}
+
+		// the diagrams' cells, each linked to the panel (EightDiagramsCell.eightDiagrams)
+		static void EventsLinks(Component c)
+		{
+			EightDiagrams diagrams = c as EightDiagrams;
+			if (diagrams != null)
+				foreach (GameObject cell in new[] { diagrams.upDiagram, diagrams.downDiagram, diagrams.leftDiagram, diagrams.rightDiagram,
+					diagrams.upleftDiagram, diagrams.uprightDiagram, diagrams.downleftDiagram, diagrams.downrightDiagram })
+					cell.GetComponent<EightDiagramsCell>().eightDiagrams = diagrams.gameObject;
 		}
 	}
 }
