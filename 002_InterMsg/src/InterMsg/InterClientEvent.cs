@@ -36,18 +36,22 @@ namespace InterMsg
 		public static event Action TEAMSTA;
 		public static event Action<string> TEAMREQ;
 		public static event Action<Dictionary<object, object>> TEAMINVITE;
+		public static event Action<string> TRADE_INVITE;
+		public static event Action RESPOND_TRADE;
 		public static event Action<Dictionary<object, object>> PLAYER_INFO;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
 		public static event Action<Dictionary<object, object>> SYSTEM_MSG;
 		public static event Action ACTIVITY_STARTED;
 		public static event Action<Dictionary<string, int>> ACTIVITY_FLAG;
+		public static event Action<Dictionary<string, object>> ACTIVITYLEVEL_CHANGE;
 		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
 		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> SKILL_ACTIVE;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
 		public static event Action<Dictionary<object, object>> VIP_ONLINE;
@@ -236,6 +240,12 @@ namespace InterMsg
 			ACTIVITY_FLAG?.Invoke(flag);
 		}
 
+		// the liveness: "allpoint", "addpoint", "addCnt" (int: the points, those just added, the most), "addtype"
+		public static void Call_ACTIVITYLEVEL_CHANGE(Dictionary<string, object> change)
+		{
+			ACTIVITYLEVEL_CHANGE?.Invoke(change);
+		}
+
 		// the mailbox: each mail's "index", "istate" (0 not read)
 		public static void Call_MAIL_LIST(List<Dictionary<string, int>> list)
 		{
@@ -349,6 +359,12 @@ namespace InterMsg
 			SKILL_DEGREE_UPDATE?.Invoke(msg);
 		}
 
+		// a skill activated: "skill_type", "skill_isactive" (int; 0 just activated)
+		public static void Call_SKILL_ACTIVE(Dictionary<object, object> msg)
+		{
+			SKILL_ACTIVE?.Invoke(msg);
+		}
+
 		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
 		public static void Call_MAP_CHANGE()
 		{
@@ -425,6 +441,18 @@ namespace InterMsg
 		public static void Call_RETURN_GUILD_DATA(Dictionary<string, int> msg)
 		{
 			RETURN_GUILD_DATA?.Invoke(msg);
+		}
+
+		// a trade invitation: the inviter's name
+		public static void Call_TRADE_INVITE(string inviter)
+		{
+			TRADE_INVITE?.Invoke(inviter);
+		}
+
+		// the trade changed: the main character's mTrade* fields and mDesTradeItems hold it
+		public static void Call_RESPOND_TRADE()
+		{
+			RESPOND_TRADE?.Invoke();
 		}
 
 		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them
