@@ -317,6 +317,7 @@ namespace Player
 			ForgeLinks(c);
 			ShopsLinks(c);
 			ActivitiesLinks(c);
+			EventsLinks(c);
 			BagLinks(c);
 			MapLinks(c);
 			SocialLinks(c);
