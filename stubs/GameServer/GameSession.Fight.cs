@@ -33,6 +33,11 @@ namespace GameServer
 			}
 			foreach (WorldGroundItem it in map.ground)
 				msgs.Add(Meet(World.ToGhost(it)));
+			foreach (WorldPlant p in map.plants)
+			{
+				if (!p.gathered)
+					msgs.Add(Meet(World.ToGhost(p)));
+			}
 			foreach (GameSession s in mHost.InGame())
 			{
 				if (s != this && s.mChar.map == mChar.map)

@@ -184,6 +184,13 @@ namespace Game.Tests.InGame
 
 				other.Walk(2, 335, 266);
 				Until(() => Actor(id).mLogicPositionX == 335 && !Actor(id).IsMove(), "his step");
+				other.Run(2, 338, 266);
+				Until(() => Actor(id).mState == DisplayObjectPlayer.STATE_RUN, "his run");
+				Until(() => Actor(id).mLogicPositionX == 338 && !Actor(id).IsMove(), "his run's end");
+				other.Run(2, 342, 266);		// 4 cells: more than a run, refused
+				Thread.Sleep(200);
+				mConsole.Frames(20);
+				Assert.Equal(338, Actor(id).mLogicPositionX);
 				other.Dispose();
 				Until(() => Actor(id) == null, "his going");
 			}
@@ -226,6 +233,23 @@ namespace Game.Tests.InGame
 			Until(() => Me.map == "bq" && !Shown(TRANSFER), "the flight, the panel closed");
 			Until(() => Text("UI/Camera/LittleMap/Label_MapName") == "比奇城" && !UI.GameCameraEffect.showLoading, "the other map in");
 			Assert.Equal(new Vector2(120, 100), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+		}
+
+		[Fact]
+		public void A_task_walks_to_the_plant_which_is_gathered_into_the_bag()
+		{
+			const string TASKS = GAME_CON + "LeftTaskPanel";
+			mHost.mWorld.FindCharacter("战神无双").tasks.Clear();
+			mHost.mWorld.FindCharacter("战神无双").tasks.Add(new WorldTask { id = 103, state = World.TASK_DOING });	// TaskLabelData.TASK_CJ
+			EnterGame();
+			Until(() => (Text(TASKS + "/tasklabels0") ?? "").Contains("采草药") && Actor(51001) != null && DisplayMap.mGround.initflag == 2, "the task in the tracker, the plant");
+			Type("send " + TASKS + " StartToGetTask " + TASKS + "/tasklabels0");
+			Until(() => DisplayMap.mPlantLoading.mShowLoading, "the walk there and the bar");
+			Assert.True(System.Math.Abs(Me.x - 329) <= 1 && System.Math.Abs(Me.y - 266) <= 1);
+			Until(() => BagCount(17001) == 1, "the herb in the bag");
+			Assert.Equal(1, mHost.mWorld.BagCount(Me, 17001));
+			Until(() => Actor(51001) == null, "the plant gone");
+			Until(() => (Text(TASKS + "/tasklabels0") ?? "").Contains("回去找新手指导员"), "the task done");
 		}
 
 		[Fact]
@@ -309,6 +333,17 @@ namespace Game.Tests.InGame
 				ba.writeUnsignedInt(0);
 				ba.writeInt(dir);
 				ba.writeInt(1);
+				Send(ba);
+			}
+
+			public void Run(int dir, int x, int y)
+			{
+				ByteArray ba = InterClient.BuildBA((int)MessageType.CM_RUN);
+				ba.writeInt(3);
+				ba.writeInt(dir);
+				ba.writeInt(y);
+				ba.writeInt(x);
+				ba.writeUnsignedInt(0);
 				Send(ba);
 			}
 

@@ -35,6 +35,7 @@ public class GameMsgReceive : MonoBehaviour
     public uint LastFindNpcID = 0;
     public DisplayObjectPlayer mTalkNpc;
     const int NPC_TALK_RANGE = 3;               // cells from the npc where the talk starts
+    const int GHOST_PLANT = 504;                // a plant to gather (its name in cyan, walked through)
 
     public static string ZhanShenName = string.Empty;  // the war god (战神) and his title
     public static uint ZhanShenID = 0;
@@ -502,6 +503,7 @@ public class GameMsgReceive : MonoBehaviour
             case InterRecEvent.PLAYER_GOTO_END: // param: walked there to attack (FindRoadAttack stays set after a fight)
                 TalkToFoundNpc();
                 AttackFoundTarget();
+                CollectFoundPlant();
                 break;
             case InterRecEvent.UPDATE_ROLEDATE: // the main character's level changed
                 mUIMsgRec._DisplayGround._LeftTopController.UpdateLevel();
@@ -767,6 +769,24 @@ public class GameMsgReceive : MonoBehaviour
             mUIMsgRec._xmlDataParse.PlayNpcSound(npc.mName, mTalkNpc.transform.position);
         DisplayMap.mLastFindTargetName = string.Empty;
         Global.mInterClient.NpcTalk((int)npc.mID, "100");
+    }
+
+    // the main player walked to the plant his task names: ToolsPlantLoader gathers the nearest one
+    void CollectFoundPlant()
+    {
+        if (DisplayMap.mTarget == null || !DisplayMap.mIsDoingTask || string.IsNullOrEmpty(DisplayMap.mLastFindTargetName))
+            return;
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            foreach (InterGhost g in Global.mInterClient.mMap.mGhosts.Values)
+            {
+                if (g.mType == GHOST_PLANT && g.mName == DisplayMap.mLastFindTargetName)
+                {
+                    DisplayMap.mIsCollecting = true;
+                    return;
+                }
+            }
+        }
     }
 
     // the attack button sent him to its target out of reach (DisplayGameObjectMain.AttackButton): there, he strikes
