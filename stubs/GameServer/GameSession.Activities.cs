@@ -18,17 +18,21 @@ namespace GameServer
 			List<ByteArray> msgs = new List<ByteArray>();
 			int due = OnlineGiftDue();
 			if (due > 0)
-			{
-				InterPayload c = Msg(MessageType.SM_COUNTDOWN);
-				c.Int(ONLINE_GIFT);
-				c.Int(due);
-				msgs.Add(c.Buffer);
-			}
+				msgs.Add(CountDown(ONLINE_GIFT, due));
 			msgs.Add(Liveness(0, string.Empty));
 			msgs.Add(ActivityWindows(w));
 			foreach (WorldActivity a in w.activities)
 				msgs.Add(ActivityFlag(a.window, a.count * 10));	// UIMsgReceive.GUILD: count * 10 + 0 running
 			return msgs.ToArray();
+		}
+
+		// an activity's count down: seconds until it is due
+		public ByteArray CountDown(int id, int seconds)
+		{
+			InterPayload p = Msg(MessageType.SM_COUNTDOWN);
+			p.Int(id);
+			p.Int(seconds);
+			return p.Buffer;
 		}
 
 		// the liveness points; added, with what added them

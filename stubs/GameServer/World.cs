@@ -116,7 +116,12 @@ namespace GameServer
 		// a gift code is taken once per character
 		public bool TakeGift(string character, string code)
 		{
-			return giftCodes.Contains(code) && mGiftsTaken.Add(character + "\n" + code);
+			if (!giftCodes.Contains(code) || !mGiftsTaken.Add(character + "\n" + code))
+				return false;
+			WorldCharacter c = FindCharacter(character);
+			if (c != null)
+				c.giftsPending++;	// the game server gives it on FreshGift
+			return true;
 		}
 
 		// ---- the model objects of the replies ----

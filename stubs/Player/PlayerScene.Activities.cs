@@ -12,6 +12,7 @@ namespace Player
 			AssetBundle.PrefabScripts["signinpanel"] = new[] { typeof(EveryDay) };
 			AssetBundle.PrefabScripts["activitypanel"] = new[] { typeof(ActivityController) };
 			AssetBundle.PrefabScripts["livenesspanel"] = new[] { typeof(LivenessController) };
+			AssetBundle.PrefabScripts["fulipanel"] = new[] { typeof(Fuli) };
 			AssetBundle.PrefabScripts["offlinepanel"] = new[] { typeof(Offline) };
 		}
 
@@ -30,9 +31,43 @@ namespace Player
 			EveryDay signIn = c as EveryDay;
 			if (signIn != null)
 				FillLinks(signIn.ItemPrefab.GetComponent<EVERYDayObj>(), true);
+			Fuli fuli = c as Fuli;
+			if (fuli != null)
+			{
+				// the CD key is typed into the input whose label CD_KEY is
+				fuli.CD_KEY.GetComponent<UIInput>().label = fuli.CD_KEY;
+				// each page's tab button sits in its own tab, which ChangeTopBg shows or hides
+				fuli.LevelGiftButtonBG.transform.parent = fuli.transform.Find("LevelGiftTab");
+				fuli.CDKEYButtonBG.transform.parent = fuli.transform.Find("CDKEYTab");
+				fuli.OnLineButtonBG.transform.parent = fuli.transform.Find("OnLineTab");
+			}
 			ActivityController activity = c as ActivityController;
 			if (activity != null)
 				ActivityButtons(activity);
+		}
+
+		// before the rule's links: the prefabs the panels make copies of (the welfare's rows, level gift and online
+		// gift, each with its item prefab)
+		static void ActivitiesPrefabsOf(Component c)
+		{
+			Fuli fuli = c as Fuli;
+			if (fuli == null)
+				return;
+			fuli.FuLiPrefab = WelfareRow("Scene/FuLiPrefab");
+			fuli.OnLinePrefab = WelfareRow("Scene/OnLinePrefab");
+		}
+
+		static GameObject WelfareRow(string name)
+		{
+			GameObject row = (GameObject)Resources.Load(name);
+			Fuliobj obj = row.GetComponent<Fuliobj>();
+			if (obj.ItemPrefab == null)
+			{
+				obj.ItemPrefab = (GameObject)Resources.Load("Scene/FuliItem");
+				FillLinks(obj, true);
+				FillLinks(obj.ItemPrefab.GetComponent<SevenDayItem>(), true);
+			}
+			return row;
 		}
 
 		// the buttons sit in the panel's grid (Items), hidden until Init shows the open ones; those without an

@@ -310,6 +310,7 @@ namespace Player
 		static void PrefabLinks(Component c)
 		{
 			BagPrefabsOf(c);
+			ActivitiesPrefabsOf(c);
 			FillLinks(c, true);
 			HudPrefabLinks(c);
 			ForgeLinks(c);

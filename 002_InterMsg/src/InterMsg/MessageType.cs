@@ -35,6 +35,7 @@ namespace InterMsg
 		CM_PLAYER_TALK = 13320,         // 0x3408
 		CM_ITEM_TALK = 13920,           // ItemTalk: int item id, int seed, string param
 		CM_SERVER_SCRIPT = 15200,       // ServerScript: string script
+		CM_FRESH_GIFT = 15216,          // FreshGift: the gifts taken on the web (a CD key) into the bag
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_FRIEND_CHANGE = 14592,       // 0x3900 FriendChange: string name, int title (100 friend, 50 enemy, 20 black list, -1 delete)

@@ -13,6 +13,7 @@ namespace Game.Tests.InGame
 		const string SIGN_IN = "UI/Camera/Center/BGController/signinpanel(Clone)";
 		const string LIVENESS = "UI/Camera/Center/Windows/livenesspanel(Clone)";
 		const string ICONS = "UI/Camera/LittleMap/RightTopIcon";
+		const string FULI = "UI/Camera/Center/BGController/fulipanel(Clone)";
 
 		void OpenSignIn()
 		{
@@ -81,6 +82,88 @@ namespace Game.Tests.InGame
 			Type("click " + ICONS + "/TopGrid/FLButton");
 			Until(() => Shown(ACTIVITY + "/Items/3/Sign"), "the online gift due");
 			Assert.Equal("1", Text(ACTIVITY + "/Items/3/activityNum"));
+		}
+
+		// the welfare panel from the welfare page's button N (its State: 4 the level gift, 3 the online gift, 5 the CD key)
+		Fuli OpenWelfare(int button)
+		{
+			Type("click " + ICONS + "/TopGrid/FLButton");
+			Until(() => Shown(ACTIVITY + "/Items/" + button), "the welfare page");
+			Type("click " + ACTIVITY + "/Items/" + button);
+			Until(() => Shown(FULI), "the welfare panel");
+			Fuli fuli = UnityEngine.GameObject.Find(FULI).GetComponent<Fuli>();
+			if (button != 5)
+				Until(() => fuli.GetData, "the welfare's rows");
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the floats wait for it
+			return fuli;
+		}
+
+		// the level gift (world.json "levelGift": 30, 35, 40; he is 35): the reached rows can be taken, a row
+		// taken gives its items once; one above his level is refused
+		[Fact]
+		public void TheLevelGiftGivesTheReachedRowsOnce()
+		{
+			EnterGame();
+			int had = BagCount(10101);
+			Fuli fuli = OpenWelfare(4);
+			Assert.Equal(new[] { "30", "35", "40" }, Array.ConvertAll(fuli.mObjList.ToArray(), o => o.NeedParam.text));
+			Assert.Equal(new[] { "lingqu_a", "lingqu_a", "lingqu_b" }, Array.ConvertAll(fuli.mObjList.ToArray(), o => o.LQButtonBG.spriteName));
+
+			Type("send " + FULI + "/objitem/Obj1 LingQu");
+			Until(() => Shown(FULI + "/objitem/Obj1/YLQ"), "the row taken");
+			Assert.False(Shown(FULI + "/objitem/Obj1/LQButton"));
+			Until(() => BagCount(10101) == had + 5 && BagCount(12001) == 3, "its items in the bag");
+			Assert.Equal(new[] { 2 }, Me.levelGiftTaken);
+
+			Type("send " + FULI + "/objitem/Obj1 LingQu");
+			Until(() => Tip("已经领取过了"), "taken twice refused");
+			Type("send " + FULI + "/objitem/Obj2 LingQu");
+			Until(() => Tip("等级不足"), "the level not reached refused");
+			Assert.Equal(had + 5, BagCount(10101));
+			Assert.Equal(new[] { 2 }, Me.levelGiftTaken);
+		}
+
+		// the online gift (world.json "onlineGift": 1, 10, 30 minutes; he was online 700 s): due rows can be
+		// taken once, one not yet due is refused
+		[Fact]
+		public void TheOnlineGiftGivesTheDueRowsOnce()
+		{
+			mHost.mWorld.FindCharacter("战神无双").online = 700;
+			EnterGame();
+			int had = BagCount(10001);
+			Fuli fuli = OpenWelfare(3);
+			Assert.Equal(new[] { "1", "10", "30" }, Array.ConvertAll(fuli.mObjList.ToArray(), o => o.NeedParam.text));
+			Assert.Equal(new[] { "lingqu_a", "lingqu_a", "lingqu_b" }, Array.ConvertAll(fuli.mObjList.ToArray(), o => o.LQButtonBG.spriteName));
+
+			Type("send " + FULI + "/objitem/Obj0 OnLineLinQu");
+			Until(() => Shown(FULI + "/objitem/Obj0/YLQ"), "the row taken");
+			Until(() => BagCount(10001) == had + 2, "its items in the bag");
+			Type("send " + FULI + "/objitem/Obj0 OnLineLinQu");
+			Until(() => Tip("已经领取过了"), "taken twice refused");
+			Type("send " + FULI + "/objitem/Obj2 OnLineLinQu");
+			Until(() => Tip("在线时间不足"), "a row not yet due refused");
+			Assert.Equal(new[] { 1 }, Me.onlineTaken);
+			Assert.Equal(had + 2, BagCount(10001));
+		}
+
+		// a CD key taken on the web (newgetgift.php, world.json "giftCodes") puts its gift in the bag (FreshGift);
+		// a wrong or used code shows the web's tip
+		[Fact]
+		public void ACdKeyGivesItsGiftOnceAndAWrongOneShowsTheTip()
+		{
+			EnterGame();
+			int had = BagCount(10101);
+			OpenWelfare(5);
+			Type("type " + FULI + "/CD_KEY NOT-A-CODE", "send " + FULI + " CD_KEY_Click");
+			Until(() => Alert() == "礼包码无效或已领取", "the wrong code's tip");
+
+			Type("type " + FULI + "/CD_KEY LOCAL-GIFT-001", "send " + FULI + " CD_KEY_Click");
+			Until(() => BagCount(10101) == had + 5, "the gift in the bag");
+			Type("type " + FULI + "/CD_KEY LOCAL-GIFT-001", "send " + FULI + " CD_KEY_Click");
+			mConsole.Frames(5);
+			Until(() => UI.mPopupParent.GetComponentsInChildren<TaskTips>().Length == 2, "the used code's tip");
+			Assert.Equal("礼包码无效或已领取", Alert());
+			Assert.Equal(had + 5, BagCount(10101));
 		}
 
 		[Fact]

@@ -628,6 +628,15 @@ public partial class UIMsgReceive : MonoBehaviour
             component._UIMsgReceive = this;
             component.State = (int)msg.param;
             component.mFromID = msg.msgDirection;
+            //等级礼包, 在线奖励: 向服务器要礼包数据 (回应由 NpcTalkWindow 交给面板)
+            if (component.State == Fuli.DENGJILIBAO)
+            {
+                Global.mInterClient.IconTalk("djlb", string.Empty, "100");
+            }
+            else if (component.State == Fuli.ONLINE)
+            {
+                Global.mInterClient.IconTalk("newcountdown", string.Empty, "100");
+            }
         }
     }
 
@@ -949,6 +958,21 @@ public partial class UIMsgReceive : MonoBehaviour
                     else
                     {
                         gift.SetDate(text);
+                    }
+                }
+                break;
+            case "djlb":            //福利: 等级礼包
+            case "newcountdown":    //福利: 在线奖励
+                if (fuliPanel != null)
+                {
+                    Fuli fuli = fuliPanel.GetComponent<Fuli>();
+                    if (title == "djlb")
+                    {
+                        if (talkid == 1) fuli.SetLevelButton(text); else fuli.LevelData(text);
+                    }
+                    else
+                    {
+                        if (talkid == 1) fuli.SetOnLineButton(text); else fuli.OnLineData(text);
                     }
                 }
                 break;
