@@ -36,6 +36,8 @@ namespace InterMsg
 		public static event Action TEAMSTA;
 		public static event Action<string> TEAMREQ;
 		public static event Action<Dictionary<object, object>> TEAMINVITE;
+		public static event Action<string> TRADE_INVITE;
+		public static event Action RESPOND_TRADE;
 		public static event Action<Dictionary<object, object>> PLAYER_INFO;
 		public static event Action<int, Dictionary<object, object>> CHAT;
 		public static event Action<int, Dictionary<object, object>> CHAT_SENT;
@@ -49,6 +51,7 @@ namespace InterMsg
 		public static event Action<Dictionary<string, int>> ITEM_ADD;
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
+		public static event Action<Dictionary<object, object>> SKILL_ACTIVE;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
 		public static event Action<Dictionary<object, object>> VIP_ONLINE;
@@ -356,6 +359,12 @@ namespace InterMsg
 			SKILL_DEGREE_UPDATE?.Invoke(msg);
 		}
 
+		// a skill activated: "skill_type", "skill_isactive" (int; 0 just activated)
+		public static void Call_SKILL_ACTIVE(Dictionary<object, object> msg)
+		{
+			SKILL_ACTIVE?.Invoke(msg);
+		}
+
 		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
 		public static void Call_MAP_CHANGE()
 		{
@@ -432,6 +441,18 @@ namespace InterMsg
 		public static void Call_RETURN_GUILD_DATA(Dictionary<string, int> msg)
 		{
 			RETURN_GUILD_DATA?.Invoke(msg);
+		}
+
+		// a trade invitation: the inviter's name
+		public static void Call_TRADE_INVITE(string inviter)
+		{
+			TRADE_INVITE?.Invoke(inviter);
+		}
+
+		// the trade changed: the main character's mTrade* fields and mDesTradeItems hold it
+		public static void Call_RESPOND_TRADE()
+		{
+			RESPOND_TRADE?.Invoke();
 		}
 
 		// the depot's places bought: InterCharacter.mDepotSlotAdd holds them

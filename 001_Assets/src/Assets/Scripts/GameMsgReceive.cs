@@ -90,6 +90,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA += OnTeamState;
         InterClientEvent.TEAMREQ += OnTeamRequest;
         InterClientEvent.TEAMINVITE += OnTeamInvite;
+        InterClientEvent.TRADE_INVITE += OnTradeInvite;
+        InterClientEvent.RESPOND_TRADE += OnTrade;
         InterClientEvent.PLAYER_INFO += OnPlayerInfo;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
@@ -108,6 +110,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
+        InterClientEvent.SKILL_ACTIVE += OnSkillActive;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
         InterClientEvent.VIP_ONLINE += OnVipOnline;
@@ -155,6 +158,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA -= OnTeamState;
         InterClientEvent.TEAMREQ -= OnTeamRequest;
         InterClientEvent.TEAMINVITE -= OnTeamInvite;
+        InterClientEvent.TRADE_INVITE -= OnTradeInvite;
+        InterClientEvent.RESPOND_TRADE -= OnTrade;
         InterClientEvent.PLAYER_INFO -= OnPlayerInfo;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
@@ -173,6 +178,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
+        InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
         InterClientEvent.VIP_ONLINE -= OnVipOnline;
@@ -286,6 +292,11 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
 
+    // the trade: an invitation (the inviter's name: the trade icon), the trade changed (the trade panel)
+    void OnTradeInvite(string inviter) { ToUI(StateCode.TRADE_INVITE, inviter); }
+
+    void OnTrade() { ToUI(StateCode.RESPOND_TRADE, null); }
+
     // an inspected player ("name", "player_id"): the other player's panel shows him
     void OnPlayerInfo(Dictionary<object, object> info) { ToUI(StateCode.PLAYER_INFO, info); }
     // chat: another player's line to ChatMessage (the ticker and the window's list) by its channel's code
@@ -348,6 +359,8 @@ public class GameMsgReceive : MonoBehaviour
 
     // a skill's tips for the skill panel
     void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
+    // a skill activated: its toast (ChatMessage.GetSkillActive -> ActivateTips) and the wheel's button
+    void OnSkillActive(Dictionary<object, object> skill) { ToUI(StateCode.BOTTOM_SHORTCUT_UPDATE, skill); }
 
     // the VIP time, the daily draw, a VIP bought
     void OnVipStamp(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_STAMP, vip); }
