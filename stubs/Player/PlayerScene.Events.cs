@@ -1,5 +1,5 @@
-// Stand-in for the Unity player's loading of the first scene (the events' panels: the new player's
-// tips, a dungeon's count down, the Eight Diagrams), lets the project's code run here.
+// Stand-in for the Unity player's loading of the first scene (the events' panels: the instruction
+// splash and the new player's tips, a dungeon's count down, the Eight Diagrams), lets the project's code run here.
 using UnityEngine;
 
 namespace Player
@@ -9,6 +9,7 @@ namespace Player
 		// the panels whose loading code does not look up their script
 		static void EventsPrefabs()
 		{
+			AssetBundle.PrefabScripts["gameinstructionpanel"] = new[] { typeof(GameInstruction) };	// the first entry's splash
 			AssetBundle.PrefabScripts["NewPlayerTips"] = new[] { typeof(NewPlayerTips) };	// Resources: the first entry's tips
 			AssetBundle.PrefabScripts["fbcounttime"] = new[] { typeof(FBCOUNTTIME) };		// a dungeon's count down
 			AssetBundle.PrefabScripts["eightdiagramspanel"] = new[] { typeof(EightDiagrams), typeof(EightDiagramsMsg) };

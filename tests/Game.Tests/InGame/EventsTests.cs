@@ -4,7 +4,8 @@ using Xunit;
 namespace Game.Tests.InGame
 {
 	// The events' jobs as the Player runs them (stubs/Player/runs/events.txt): a new character's first entry
-	// (in the new players' village) shows the new player's tips, whose "start game" opens the main interface;
+	// (in the new players' village) shows the instruction splash, which a tap fades into the new player's tips,
+	// whose "start game" opens the main interface;
 	// entering a dungeon (神识之塔, by its exit in 土城) starts its count down with the floor's banner, and its
 	// time ending puts the character out and closes it.
 	[Collection("InterClientEvent")]
@@ -12,6 +13,7 @@ namespace Game.Tests.InGame
 	{
 		const string CREATE_CHAR = LOGIN + "createcharacter(Clone)";
 		const string TIPS = LOGIN + "NewPlayerTips(Clone)";
+		const string SPLASH = LOGIN + "gameinstructionpanel(Clone)";
 		const string COUNT_DOWN = "UI/Camera/Center/Windows/fbcounttime(Clone)";
 		const string PK_COUNT = "UI/Camera/Center/Windows/pkcounttime(Clone)";
 
@@ -23,7 +25,7 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
-		public void ANewCharactersFirstEntryShowsTheTipsAndStartGameOpensTheMainInterface()
+		public void ANewCharactersFirstEntryShowsTheSplashThenTheTipsAndStartGameOpensTheMainInterface()
 		{
 			StartPlayer();
 			Until(() => !string.IsNullOrEmpty(Text(LOGIN_PANEL + "/mServerName")), "the login panel");
@@ -32,7 +34,11 @@ namespace Game.Tests.InGame
 			Type("send " + SELECT_CHAR + " AddCharater");
 			Until(() => Shown(CREATE_CHAR + "/mCreateNameLabel"), "the create panel");
 			Type("type " + CREATE_CHAR + "/NameInput 新人", "send " + CREATE_CHAR + " GotoCreateCharacter");
+			Until(() => Shown(SPLASH), "the instruction splash");
+			Assert.False(Shown(TIPS));
+			Type("send " + SPLASH + " On_Click");		// it fades, then sends QUITGAMEINST: the tips
 			Until(() => Shown(TIPS), "the new player's tips");
+			Assert.False(Shown(SPLASH));
 			Assert.Equal("新人", Text(TIPS + "/mNameLabel"));
 			Assert.False(Shown("UI/Camera/LittleMap"));
 
