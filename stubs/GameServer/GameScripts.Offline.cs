@@ -56,7 +56,7 @@ namespace GameServer
 			}
 			c.exp = total;
 			GameServerHost.Log("lxgj " + p + ": " + exp + " exp, level " + c.level + " exp " + c.exp);
-			call.Session.Send(call.Session.MoneyUpdate());
+			call.Session.Send(call.Session.MoneyUpdate(), call.Session.ExpUpdate((int)exp));
 			call.Session.SystemMsg("获得离线经验" + exp, 100);
 			if (c.level > level)
 			{

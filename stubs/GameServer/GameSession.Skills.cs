@@ -17,6 +17,17 @@ namespace GameServer
 			return p.Buffer;
 		}
 
+		// exp gained: the character's exp and level as they are now
+		public ByteArray ExpUpdate(int gain)
+		{
+			InterPayload p = Msg(MessageType.SM_EXP_UPDATE);
+			p.Int(gain);
+			p.Uint(mChar.exp);
+			p.Uint(mChar.expNext);
+			p.Int(mChar.level);
+			return p.Buffer;
+		}
+
 		// the character's level rose: the skills it reaches are learnt, each told by its toast (SM_SKILL_ACTIVE)
 		public void LevelReached()
 		{

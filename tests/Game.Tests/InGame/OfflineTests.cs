@@ -33,6 +33,8 @@ namespace Game.Tests.InGame
 			Type("send " + OFFLINE + " AddExpDouble");
 			Until(() => Me.exp == 8000 + 28800, "twice the exp added");
 			Until(() => Global.mInterClient.mMainCharacter.mVCoin == 52, "the 元宝 spent");
+			Until(() => Text(GAME_CON + "Exp/ExpPoint") == "36800/52000", "the exp bar");
+			Assert.Equal(36800u, Global.mInterClient.mMainCharacter.mExperience);
 			Type("send " + OFFLINE + " AddExp");
 			mConsole.Frames(20);
 			Assert.Equal(8000u + 28800, Me.exp);
