@@ -56,6 +56,7 @@ namespace Player
 			ForgePrefabs();
 			ActivitiesPrefabs();
 			EventsPrefabs();
+			MapPrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -318,6 +319,7 @@ namespace Player
 			ActivitiesLinks(c);
 			EventsLinks(c);
 			BagLinks(c);
+			MapLinks(c);
 			SocialLinks(c);
 			RevivalController revival = c as RevivalController;
 			if (revival != null)
