@@ -52,6 +52,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
 		public static event Action<Dictionary<object, object>> SKILL_ACTIVE;
+		public static event Action<Dictionary<object, object>> EXP_UPDATE;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
 		public static event Action<Dictionary<object, object>> VIP_ONLINE;
@@ -61,6 +62,8 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
+		public static event Action<Dictionary<object, object>> EXP_UPDATE;
+		public static event Action<int, int> SKILL_CD;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 		public static event Action MAP_CHANGE;
 		public static event Action<Dictionary<object, object>> RELIVE_NOTIFY;
@@ -313,6 +316,18 @@ namespace InterMsg
 			PLAYER_RUN?.Invoke(msg);
 		}
 
+		// the main character's exp changed (mExperience, mExperienceNext, mLevel): "ExperienceChangeValue", "levelup" (bool)
+		public static void Call_EXP_UPDATE(Dictionary<object, object> msg)
+		{
+			EXP_UPDATE?.Invoke(msg);
+		}
+
+		// a skill of the main character waits: its id and the seconds
+		public static void Call_SKILL_CD(int skill, int seconds)
+		{
+			SKILL_CD?.Invoke(skill, seconds);
+		}
+
 		// an actor turns: "srcid" (uint), "dir"
 		public static void Call_PLAYER_TURN(Dictionary<object, object> msg)
 		{
@@ -363,6 +378,12 @@ namespace InterMsg
 		public static void Call_SKILL_ACTIVE(Dictionary<object, object> msg)
 		{
 			SKILL_ACTIVE?.Invoke(msg);
+		}
+
+		// exp gained (mMainCharacter's exp and level follow): "ExperienceChangeValue" (int)
+		public static void Call_EXP_UPDATE(Dictionary<object, object> msg)
+		{
+			EXP_UPDATE?.Invoke(msg);
 		}
 
 		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
