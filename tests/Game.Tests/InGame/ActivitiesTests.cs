@@ -33,7 +33,7 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151, 112, 144 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 112, 144, 143 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
 		// the activity page shows the open ones (146, 151: the buttons "1", "2" of ActivityController's places, the
@@ -84,7 +84,7 @@ namespace Game.Tests.InGame
 			Assert.Equal("1", Text(ACTIVITY + "/Items/3/activityNum"));
 		}
 
-		// the welfare panel from the welfare page's button N (its State: 4 the level gift, 3 the online gift, 5 the CD key)
+		// the welfare panel from the welfare page's button N (its State: 1 福利大厅 the level gift, 3 the online gift, 5 the CD key)
 		Fuli OpenWelfare(int button)
 		{
 			Type("click " + ICONS + "/TopGrid/FLButton");
@@ -105,7 +105,7 @@ namespace Game.Tests.InGame
 		{
 			EnterGame();
 			int had = BagCount(10101);
-			Fuli fuli = OpenWelfare(4);
+			Fuli fuli = OpenWelfare(1);
 			Assert.Equal(new[] { "30", "35", "40" }, Array.ConvertAll(fuli.mObjList.ToArray(), o => o.NeedParam.text));
 			Assert.Equal(new[] { "lingqu_a", "lingqu_a", "lingqu_b" }, Array.ConvertAll(fuli.mObjList.ToArray(), o => o.LQButtonBG.spriteName));
 

@@ -111,6 +111,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE += OnSkillActive;
+        InterClientEvent.EXP_UPDATE += OnExpUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
         InterClientEvent.VIP_ONLINE += OnVipOnline;
@@ -131,6 +132,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
         InterClientEvent.RETURN_MAINPOWER += OnMainPower;
+        InterClientEvent.EXP_UPDATE += OnExpUpdate;
+        InterClientEvent.SKILL_CD += OnSkillCD;
     }
 
     void OnDestroy()
@@ -179,6 +182,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
+        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
         InterClientEvent.VIP_ONLINE -= OnVipOnline;
@@ -199,6 +203,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
         InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
+        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
+        InterClientEvent.SKILL_CD -= OnSkillCD;
         if (sInstance == this)
             sInstance = null;
     }
@@ -314,6 +320,8 @@ public class GameMsgReceive : MonoBehaviour
 
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
+    // exp gained: its float over the hero and the exp bar (ChatMessage.RecieveEXPMessage, ExpControl.ExpUpdate)
+    void OnExpUpdate(Dictionary<object, object> exp) { ToUI(StateCode.EXP_UPDATE, exp); }
 
     // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
     // attachment taken, a new mail, a mail deleted
@@ -347,6 +355,14 @@ public class GameMsgReceive : MonoBehaviour
     // the combat power changed: the character panel and the left top follow
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
+
+    // the exp gained (the number rises, the bar follows); a new level shows on the left top
+    void OnExpUpdate(Dictionary<object, object> exp)
+    {
+        ToUI(StateCode.EXP_UPDATE, exp);
+        if ((bool)exp["levelup"])
+            ToGame(InterRecEvent.UPDATE_ROLEDATE, null);
+    }
 
     // a dungeon's count down starts (its floor's banner in 神识之塔) or, at 0, closes
     void OnFBCountTime(Dictionary<object, object> time) { ToUI(StateCode.RETURN_FBCOUNT_TIME, time); }
@@ -410,6 +426,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnKilled(string killer) { mKiller = killer; }
 
     void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
+
+    // a skill used waits its seconds: its wheel button's cool-down (UIMessage.SKILLADD)
+    void OnSkillCD(int skill, int seconds) { ToGame(InterRecEvent.USESKILL_EX, new int[] { skill, seconds }); }
     #endregion
 
     #region uiTogame
@@ -488,6 +507,18 @@ public class GameMsgReceive : MonoBehaviour
                 TalkToFoundNpc();
                 AttackFoundTarget();
                 break;
+            case InterRecEvent.UPDATE_ROLEDATE: // the main character's level changed
+                mUIMsgRec._DisplayGround._LeftTopController.UpdateLevel();
+                break;
+            case InterRecEvent.USESKILL_EX:     // param: the skill and the seconds it waits
+                {
+                    int[] cd = (int[])param.param;
+                    Msgparam ui = new Msgparam((int)UIMessage.SKILLADD);
+                    ui.param = cd[0];
+                    ui.msgDirection = cd[1];
+                    mUIMsgRec.uiToui(ui);
+                    break;
+                }
         }
     }
 
