@@ -257,6 +257,8 @@ namespace GameServer
 					InterPayload p = Msg(MessageType.SM_MAIN_CHARACTER);
 					p.MainCharacter(w.ToMainCharacter(c));
 					msgs.Add(p.Buffer);
+					if (c.mount != null)
+						msgs.Add(GameScripts.MountMsg(w, c));
 					p = Msg(MessageType.SM_MAP_ENTER);
 					p.Map(w.ToMap(map));
 					msgs.Add(p.Buffer);

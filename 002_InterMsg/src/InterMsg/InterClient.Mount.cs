@@ -1,6 +1,7 @@
 namespace InterMsg
 {
-	// InterClient: the mounts' definitions (GetMountDesp) into mMountDesp, and the character's mount (mMounts, mMount)
+	// InterClient: the mounts' definitions (GetMountDesp) into mMountDesp, and the character's mount (mMounts, mMount);
+	// a new star or phase raises UPDATE_MOUNT
 	public partial class InterClient
 	{
 		private void netMountDesp(ByteArray msg)
@@ -37,8 +38,11 @@ namespace InterMsg
 			m.mTypeId = p.Int(0);
 			m.mIndexId = p.Int(0);
 			m.mUExp = p.Int(0);
+			InterMount old = mMainCharacter.mMounts;
 			mMainCharacter.mMounts = m;
 			mMainCharacter.mMount = p.Int(-1);
+			if (old != null && old.mTypeId != m.mTypeId)
+				InterClientEvent.Call_UPDATE_MOUNT();
 		}
 	}
 }

@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action UPDATE_MOUNT;
 		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
@@ -417,6 +418,12 @@ namespace InterMsg
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the main character's mount reached a new star or phase
+		public static void Call_UPDATE_MOUNT()
+		{
+			UPDATE_MOUNT?.Invoke();
 		}
 
 		// the main character's combat power changed: "oldAllce", "newAllce" (int)

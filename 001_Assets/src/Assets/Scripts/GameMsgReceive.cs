@@ -124,6 +124,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT += OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER += OnMainPower;
     }
 
@@ -186,6 +187,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT -= OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
         if (sInstance == this)
             sInstance = null;
@@ -312,6 +314,7 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+    void OnUpdateMount() { ToUI(StateCode.UPDATE_MOUNT, null); }
 
     // the combat power changed: the character panel and the left top follow
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }

@@ -879,6 +879,11 @@ public partial class UIMsgReceive : MonoBehaviour
                 else if (talkid == 2)
                 {
                     mount.Crit(text);
+                    mount.MountExpChange();
+                }
+                else if (talkid == 3)
+                {
+                    mount.MountLevelUp();
                 }
                 else
                 {
