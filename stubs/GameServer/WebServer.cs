@@ -126,9 +126,29 @@ namespace GameServer
 					ok = mHost.mWorld.TakeGift(Field(form, "name"), Field(form, "code"));
 				return Json(new Dictionary<string, object> { { "code", ok ? 1 : 0 }, { "msg", ok ? "领取成功" : "礼包码无效或已领取" } });
 			}
+			if (p.EndsWith("/pay.php"))
+				return PayOrder(form);
 			if (p.EndsWith(".vdm"))
 				return MapData(Path.GetFileNameWithoutExtension(p));
 			return StaticFile(path);
+		}
+
+		// the SDK's payment asks for an order (operation GET_CPID: account, character, 元宝): a new, unpaid order
+		private byte[] PayOrder(Dictionary<string, string> form)
+		{
+			if (Field(form, "operation") != "GET_CPID")
+				return Json(new Dictionary<string, object> { { "cpid", "" } });
+			WorldPayOrder order = new WorldPayOrder();
+			order.account = Field(form, "paytouser");
+			order.name = Field(form, "chrname");
+			int.TryParse(Field(form, "coinNum"), out order.coinNum);
+			lock (mHost.mWorld)
+			{
+				order.cpid = "P" + (mHost.mWorld.payOrders.Count + 1);
+				mHost.mWorld.payOrders.Add(order);
+			}
+			GameServerHost.Log("pay order " + order.cpid + ": " + order.name + " " + order.coinNum + " 元宝");
+			return Json(new Dictionary<string, object> { { "cpid", order.cpid } });
 		}
 
 		// the data file of a world map (NetLoaderMapData reads it): its size in cells and pixels, then the

@@ -12,10 +12,18 @@ namespace Player
 			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
 			AssetBundle.PrefabScripts["medalpanel"] = new[] { typeof(Medal) };
 			AssetBundle.PrefabScripts["mountpanel"] = new[] { typeof(Mount) };
+			AssetBundle.PrefabScripts["bmppanel"] = new[] { typeof(ChongZhi) };
 		}
 
 		static void ShopsLinks(Component c)
 		{
+			ChongZhi recharge = c as ChongZhi;
+			if (recharge != null && recharge.BOX.Count == 0)
+			{
+				// the recharge panel's boxes, one an amount (its eight places)
+				for (int i = 0; i < 8; i++)
+					recharge.BOX.Add((GameObject)Resources.Load("ChongZhi/BOX" + i));
+			}
 			Medal medal = c as Medal;
 			if (medal != null)
 			{

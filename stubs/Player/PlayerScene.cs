@@ -236,6 +236,7 @@ namespace Player
 
 			AndroidStandIns.Register();
 			AFSDK.UserId = s.UserId;
+			AFSDK.Values["Client_Url"] = s.WebUrl + "pay.php";	// the SDK's configured pay address (Recieve.DoGetCpidAndPay)
 		}
 
 		// what Unity tells every script when the app gains or loses the focus (once after the start)

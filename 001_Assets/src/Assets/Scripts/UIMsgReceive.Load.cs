@@ -376,6 +376,7 @@ public partial class UIMsgReceive : MonoBehaviour
             this.BMPPanel.transform.localPosition = Vector3.zero;
             this.JiaZai.SetActive(false);
             this.BMPPanel.GetComponent<ChongZhi>()._UIMsgReceive = this;
+            Global.mInterClient.IconTalk("chongzhi", string.Empty, "100");     //充值的兑换比例与金额 (ChongZhi.Init)
         }
     }
 
@@ -888,6 +889,12 @@ public partial class UIMsgReceive : MonoBehaviour
                 else
                 {
                     mount.Init(text);
+                }
+                break;
+            case "chongzhi":        //充值
+                if (BMPPanel != null)
+                {
+                    BMPPanel.GetComponent<ChongZhi>().Init(text);
                 }
                 break;
             case "czhd":            //充值活动
