@@ -1,10 +1,11 @@
 using System;
+using GameServer;
 using Xunit;
 
 namespace Game.Tests.InGame
 {
 	// The offline exp as the Player runs it (stubs/Player/runs/offline.txt): entering after a time offline
-	// (逍遥子's last logout in world.json, 24 hours counted at most) the offline panel ("lxgj") offers the exp.
+	// (逍遥子's last logout two days ago, the server's typed line "logout"; 24 hours counted at most) the offline panel ("lxgj") offers the exp.
 	[Collection("InterClientEvent")]
 	public class OfflineTests : InGameTest
 	{
@@ -14,6 +15,7 @@ namespace Game.Tests.InGame
 		[Fact]
 		public void TheOfflinePanelOffersTheExpAndTwiceForVcoin()
 		{
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
 			EnterGame("test2");
 			Until(() => Shown(OFFLINE) && Text(OFFLINE + "/LabelExp") == "14400", "the offline panel");
 			Assert.Equal("24", Text(OFFLINE + "/LabelHour"));
@@ -35,6 +37,28 @@ namespace Game.Tests.InGame
 			mConsole.Frames(20);
 			Assert.Equal(8000u + 28800, Me.exp);
 			Assert.Equal(52, Me.vcoin);
+		}
+
+		// the exp taken fills the bar: the level rises on the server and its float shows; the taoist's skill of
+		// that level (乾坤防御术, 44) is learnt and its toast (ActivateTips) shows
+		[Fact]
+		public void AClaimThatFillsTheBarFloatsTheLevelUpAndToastsItsSkill()
+		{
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
+			lock (mHost.mWorld)
+			{
+				mHost.mWorld.FindCharacter("逍遥子").level = 43;
+				mHost.mWorld.FindCharacter("逍遥子").exp = 40000;	// of 52000: the 14400 taken fill it
+			}
+			EnterGame("test2");
+			Until(() => Shown(OFFLINE) && DisplayMap.mGround.initflag == 2, "the offline panel on the map");
+			Type("send " + OFFLINE + " AddExp");
+			Until(() => Tip("恭喜你升到了44级"), "the level up's float");
+			Assert.Equal(44, Me.level);
+			Assert.Equal(2400u, Me.exp);
+			Until(() => Shown("UI/Camera/Center/Windows/activatetipspanel(Clone)"), "the new skill's toast");
+			Assert.Equal("乾坤防御术", Text("UI/Camera/Center/Windows/activatetipspanel(Clone)/NameLabel"));
+			Assert.Contains(Me.skills, s => s.type == 509 && s.level == 1);
 		}
 
 		static string[] Labels(string path)

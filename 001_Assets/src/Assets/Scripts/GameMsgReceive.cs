@@ -79,6 +79,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.GET_GUILD_DATA += OnGuildData;
         InterClientEvent.GET_MY_GUILD_DATA += OnMyGuildData;
         InterClientEvent.GET_GUILDMEMBER_LIST += OnGuildMemberList;
+        InterClientEvent.GUILD_SHOP += OnGuildShop;
+        InterClientEvent.RETURN_GUILD_DATA += OnGuildBought;
         InterClientEvent.NPC_TALK += OnNpcTalk;
         InterClientEvent.ICON += OnIcon;
         InterClientEvent.PLAYERTALK += OnPlayerTalk;
@@ -88,12 +90,15 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA += OnTeamState;
         InterClientEvent.TEAMREQ += OnTeamRequest;
         InterClientEvent.TEAMINVITE += OnTeamInvite;
+        InterClientEvent.TRADE_INVITE += OnTradeInvite;
+        InterClientEvent.RESPOND_TRADE += OnTrade;
         InterClientEvent.PLAYER_INFO += OnPlayerInfo;
         InterClientEvent.CHAT += OnChat;
         InterClientEvent.CHAT_SENT += OnChatSent;
         InterClientEvent.SYSTEM_MSG += OnSystemMsg;
         InterClientEvent.ACTIVITY_STARTED += OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG += OnActivityFlag;
+        InterClientEvent.ACTIVITYLEVEL_CHANGE += OnActivityLevelChange;
         InterClientEvent.MAIL_LIST += OnMailList;
         InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
@@ -105,6 +110,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
+        InterClientEvent.SKILL_ACTIVE += OnSkillActive;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
         InterClientEvent.VIP_ONLINE += OnVipOnline;
@@ -142,6 +148,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.GET_GUILD_DATA -= OnGuildData;
         InterClientEvent.GET_MY_GUILD_DATA -= OnMyGuildData;
         InterClientEvent.GET_GUILDMEMBER_LIST -= OnGuildMemberList;
+        InterClientEvent.GUILD_SHOP -= OnGuildShop;
+        InterClientEvent.RETURN_GUILD_DATA -= OnGuildBought;
         InterClientEvent.NPC_TALK -= OnNpcTalk;
         InterClientEvent.ICON -= OnIcon;
         InterClientEvent.PLAYERTALK -= OnPlayerTalk;
@@ -151,12 +159,15 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TEAMSTA -= OnTeamState;
         InterClientEvent.TEAMREQ -= OnTeamRequest;
         InterClientEvent.TEAMINVITE -= OnTeamInvite;
+        InterClientEvent.TRADE_INVITE -= OnTradeInvite;
+        InterClientEvent.RESPOND_TRADE -= OnTrade;
         InterClientEvent.PLAYER_INFO -= OnPlayerInfo;
         InterClientEvent.CHAT -= OnChat;
         InterClientEvent.CHAT_SENT -= OnChatSent;
         InterClientEvent.SYSTEM_MSG -= OnSystemMsg;
         InterClientEvent.ACTIVITY_STARTED -= OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG -= OnActivityFlag;
+        InterClientEvent.ACTIVITYLEVEL_CHANGE -= OnActivityLevelChange;
         InterClientEvent.MAIL_LIST -= OnMailList;
         InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
@@ -168,6 +179,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
+        InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
         InterClientEvent.VIP_ONLINE -= OnVipOnline;
@@ -247,6 +259,19 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnGuildMemberList() { ToUI(StateCode.GET_GUILDMEMBER_LIST, null); }
 
+    // the guild shop: its goods as Mall.RecieveCommmessage reads them in the guild mode (OpenNpcShop opens
+    // the mall so for what is not an npc's shop); a purchase: how many more the member may buy (Mall.UpdateGuildData)
+    void OnGuildShop()
+    {
+        Dictionary<object, InterGoods> goods = new Dictionary<object, InterGoods>();
+        lock (Global.mInterClient.mMainCharacter.mGuildGoods)
+            foreach (KeyValuePair<int, InterGoods> g in Global.mInterClient.mMainCharacter.mGuildGoods)
+                goods[g.Key] = g.Value;
+        ToUI(StateCode.BUY_NPC_SHOP, goods);
+    }
+
+    void OnGuildBought(Dictionary<string, int> bought) { ToUI(StateCode.RETURN_GUILD_DATA, bought); }
+
     // the server's scripts: an npc's dialog, a script's answer to its panel, a talk to the player
     void OnNpcTalk(Dictionary<object, object> talk) { ToUI(StateCode.NPC_TALK, talk); }
 
@@ -268,6 +293,11 @@ public class GameMsgReceive : MonoBehaviour
     void OnTeamRequest(string name) { ToUI(StateCode.TEAMREQ, name); }
 
     void OnTeamInvite(Dictionary<object, object> invite) { ToUI(StateCode.TEAMINVITE, invite); }
+
+    // the trade: an invitation (the inviter's name: the trade icon), the trade changed (the trade panel)
+    void OnTradeInvite(string inviter) { ToUI(StateCode.TRADE_INVITE, inviter); }
+
+    void OnTrade() { ToUI(StateCode.RESPOND_TRADE, null); }
 
     // an inspected player ("name", "player_id"): the other player's panel shows him
     void OnPlayerInfo(Dictionary<object, object> info) { ToUI(StateCode.PLAYER_INFO, info); }
@@ -291,6 +321,7 @@ public class GameMsgReceive : MonoBehaviour
     // attachment taken, a new mail, a mail deleted
     void OnActivityStarted() { ToUI(StateCode.RETURN_ACTIVITY_STARTED, null); }
     void OnActivityFlag(Dictionary<string, int> flag) { ToUI(StateCode.REFLASH_ACTIVITY, flag); }
+    void OnActivityLevelChange(Dictionary<string, object> change) { ToUI(StateCode.ACTIVITYLEVEL_CHANGE, change); }
     void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
 
     void OnMail(int msgtype, Dictionary<object, object> mail)
@@ -331,6 +362,8 @@ public class GameMsgReceive : MonoBehaviour
 
     // a skill's tips for the skill panel
     void OnSkillDegreeUpdate(Dictionary<string, object> tips) { ToUI(StateCode.SkillDegreeUpdate, tips); }
+    // a skill activated: its toast (ChatMessage.GetSkillActive -> ActivateTips) and the wheel's button
+    void OnSkillActive(Dictionary<object, object> skill) { ToUI(StateCode.BOTTOM_SHORTCUT_UPDATE, skill); }
 
     // the VIP time, the daily draw, a VIP bought
     void OnVipStamp(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_STAMP, vip); }
