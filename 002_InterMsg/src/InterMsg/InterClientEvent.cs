@@ -63,7 +63,6 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
-		public static event Action<Dictionary<object, object>> EXP_UPDATE;
 		public static event Action<int, int> SKILL_CD;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 		public static event Action MAP_CHANGE;
@@ -379,12 +378,6 @@ namespace InterMsg
 		public static void Call_SKILL_ACTIVE(Dictionary<object, object> msg)
 		{
 			SKILL_ACTIVE?.Invoke(msg);
-		}
-
-		// exp gained (mMainCharacter's exp and level follow): "ExperienceChangeValue" (int)
-		public static void Call_EXP_UPDATE(Dictionary<object, object> msg)
-		{
-			EXP_UPDATE?.Invoke(msg);
 		}
 
 		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands

@@ -174,7 +174,6 @@ namespace InterMsg
 		SM_RELIVE = 12913,              // Relive + 1: uint id, int hp, int x, int y: the actor stands again
 		SM_ATTACK_MODE = 13057,         // ChangeAttackMode + 1: int mode kept
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
-		SM_EXP_UPDATE = 12885,          // UseSkill + 5 (after a kill): int exp gained, uint exp, uint next level's exp, int level
 		SM_SKILL_CD = 12886,            // UseSkill + 6 (a skill used): int skill, int seconds its button waits (RIGHTROTARY_SKILLCD)
 		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values

@@ -133,7 +133,6 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
         InterClientEvent.UPDATE_MOUNT += OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER += OnMainPower;
-        InterClientEvent.EXP_UPDATE += OnExpUpdate;
         InterClientEvent.SKILL_CD += OnSkillCD;
     }
 
@@ -205,7 +204,6 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
         InterClientEvent.UPDATE_MOUNT -= OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
-        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
         InterClientEvent.SKILL_CD -= OnSkillCD;
         if (sInstance == this)
             sInstance = null;
@@ -323,7 +321,6 @@ public class GameMsgReceive : MonoBehaviour
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
     // exp gained: its float over the hero and the exp bar (ChatMessage.RecieveEXPMessage, ExpControl.ExpUpdate)
-    void OnExpUpdate(Dictionary<object, object> exp) { ToUI(StateCode.EXP_UPDATE, exp); }
 
     // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
     // attachment taken, a new mail, a mail deleted
