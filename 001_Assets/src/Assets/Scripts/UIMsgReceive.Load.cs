@@ -627,7 +627,10 @@ public partial class UIMsgReceive : MonoBehaviour
             this.fuliPanel = InstantiateActivity(prefab, GamePanelOut.PanelName.QUITFULIPANEL);
             Fuli component = this.fuliPanel.GetComponent<Fuli>();
             component._UIMsgReceive = this;
-            component.State = (int)msg.param;
+            if (msg.param is int)   //福利大厅 (fulidating) 不给分页: 面板的默认页 (等级礼包)
+            {
+                component.State = (int)msg.param;
+            }
             component.mFromID = msg.msgDirection;
             //等级礼包, 在线奖励: 向服务器要礼包数据 (回应由 NpcTalkWindow 交给面板)
             if (component.State == Fuli.DENGJILIBAO)
