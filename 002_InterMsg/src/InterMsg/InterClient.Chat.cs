@@ -65,17 +65,5 @@ namespace InterMsg
 			d["flags"] = p.Int(0);
 			InterClientEvent.Call_SYSTEM_MSG(d);
 		}
-
-		// exp gained: the main character's exp, next level's exp and level; "ExperienceChangeValue" the gain
-		private void netExpUpdate(ByteArray msg)
-		{
-			InterPayload p = InterPayload.Reader(msg);
-			Dictionary<object, object> d = new Dictionary<object, object>();
-			d["ExperienceChangeValue"] = p.Int(0);
-			mMainCharacter.mExperience = p.Uint(0);
-			mMainCharacter.mExperienceNext = p.Uint(0);
-			mMainCharacter.mLevel = p.Int(mMainCharacter.mLevel);
-			InterClientEvent.Call_EXP_UPDATE(d);
-		}
 	}
 }

@@ -328,9 +328,6 @@ namespace InterMsg
 				case (int)MessageType.SM_SYSTEM_MSG:
 					netSystemMsg(mMsg);
 					break;
-				case (int)MessageType.SM_EXP_UPDATE:
-					netExpUpdate(mMsg);
-					break;
 				case (int)MessageType.SM_ACTIVITY_LIST:
 					netActivityList(mMsg);
 					break;

@@ -52,7 +52,6 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
 		public static event Action<Dictionary<object, object>> SKILL_ACTIVE;
-		public static event Action<Dictionary<object, object>> EXP_UPDATE;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
 		public static event Action<Dictionary<object, object>> VIP_ONLINE;
@@ -378,12 +377,6 @@ namespace InterMsg
 		public static void Call_SKILL_ACTIVE(Dictionary<object, object> msg)
 		{
 			SKILL_ACTIVE?.Invoke(msg);
-		}
-
-		// exp gained (mMainCharacter's exp and level follow): "ExperienceChangeValue" (int)
-		public static void Call_EXP_UPDATE(Dictionary<object, object> msg)
-		{
-			EXP_UPDATE?.Invoke(msg);
 		}
 
 		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
