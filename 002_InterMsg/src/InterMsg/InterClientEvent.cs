@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action UPDATE_MOUNT;
 		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
@@ -61,7 +62,6 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
-		public static event Action<Dictionary<object, object>> EXP_UPDATE;
 		public static event Action<int, int> SKILL_CD;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 		public static event Action MAP_CHANGE;
@@ -473,6 +473,12 @@ namespace InterMsg
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the main character's mount reached a new star or phase
+		public static void Call_UPDATE_MOUNT()
+		{
+			UPDATE_MOUNT?.Invoke();
 		}
 
 		// the main character's combat power changed: "oldAllce", "newAllce" (int)

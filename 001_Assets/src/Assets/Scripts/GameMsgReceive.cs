@@ -130,8 +130,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT += OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER += OnMainPower;
-        InterClientEvent.EXP_UPDATE += OnExpUpdate;
         InterClientEvent.SKILL_CD += OnSkillCD;
     }
 
@@ -200,8 +200,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT -= OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
-        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
         InterClientEvent.SKILL_CD -= OnSkillCD;
         if (sInstance == this)
             sInstance = null;
@@ -347,6 +347,7 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+    void OnUpdateMount() { ToUI(StateCode.UPDATE_MOUNT, null); }
 
     // the combat power changed: the character panel and the left top follow
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
