@@ -53,6 +53,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
 		public static event Action<Dictionary<object, object>> SKILL_ACTIVE;
+		public static event Action<Dictionary<object, object>> EXP_UPDATE;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
 		public static event Action<Dictionary<object, object>> VIP_ONLINE;

@@ -124,6 +124,7 @@ namespace InterMsg
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
 		SM_SKILL_ACTIVE = 12363,        // after SM_SKILL_LIST in the game (a level reached teaches a skill): int skill type,
 		                                // int isactive (0: just activated, its toast shows: ChatMessage.GetSkillActive)
+		SM_EXP_UPDATE = 12364,          // in the game, exp gained: int the gain, uint exp, uint next level's exp, int level
 		// chat (InterClient.Chat): a line relayed to the players the channel reaches (X_CHAT + 1), and the
 		// sender's own line back to the sender (X_CHAT + 2)
 		SM_NORMAL_CHAT = 12545,         // NormalChat + 1: string name, string msg, int vipflag

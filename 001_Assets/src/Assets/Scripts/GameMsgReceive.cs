@@ -111,6 +111,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE += OnSkillActive;
+        InterClientEvent.EXP_UPDATE += OnExpUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
         InterClientEvent.VIP_ONLINE += OnVipOnline;
@@ -181,6 +182,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
+        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
         InterClientEvent.VIP_ONLINE -= OnVipOnline;
@@ -318,6 +320,7 @@ public class GameMsgReceive : MonoBehaviour
 
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
+    // exp gained: its float over the hero and the exp bar (ChatMessage.RecieveEXPMessage, ExpControl.ExpUpdate)
 
     // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
     // attachment taken, a new mail, a mail deleted
