@@ -47,22 +47,12 @@ namespace GameServer
 				exp *= 2;
 			}
 			c.logout = 0;
-			uint total = c.exp + exp;
 			int level = c.level;
-			if (c.expNext > 0)
-			{
-				c.level += (int)(total / c.expNext);
-				total %= c.expNext;
-			}
-			c.exp = total;
+			World.AddExp(c, (int)exp);
 			GameServerHost.Log("lxgj " + p + ": " + exp + " exp, level " + c.level + " exp " + c.exp);
 			call.Session.Send(call.Session.MoneyUpdate(), call.Session.ExpUpdate((int)exp));
 			call.Session.SystemMsg("获得离线经验" + exp, 100);
-			if (c.level > level)
-			{
-				call.Session.SystemMsg("恭喜你升到了" + c.level + "级", 100);	// the level up's float
-				call.Session.LevelReached();
-			}
+			call.Session.LevelReached(level);
 		}
 
 		// the server's typed line "logout NAME MINUTES": the character's last logout that long ago

@@ -246,6 +246,7 @@ namespace GameServer
 			TaskKill(m.name);
 			if (m.exp > 0)
 			{
+				int level = mChar.level;
 				World.AddExp(mChar, m.exp);
 				GameServerHost.Log("\"" + mChar.name + "\" +" + m.exp + " exp: level " + mChar.level + " exp " + mChar.exp);
 				InterPayload exp = Msg(MessageType.SM_EXP_UPDATE);
@@ -254,6 +255,7 @@ namespace GameServer
 				exp.Uint(mChar.expNext);
 				exp.Int(mChar.level);
 				Send(exp);
+				LevelReached(level);
 			}
 			InterPayload die = Msg(MessageType.SM_DIE);
 			die.Uint(m.id);

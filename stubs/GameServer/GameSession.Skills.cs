@@ -28,9 +28,13 @@ namespace GameServer
 			return p.Buffer;
 		}
 
-		// the character's level rose: the skills it reaches are learnt, each told by its toast (SM_SKILL_ACTIVE)
-		public void LevelReached()
+		// the character's level rose from before: its float, and the skills it reaches are learnt, each told by
+		// its toast (SM_SKILL_ACTIVE)
+		public void LevelReached(int before)
 		{
+			if (mChar.level <= before)
+				return;
+			SystemMsg("恭喜你升到了" + mChar.level + "级", 100);
 			List<int> learnt = World.SkillsReached(mChar);
 			if (learnt.Count == 0)
 				return;
