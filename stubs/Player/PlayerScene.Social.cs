@@ -22,12 +22,14 @@ namespace Player
 				trade.Res_Item = ItemSlot();
 		}
 
-		// hidden until the code shows them: the trade panel's amount picker and its item tip
+		// the trade panel's amount is typed in its input (the label shows it); hidden until the code shows them:
+		// the amount picker and the item tip
 		static void SocialLinks(Component c)
 		{
 			Transaction trade = c as Transaction;
 			if (trade != null)
 			{
+				trade.AddPanelInputLabel.gameObject.AddComponent<UIInput>().label = trade.AddPanelInputLabel;
 				trade.AddPanel.SetActive(false);
 				trade.mItemTip.gameObject.SetActive(false);
 			}

@@ -51,11 +51,12 @@ namespace Game.Tests.InGame
 				Until(() => Text(STATUS + "/Label_name") == "逍遥子" && Shown(STATUS + "/PortraitPanel"), "his status");
 				Invite(other);
 
-				// I put in my 金创药(小) (its tip's button) and 1 % of my gold (the amount picker's slider)
-				int gold = Me.gold, hisGold = Him.gold;
+				// I put in my 金创药(小) (its tip's button), 1 % of my gold (the amount picker's slider) and 10 元宝 (typed)
+				int gold = Me.gold, hisGold = Him.gold, vcoin = Me.vcoin, hisVcoin = Him.vcoin;
 				Type("click " + TRADE + "/EquipItemPanel/Item0", "send " + TRADE + " PutToTransaction");
 				Type("send " + TRADE + " AddCoinPanel", "send " + TRADE + " AddPanelEnter");
-				Until(() => Global.mInterClient.mMainCharacter.mTradeGameMoney == gold / 100, "my gold in the trade");
+				Type("send " + TRADE + " AddIngotPanel", "type " + TRADE + "/AddPanelInputLabel 10", "send " + TRADE + " AddPanelEnter");
+				Until(() => Global.mInterClient.mMainCharacter.mTradeGameMoney == gold / 100 && Global.mInterClient.mMainCharacter.mTradeVcoin == 10, "my money in the trade");
 				Assert.Equal(gold - gold / 100, Me.gold);		// out of the bag while the trade is open
 				other.Shows(TRADE + "/playerIngot", "\"" + gold / 100 + "\"");
 				// he puts in his 魔法药(小)
@@ -71,19 +72,25 @@ namespace Game.Tests.InGame
 				Until(() => BagCount(10101) == 14, "his potions in my bag");
 				Assert.Equal(gold - gold / 100, Me.gold);
 				Assert.Equal(hisGold + gold / 100, Him.gold);
+				Assert.Equal(vcoin - 10, Me.vcoin);
+				Assert.Equal(hisVcoin + 10, Him.vcoin);
 				lock (mHost.mWorld)
 				{
 					Assert.Equal(12, mHost.mWorld.BagCount(Him, 10001));
 					Assert.Equal(0, mHost.mWorld.BagCount(Him, 10101));
 				}
 
-				// a second trade closed by him: my gold comes back
+				// a second trade: more gold than I have is cut to what I have (the picker's check); closed by him,
+				// my gold comes back
 				Type("click " + GAME_CON + "GamePanelOut");
 				Until(() => !Shown(TRADE), "the panel closed");
 				Invite(other);
 				gold = Me.gold;
-				Type("send " + TRADE + " AddCoinPanel", "send " + TRADE + " AddPanelEnter");
-				Until(() => Me.gold < gold, "my gold in the trade");
+				Type("send " + TRADE + " AddCoinPanel", "type " + TRADE + "/AddPanelInputLabel 999999", "frames 5");
+				Assert.Equal(gold.ToString(), Text(TRADE + "/AddPanelInputLabel"));
+				Type("send " + TRADE + " AddPanelEnter");
+				Until(() => Global.mInterClient.mMainCharacter.mTradeGameMoney == gold, "all my gold in the trade");
+				Assert.Equal(0, Me.gold);
 				other.Type("send " + TRADE + " CloseTransa");
 				Until(() => Global.mInterClient.mMainCharacter.mTradeTarget == "", "the trade closed");
 				Assert.Equal(gold, Me.gold);
