@@ -224,7 +224,8 @@ namespace Game.Tests.InGame
 		}
 
 		// a player in a team, chosen as the target (the attack button's player tab): his status's menu asks to
-		// join his team (JoinGroup); he, the leader, sees the request (TEAMREQ: teamreqpanel) and takes me in
+		// join his team (JoinGroup); he, the leader, sees the request (TEAMREQ: teamreqpanel) and takes me in;
+		// the menu inspects him
 		[Fact]
 		public void AskingToJoinAnotherPlayersTeamFromHisStatusBringsTheLeadersAnswer()
 		{
@@ -251,6 +252,10 @@ namespace Game.Tests.InGame
 					Assert.Equal("逍遥子", t.leader.name);
 					Assert.Equal(2, t.members.Count);
 				}
+
+				// the status's menu inspects him too
+				Type("send " + STATUS + " OtherButton", "send " + STATUS + " CheckEquip");
+				Until(() => Text(PROPERTY + "/Label_Name") == "逍遥子" && Text(PROPERTY + "/Label_Level") == "40", "his equipment");
 			}
 		}
 
