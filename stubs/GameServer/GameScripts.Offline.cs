@@ -56,12 +56,13 @@ namespace GameServer
 			}
 			c.exp = total;
 			GameServerHost.Log("lxgj " + p + ": " + exp + " exp, level " + c.level + " exp " + c.exp);
-			call.Session.Send(call.Session.MoneyUpdate());
+			call.Session.Send(call.Session.MoneyUpdate(), call.Session.OfflineTips(false));
 			call.Session.SystemMsg("获得离线经验" + exp, 100);
 			if (c.level > level)
 			{
 				call.Session.SystemMsg("恭喜你升到了" + c.level + "级", 100);	// the level up's float
 				call.Session.LevelReached();
+				call.Session.FunctionsReached(level);
 			}
 		}
 

@@ -1,7 +1,8 @@
 // Stand-in for the game server's answers to the HUD, lets the project's code run here: UpdateChinaLimit,
 // the client's first request once in the game, is answered with the character's money (the left top's
 // labels), for an account under the anti-addiction limit the tip of its time played today, and the
-// functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0).
+// functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
+// sends those it opens and the next; the left top's offline tip while the offline exp ("lxgj") waits.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -30,6 +31,8 @@ namespace GameServer
 				msgs.Add(p.Buffer);
 			}
 			msgs.AddRange(Functions());
+			if (mChar.logout > 0 && (mEnteredAt.Ticks - mChar.logout) / System.TimeSpan.TicksPerMinute >= World.offline.minMinutes)
+				msgs.Add(OfflineTips(true));
 			GameServerHost.Log("UpdateChinaLimit \"" + id + "\" \"" + name + "\" " + type + ": " + (tip ?? "no limit"));
 			Send(msgs.ToArray());
 		}
@@ -49,6 +52,36 @@ namespace GameServer
 			if (next != null)
 				msgs.Add(FunctionInfo(0, next.icon, next.level + "级开启" + next.icon, next.detail));
 			return msgs;
+		}
+
+		// a level up from the level from: the functions it opens, then the one that opens next
+		public void FunctionsReached(int from)
+		{
+			List<ByteArray> msgs = new List<ByteArray>();
+			WorldFunction next = null;
+			foreach (WorldFunction f in World.functions)
+			{
+				if (f.level > from && f.level <= mChar.level)
+				{
+					GameServerHost.Log("level " + mChar.level + ": " + f.icon + " opens");
+					msgs.Add(FunctionInfo(2, f.icon, f.icon + "已开启", f.detail));
+				}
+				else if (f.level > mChar.level && (next == null || f.level < next.level))
+					next = f;
+			}
+			if (msgs.Count == 0)
+				return;
+			if (next != null)
+				msgs.Add(FunctionInfo(0, next.icon, next.level + "级开启" + next.icon, next.detail));
+			Send(msgs.ToArray());
+		}
+
+		// the left top's offline tip: the offline exp waits (true) or was taken
+		public ByteArray OfflineTips(bool active)
+		{
+			InterPayload p = Msg(MessageType.SM_OFFLINE_TIPS);
+			p.Int(active ? 1 : 0);
+			return p.Buffer;
 		}
 
 		private ByteArray FunctionInfo(int flag, string icon, string msg, string detail)

@@ -57,6 +57,7 @@ namespace Player
 			LeftTop(leftTop.PeaceMode.gameObject, lt, "ShowModePanel");
 			LeftTop(leftTop.emailTips, lt, "OnEmailTipsClick");
 			LeftTop(leftTop.offlineTips, lt, "OnOfflineTipsClick");
+			leftTop.offlineTips.SetActive(false);	// (shown while the offline exp waits: UpdateOfflineTips)
 			Transform list = leftTop.mActivityButtonList.transform;
 			foreach (GameObject button in new[] { leftTop.mEmailGo, leftTop.mEveryDayButton, leftTop.mTransactionButton, leftTop.mActivityButton })
 				button.transform.parent = list;

@@ -222,6 +222,9 @@ namespace InterMsg
 				case (int)MessageType.SM_NEWFUNCTION_INFO:
 					netNewFunctionInfo(mMsg);
 					break;
+				case (int)MessageType.SM_OFFLINE_TIPS:
+					netOfflineTips(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;

@@ -72,6 +72,7 @@ namespace InterMsg
 		public static event Action RETURN_BLACKBOARD;
 		public static event Action<uint> RETURN_SENDNAMES;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
+		public static event Action<bool> OFFLINE_TIPS;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -351,6 +352,12 @@ namespace InterMsg
 		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)
 		{
 			NEWFUNCTION_INFO?.Invoke(info);
+		}
+
+		// offline exp waits (true) or was taken (false)
+		public static void Call_OFFLINE_TIPS(bool active)
+		{
+			OFFLINE_TIPS?.Invoke(active);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)

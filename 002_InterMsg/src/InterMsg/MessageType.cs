@@ -217,5 +217,6 @@ namespace InterMsg
 		// the HUD
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
 		SM_NEWFUNCTION_INFO = 15154,    // UpdateChinaLimit + 2: int flag (2 open, 0 the next to open), string function, string msg, string detail
+		SM_OFFLINE_TIPS = 15155,        // UpdateChinaLimit + 3: int 1 offline exp waits (the left top's offline tip), 0 taken
 	}
 }

@@ -43,12 +43,34 @@ namespace Game.Tests.InGame
 			Assert.Equal("MalePriests", Sprite(LEFT_TOP + "Portrait"));
 			Assert.Equal("VIP_c", Sprite(LEFT_TOP + "VipButtonBg"));
 			Assert.False(Shown("UI/Camera/Center/FCM"));
+			Assert.False(Shown(LEFT_TOP + "offlineTips"));
 
 			Type("click " + LEFT_TOP + "PeaceMode", "frames 1");
 			foreach (string mode in new[] { "0.PeaceButton", "1.EvilButton", "2.CampButton", "3.GuildButton", "4.TeamButton", "5.AllButton" })
 				Assert.True(Shown(LEFT_TOP + "OtherPanel(Clone)/" + mode), mode);
 			Type("click " + LEFT_TOP + "OtherPanel(Clone)/5.AllButton");
 			Until(() => mHost.Received((MessageType)13056) == 1, "the attack mode");
+		}
+
+		// the offline tip: 逍遥子, in after two days offline, has it on the left top (the mail tip gives way) while
+		// his offline exp waits; a click opens the offline panel, and the exp taken takes the tip away
+		[Fact]
+		public void TheOfflineTipShowsWhileTheOfflineExpWaits()
+		{
+			const string LEFT_TOP = GAME_CON + "LeftTop/";
+			const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
+			EnterGame("test2");
+			Until(() => Shown(LEFT_TOP + "offlineTips") && Shown(OFFLINE), "the offline tip and panel");
+			Assert.False(Shown(LEFT_TOP + "emailTips"));
+			Type("click " + GAME_CON + "GamePanelOut");
+			Until(() => !Shown(OFFLINE), "the offline panel closed");
+
+			Type("click " + LEFT_TOP + "offlineTips");
+			Until(() => Shown(OFFLINE) && DisplayMap.mGround.initflag == 2, "the offline panel again");
+			Assert.True(Shown(LEFT_TOP + "offlineTips"));
+			Type("send " + OFFLINE + " AddExp");
+			Until(() => !Shown(LEFT_TOP + "offlineTips"), "the tip gone with the exp taken");
 		}
 
 		// an account under the anti-addiction limit: its tip shows in the anti-addiction window
@@ -80,6 +102,31 @@ namespace Game.Tests.InGame
 				Assert.True(Shown(BAR + locked + "/ItemIconForeground"), locked);
 				Assert.False(GameObject.Find(BAR + locked).GetComponent<Collider>().enabled, locked);
 			}
+		}
+
+		// a level up opens the functions of its level: 逍遥子 (49) taking his offline exp reaches 50, where
+		// 翅膀系统 opens (its button unlocked) and the preview turns to the next function
+		[Fact]
+		public void ALevelUpOpensTheFunctionsOfItsLevel()
+		{
+			const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
+			const string NEXT = "UI/Camera/Right/FunPreNotice/tipTop";
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
+			lock (mHost.mWorld)
+			{
+				mHost.mWorld.FindCharacter("逍遥子").level = 49;
+				mHost.mWorld.FindCharacter("逍遥子").exp = 40000;	// of 52000: the 14400 taken fill it
+			}
+			EnterGame("test2");
+			Until(() => Shown(OFFLINE) && Text(NEXT) == "50级开启翅膀系统", "the offline panel and the preview");
+			Assert.False(Shown(BAR + "Wing/ItemIcon"));
+
+			Type("send " + OFFLINE + " AddExp");
+			Until(() => Shown(BAR + "Wing/ItemIcon"), "the wings' button unlocked");
+			Assert.False(Shown(BAR + "Wing/ItemIconForeground"));
+			Assert.True(GameObject.Find(BAR + "Wing").GetComponent<Collider>().enabled);
+			Assert.False(Shown(BAR + "Medal/ItemIcon"));
+			Until(() => Text(NEXT) == "60级开启勋章系统", "the next function's preview");
 		}
 
 		static string Sprite(string path)

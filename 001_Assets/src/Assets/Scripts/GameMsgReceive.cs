@@ -109,6 +109,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_BLACKBOARD += OnBlackBoard;
         InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
+        InterClientEvent.OFFLINE_TIPS += OnOfflineTips;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE += OnSkillActive;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
@@ -177,6 +178,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_BLACKBOARD -= OnBlackBoard;
         InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
+        InterClientEvent.OFFLINE_TIPS -= OnOfflineTips;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
@@ -353,6 +355,7 @@ public class GameMsgReceive : MonoBehaviour
     void OnBlackBoard() { ToUI(StateCode.RETURN_BLACKBOARD, null); }
     void OnSendNames(uint id) { ToUI(StateCode.RETURN_SENDNAMES, id); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
+    void OnOfflineTips(bool active) { ToUI(StateCode.OFFLINE_TIPS, active); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }

@@ -98,6 +98,7 @@ public static class StateCode
     public const int ZHUANSHENG_SUCCESS = 0x605A;
     public const int ACTIVITY_CHANGE = 0x605B;
     public const int SkillDegreeUpdate = 0x605C;
+    public const int OFFLINE_TIPS = 0x605F; // 离线挂机的经验待领 (左上角的离线提示)
 
     // sent to uiToui
     public const int LOGIN_PANEL = (int)UIMessage.LOGINPANEL_OPEN;

@@ -205,6 +205,9 @@ public partial class UIMsgReceive : MonoBehaviour
                 case StateCode.CHINA_LIMIT:   //防沉迷系统限制
                     ProcessChinaLimit(msg.param);
                     break;
+                case StateCode.OFFLINE_TIPS:  //离线挂机提示
+                    _DisplayGround._LeftTopController.UpdateOfflineTips((bool)msg.param);
+                    break;
                 case StateCode.VIP_RECEIVE_PARAM: //VIP接收数据
                     Dictionary<object, object> vipinfo = null;
                     vipinfo = (Dictionary<object, object>)msg.param;
