@@ -17,12 +17,12 @@ namespace Player
 
 		// the activity panel's buttons with a window id (ActivityController.Init's pages): 活动 146 活跃度, 151 诸侯争霸,
 		// 140 世界BOSS; 特惠 207 首充, 126 助广宝旗, 120 黄金武器, 119 至尊会员, 136 超值礼包, 121 终极技能, 123 千万福缘;
-		// 日常 148 每日活动, 147 我要变强; 福利 143 七天, 141 每日签到, 112 在线奖励, 144 等级礼包, 138 邮件
+		// 日常 148 每日活动, 147 我要变强; 福利 143 七天, 141 每日签到, 112 在线奖励, 144 聚宝八卦, 138 邮件
 		static readonly object[] ACTIVITY_BUTTONS = {
 			146, "Liveness", 151, "huangchengzhengba", 140, "boss",
 			207, "shouchonglibao", 126, "zhuguangbaoqi", 120, "huangjinwuqi", 119, "zhizunhuiyuan", 136, "chaozhilibao", 121, "zhongjijineng", 123, "qianwanfuweng",
 			148, "meirihuodong", 147, "woyaobianqiang",
-			143, "Show7DayPane", 141, "ShowEveryDayPanel", 112, "zaixianjiangli", 144, "dengjilibao", 138, "EMail" };
+			143, "Show7DayPane", 141, "ShowEveryDayPanel", 112, "zaixianjiangli", 144, "jubaobagua", 138, "EMail" };
 
 		// the sign-in's day (EveryDay.ItemPrefab) is a prefab of its own, copied for each day
 		static void ActivitiesLinks(Component c)

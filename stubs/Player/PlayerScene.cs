@@ -316,6 +316,7 @@ namespace Player
 			ForgeLinks(c);
 			ShopsLinks(c);
 			ActivitiesLinks(c);
+			EventsLinks(c);
 			BagLinks(c);
 			SocialLinks(c);
 			RevivalController revival = c as RevivalController;
