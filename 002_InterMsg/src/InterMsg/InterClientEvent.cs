@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action UPDATE_MOUNT;
 		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
@@ -62,7 +63,6 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
-		public static event Action<Dictionary<object, object>> EXP_UPDATE;
 		public static event Action<int, int> SKILL_CD;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 		public static event Action MAP_CHANGE;
@@ -387,12 +387,6 @@ namespace InterMsg
 			SKILL_ACTIVE?.Invoke(msg);
 		}
 
-		// exp gained (mMainCharacter's exp and level follow): "ExperienceChangeValue" (int)
-		public static void Call_EXP_UPDATE(Dictionary<object, object> msg)
-		{
-			EXP_UPDATE?.Invoke(msg);
-		}
-
 		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
 		public static void Call_MAP_CHANGE()
 		{
@@ -487,6 +481,12 @@ namespace InterMsg
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the main character's mount reached a new star or phase
+		public static void Call_UPDATE_MOUNT()
+		{
+			UPDATE_MOUNT?.Invoke();
 		}
 
 		// the main character's combat power changed: "oldAllce", "newAllce" (int)

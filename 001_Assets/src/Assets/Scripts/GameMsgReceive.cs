@@ -132,8 +132,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT += OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER += OnMainPower;
-        InterClientEvent.EXP_UPDATE += OnExpUpdate;
         InterClientEvent.SKILL_CD += OnSkillCD;
     }
 
@@ -204,8 +204,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT -= OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
-        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
         InterClientEvent.SKILL_CD -= OnSkillCD;
         if (sInstance == this)
             sInstance = null;
@@ -323,7 +323,6 @@ public class GameMsgReceive : MonoBehaviour
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
     // exp gained: its float over the hero and the exp bar (ChatMessage.RecieveEXPMessage, ExpControl.ExpUpdate)
-    void OnExpUpdate(Dictionary<object, object> exp) { ToUI(StateCode.EXP_UPDATE, exp); }
 
     // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
     // attachment taken, a new mail, a mail deleted
@@ -353,6 +352,7 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+    void OnUpdateMount() { ToUI(StateCode.UPDATE_MOUNT, null); }
 
     // the combat power changed: the character panel and the left top follow
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
