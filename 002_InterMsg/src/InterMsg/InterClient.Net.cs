@@ -222,6 +222,9 @@ namespace InterMsg
 				case (int)MessageType.SM_NEWFUNCTION_INFO:
 					netNewFunctionInfo(mMsg);
 					break;
+				case (int)MessageType.SM_OFFLINE_TIPS:
+					netOfflineTips(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;
@@ -278,6 +281,12 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_USE_SKILL:
 					netUseSkill(mMsg);
+					break;
+				case (int)MessageType.SM_EXP_UPDATE:
+					netExpUpdate(mMsg);
+					break;
+				case (int)MessageType.SM_SKILL_CD:
+					netSkillCD(mMsg);
 					break;
 				case (int)MessageType.SM_ENTER_GAME:
 					netEnterGame(mMsg);

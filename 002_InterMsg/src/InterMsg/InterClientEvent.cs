@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action UPDATE_MOUNT;
 		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
@@ -52,6 +53,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> MONEY_UPDATE;
 		public static event Action<Dictionary<string, object>> SKILL_DEGREE_UPDATE;
 		public static event Action<Dictionary<object, object>> SKILL_ACTIVE;
+		public static event Action<Dictionary<object, object>> EXP_UPDATE;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
 		public static event Action<Dictionary<object, object>> VIP_ONLINE;
@@ -61,6 +63,7 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
+		public static event Action<int, int> SKILL_CD;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 		public static event Action MAP_CHANGE;
 		public static event Action<Dictionary<object, object>> RELIVE_NOTIFY;
@@ -72,6 +75,7 @@ namespace InterMsg
 		public static event Action RETURN_BLACKBOARD;
 		public static event Action<uint> RETURN_SENDNAMES;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
+		public static event Action<bool> OFFLINE_TIPS;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -313,6 +317,18 @@ namespace InterMsg
 			PLAYER_RUN?.Invoke(msg);
 		}
 
+		// the main character's exp changed (mExperience, mExperienceNext, mLevel): "ExperienceChangeValue", "levelup" (bool)
+		public static void Call_EXP_UPDATE(Dictionary<object, object> msg)
+		{
+			EXP_UPDATE?.Invoke(msg);
+		}
+
+		// a skill of the main character waits: its id and the seconds
+		public static void Call_SKILL_CD(int skill, int seconds)
+		{
+			SKILL_CD?.Invoke(skill, seconds);
+		}
+
 		// an actor turns: "srcid" (uint), "dir"
 		public static void Call_PLAYER_TURN(Dictionary<object, object> msg)
 		{
@@ -351,6 +367,12 @@ namespace InterMsg
 		public static void Call_NEWFUNCTION_INFO(Dictionary<string, object> info)
 		{
 			NEWFUNCTION_INFO?.Invoke(info);
+		}
+
+		// offline exp waits (true) or was taken (false)
+		public static void Call_OFFLINE_TIPS(bool active)
+		{
+			OFFLINE_TIPS?.Invoke(active);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
@@ -459,6 +481,12 @@ namespace InterMsg
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the main character's mount reached a new star or phase
+		public static void Call_UPDATE_MOUNT()
+		{
+			UPDATE_MOUNT?.Invoke();
 		}
 
 		// the main character's combat power changed: "oldAllce", "newAllce" (int)

@@ -93,6 +93,52 @@ namespace Game.Tests.InGame
 			Until(() => ((InterItem)Global.mInterClient.mMainCharacter.mItems[0]).mZipNum == 13, "the bag's place 0");
 		}
 
+		[Fact]
+		public void A_kill_gives_its_exp_and_a_full_bar_a_level()
+		{
+			mHost.mWorld.FindCharacter("战神无双").exp = 41990;		// 10 short of 42000
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null && DisplayMap.mGround.initflag == 2, "the chicken, the loading's end");
+			Type("click " + ATTACK);
+			Until(() => Actor(CHICKEN).mCurHp == 20, "the first hit");
+			Thread.Sleep(650);
+			Type("click " + ATTACK);
+			Until(() => UI._DisplayGround.EXP.ExpPoint.text == "20/42000", "the exp bar");
+			Assert.Contains("\"#+30\"", Printed("Game"));
+			Assert.Equal(36, Global.mInterClient.mMainCharacter.mLevel);
+			Assert.Equal(36, Me.level);
+			Assert.Equal(20u, Me.exp);
+			Until(() => GameObject.Find(GAME_CON + "LeftTop/levelSpriteList1").GetComponent<UISprite>().spriteName == "6", "36 on the left top");
+		}
+
+		[Fact]
+		public void A_skill_with_a_cool_down_holds_its_wheel_button()
+		{
+			const string SKILLS = "UI/Camera/Center/BGController/skillpanel(Clone)";
+			const string BUTTON = GAME_CON + "MainPanel/ButtonTrans3";
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Type("click " + GAME_CON + "ShortcutBar/Items/Skill");
+			Until(() => Shown(SKILLS + "/mItemList/4_Item斩月攻杀"), "the skill panel");
+			string item = null;
+			foreach (Transform t in GameObject.Find(SKILLS + "/mItemList").transform)
+				if (t.name.EndsWith("_Item逐日杀戮"))
+					item = t.name;
+			Type("click " + SKILLS + "/mItemList/" + item, "send " + SKILLS + " FitOutSkill", "click " + BUTTON);
+			mConsole.Frames(2);
+			Assert.Equal(107, UI.Rotary.ButtonTrans[3].ButtonID);
+
+			Type("click " + BUTTON);
+			Until(() => UI.Rotary.ButtonTrans[3].mCDBegin, "the cool-down");
+			Assert.Equal(10f, UI.Rotary.ButtonTrans[3].mCDTime);
+			Assert.Equal(40, mHost.mWorld.FindMap("tc").FindMonster(CHICKEN).damage);
+			Thread.Sleep(1100);			// past UseSkill's own second
+			Type("click " + BUTTON);
+			Until(() => Alert() == "技能冷却中", "the tip");
+			mConsole.Frames(10);
+			Assert.Equal(1, mHost.Received(MessageType.CM_USE_SKILL));
+		}
+
 		// the item lying on the map
 		static DisplayObjectPlayer Dropped()
 		{
@@ -159,6 +205,27 @@ namespace Game.Tests.InGame
 			Assert.Equal(new Vector2(141, 81), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
 			Assert.Null(Actor(CHICKEN));
 			Assert.Single(GameObject.Find("Game").GetComponentsInChildren<DisplayGameObjectMain>());
+		}
+
+		[Fact]
+		public void The_teleporters_panel_flies_to_the_place_chosen()
+		{
+			const string DIALOG = "UI/Camera/Center/DialogPanel";
+			const string TRANSFER = "UI/Camera/Center/BGController/transferpanel(Clone)";
+			EnterGame();
+			Until(() => (Text(GAME_CON + "LeftTaskPanel/tasklabels0") ?? "").Contains("去找新手指导员"), "the task in the tracker");
+			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + GAME_CON + "LeftTaskPanel/tasklabels0");
+			Until(() => Shown(DIALOG), "the guide's dialog");
+			Type("click " + DIALOG + "/ListLabel event:talk_about");
+			Until(() => Text(DIALOG + "/ListLabel").Contains("传送员"), "the guide's next talk");
+			Type("click " + DIALOG + "/ListLabel event:local_goto_tc_331_266_传送员");
+			Until(() => Shown(TRANSFER), "the transfer panel");
+
+			mConsole.Frames(2);
+			Type("click " + TRANSFER + "/1_bqwc");
+			Until(() => Me.map == "bq" && !Shown(TRANSFER), "the flight, the panel closed");
+			Until(() => Text("UI/Camera/LittleMap/Label_MapName") == "比奇城" && !UI.GameCameraEffect.showLoading, "the other map in");
+			Assert.Equal(new Vector2(120, 100), new Vector2(DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
 		}
 
 		[Fact]
