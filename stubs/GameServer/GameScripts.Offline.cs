@@ -50,7 +50,7 @@ namespace GameServer
 			int level = c.level;
 			World.AddExp(c, (int)exp);
 			GameServerHost.Log("lxgj " + p + ": " + exp + " exp, level " + c.level + " exp " + c.exp);
-			call.Session.Send(call.Session.MoneyUpdate(), call.Session.ExpUpdate((int)exp));
+			call.Session.Send(call.Session.MoneyUpdate(), call.Session.ExpUpdate((int)exp), call.Session.OfflineTips(false));
 			call.Session.SystemMsg("获得离线经验" + exp, 100);
 			call.Session.LevelReached(level);
 		}

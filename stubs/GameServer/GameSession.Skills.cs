@@ -28,13 +28,14 @@ namespace GameServer
 			return p.Buffer;
 		}
 
-		// the character's level rose from before: its float, and the skills it reaches are learnt, each told by
-		// its toast (SM_SKILL_ACTIVE)
+		// the character's level rose from before: its float, the functions it opens, and the skills it reaches
+		// are learnt, each told by its toast (SM_SKILL_ACTIVE)
 		public void LevelReached(int before)
 		{
 			if (mChar.level <= before)
 				return;
 			SystemMsg("恭喜你升到了" + mChar.level + "级", 100);
+			FunctionsReached(before);
 			List<int> learnt = World.SkillsReached(mChar);
 			if (learnt.Count == 0)
 				return;
