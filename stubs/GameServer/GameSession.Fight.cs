@@ -251,6 +251,7 @@ namespace GameServer
 			TaskKill(m.name);
 			if (m.exp > 0)
 			{
+				int level = mChar.level;
 				World.AddExp(mChar, m.exp);
 				GameServerHost.Log("\"" + mChar.name + "\" +" + m.exp + " exp: level " + mChar.level + " exp " + mChar.exp);
 				InterPayload exp = Msg(MessageType.SM_EXP_UPDATE);
@@ -259,6 +260,7 @@ namespace GameServer
 				exp.Uint(mChar.expNext);
 				exp.Int(mChar.level);
 				Send(exp);
+				LevelReached(level);
 			}
 			InterPayload die = Msg(MessageType.SM_DIE);
 			die.Uint(m.id);

@@ -36,6 +36,7 @@ namespace InterMsg
 		CM_PLAYER_TALK = 13320,         // 0x3408
 		CM_ITEM_TALK = 13920,           // ItemTalk: int item id, int seed, string param
 		CM_SERVER_SCRIPT = 15200,       // ServerScript: string script
+		CM_FRESH_GIFT = 15216,          // FreshGift: the gifts taken on the web (a CD key) into the bag
 		CM_GET_ITEM_DESP = 13968,       // GetItemDesp
 		CM_GROUP_KICK_MEMBER = 14448,   // 0x3870, after GroupSetLeader 0x3860
 		CM_FRIEND_CHANGE = 14592,       // 0x3900 FriendChange: string name, int title (100 friend, 50 enemy, 20 black list, -1 delete)
@@ -124,6 +125,7 @@ namespace InterMsg
 		SM_SKILL_LIST = 12357,          // int count, count x InterPayload.Skill
 		SM_SKILL_ACTIVE = 12363,        // after SM_SKILL_LIST in the game (a level reached teaches a skill): int skill type,
 		                                // int isactive (0: just activated, its toast shows: ChatMessage.GetSkillActive)
+		SM_EXP_UPDATE = 12364,          // in the game, exp gained: int the gain, uint exp, uint next level's exp, int level
 		// chat (InterClient.Chat): a line relayed to the players the channel reaches (X_CHAT + 1), and the
 		// sender's own line back to the sender (X_CHAT + 2)
 		SM_NORMAL_CHAT = 12545,         // NormalChat + 1: string name, string msg, int vipflag
@@ -173,7 +175,6 @@ namespace InterMsg
 		SM_RELIVE = 12913,              // Relive + 1: uint id, int hp, int x, int y: the actor stands again
 		SM_ATTACK_MODE = 13057,         // ChangeAttackMode + 1: int mode kept
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
-		SM_EXP_UPDATE = 12885,          // UseSkill + 5 (after a kill): int exp gained, uint exp, uint next level's exp, int level
 		SM_SKILL_CD = 12886,            // UseSkill + 6 (a skill used): int skill, int seconds its button waits (RIGHTROTARY_SKILLCD)
 		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
@@ -220,5 +221,6 @@ namespace InterMsg
 		// the HUD
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
 		SM_NEWFUNCTION_INFO = 15154,    // UpdateChinaLimit + 2: int flag (2 open, 0 the next to open), string function, string msg, string detail
+		SM_OFFLINE_TIPS = 15155,        // UpdateChinaLimit + 3: int 1 offline exp waits (the left top's offline tip), 0 taken
 	}
 }
