@@ -14,16 +14,18 @@ namespace Player
 			AssetBundle.PrefabScripts["livenesspanel"] = new[] { typeof(LivenessController) };
 			AssetBundle.PrefabScripts["fulipanel"] = new[] { typeof(Fuli) };
 			AssetBundle.PrefabScripts["offlinepanel"] = new[] { typeof(Offline) };
+			AssetBundle.PrefabScripts["7daypanel"] = new[] { typeof(SevenDay) };
 		}
 
 		// the activity panel's buttons with a window id (ActivityController.Init's pages): 活动 146 活跃度, 151 诸侯争霸,
 		// 140 世界BOSS; 特惠 207 首充, 126 助广宝旗, 120 黄金武器, 119 至尊会员, 136 超值礼包, 121 终极技能, 123 千万福缘;
-		// 日常 148 每日活动, 147 我要变强; 福利 143 福利大厅 (the welfare panel), 141 每日签到, 112 在线奖励, 144 聚宝八卦, 138 邮件
+		// 日常 148 每日活动, 147 我要变强; 福利 143 福利大厅 (the welfare panel), 141 七天登录礼
+		// (the 7-day panel goes back to this page; the daily sign-in has its own button on the left top), 112 在线奖励, 144 聚宝八卦, 138 邮件
 		static readonly object[] ACTIVITY_BUTTONS = {
 			146, "Liveness", 151, "huangchengzhengba", 140, "boss",
 			207, "shouchonglibao", 126, "zhuguangbaoqi", 120, "huangjinwuqi", 119, "zhizunhuiyuan", 136, "chaozhilibao", 121, "zhongjijineng", 123, "qianwanfuweng",
 			148, "meirihuodong", 147, "woyaobianqiang",
-			143, "fulidating", 141, "ShowEveryDayPanel", 112, "zaixianjiangli", 144, "jubaobagua", 138, "EMail" };
+			143, "fulidating", 141, "Show7DayPane", 112, "zaixianjiangli", 144, "jubaobagua", 138, "EMail" };
 
 		// the sign-in's day (EveryDay.ItemPrefab) is a prefab of its own, copied for each day
 		static void ActivitiesLinks(Component c)

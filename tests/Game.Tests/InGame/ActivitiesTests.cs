@@ -14,6 +14,7 @@ namespace Game.Tests.InGame
 		const string LIVENESS = "UI/Camera/Center/Windows/livenesspanel(Clone)";
 		const string ICONS = "UI/Camera/LittleMap/RightTopIcon";
 		const string FULI = "UI/Camera/Center/BGController/fulipanel(Clone)";
+		const string SEVEN_DAY = "UI/Camera/Center/BGController/7daypanel(Clone)";
 
 		void OpenSignIn()
 		{
@@ -33,7 +34,7 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151, 112, 144, 143 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
 		// the activity page shows the open ones (146, 151: the buttons "1", "2" of ActivityController's places, the
@@ -206,6 +207,44 @@ namespace Game.Tests.InGame
 			Until(() => Text(SIGN_IN + "/Day") == "2", "signed in");
 			Until(() => BagCount(10101) == had + 2, "the second day's reward in the bag");
 			Assert.Equal("gouxuan", panel.AllState[1].spriteName);
+		}
+
+		// the 7-day login gift from the welfare page's "2" (141; world.json "sevenDay"): day 1 can be claimed, the
+		// next not yet; a claim gives its items, a second the same day is refused, and the day stays claimed
+		[Fact]
+		public void TheSevenDayGiftGivesTodaysDayOnceAndTheDayStaysClaimed()
+		{
+			EnterGame();
+			int had = BagCount(10001);
+			SevenDay panel = OpenSevenDay();
+			Assert.Equal(new[] { "lingqu_a", "lingqu_b" }, new[] { panel.mObjList[0].LQButtonBG.spriteName, panel.mObjList[1].LQButtonBG.spriteName });
+
+			Type("send " + SEVEN_DAY + "/ListItem/Item(Clone) LingQu");
+			Until(() => panel.mObjList[0].LQ.activeSelf && !panel.mObjList[0].LQButton.activeSelf, "day 1 claimed");
+			Until(() => BagCount(10001) == had + 3, "its items in the bag");
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the floats wait for it
+			Type("send " + SEVEN_DAY + "/ListItem/Item(Clone) LingQu");
+			Until(() => Tip("今天已经领取过了"), "a second claim today refused");
+
+			Type("send " + SEVEN_DAY + " ClosePanel");
+			Until(() => !Shown(SEVEN_DAY) && Shown(ACTIVITY), "back on the welfare page");
+			panel = OpenSevenDay();
+			Assert.True(panel.mObjList[0].LQ.activeSelf);
+			Assert.Equal("lingqu_b", panel.mObjList[1].LQButtonBG.spriteName);
+			Assert.Equal(had + 3, BagCount(10001));
+			Assert.Single(Me.sevenDayTaken);
+		}
+
+		SevenDay OpenSevenDay()
+		{
+			if (!Shown(ACTIVITY))
+				Type("click " + ICONS + "/TopGrid/FLButton");
+			Until(() => Shown(ACTIVITY + "/Items/2"), "the welfare page's 7-day button");
+			Type("click " + ACTIVITY + "/Items/2");
+			Until(() => Shown(SEVEN_DAY), "the 7-day panel");
+			SevenDay panel = UnityEngine.GameObject.Find(SEVEN_DAY).GetComponent<SevenDay>();
+			Until(() => panel.mObjList.Count == 7, "its seven days");
+			return panel;
 		}
 
 		static string[] Labels(string path)

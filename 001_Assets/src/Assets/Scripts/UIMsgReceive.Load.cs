@@ -590,6 +590,7 @@ public partial class UIMsgReceive : MonoBehaviour
             SevenDay component = this.sevendayPanel.GetComponent<SevenDay>();
             component._UIMsgReceive = this;
             component.mFromID = (int)param;
+            Global.mInterClient.IconTalk("qrhl", string.Empty, "100");
         }
     }
 
@@ -1001,6 +1002,21 @@ public partial class UIMsgReceive : MonoBehaviour
                     else
                     {
                         mSignIn.SetData(text);
+                    }
+                }
+                break;
+            case "qrhl":            //七天登录礼
+                if (sevendayPanel != null)
+                {
+                    SevenDay sevenDay = sevendayPanel.GetComponent<SevenDay>();
+                    if (talkid == 1)
+                    {
+                        sevenDay.ButtonSet(text);
+                    }
+                    else
+                    {
+                        sevenDay.mmsg = text;
+                        sevenDay.SetData();
                     }
                 }
                 break;
