@@ -175,6 +175,32 @@ namespace Game.Tests.InGame
 			}
 		}
 
+		// the auto-approve setting is the leader's (an elder's) alone; a member leaves from my guild, the
+		// leader may not
+		[Fact]
+		public void OnlyTheLeaderSetsAutoApprovalAndAMemberLeavesButTheLeaderMayNot()
+		{
+			OpenGuild();
+			Until(() => Shown(LIST + AOSHI), "the guild list");
+			Type("click " + LIST + AOSHI);
+			Until(() => Text(MY + "mGuildName") == "傲视群雄", "my guild");
+			Type("send " + PANEL + " GuildSet_Click");
+			Until(() => Alert() == "权限不够,无法更改此设置", "the member's tip");
+			Type("send " + MY.TrimEnd('/') + " Sure");
+			Until(() => Guild(AOSHI).members.Find(m => m.name == "战神无双") == null, "out of the guild");
+			Until(() => Global.mInterClient.mMainCharacter.mGuildName == "", "no guild");
+			Restart();
+
+			OpenGuild("test2");
+			Type("send " + PANEL + " MyGuild_Click");
+			Until(() => Text(MY + "mGuildName") == "龙腾天下", "my guild");
+			Type("send " + PANEL + " GuildSet_Click");
+			Until(() => Guild(LONG).autoApprove == 1 && Global.mInterClient.mMainCharacter.mGuildSet == 1, "auto-approval on");
+			Type("send " + MY.TrimEnd('/') + " Sure");
+			Until(() => Alert() == "会长无法退出公会", "the leader's tip");
+			Assert.Equal("逍遥子", Guild(LONG).Leader.name);
+		}
+
 		// the guild channel of the chat: a member's line goes to the server, which sends it to the members
 		[Fact]
 		public void AMembersGuildChatLineGoesToTheGuild()
