@@ -24,6 +24,14 @@ namespace GameServer
 				c.Int(due);
 				msgs.Add(c.Buffer);
 			}
+			int sale = GameScripts.BlackMarketLeft(w);	// the black market's sale (私货)
+			if (sale > 0)
+			{
+				InterPayload s = Msg(MessageType.SM_COUNTDOWN);
+				s.Int(GameScripts.BLACK_MARKET);
+				s.Int(sale);
+				msgs.Add(s.Buffer);
+			}
 			msgs.Add(Liveness(0, string.Empty));
 			msgs.Add(ActivityWindows(w));
 			foreach (WorldActivity a in w.activities)
