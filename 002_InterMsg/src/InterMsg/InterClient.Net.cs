@@ -222,6 +222,9 @@ namespace InterMsg
 				case (int)MessageType.SM_NEWFUNCTION_INFO:
 					netNewFunctionInfo(mMsg);
 					break;
+				case (int)MessageType.SM_OFFLINE_TIPS:
+					netOfflineTips(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;
@@ -327,9 +330,6 @@ namespace InterMsg
 					break;
 				case (int)MessageType.SM_SYSTEM_MSG:
 					netSystemMsg(mMsg);
-					break;
-				case (int)MessageType.SM_EXP_UPDATE:
-					netExpUpdate(mMsg);
 					break;
 				case (int)MessageType.SM_ACTIVITY_LIST:
 					netActivityList(mMsg);

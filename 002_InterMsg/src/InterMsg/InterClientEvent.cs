@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action UPDATE_MOUNT;
 		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
 		public static event Action<Dictionary<object, object>> INJURY;
@@ -62,7 +63,6 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> USE_SKILL;
 		public static event Action<Dictionary<object, object>> PLAYER_WALK;
 		public static event Action<Dictionary<object, object>> PLAYER_RUN;
-		public static event Action<Dictionary<object, object>> EXP_UPDATE;
 		public static event Action<int, int> SKILL_CD;
 		public static event Action<Dictionary<object, object>> PLAYER_TURN;
 		public static event Action MAP_CHANGE;
@@ -75,6 +75,7 @@ namespace InterMsg
 		public static event Action RETURN_BLACKBOARD;
 		public static event Action<uint> RETURN_SENDNAMES;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
+		public static event Action<bool> OFFLINE_TIPS;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -368,6 +369,12 @@ namespace InterMsg
 			NEWFUNCTION_INFO?.Invoke(info);
 		}
 
+		// offline exp waits (true) or was taken (false)
+		public static void Call_OFFLINE_TIPS(bool active)
+		{
+			OFFLINE_TIPS?.Invoke(active);
+		}
+
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)
 		public static void Call_SKILL_DEGREE_UPDATE(Dictionary<string, object> msg)
 		{
@@ -378,12 +385,6 @@ namespace InterMsg
 		public static void Call_SKILL_ACTIVE(Dictionary<object, object> msg)
 		{
 			SKILL_ACTIVE?.Invoke(msg);
-		}
-
-		// exp gained (mMainCharacter's exp and level follow): "ExperienceChangeValue" (int)
-		public static void Call_EXP_UPDATE(Dictionary<object, object> msg)
-		{
-			EXP_UPDATE?.Invoke(msg);
 		}
 
 		// the main character is on another map: mMap holds it, mMainCharacter.mX / mY where he stands
@@ -480,6 +481,12 @@ namespace InterMsg
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the main character's mount reached a new star or phase
+		public static void Call_UPDATE_MOUNT()
+		{
+			UPDATE_MOUNT?.Invoke();
 		}
 
 		// the main character's combat power changed: "oldAllce", "newAllce" (int)

@@ -174,7 +174,6 @@ namespace InterMsg
 		SM_RELIVE = 12913,              // Relive + 1: uint id, int hp, int x, int y: the actor stands again
 		SM_ATTACK_MODE = 13057,         // ChangeAttackMode + 1: int mode kept
 		SM_USE_SKILL = 12883,           // UseSkill + 3: uint owner, int skill, int x, int y, uint target: the owner strikes
-		SM_EXP_UPDATE = 12885,          // UseSkill + 5 (after a kill): int exp gained, uint exp, uint next level's exp, int level
 		SM_SKILL_CD = 12886,            // UseSkill + 6 (a skill used): int skill, int seconds its button waits (RIGHTROTARY_SKILLCD)
 		SM_WASH_RESULT = 13498,         // EquipPrayerUpgrade + 1: string the attribute refined (XiLian.WashResule's names), int its new value
 		SM_ITEM_STRONG_INFO = 14865,    // UpgradeEquip + 1: string, ";"-separated lists of ","-separated values
@@ -221,5 +220,6 @@ namespace InterMsg
 		// the HUD
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
 		SM_NEWFUNCTION_INFO = 15154,    // UpdateChinaLimit + 2: int flag (2 open, 0 the next to open), string function, string msg, string detail
+		SM_OFFLINE_TIPS = 15155,        // UpdateChinaLimit + 3: int 1 offline exp waits (the left top's offline tip), 0 taken
 	}
 }

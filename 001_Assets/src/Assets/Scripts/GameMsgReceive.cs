@@ -109,6 +109,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_BLACKBOARD += OnBlackBoard;
         InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
+        InterClientEvent.OFFLINE_TIPS += OnOfflineTips;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE += OnSkillActive;
         InterClientEvent.EXP_UPDATE += OnExpUpdate;
@@ -131,8 +132,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT += OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER += OnMainPower;
-        InterClientEvent.EXP_UPDATE += OnExpUpdate;
         InterClientEvent.SKILL_CD += OnSkillCD;
     }
 
@@ -180,6 +181,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_BLACKBOARD -= OnBlackBoard;
         InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
+        InterClientEvent.OFFLINE_TIPS -= OnOfflineTips;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
         InterClientEvent.EXP_UPDATE -= OnExpUpdate;
@@ -202,8 +204,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT -= OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
-        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
         InterClientEvent.SKILL_CD -= OnSkillCD;
         if (sInstance == this)
             sInstance = null;
@@ -321,7 +323,6 @@ public class GameMsgReceive : MonoBehaviour
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
     // exp gained: its float over the hero and the exp bar (ChatMessage.RecieveEXPMessage, ExpControl.ExpUpdate)
-    void OnExpUpdate(Dictionary<object, object> exp) { ToUI(StateCode.EXP_UPDATE, exp); }
 
     // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
     // attachment taken, a new mail, a mail deleted
@@ -351,6 +352,7 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+    void OnUpdateMount() { ToUI(StateCode.UPDATE_MOUNT, null); }
 
     // the combat power changed: the character panel and the left top follow
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
@@ -369,6 +371,7 @@ public class GameMsgReceive : MonoBehaviour
     void OnBlackBoard() { ToUI(StateCode.RETURN_BLACKBOARD, null); }
     void OnSendNames(uint id) { ToUI(StateCode.RETURN_SENDNAMES, id); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
+    void OnOfflineTips(bool active) { ToUI(StateCode.OFFLINE_TIPS, active); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
