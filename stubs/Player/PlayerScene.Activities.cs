@@ -12,17 +12,18 @@ namespace Player
 			AssetBundle.PrefabScripts["signinpanel"] = new[] { typeof(EveryDay) };
 			AssetBundle.PrefabScripts["activitypanel"] = new[] { typeof(ActivityController) };
 			AssetBundle.PrefabScripts["livenesspanel"] = new[] { typeof(LivenessController) };
+			AssetBundle.PrefabScripts["fulipanel"] = new[] { typeof(Fuli) };
 			AssetBundle.PrefabScripts["offlinepanel"] = new[] { typeof(Offline) };
 		}
 
 		// the activity panel's buttons with a window id (ActivityController.Init's pages): 活动 146 活跃度, 151 诸侯争霸,
 		// 140 世界BOSS; 特惠 207 首充, 126 助广宝旗, 120 黄金武器, 119 至尊会员, 136 超值礼包, 121 终极技能, 123 千万福缘;
-		// 日常 148 每日活动, 147 我要变强; 福利 143 七天, 141 每日签到, 112 在线奖励, 144 聚宝八卦, 138 邮件
+		// 日常 148 每日活动, 147 我要变强; 福利 143 福利大厅 (the welfare panel), 141 每日签到, 112 在线奖励, 144 聚宝八卦, 138 邮件
 		static readonly object[] ACTIVITY_BUTTONS = {
 			146, "Liveness", 151, "huangchengzhengba", 140, "boss",
 			207, "shouchonglibao", 126, "zhuguangbaoqi", 120, "huangjinwuqi", 119, "zhizunhuiyuan", 136, "chaozhilibao", 121, "zhongjijineng", 123, "qianwanfuweng",
 			148, "meirihuodong", 147, "woyaobianqiang",
-			143, "Show7DayPane", 141, "ShowEveryDayPanel", 112, "zaixianjiangli", 144, "jubaobagua", 138, "EMail" };
+			143, "fulidating", 141, "ShowEveryDayPanel", 112, "zaixianjiangli", 144, "jubaobagua", 138, "EMail" };
 
 		// the sign-in's day (EveryDay.ItemPrefab) is a prefab of its own, copied for each day
 		static void ActivitiesLinks(Component c)
@@ -30,9 +31,43 @@ namespace Player
 			EveryDay signIn = c as EveryDay;
 			if (signIn != null)
 				FillLinks(signIn.ItemPrefab.GetComponent<EVERYDayObj>(), true);
+			Fuli fuli = c as Fuli;
+			if (fuli != null)
+			{
+				// the CD key is typed into the input whose label CD_KEY is
+				fuli.CD_KEY.GetComponent<UIInput>().label = fuli.CD_KEY;
+				// each page's tab button sits in its own tab, which ChangeTopBg shows or hides
+				fuli.LevelGiftButtonBG.transform.parent = fuli.transform.Find("LevelGiftTab");
+				fuli.CDKEYButtonBG.transform.parent = fuli.transform.Find("CDKEYTab");
+				fuli.OnLineButtonBG.transform.parent = fuli.transform.Find("OnLineTab");
+			}
 			ActivityController activity = c as ActivityController;
 			if (activity != null)
 				ActivityButtons(activity);
+		}
+
+		// before the rule's links: the prefabs the panels make copies of (the welfare's rows, level gift and online
+		// gift, each with its item prefab)
+		static void ActivitiesPrefabsOf(Component c)
+		{
+			Fuli fuli = c as Fuli;
+			if (fuli == null)
+				return;
+			fuli.FuLiPrefab = WelfareRow("Scene/FuLiPrefab");
+			fuli.OnLinePrefab = WelfareRow("Scene/OnLinePrefab");
+		}
+
+		static GameObject WelfareRow(string name)
+		{
+			GameObject row = (GameObject)Resources.Load(name);
+			Fuliobj obj = row.GetComponent<Fuliobj>();
+			if (obj.ItemPrefab == null)
+			{
+				obj.ItemPrefab = (GameObject)Resources.Load("Scene/FuliItem");
+				FillLinks(obj, true);
+				FillLinks(obj.ItemPrefab.GetComponent<SevenDayItem>(), true);
+			}
+			return row;
 		}
 
 		// the buttons sit in the panel's grid (Items), hidden until Init shows the open ones; those without an

@@ -312,6 +312,7 @@ namespace Player
 		static void PrefabLinks(Component c)
 		{
 			BagPrefabsOf(c);
+			ActivitiesPrefabsOf(c);
 			SocialPrefabsOf(c);
 			FillLinks(c, true);
 			HudPrefabLinks(c);
