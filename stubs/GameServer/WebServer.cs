@@ -2,7 +2,8 @@
 // authentication key), check.html, the address list, the server list and notice board (server/getjson.php),
 // update.php, role.php/player.php, newgetgift.php, and the files under the www folder; art it does not
 // have is answered with a blank picture, a panel bundle with a placeholder bundle named after it, a map's
-// data file (.vdm) with an open map of the world's size (blocked where the world's map says).
+// data file (.vdm) with an open map of the world's size (blocked where the world's map says), an actor's
+// animation (data.inf: blank frames for each direction; its _data.af: a placeholder bundle named after it).
 // HttpListener on 127.0.0.1 only.
 using System;
 using System.Collections.Generic;
@@ -24,6 +25,8 @@ namespace GameServer
 		private static readonly byte[] sBlankPng = Convert.FromBase64String(
 			"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 		private static readonly string[] sArt = { ".png", ".jpg", ".jpeg", ".tga", ".bmp", ".gif", ".unity3d", ".assetbundle", ".mp3", ".ogg", ".wav" };
+		// an actor's animation (VDD.TheInitAF): 5 directions of 10 frames (the code mirrors the other 3), each a blank 1x1 picture
+		private static readonly byte[] sAnimInfo = AnimInfo(5 * 10, 1, 1);
 		private static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		private readonly GameServerHost mHost;
@@ -178,6 +181,24 @@ namespace GameServer
 			return all.ToArray();
 		}
 
+		// the frame count, max width, max height, then per frame x, y (shorts), width, height (ints); the code
+		// asks ByteArray for big-endian, which reads natively
+		// (ByteArray.ReadData), so the numbers go as BitConverter writes them
+		private static byte[] AnimInfo(int count, int width, int height)
+		{
+			MemoryStream m = new MemoryStream();
+			BinaryWriter w = new BinaryWriter(m);
+			foreach (int v in new[] { count, width, height })
+				w.Write(v);
+			for (int i = 0; i < count; i++)
+			{
+				w.Write((int)0);		// x, y: 0
+				w.Write(width);
+				w.Write(height);
+			}
+			return m.ToArray();
+		}
+
 		// the authentication key for a known user whose sign checks, a short error otherwise
 		// (LoginController.GET: sign = md5(username + unionid + servernum + serverkey))
 		private string Login(Dictionary<string, string> form)
@@ -262,6 +283,10 @@ namespace GameServer
 				return null;
 			if (System.IO.File.Exists(full))
 				return System.IO.File.ReadAllBytes(full);
+			if (Path.GetFileName(full) == "data.inf")
+				return sAnimInfo;
+			if (full.EndsWith("_data.af", StringComparison.Ordinal))     // the animation's sprites: a bundle named after it
+				return Bundle(Encoding.UTF8.GetBytes(Path.GetFileNameWithoutExtension(full)));
 			if (Path.GetExtension(full).ToLowerInvariant() == ".assetbundle")
 				return Bundle(Encoding.UTF8.GetBytes(Path.GetFileNameWithoutExtension(full)));
 			if (Path.GetExtension(full).ToLowerInvariant() == ".af")

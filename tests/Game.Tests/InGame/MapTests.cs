@@ -36,6 +36,16 @@ namespace Game.Tests.InGame
 			Assert.Same(chicken, GameObject.Find("Game/50001").GetComponent<DisplayObjectPlayer>());
 		}
 
+		// the web stand-in's data.inf (5 directions of 10 blank frames) reaches the actor's animation through VDD.TheInitAF
+		[Fact]
+		public void Actors_animation_loads_its_frames()
+		{
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null, "the chicken");
+			Until(() => Array.Exists(Actor(CHICKEN).mPlayer.mDressCache[DisplayGameObject.PART_CLOTH],
+				a => a != null && a.isLoaded() && a.mVDD.getDirCount() == 5 && a.mVDD.getWidth(49) == 1), "the chicken's frames");
+		}
+
 		[Fact]
 		public void Attack_button_hits_the_monster_until_it_dies_then_it_comes_back()
 		{
