@@ -1,6 +1,7 @@
 // Stand-in for the game server, lets the project's code run here: the team requests (create, invite, ask to
 // join, agree, set the leader, kick, leave). Each change sends the team (SM_GROUP_INFO, SM_GROUP_STATE) to its
-// members in the game; one who leaves it gets an empty team.
+// members in the game; one who leaves it gets an empty team; one who leaves the game is off line in the
+// others' states.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -103,6 +104,23 @@ namespace GameServer
 			World.LeaveTeam(t, mChar);
 			SendTeam(t);
 			SendNoTeam(this);
+		}
+
+		// gone from the game (the session ended): the members still in it get the states, his off line
+		private void LeftTheGame()
+		{
+			lock (World)
+			{
+				WorldTeam t = World.TeamOf(mChar);
+				if (t == null)
+					return;
+				foreach (WorldCharacter m in t.members)
+				{
+					GameSession s = SessionOf(m.name);
+					if (s != null)
+						s.Send(TeamStates(t.members));
+				}
+			}
 		}
 
 		// the session of the character of this name in the game, or null

@@ -105,6 +105,8 @@ namespace GameServer
 					mChar.logout = DateTime.UtcNow.Ticks;
 				}
 			mHost.Remove(this);
+			if (mChar != null)
+				LeftTheGame();
 		}
 
 		private byte[] Read(int count)

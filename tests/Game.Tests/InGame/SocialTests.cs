@@ -225,7 +225,8 @@ namespace Game.Tests.InGame
 
 		// a player in a team, chosen as the target (the attack button's player tab): his status's menu asks to
 		// join his team (JoinGroup); he, the leader, sees the request (TEAMREQ: teamreqpanel) and takes me in;
-		// the menu inspects him
+		// the menu inspects him, adds him as a friend and whispers to him; when he leaves the game the team
+		// panel shows him off line (TEAMSTA)
 		[Fact]
 		public void AskingToJoinAnotherPlayersTeamFromHisStatusBringsTheLeadersAnswer()
 		{
@@ -237,6 +238,8 @@ namespace Game.Tests.InGame
 				other.Shows(TEAM, "(?m)^teampanel");
 				other.Type("send " + TEAM + " Creat_Team");
 				other.Shows(TEAM + "/TeamItem", "(?m)^ +逍遥子");
+				lock (mHost.mWorld)
+					Character("战神无双").friends.RemoveAll(f => f.name == "逍遥子");
 				EnterGame();
 				Until(() => System.Linq.Enumerable.Any(Global.mInterClient.mMap.mGhosts.Values, g => g.mName == "逍遥子" && g.mGroupID != 0), "him and his team on the map");
 				Type("send " + GAME_CON + "MainPanel/AttackButton TabClickPlayer");
@@ -256,6 +259,21 @@ namespace Game.Tests.InGame
 				// the status's menu inspects him too
 				Type("send " + STATUS + " OtherButton", "send " + STATUS + " CheckEquip");
 				Until(() => Text(PROPERTY + "/Label_Name") == "逍遥子" && Text(PROPERTY + "/Label_Level") == "40", "his equipment");
+
+				// and adds him as a friend (FriendChange on the server), and whispers: the chat on his name
+				Type("send " + STATUS + " OtherButton", "send " + STATUS + " InFriend");
+				Until(() => { lock (mHost.mWorld) return Character("战神无双").friends.Exists(f => f.name == "逍遥子" && f.title == World.FRIEND); }, "my new friend");
+				Type("send " + STATUS + " OtherButton", "send " + STATUS + " PrivateTask");
+				Until(() => Shown(CHAT_PANEL), "the chat");
+				mConsole.Frames(2);
+				Assert.Equal("/逍遥子 ", GameObject.Find(CHAT_PANEL + "/input").GetComponent<UIInput>().value);
+
+				// my team panel lists him on line with his level; gone from the game, his state is off line
+				Type("click " + BAR + "Team");
+				Until(() => Text(TEAM + "/TeamItem/逍遥子/STATE") == "在线", "the team panel");
+				other.Type("quit");
+				Until(() => Text(TEAM + "/TeamItem/逍遥子/STATE") == "离线", "his state off line");
+				Assert.Equal("40", Text(TEAM + "/TeamItem/逍遥子/LEVEL"));
 			}
 		}
 
