@@ -72,6 +72,41 @@ public class ShortcutBarController : MonoBehaviour
 	}
 	
 	public static bool ShowNewFunctionEffect = false;
+	//新功能开启特效: 图标在屏幕中央, 点击背景后飞向它的按钮 (VIP 飞向左上的 VIP 按钮)
+	public void ShowNewFunction(string Icon)
+	{
+		Init();
+		switch(Icon)
+		{
+		case "技能系统": Item_Hander = Item_SkillButton; break;
+		case "翅膀系统": Item_Hander = Item_WingButton; break;
+		case "装备强化": Item_Hander = Item_FurnaceButton; break;
+		case "元神系统": Item_Hander = Item_SpiritButton; break;
+		case "坐骑系统": Item_Hander = Item_MountButton; break;
+		case "勋章系统": Item_Hander = Item_MedalButton; break;
+		case "公会系统": Item_Hander = Item_GuildButton; break;
+		case "排行系统": Item_Hander = Item_RankingButton; break;
+		default: Item_Hander = null; break;
+		}
+		if(null != Item_Hander) Item_Hander.ReadyStat = true;
+		
+		NewFunctionBg.SetActive(true);
+		NewFunctionBg.GetComponent<Collider>().enabled = true;
+		NewFunctionEffectPanel.gameObject.SetActive(true);
+		NewFunctionEffectPanel.PanelStat = NewFunctionEffect.NewFunctionEffectEnum.In;
+		
+		GameObject Icon_Obj = null != Item_Hander ? Item_Hander.ItemIcon.gameObject : _UiMsgReceive._DisplayGround._LeftTopController.VipButtonBg.gameObject;
+		NewFunctionEffectIcon = Instantiate(Icon_Obj) as GameObject;
+		NewFunctionEffectIcon.transform.parent = CenterAnchor;
+		NewFunctionEffectIcon.transform.localPosition = Vector3.zero;
+		NewFunctionEffectIcon.transform.localScale = Vector3.one;
+		NewFunctionEffectIcon.SetActive(true);
+		
+		mNewFunctionClick = false;
+		ShowNewFunctionEffect = true;
+		mIsOpenSmelter = Icon == "装备强化";
+	}
+	
 	public void Click_NewFunctionEffect()
 	{
 		if(mNewFunctionClick) return;

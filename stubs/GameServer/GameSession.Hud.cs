@@ -2,7 +2,7 @@
 // the client's first request once in the game, is answered with the character's money (the left top's
 // labels), for an account under the anti-addiction limit the tip of its time played today, and the
 // functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
-// sends those it opens and the next; the left top's offline tip while the offline exp ("lxgj") waits.
+// sends those it opens (flag 1: the unlock animation) and the next; the left top's offline tip while the offline exp ("lxgj") waits.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -64,7 +64,7 @@ namespace GameServer
 				if (f.level > from && f.level <= mChar.level)
 				{
 					GameServerHost.Log("level " + mChar.level + ": " + f.icon + " opens");
-					msgs.Add(FunctionInfo(2, f.icon, f.icon + "已开启", f.detail));
+					msgs.Add(FunctionInfo(1, f.icon, f.icon + "已开启", f.detail));	// its unlock animation unlocks it
 				}
 				else if (f.level > mChar.level && (next == null || f.level < next.level))
 					next = f;

@@ -75,6 +75,10 @@ namespace Player
 			ShortcutBarController bar = uimr.mShortcutBar;
 			uimr.Rotary.mHookButton = bar.mHookButton.transform;
 			Message(bar.mHookButton, uimr.gameObject, "HookButton_Click");
+			// the unlock animation's background (ShowNewFunction shows it): its tap lets the icon fly
+			Message(bar.NewFunctionBg, bar.gameObject, "Click_NewFunctionEffect");
+			bar.NewFunctionBg.SetActive(false);
+			bar.NewFunctionEffectPanel.gameObject.SetActive(false);
 			// the next function's preview, shown when the server names it
 			uimr.rightAnchor.transform.Find("FunPreNotice").GetComponent<FunPreNotice>().whole.SetActive(false);
 

@@ -9,7 +9,8 @@ namespace Game.Tests.InGame
 	[Collection("InterClientEvent")]
 	public class HudTests : InGameTest
 	{
-		const string BAR = GAME_CON + "ShortcutBar/Items/";
+		const string BAR_CON = GAME_CON + "ShortcutBar/";
+		const string BAR = BAR_CON + "Items/";
 		const string SETTINGS = "UI/Camera/Center/BGController/settingpanel(Clone)";
 
 		[Fact]
@@ -104,29 +105,33 @@ namespace Game.Tests.InGame
 			}
 		}
 
-		// a level up opens the functions of its level: 逍遥子 (49) taking his offline exp reaches 50, where
-		// 翅膀系统 opens (its button unlocked) and the preview turns to the next function
+		// a level up opens the functions of its level: 逍遥子 (14) taking his offline exp reaches 15, where
+		// 装备强化 opens with its unlock animation; a tap on it unlocks the forge's button, whose guide
+		// (GuildTips QiangHua) opens the forge and goes when the forge is closed
 		[Fact]
-		public void ALevelUpOpensTheFunctionsOfItsLevel()
+		public void ALevelUpOpensTheFunctionsOfItsLevelWithTheUnlockAnimation()
 		{
 			const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
-			const string NEXT = "UI/Camera/Right/FunPreNotice/tipTop";
+			const string GUIDE = "UI/Camera/Center/Windows/QiangHuaTips";
 			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
 			lock (mHost.mWorld)
 			{
-				mHost.mWorld.FindCharacter("逍遥子").level = 49;
+				mHost.mWorld.FindCharacter("逍遥子").level = 14;
 				mHost.mWorld.FindCharacter("逍遥子").exp = 40000;	// of 52000: the 14400 taken fill it
 			}
 			EnterGame("test2");
-			Until(() => Shown(OFFLINE) && Text(NEXT) == "50级开启翅膀系统", "the offline panel and the preview");
-			Assert.False(Shown(BAR + "Wing/ItemIcon"));
-
+			Until(() => Shown(OFFLINE), "the offline panel");
 			Type("send " + OFFLINE + " AddExp");
-			Until(() => Shown(BAR + "Wing/ItemIcon"), "the wings' button unlocked");
-			Assert.False(Shown(BAR + "Wing/ItemIconForeground"));
-			Assert.True(GameObject.Find(BAR + "Wing").GetComponent<Collider>().enabled);
-			Assert.False(Shown(BAR + "Medal/ItemIcon"));
-			Until(() => Text(NEXT) == "60级开启勋章系统", "the next function's preview");
+			Until(() => Shown(BAR_CON + "NewFunctionBg"), "the unlock animation");
+			Assert.False(Shown(BAR + "Furnace/ItemIcon"));
+			Type("click " + BAR_CON + "NewFunctionBg");
+			Until(() => Shown(BAR + "Furnace/ItemIcon"), "the forge's button unlocked");
+			Assert.False(Shown(BAR + "Furnace/ItemIconForeground"));
+			Assert.True(GameObject.Find(BAR + "Furnace").GetComponent<Collider>().enabled);
+
+			Until(() => Shown(GUIDE) && UI.smelterPanel != null, "the strengthen guide and the forge it opens");
+			Type("click " + GAME_CON + "GamePanelOut");
+			Until(() => GameObject.Find(GUIDE) == null, "the guide gone with the forge");
 		}
 
 		static string Sprite(string path)

@@ -338,6 +338,7 @@ public partial class UIMsgReceive : MonoBehaviour {
 			case "勋章系统":
 			case "公会系统":
 			case "排行系统":
+				mShortcutBar.ShowNewFunction(_Icon);
 				break;
 			default:
 				break;
