@@ -12,11 +12,15 @@ namespace Player
 			AssetBundle.PrefabScripts["mallpanel"] = new[] { typeof(Mall) };
 			AssetBundle.PrefabScripts["medalpanel"] = new[] { typeof(Medal) };
 			AssetBundle.PrefabScripts["mountpanel"] = new[] { typeof(Mount) };
+			AssetBundle.PrefabScripts["wingpanel"] = new[] { typeof(Wing) };
 			AssetBundle.PrefabScripts["bmppanel"] = new[] { typeof(ChongZhi) };
 		}
 
 		static void ShopsLinks(Component c)
 		{
+			Wing wing = c as Wing;
+			if (wing != null)
+				wing.FastLevel.SetActive(false);		// the one-key upgrade's window, shown when asked
 			ChongZhi recharge = c as ChongZhi;
 			if (recharge != null && recharge.BOX.Count == 0)
 			{

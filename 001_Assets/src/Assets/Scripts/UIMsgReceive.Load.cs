@@ -897,6 +897,12 @@ public partial class UIMsgReceive : MonoBehaviour
                     BMPPanel.GetComponent<ChongZhi>().Init(text);
                 }
                 break;
+            case "chibang":         //翅膀
+                if (wingPanel != null)
+                {
+                    WingPanelObj.RefreshData(talkid, text);
+                }
+                break;
             case "czhd":            //充值活动
                 if (rechargeActivityPanel == null)
                 {

@@ -1,0 +1,40 @@
+using GameServer;
+using Xunit;
+
+namespace Game.Tests.InGame
+{
+	// The wing panel's job as the Player runs it (stubs/Player/runs/wing.txt): HUD "Wing" opens the panel (script
+	// "chibang" 100: what each level takes) on the level above the worn wing with its materials and gold; LevelUp
+	// takes them on the server and the worn wing rises, the panel turns to the next level; lacking its feather
+	// the next is refused with the tip.
+	[Collection("InterClientEvent")]
+	public class WingTests : InGameTest
+	{
+		const string WING = "UI/Camera/Center/BGController/wingpanel(Clone)";
+
+		[Fact]
+		public void AWingLevelUpSpendsItsMaterialsAndALackingOneIsRefused()
+		{
+			EnterGame();
+			Type("click " + GAME_CON + "ShortcutBar/Items/Wing");
+			Until(() => Text(WING + "/WingMaterialNumlabel2") == "1/1", "the second level's needs");
+			Assert.Equal("一级翅膀", Text(WING + "/WingMateriallabel1"));
+			Assert.Equal("3/2", Text(WING + "/WingMaterialNumlabel3"));
+			Assert.Equal("5w/10000", Text(WING + "/WingMaterialNumlabel4"));
+
+			Type("send " + WING + " LevelUp");
+			Until(() => Me.ItemAt(World.POS_WING).type == 310002, "the second level worn");
+			Assert.Equal(52300 - 10000, Me.gold);
+			Assert.Equal(1, mHost.mWorld.BagCount(Me, World.FEATHER_SPIRIT));
+			Assert.Equal(0, mHost.mWorld.BagCount(Me, 10847));
+			Until(() => Text(WING + "/WingMateriallabel1") == "二级翅膀" && Text(WING + "/WingMaterialNumlabel2") == "0/1", "the third level's needs");
+
+			// no 三级羽毛: refused (the tip shows once the map is loaded)
+			Until(() => DisplayMap.mGround != null && DisplayMap.mGround.initflag == 2, "the map");
+			Type("send " + WING + " LevelUp");
+			Until(() => Tip("翅膀材料不足"), "the refusal");
+			Assert.Equal(310002, Me.ItemAt(World.POS_WING).type);
+			Assert.Equal(52300 - 10000, Me.gold);
+		}
+	}
+}
