@@ -19,6 +19,9 @@ namespace GameServer
 			int due = OnlineGiftDue();
 			if (due > 0)
 				msgs.Add(CountDown(ONLINE_GIFT, due));
+			int sale = GameScripts.BlackMarketLeft(w);	// the black market's sale (私货)
+			if (sale > 0)
+				msgs.Add(CountDown(GameScripts.BLACK_MARKET, sale));
 			msgs.Add(Liveness(0, string.Empty));
 			msgs.Add(ActivityWindows(w));
 			foreach (WorldActivity a in w.activities)
