@@ -12,6 +12,7 @@ namespace Player
 			AssetBundle.PrefabScripts["gameinstructionpanel"] = new[] { typeof(GameInstruction) };	// the first entry's splash
 			AssetBundle.PrefabScripts["NewPlayerTips"] = new[] { typeof(NewPlayerTips) };	// Resources: the first entry's tips
 			AssetBundle.PrefabScripts["fbcounttime"] = new[] { typeof(FBCOUNTTIME) };		// a dungeon's count down
+			AssetBundle.PrefabScripts["kaifuactivitypanel"] = new[] { typeof(KaifuActivityPanel) };	// the server-opening event
 			AssetBundle.PrefabScripts["eightdiagramspanel"] = new[] { typeof(EightDiagrams), typeof(EightDiagramsMsg) };
 		}
 
@@ -23,6 +24,16 @@ namespace Player
 				foreach (GameObject cell in new[] { diagrams.upDiagram, diagrams.downDiagram, diagrams.leftDiagram, diagrams.rightDiagram,
 					diagrams.upleftDiagram, diagrams.uprightDiagram, diagrams.downleftDiagram, diagrams.downrightDiagram })
 					cell.GetComponent<EightDiagramsCell>().eightDiagrams = diagrams.gameObject;
+			// the server-opening event's tabs (KaifuActivityPanel.mState 0 .. 10) each with its red dot and count
+			KaifuActivityPanel kaifu = c as KaifuActivityPanel;
+			if (kaifu != null)
+				for (int i = kaifu.redList.Count; i <= 10; i++)
+				{
+					GameObject red = new GameObject("red" + i);
+					red.transform.parent = kaifu.transform;
+					kaifu.redList.Add(red);
+					kaifu.redLabelList.Add(red.AddComponent<UILabel>());
+				}
 		}
 	}
 }

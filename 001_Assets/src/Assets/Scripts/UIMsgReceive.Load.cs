@@ -956,6 +956,15 @@ public partial class UIMsgReceive : MonoBehaviour
                     EightDiagramsNotification.ParseMsg(text);
                 }
                 break;
+            case "levelgift":       //开服活动: 升级力 (0 数据, 1 时间, 2 领取成功, 100 红点)
+                if (kaifuController != null)
+                {
+                    if (talkid == 100) kaifuController.SetRedParam(text);
+                    else if (talkid == 2) kaifuController.GuildLingqu(text);
+                    else if (talkid == 1) kaifuController.SetUpLevelTime(text);
+                    else kaifuController.SetUpLevelData(text, 1);
+                }
+                break;
             case "marketer":        //私货
                 if (SIHUOPanel != null)
                 {

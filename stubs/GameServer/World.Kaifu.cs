@@ -1,0 +1,19 @@
+// Stand-in for the game server's world, lets the project's code run here: the server-opening event (开服活动):
+// its length from the server's opening, the level race's rows (a level and its gift) and the rows each
+// character took.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public partial class World
+	{
+		public int kaifuSeconds;		// the event's length
+		public long kaifuEnds;		// when it ends (unix seconds; 0: not yet counted)
+		public List<WorldLevelGift> kaifuLevels = new List<WorldLevelGift>();	// the level race's gifts, by level
+	}
+
+	public partial class WorldCharacter
+	{
+		public List<int> kaifuTaken = new List<int>();	// the level race's rows taken (1 the first)
+	}
+}
