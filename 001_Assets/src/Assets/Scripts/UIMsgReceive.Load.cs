@@ -590,6 +590,7 @@ public partial class UIMsgReceive : MonoBehaviour
             SevenDay component = this.sevendayPanel.GetComponent<SevenDay>();
             component._UIMsgReceive = this;
             component.mFromID = (int)param;
+            Global.mInterClient.IconTalk("qrhl", string.Empty, "100");
         }
     }
 
@@ -909,6 +910,12 @@ public partial class UIMsgReceive : MonoBehaviour
                     BMPPanel.GetComponent<ChongZhi>().Init(text);
                 }
                 break;
+            case "chibang":         //翅膀
+                if (wingPanel != null)
+                {
+                    WingPanelObj.RefreshData(talkid, text);
+                }
+                break;
             case "czhd":            //充值活动
                 if (rechargeActivityPanel == null)
                 {
@@ -1010,6 +1017,21 @@ public partial class UIMsgReceive : MonoBehaviour
                     else
                     {
                         mSignIn.SetData(text);
+                    }
+                }
+                break;
+            case "qrhl":            //七天登录礼
+                if (sevendayPanel != null)
+                {
+                    SevenDay sevenDay = sevendayPanel.GetComponent<SevenDay>();
+                    if (talkid == 1)
+                    {
+                        sevenDay.ButtonSet(text);
+                    }
+                    else
+                    {
+                        sevenDay.mmsg = text;
+                        sevenDay.SetData();
                     }
                 }
                 break;
