@@ -2,7 +2,8 @@
 // race (KaifuActivityPanel, "levelgift"): "Open" its time left (talk 1: "seconds?") and its rows (talk 0:
 // "myLevel:level_n_state_[name_type_count]...:...:?", state E to take, D not reached, O taken); "100" the red
 // dots (talk 100: "0:rows to take#?"); n taking row n once its level is reached (talk 2: "n?", then the dots).
-// The rows' items go to the bag; a refusal is the float of its reason.
+// The rows' items go to the bag; a refusal is the float of its reason. "BossReliveTime" (TesewanfaPanel, any
+// param): the bosses of the list alive (0_0) or the seconds to their coming back (1_seconds), "state_time:...".
 using System;
 using System.Collections.Generic;
 using InterMsg;
@@ -71,6 +72,19 @@ namespace GameServer
 			if (w.kaifuEnds == 0)
 				w.kaifuEnds = now + w.kaifuSeconds;
 			return Math.Max(0, w.kaifuEnds - now);
+		}
+
+		[Script("BossReliveTime")]
+		static void BossReliveTime(ScriptCall call)
+		{
+			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			List<string> rows = new List<string>();
+			foreach (WorldBoss b in call.World.bosses)
+			{
+				WorldMonster m = call.World.FindMap(b.map).monsters.Find(x => x.id == b.monster);
+				rows.Add(m.dead ? "1_" + Math.Max(0, m.comesBack - now) : "0_0");
+			}
+			call.Icon(0, string.Join(":", rows) + ":");
 		}
 
 		static string KaifuState(WorldCharacter c, WorldLevelGift g, int n)

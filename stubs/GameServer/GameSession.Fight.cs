@@ -275,6 +275,7 @@ namespace GameServer
 				ToMap(map.id, SystemMsgBuffer("[name]" + mChar.name + "[/name]击杀了" + m.name + "，掉落了##" + d.mName + ":" + d.mQuality + "##", 10, 0));
 			}
 			Later(BODY_TIME, () => ToMap(map.id, Bye(m.id)));
+			m.comesBack = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + m.respawn;
 			Later(m.respawn * 1000, () =>
 			{
 				m.dead = false;

@@ -123,6 +123,7 @@ namespace GameServer
 		public int drop;				// the item type it leaves when it dies (0 none)
 		public int damage;
 		public bool dead;
+		public long comesBack;			// when a dead one comes back (unix seconds)
 
 		public int Hp
 		{

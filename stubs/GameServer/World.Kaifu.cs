@@ -1,6 +1,6 @@
 // Stand-in for the game server's world, lets the project's code run here: the server-opening event (开服活动):
 // its length from the server's opening, the level race's rows (a level and its gift) and the rows each
-// character took.
+// character took; the bosses of the boss list.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -9,7 +9,14 @@ namespace GameServer
 	{
 		public int kaifuSeconds;		// the event's length
 		public long kaifuEnds;		// when it ends (unix seconds; 0: not yet counted)
+		public List<WorldBoss> bosses = new List<WorldBoss>();	// the boss list's rows (jyboss.xml's order): the map and the monster
 		public List<WorldLevelGift> kaifuLevels = new List<WorldLevelGift>();	// the level race's gifts, by level
+	}
+
+	public class WorldBoss
+	{
+		public string map = "";
+		public uint monster;
 	}
 
 	public partial class WorldCharacter

@@ -12,6 +12,7 @@ namespace Player
 			AssetBundle.PrefabScripts["gameinstructionpanel"] = new[] { typeof(GameInstruction) };	// the first entry's splash
 			AssetBundle.PrefabScripts["NewPlayerTips"] = new[] { typeof(NewPlayerTips) };	// Resources: the first entry's tips
 			AssetBundle.PrefabScripts["fbcounttime"] = new[] { typeof(FBCOUNTTIME) };		// a dungeon's count down
+			AssetBundle.PrefabScripts["tesewanfapanel"] = new[] { typeof(TesewanfaPanel) };	// the feature plays, the bosses
 			AssetBundle.PrefabScripts["kaifuactivitypanel"] = new[] { typeof(KaifuActivityPanel) };	// the server-opening event
 			AssetBundle.PrefabScripts["eightdiagramspanel"] = new[] { typeof(EightDiagrams), typeof(EightDiagramsMsg) };
 		}
@@ -24,6 +25,15 @@ namespace Player
 				foreach (GameObject cell in new[] { diagrams.upDiagram, diagrams.downDiagram, diagrams.leftDiagram, diagrams.rightDiagram,
 					diagrams.upleftDiagram, diagrams.uprightDiagram, diagrams.downleftDiagram, diagrams.downrightDiagram })
 					cell.GetComponent<EightDiagramsCell>().eightDiagrams = diagrams.gameObject;
+			// the feature-play / boss panel's tab backgrounds, each in its tab (OpenPanel shows or hides the tab)
+			TesewanfaPanel tese = c as TesewanfaPanel;
+			if (tese != null)
+				foreach (UISprite bg in tese.mBgList)
+				{
+					GameObject tab = new GameObject(bg.name + "Tab");
+					tab.transform.parent = tese.transform;
+					bg.transform.parent = tab.transform;
+				}
 			// the server-opening event's tabs (KaifuActivityPanel.mState 0 .. 10) each with its red dot and count
 			KaifuActivityPanel kaifu = c as KaifuActivityPanel;
 			if (kaifu != null)
