@@ -91,6 +91,7 @@ namespace GameServer
 				return;
 			}
 			it.pos = to;
+			GameServerHost.Log("UndressItem " + pos + " -> " + to);
 			Send(ItemMsg(pos, 0), ItemMsg(to, 0));
 		}
 

@@ -27,7 +27,7 @@ namespace Player
 			bag.objResource = Resources.Load<SelectNumberPanel>("Scene/SelectNumberPanel");
 		}
 
-		// the sell dialog's item sits in it; hidden until the code shows them: the item tip's mark, the dialogs.
+		// the sell dialog's item sits in it (with the scene's UIMsgReceive, as the slots get it); hidden until the code shows them: the item tip's mark, the dialogs.
 		// The character panel: a slot a worn place ("Equip4" for -4)
 		static void BagLinks(Component c)
 		{
@@ -43,6 +43,7 @@ namespace Player
 			if (bag == null)
 				return;
 			bag.SellTarget.transform.parent = bag.SellPanel.transform;
+			bag.SellTarget._UiMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
 			foreach (GameObject go in new[] { bag.mItemTip.gameObject, bag.DividePanel, bag.SellPanel, bag.UpLvDepotPanel, bag.DestroyPanel,
 				bag.DiscardPanel, bag.DepotTipPanel, bag.DepotBuyTip, bag.LockPanel, bag.mGrayBg })
 				go.SetActive(false);

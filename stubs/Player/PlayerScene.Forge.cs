@@ -16,6 +16,7 @@ namespace Player
 			AssetBundle.PrefabScripts["zbblpanel"] = new[] { typeof(BoLi) };
 			AssetBundle.PrefabScripts["bsxqpanel"] = new[] { typeof(XiangQian) };
 			AssetBundle.PrefabScripts["djhcpanel"] = new[] { typeof(HeCheng) };
+			AssetBundle.PrefabScripts["smeltertips"] = new[] { typeof(SmelterTips) };
 		}
 
 		static void ForgeLinks(Component c)

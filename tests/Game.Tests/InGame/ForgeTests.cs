@@ -21,6 +21,7 @@ namespace Game.Tests.InGame
 
 		void OpenForge()
 		{
+			PlayerPrefs.SetString("QiangHua", "战神无双");	// the tutorial done (TheFirstOpeningRunsTheTutorialOnce)
 			Type("click " + FURNACE);
 			Until(() => Shown(QIANGHUA + "/ZhuangBei/0_武器"), "the strengthening tab");
 		}
@@ -81,8 +82,7 @@ namespace Game.Tests.InGame
 			OpenForge();
 			ChooseWeapon();
 			Type("send " + QIANGHUA + " QiangHuaClick");
-			Until(() => PlayerPrefs.GetString("QiangHua") == "战神无双", "the result");		// QHResult keeps who strengthened
-			Assert.Equal(4, Item(10).mZipNum);
+			Until(() => Item(10) != null && Item(10).mZipNum == 4 && Worn(World.POS_WEAPON).level == 3, "the result");
 			Assert.Equal(3, Worn(World.POS_WEAPON).level);
 			Assert.Equal(3, Item(World.POS_WEAPON).mUpgradeCount);
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
@@ -209,6 +209,36 @@ namespace Game.Tests.InGame
 			Assert.Equal(2, Me.items.Find(i => i.type == 12004).count);
 			Assert.Contains(Me.items, i => i.type == 12005 && i.count == 1);
 			Until(() => !Shown(HECHENG + "/Items/0_12005"), "no more to fuse");
+		}
+
+		// the first opening runs the strengthening tutorial (SmelterTips: its voice, the music lowered); its steps open
+		// the shortcut bar and the forge, point at the weapon and the stones and strengthen it; from then on
+		// (QiangHua.QHResult keeps the name in PlayerPrefs) the forge opens without it
+		[Fact]
+		public void TheFirstOpeningRunsTheTutorialOnce()
+		{
+			const string TIPS = "UI/Camera/Center/Windows/smeltertips(Clone)";
+			mHost.mWorld.forge.strengthen[3].rate = 100;
+			EnterGame();
+			Type("click " + FURNACE);
+			Until(() => Shown(TIPS), "the tutorial");
+			mConsole.Frames(2);
+			Assert.Equal(0.75f, UI.GameMusic[1].volume);
+			Assert.NotNull(GameObject.Find("SmelterTipsSound").GetComponent<AudioSource>().clip);
+			Assert.Null(GameObject.Find(SMELTER));
+			for (int step = 0; step < 8; step++)
+			{
+				Type("send " + TIPS + " Guide_Click", "frames 40");
+				if (step == 1)
+					ChooseWeapon();
+			}
+			Until(() => GameObject.Find(TIPS) == null, "the tutorial's end");
+			Assert.Equal(4, Worn(-4).level);
+			Assert.Equal(1f, UI.GameMusic[1].volume);
+
+			Type("click " + GAME_CON + "GamePanelOut", "frames 2", "click " + FURNACE);
+			Until(() => Shown(QIANGHUA + "/ZhuangBei/0_武器"), "the forge");
+			Assert.Null(GameObject.Find(TIPS));
 		}
 	}
 }

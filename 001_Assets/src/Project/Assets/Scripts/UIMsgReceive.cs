@@ -127,6 +127,16 @@ public partial class UIMsgReceive : MonoBehaviour
                 }
                 break;
             case (int)UIMessage.SMELTERBAR:
+                // 第一次打开 (还没强化过: QiangHua.QHResult 记下的名字不是自己): 先走强化引导, 引导自己再打开神农坊
+                if (smelterTipsPanel == null && PlayerPrefs.GetString("QiangHua") != Global.mInterClient.mMainCharacter.mName)
+                {
+                    uiToui(new Msgparam((int)UIMessage.SMELTER_TIPS));
+                    break;
+                }
+                if (smelterTipsPanel != null)
+                {
+                    UIPanelState = INTENSIFY;   // 引导打开神农坊: 引导留在上面, 不随 PanelOut 关掉
+                }
                 if (smelterPanel == null)
                 {
                     PanelOut(true);
