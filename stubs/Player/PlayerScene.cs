@@ -56,6 +56,7 @@ namespace Player
 			ForgePrefabs();
 			ActivitiesPrefabs();
 			EventsPrefabs();
+			MapPrefabs();
 			AssetBundle.PrefabLinks = PrefabLinks;
 
 			// AF_Recieve: the SDK's receiver (UnitySendMessage target) and the asset loader
@@ -236,6 +237,7 @@ namespace Player
 
 			AndroidStandIns.Register();
 			AFSDK.UserId = s.UserId;
+			AFSDK.Values["Client_Url"] = s.WebUrl + "pay.php";	// the SDK's configured pay address (Recieve.DoGetCpidAndPay)
 		}
 
 		// what Unity tells every script when the app gains or loses the focus (once after the start)
@@ -318,6 +320,7 @@ namespace Player
 			ActivitiesLinks(c);
 			EventsLinks(c);
 			BagLinks(c);
+			MapLinks(c);
 			SocialLinks(c);
 			RevivalController revival = c as RevivalController;
 			if (revival != null)

@@ -109,8 +109,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_BLACKBOARD += OnBlackBoard;
         InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
+        InterClientEvent.OFFLINE_TIPS += OnOfflineTips;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE += OnSkillActive;
+        InterClientEvent.EXP_UPDATE += OnExpUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
         InterClientEvent.VIP_ONLINE += OnVipOnline;
@@ -130,7 +132,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK += OnTask;
         InterClientEvent.PLAYER_GOTO_END += OnGotoEnd;
         InterClientEvent.ICON_SLOTADD += OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT += OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER += OnMainPower;
+        InterClientEvent.SKILL_CD += OnSkillCD;
     }
 
     void OnDestroy()
@@ -177,8 +181,10 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_BLACKBOARD -= OnBlackBoard;
         InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
+        InterClientEvent.OFFLINE_TIPS -= OnOfflineTips;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
+        InterClientEvent.EXP_UPDATE -= OnExpUpdate;
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
         InterClientEvent.VIP_ONLINE -= OnVipOnline;
@@ -198,7 +204,9 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.TASK -= OnTask;
         InterClientEvent.PLAYER_GOTO_END -= OnGotoEnd;
         InterClientEvent.ICON_SLOTADD -= OnSlotAdd;
+        InterClientEvent.UPDATE_MOUNT -= OnUpdateMount;
         InterClientEvent.RETURN_MAINPOWER -= OnMainPower;
+        InterClientEvent.SKILL_CD -= OnSkillCD;
         if (sInstance == this)
             sInstance = null;
     }
@@ -314,6 +322,7 @@ public class GameMsgReceive : MonoBehaviour
 
     // "msg", "lv", "flags": ChatMessage.ShowSystemMessage (or the <HDTS> tip)
     void OnSystemMsg(Dictionary<object, object> msg) { ToUI(StateCode.SYSTEM_MSG, msg); }
+    // exp gained: its float over the hero and the exp bar (ChatMessage.RecieveEXPMessage, ExpControl.ExpUpdate)
 
     // the mailbox: its list (the count on the left top, the mail panel's rows), a mail's title, content,
     // attachment taken, a new mail, a mail deleted
@@ -343,16 +352,26 @@ public class GameMsgReceive : MonoBehaviour
 
     // the depot's places bought: the depot panel grows
     void OnSlotAdd() { ToUI(StateCode.ICON_SLOTADD, null); }
+    void OnUpdateMount() { ToUI(StateCode.UPDATE_MOUNT, null); }
 
     // the combat power changed: the character panel and the left top follow
     void OnMainPower(Dictionary<object, object> power) { ToUI(StateCode.RETURN_MAINPOWER, power); }
     void OnChinaLimit(string tip) { ToUI(StateCode.CHINA_LIMIT, tip); }
+
+    // the exp gained (the number rises, the bar follows); a new level shows on the left top
+    void OnExpUpdate(Dictionary<object, object> exp)
+    {
+        ToUI(StateCode.EXP_UPDATE, exp);
+        if ((bool)exp["levelup"])
+            ToGame(InterRecEvent.UPDATE_ROLEDATE, null);
+    }
 
     // a dungeon's count down starts (its floor's banner in 神识之塔) or, at 0, closes
     void OnFBCountTime(Dictionary<object, object> time) { ToUI(StateCode.RETURN_FBCOUNT_TIME, time); }
     void OnBlackBoard() { ToUI(StateCode.RETURN_BLACKBOARD, null); }
     void OnSendNames(uint id) { ToUI(StateCode.RETURN_SENDNAMES, id); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
+    void OnOfflineTips(bool active) { ToUI(StateCode.OFFLINE_TIPS, active); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
@@ -410,6 +429,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnKilled(string killer) { mKiller = killer; }
 
     void OnGotoEnd(bool attack) { ToGame(InterRecEvent.PLAYER_GOTO_END, attack); }
+
+    // a skill used waits its seconds: its wheel button's cool-down (UIMessage.SKILLADD)
+    void OnSkillCD(int skill, int seconds) { ToGame(InterRecEvent.USESKILL_EX, new int[] { skill, seconds }); }
     #endregion
 
     #region uiTogame
@@ -488,6 +510,18 @@ public class GameMsgReceive : MonoBehaviour
                 TalkToFoundNpc();
                 AttackFoundTarget();
                 break;
+            case InterRecEvent.UPDATE_ROLEDATE: // the main character's level changed
+                mUIMsgRec._DisplayGround._LeftTopController.UpdateLevel();
+                break;
+            case InterRecEvent.USESKILL_EX:     // param: the skill and the seconds it waits
+                {
+                    int[] cd = (int[])param.param;
+                    Msgparam ui = new Msgparam((int)UIMessage.SKILLADD);
+                    ui.param = cd[0];
+                    ui.msgDirection = cd[1];
+                    mUIMsgRec.uiToui(ui);
+                    break;
+                }
         }
     }
 
