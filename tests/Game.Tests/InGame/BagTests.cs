@@ -276,5 +276,26 @@ namespace Game.Tests.InGame
 			Assert.Equal(30002, Me.ItemAt(3).type);
 			Until(() => GameObject.Find(ROLE + "/Equip6").GetComponent<AttributeButton>().BuiTexture.mainTexture == null, "the place's icon gone");
 		}
+
+		// an item used many at once (mDoAction 2) offers 一键使用: SelectNumberPanel picks the count, its confirm uses them
+		[Fact]
+		public void UsingManyAtOncePicksTheCountInTheNumberPanel()
+		{
+			const string NUMBER = BAG + "/otherPanelTran/SelectNumberPanel(Clone)";
+			mHost.mWorld.FindItemDef(10101, null).mDoAction = 2;
+			EnterGame();
+			Me.mp = 50;
+			OpenBag();
+			Use(1, "OneKeyUseButton");
+			Until(() => Shown(NUMBER), "the number panel");
+			mConsole.Frames(2);
+			Assert.Equal("魔法药(小)", Text(NUMBER + "/mName"));
+			Type("send " + NUMBER + " OnAdd", "send " + NUMBER + " OnAdd");
+			Assert.Equal("3", Text(NUMBER + "/number"));
+			Type("send " + NUMBER + " OnEnter");
+			Until(() => Text(Slot(1) + "/TheLabel") == "3", "the potions' count");
+			Assert.Equal(140, Me.mp);
+			Assert.False(Shown(NUMBER));
+		}
 	}
 }

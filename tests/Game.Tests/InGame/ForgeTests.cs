@@ -240,5 +240,33 @@ namespace Game.Tests.InGame
 			Until(() => Shown(QIANGHUA + "/ZhuangBei/0_武器"), "the forge");
 			Assert.Null(GameObject.Find(TIPS));
 		}
+
+		// stripping with a lucky item bought for 元宝: the auto-buy asks the confirm window first; confirmed, the
+		// strip buys the best lucky item (幸运符(大), 20 元宝) and its luck adds to the rate
+		[Fact]
+		public void TheAutoBuyOfALuckyItemIsConfirmedAndPaidWithTheStrip()
+		{
+			mHost.mWorld.forge.strip.rates[4] = 80;
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowZBBLPanel");
+			Until(() => Shown(BOLI + "/ZhuangBei/0_青铜剑"), "the stripping tab");
+			Type("send " + BOLI + "/ZhuangBei/0_青铜剑 EquipClick");
+			Until(() => (Text(BOLI + "/Lucks/18002/Num") ?? "").StartsWith("20%"), "the lucky items offered");
+			Type("send " + BOLI + " AutoBuyLuck");
+			Transform t = UI.confirmWindow.transform;
+			string confirm = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent)
+				confirm = p.name + "/" + confirm;
+			Until(() => Shown(confirm), "the confirm window");
+			Assert.Contains("自动花费元宝购买", Text(confirm + "/label"));
+			Type("send " + confirm + " PressOK");
+			Assert.True(Shown(BOLI + "/AutoBuyTip"));
+			Assert.Equal("20%幸运符", Text(BOLI + "/LuckItemName"));
+			// 80 % and the lucky item's 20: the strip cannot fail
+			Type("send " + BOLI + " BoLiClick");
+			Until(() => Item(13) != null && Item(13).mUpgradeCount == 0, "the stripped sword");
+			Assert.Equal(88 - 20, Me.vcoin);
+		}
 	}
 }
