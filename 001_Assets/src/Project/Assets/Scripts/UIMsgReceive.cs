@@ -128,7 +128,7 @@ public partial class UIMsgReceive : MonoBehaviour
                 break;
             case (int)UIMessage.SMELTERBAR:
                 // 第一次打开 (还没强化过: QiangHua.QHResult 记下的名字不是自己): 先走强化引导, 引导自己再打开神农坊
-                if (smelterTipsPanel == null && PlayerPrefs.GetString("QiangHua") != Global.mInterClient.mMainCharacter.mName)
+                if (smelterTipsPanel == null && guildTipsPanel == null && PlayerPrefs.GetString("QiangHua") != Global.mInterClient.mMainCharacter.mName)
                 {
                     uiToui(new Msgparam((int)UIMessage.SMELTER_TIPS));
                     break;
