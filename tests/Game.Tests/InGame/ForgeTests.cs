@@ -21,6 +21,7 @@ namespace Game.Tests.InGame
 
 		void OpenForge()
 		{
+			PlayerPrefs.SetString("QiangHua", "战神无双");	// the tutorial done (TheFirstOpeningRunsTheTutorialOnce)
 			Type("click " + FURNACE);
 			Until(() => Shown(QIANGHUA + "/ZhuangBei/0_武器"), "the strengthening tab");
 		}
@@ -81,8 +82,7 @@ namespace Game.Tests.InGame
 			OpenForge();
 			ChooseWeapon();
 			Type("send " + QIANGHUA + " QiangHuaClick");
-			Until(() => PlayerPrefs.GetString("QiangHua") == "战神无双", "the result");		// QHResult keeps who strengthened
-			Assert.Equal(4, Item(10).mZipNum);
+			Until(() => Item(10) != null && Item(10).mZipNum == 4 && Worn(World.POS_WEAPON).level == 3, "the result");
 			Assert.Equal(3, Worn(World.POS_WEAPON).level);
 			Assert.Equal(3, Item(World.POS_WEAPON).mUpgradeCount);
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
@@ -209,6 +209,64 @@ namespace Game.Tests.InGame
 			Assert.Equal(2, Me.items.Find(i => i.type == 12004).count);
 			Assert.Contains(Me.items, i => i.type == 12005 && i.count == 1);
 			Until(() => !Shown(HECHENG + "/Items/0_12005"), "no more to fuse");
+		}
+
+		// the first opening runs the strengthening tutorial (SmelterTips: its voice, the music lowered); its steps open
+		// the shortcut bar and the forge, point at the weapon and the stones and strengthen it; from then on
+		// (QiangHua.QHResult keeps the name in PlayerPrefs) the forge opens without it
+		[Fact]
+		public void TheFirstOpeningRunsTheTutorialOnce()
+		{
+			const string TIPS = "UI/Camera/Center/Windows/smeltertips(Clone)";
+			mHost.mWorld.forge.strengthen[3].rate = 100;
+			EnterGame();
+			Type("click " + FURNACE);
+			Until(() => Shown(TIPS), "the tutorial");
+			mConsole.Frames(2);
+			Assert.Equal(0.75f, UI.GameMusic[1].volume);
+			Assert.NotNull(GameObject.Find("SmelterTipsSound").GetComponent<AudioSource>().clip);
+			Assert.Null(GameObject.Find(SMELTER));
+			for (int step = 0; step < 8; step++)
+			{
+				Type("send " + TIPS + " Guide_Click", "frames 40");
+				if (step == 1)
+					ChooseWeapon();
+			}
+			Until(() => GameObject.Find(TIPS) == null, "the tutorial's end");
+			Assert.Equal(4, Worn(-4).level);
+			Assert.Equal(1f, UI.GameMusic[1].volume);
+
+			Type("click " + GAME_CON + "GamePanelOut", "frames 2", "click " + FURNACE);
+			Until(() => Shown(QIANGHUA + "/ZhuangBei/0_武器"), "the forge");
+			Assert.Null(GameObject.Find(TIPS));
+		}
+
+		// stripping with a lucky item bought for 元宝: the auto-buy asks the confirm window first; confirmed, the
+		// strip buys the best lucky item (幸运符(大), 20 元宝) and its luck adds to the rate
+		[Fact]
+		public void TheAutoBuyOfALuckyItemIsConfirmedAndPaidWithTheStrip()
+		{
+			mHost.mWorld.forge.strip.rates[4] = 80;
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowZBBLPanel");
+			Until(() => Shown(BOLI + "/ZhuangBei/0_青铜剑"), "the stripping tab");
+			Type("send " + BOLI + "/ZhuangBei/0_青铜剑 EquipClick");
+			Until(() => (Text(BOLI + "/Lucks/18002/Num") ?? "").StartsWith("20%"), "the lucky items offered");
+			Type("send " + BOLI + " AutoBuyLuck");
+			Transform t = UI.confirmWindow.transform;
+			string confirm = t.name;
+			for (Transform p = t.parent; p != null; p = p.parent)
+				confirm = p.name + "/" + confirm;
+			Until(() => Shown(confirm), "the confirm window");
+			Assert.Contains("自动花费元宝购买", Text(confirm + "/label"));
+			Type("send " + confirm + " PressOK");
+			Assert.True(Shown(BOLI + "/AutoBuyTip"));
+			Assert.Equal("20%幸运符", Text(BOLI + "/LuckItemName"));
+			// 80 % and the lucky item's 20: the strip cannot fail
+			Type("send " + BOLI + " BoLiClick");
+			Until(() => Item(13) != null && Item(13).mUpgradeCount == 0, "the stripped sword");
+			Assert.Equal(88 - 20, Me.vcoin);
 		}
 	}
 }
