@@ -42,7 +42,7 @@ namespace Game.Tests.InGame
 
 			Type("click " + DIALOG + "/ListLabel event:itemtalk_open");
 			Until(() => !Me.items.Exists(i => i.type == GIFT), "the gift bag opened");
-			Assert.Equal(17, Me.items.Find(i => i.pos == 0).count);
+			Until(() => Me.items.Find(i => i.pos == 0).count == 17, "its goods given");	// (given on the server after the bag went)
 			Until(() => !Global.mInterClient.mMainCharacter.mItems.ContainsKey(3), "the gift bag gone in the client");
 		}
 	}
