@@ -15,6 +15,7 @@ namespace Player
 			AssetBundle.PrefabScripts["fulipanel"] = new[] { typeof(Fuli) };
 			AssetBundle.PrefabScripts["offlinepanel"] = new[] { typeof(Offline) };
 			AssetBundle.PrefabScripts["7daypanel"] = new[] { typeof(SevenDay) };
+			AssetBundle.PrefabScripts["zgbq"] = new[] { typeof(ZGBQ) };
 		}
 
 		// the activity panel's buttons with a window id (ActivityController.Init's pages): 活动 146 活跃度, 151 诸侯争霸,

@@ -340,6 +340,12 @@ namespace InterMsg
 				case (int)MessageType.SM_COUNTDOWN:
 					netCountDown(mMsg);
 					break;
+				case (int)MessageType.SM_GIFT_PACK:
+					netGiftPack(mMsg);
+					break;
+				case (int)MessageType.SM_GIFT_GOT:
+					netGiftGot(mMsg);
+					break;
 				case (int)MessageType.SM_LIVENESS:
 					netLiveness(mMsg);
 					break;

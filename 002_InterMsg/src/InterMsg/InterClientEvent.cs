@@ -46,6 +46,8 @@ namespace InterMsg
 		public static event Action ACTIVITY_STARTED;
 		public static event Action<Dictionary<string, int>> ACTIVITY_FLAG;
 		public static event Action<Dictionary<string, object>> ACTIVITYLEVEL_CHANGE;
+		public static event Action<Dictionary<object, object>> GIFT_PACK;
+		public static event Action<Dictionary<object, object>> GIFT_GOT;
 		public static event Action<List<Dictionary<string, int>>> MAIL_LIST;
 		public static event Action<int, Dictionary<object, object>> MAIL;
 		public static event Action<Dictionary<object, object>> BUY_NPC_SHOP;
@@ -245,6 +247,16 @@ namespace InterMsg
 		}
 
 		// the liveness: "allpoint", "addpoint", "addCnt" (int: the points, those just added, the most), "addtype"
+		public static void Call_GIFT_PACK(Dictionary<object, object> pack)
+		{
+			GIFT_PACK?.Invoke(pack);
+		}
+
+		public static void Call_GIFT_GOT(Dictionary<object, object> got)
+		{
+			GIFT_GOT?.Invoke(got);
+		}
+
 		public static void Call_ACTIVITYLEVEL_CHANGE(Dictionary<string, object> change)
 		{
 			ACTIVITYLEVEL_CHANGE?.Invoke(change);

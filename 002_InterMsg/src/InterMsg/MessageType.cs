@@ -145,6 +145,8 @@ namespace InterMsg
 		SM_ACTIVITY_LIST = 16416,       // after entering: int count, count x int the open activities' window ids (mEnable_Window)
 		SM_ACTIVITY_FLAG = 16417,       // after SM_ACTIVITY_LIST (and when one starts or ends): int window id, int flag (count * 10 + state: 0 running, else ended)
 		SM_COUNTDOWN = 16418,           // before SM_ACTIVITY_LIST: int activity id, int seconds until it is due (mCountDownTime)
+		SM_GIFT_PACK = 16390,           // GetGift + 1 (and a gift pack's script, 100): int type, int stat (1 taken), string its items' names ("a,b,")
+		SM_GIFT_GOT = 16391,            // GetGift + 2: int window, int xx, int yy, string txt (the tip), string goodname
 		SM_LIVENESS = 16419,            // after entering (and when it changes): int points, int points added, int points at most, string what added them ("" none)
 		SM_MAIL_LIST = 16364,           // OpenMail + 1: int count, count x (int index, int istate: 0 not read, 1 read)
 		SM_MAIL_TITLE = 16366,          // GetMailTitle + 1: int index, string title, string sender

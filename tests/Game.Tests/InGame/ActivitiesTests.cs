@@ -15,6 +15,7 @@ namespace Game.Tests.InGame
 		const string ICONS = "UI/Camera/LittleMap/RightTopIcon";
 		const string FULI = "UI/Camera/Center/BGController/fulipanel(Clone)";
 		const string SEVEN_DAY = "UI/Camera/Center/BGController/7daypanel(Clone)";
+		const string ZGBQ = "UI/Camera/Center/BGController/zgbq(Clone)";
 
 		void OpenSignIn()
 		{
@@ -34,7 +35,7 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
 		// the activity page shows the open ones (146, 151: the buttons "1", "2" of ActivityController's places, the
@@ -233,6 +234,34 @@ namespace Game.Tests.InGame
 			Assert.Equal("lingqu_b", panel.mObjList[1].LQButtonBG.spriteName);
 			Assert.Equal(had + 3, BagCount(10001));
 			Assert.Single(Me.sevenDayTaken);
+		}
+
+		// a gift pack (助广宝旗, the 特惠 page's 126, world.json "giftPacks": 50 元宝): too few 元宝 refused with the
+		// tip, then bought it gives its items and spends the 元宝 once; a second time is refused
+		[Fact]
+		public void AGiftPackBoughtWithVcoinGivesItsItemsOnce()
+		{
+			EnterGame();
+			int had = BagCount(10002);
+			Type("click " + ICONS + "/TopGrid/THButton");
+			Until(() => Shown(ACTIVITY + "/Items/2"), "the gift pack's button");
+			Type("click " + ACTIVITY + "/Items/2");
+			Until(() => Shown(ZGBQ), "the gift pack's panel");
+			Until(() => UnityEngine.GameObject.Find(ZGBQ).GetComponent<ZGBQ>().tex[0].material != null, "its items");
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the tips wait for it
+
+			Me.vcoin = 10;
+			Type("send " + ZGBQ + " OpenButton_Click");
+			Until(() => Alert() == "元宝不足", "too few 元宝 refused");
+			Me.vcoin = 1000;
+			Type("send " + ZGBQ + " OpenButton_Click");
+			Until(() => Alert() == "获得助广宝旗礼包", "the pack bought");
+			Until(() => BagCount(10002) == had + 2 && Global.mInterClient.mMainCharacter.mVCoin == 950, "its items in the bag, the 元宝 spent");
+			Assert.Equal(new[] { 2 }, Me.giftPacksTaken);
+
+			Type("send " + ZGBQ + " OpenButton_Click");
+			Until(() => Alert() == "已经领取过了", "a second time refused");
+			Assert.Equal(950, Me.vcoin);
 		}
 
 		SevenDay OpenSevenDay()

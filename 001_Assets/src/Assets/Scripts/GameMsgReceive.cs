@@ -99,6 +99,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ACTIVITY_STARTED += OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG += OnActivityFlag;
         InterClientEvent.ACTIVITYLEVEL_CHANGE += OnActivityLevelChange;
+        InterClientEvent.GIFT_PACK += OnGiftPack;
+        InterClientEvent.GIFT_GOT += OnGiftGot;
         InterClientEvent.MAIL_LIST += OnMailList;
         InterClientEvent.MAIL += OnMail;
         InterClientEvent.BUY_NPC_SHOP += OnNpcShop;
@@ -171,6 +173,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.ACTIVITY_STARTED -= OnActivityStarted;
         InterClientEvent.ACTIVITY_FLAG -= OnActivityFlag;
         InterClientEvent.ACTIVITYLEVEL_CHANGE -= OnActivityLevelChange;
+        InterClientEvent.GIFT_PACK -= OnGiftPack;
+        InterClientEvent.GIFT_GOT -= OnGiftGot;
         InterClientEvent.MAIL_LIST -= OnMailList;
         InterClientEvent.MAIL -= OnMail;
         InterClientEvent.BUY_NPC_SHOP -= OnNpcShop;
@@ -329,6 +333,9 @@ public class GameMsgReceive : MonoBehaviour
     void OnActivityStarted() { ToUI(StateCode.RETURN_ACTIVITY_STARTED, null); }
     void OnActivityFlag(Dictionary<string, int> flag) { ToUI(StateCode.REFLASH_ACTIVITY, flag); }
     void OnActivityLevelChange(Dictionary<string, object> change) { ToUI(StateCode.ACTIVITYLEVEL_CHANGE, change); }
+    // a gift pack's items (SCLBActivity.RecieveMessage), a pack taken or refused (its Reco)
+    void OnGiftPack(Dictionary<object, object> pack) { ToUI(StateCode.UPDATE_XUEYUFB, pack); }
+    void OnGiftGot(Dictionary<object, object> got) { ToUI(StateCode.DELSKILL_EFFECT, got); }
     void OnMailList(List<Dictionary<string, int>> list) { ToUI(StateCode.RETURN_EMAIL_PAGELIST, list); }
 
     void OnMail(int msgtype, Dictionary<object, object> mail)
