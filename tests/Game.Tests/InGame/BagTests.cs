@@ -238,12 +238,7 @@ namespace Game.Tests.InGame
 		public void TheDruggistBuysPotionsForGold()
 		{
 			const string DIALOG = "UI/Camera/Center/DialogPanel/ListLabel";
-			EnterGame();
-			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + GAME_CON + "LeftTaskPanel/tasklabels0");
-			Until(() => (Text(DIALOG) ?? "").Contains("talk_about"), "the guide's dialog");
-			Type("click " + DIALOG + " event:talk_about");
-			Until(() => Text(DIALOG).Contains("药店老板"), "the guide's next talk");
-			Type("click " + DIALOG + " event:local_goto_tc_335_263_药店老板");
+			GoFromTheGuideTo("event:local_goto_tc_335_263_药店老板");
 			Until(() => Text(DIALOG).Contains("talk_sell"), "the druggist's dialog");
 			Type("click " + DIALOG + " event:talk_sell");
 			Until(() => Shown(SELL + "/ItemPanel/Item0"), "the sell panel");

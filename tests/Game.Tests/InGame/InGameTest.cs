@@ -141,6 +141,18 @@ namespace Game.Tests.InGame
 			return n;
 		}
 
+		// the task tracker's guide, his next talk, then a link of it (the druggist, the teleporter ...)
+		protected void GoFromTheGuideTo(string link)
+		{
+			EnterGame();
+			Until(() => (Text(GAME_CON + "LeftTaskPanel/tasklabels0") ?? "").Contains("去找新手指导员"), "the task in the tracker");
+			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + GAME_CON + "LeftTaskPanel/tasklabels0");
+			Until(() => Shown("UI/Camera/Center/DialogPanel"), "the guide's dialog");
+			Type("click UI/Camera/Center/DialogPanel/ListLabel event:talk_about");
+			Until(() => Text("UI/Camera/Center/DialogPanel/ListLabel").Contains("传送员"), "the guide's next talk");
+			Type("click UI/Camera/Center/DialogPanel/ListLabel " + link);
+		}
+
 		protected static UIMsgReceive UI
 		{
 			get { return Global.mUIReceive.GetComponent<UIMsgReceive>(); }

@@ -27,17 +27,6 @@ namespace Game.Tests.InGame
 
 
 		// the guide's dialog, then its link to another npc: the character walks there and talks to him
-		void GoFromTheGuideTo(string link)
-		{
-			EnterGame();
-			Until(() => (Text(TASKS + "/tasklabels0") ?? "").Contains("去找新手指导员"), "the task in the tracker");
-			Type("send " + TASKS + " StartToGetTask " + TASKS + "/tasklabels0");
-			Until(() => Shown(DIALOG), "the guide's dialog");
-			Type("click " + DIALOG + "/ListLabel event:talk_about");
-			Until(() => Text(DIALOG + "/ListLabel").Contains("传送员"), "the guide's next talk");
-			Type("click " + DIALOG + "/ListLabel " + link);
-		}
-
 		[Fact]
 		public void TheTeleportersTalkOpensTheTransferPanel()
 		{

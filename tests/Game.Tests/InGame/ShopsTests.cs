@@ -52,12 +52,7 @@ namespace Game.Tests.InGame
 		{
 			const string DIALOG = "UI/Camera/Center/DialogPanel/ListLabel";
 			const string SHOP = MALL + "/mNpcShopItemList/";
-			EnterGame();
-			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + GAME_CON + "LeftTaskPanel/tasklabels0");
-			Until(() => (Text(DIALOG) ?? "").Contains("talk_about"), "the guide's dialog");
-			Type("click " + DIALOG + " event:talk_about");
-			Until(() => Text(DIALOG).Contains("药店老板"), "the guide's next talk");
-			Type("click " + DIALOG + " event:local_goto_tc_335_263_药店老板");
+			GoFromTheGuideTo("event:local_goto_tc_335_263_药店老板");
 			Until(() => Text(DIALOG).Contains("talk_shop"), "the druggist's dialog");
 			Type("click " + DIALOG + " event:talk_shop");
 			Until(() => Shown(SHOP + "Item1"), "the druggist's shop");
