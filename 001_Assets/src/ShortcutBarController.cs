@@ -72,9 +72,26 @@ public class ShortcutBarController : MonoBehaviour
 	}
 	
 	public static bool ShowNewFunctionEffect = false;
+	List<string> mWaitingFunctions = new List<string>();	//特效播放中又开启的功能: 前一个飞到按钮后依次播放
+	
+	void Update()
+	{
+		if(!ShowNewFunctionEffect && mWaitingFunctions.Count > 0)
+		{
+			string Icon = mWaitingFunctions[0];
+			mWaitingFunctions.RemoveAt(0);
+			ShowNewFunction(Icon);
+		}
+	}
+	
 	//新功能开启特效: 图标在屏幕中央, 点击背景后飞向它的按钮 (VIP 飞向左上的 VIP 按钮)
 	public void ShowNewFunction(string Icon)
 	{
+		if(ShowNewFunctionEffect)
+		{
+			mWaitingFunctions.Add(Icon);
+			return;
+		}
 		Init();
 		switch(Icon)
 		{

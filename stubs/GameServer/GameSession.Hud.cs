@@ -2,7 +2,8 @@
 // the client's first request once in the game, is answered with the character's money (the left top's
 // labels), for an account under the anti-addiction limit the tip of its time played today, and the
 // functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
-// sends those it opens (flag 1: the unlock animation) and the next; the left top's offline tip while the offline exp ("lxgj") waits.
+// sends those it opens (flag 1: the unlock animation) and the next; the left top's offline tip while the offline exp ("lxgj") waits;
+// the typed line that sets a character's level and exp.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -74,6 +75,22 @@ namespace GameServer
 			if (next != null)
 				msgs.Add(FunctionInfo(0, next.icon, next.level + "级开启" + next.icon, next.detail));
 			Send(msgs.ToArray());
+		}
+
+		// the server's typed line "level NAME LEVEL EXP EXPNEXT": the character's level and exp bar (the levels a
+		// gain of exp then fills open their functions)
+		public static void SetLevel(GameServerHost host, string name, int level, uint exp, uint expNext)
+		{
+			lock (host.mWorld)
+			{
+				WorldCharacter c = host.mWorld.FindCharacter(name);
+				GameServerHost.Log("level \"" + name + "\": " + (c == null ? "no such character" : level + ", exp " + exp + "/" + expNext));
+				if (c == null)
+					return;
+				c.level = level;
+				c.exp = exp;
+				c.expNext = expNext;
+			}
 		}
 
 		// the left top's offline tip: the offline exp waits (true) or was taken

@@ -3,7 +3,7 @@
 // GAMESERVER_HTTP_PORT), --world FILE (default data/world.json), --www DIR (default www/).
 // Typed lines: "drop" closes every client connection, "pings off" / "pings on", "mail NAME TITLE CONTENT [ITEM [COUNT]]"
 // (a mail from the system to the character), "logout NAME MINUTES" (the character's last logout that long ago: his
-// offline exp), "activity WINDOW COUNT" (the activity runs with that count on its icon; 0 ends it), "say LV FLAGS TEXT" (a system message to everyone in the game; LV's
+// offline exp), "level NAME LEVEL EXP EXPNEXT" (the character's level and exp bar), "activity WINDOW COUNT" (the activity runs with that count on its icon; 0 ends it), "say LV FLAGS TEXT" (a system message to everyone in the game; LV's
 // digits say where it shows), "board [TEXT]" (the war's black board to everyone in the game; none: closes it), "quit".
 using System;
 using System.Threading;
@@ -53,6 +53,13 @@ namespace GameServer
 					string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					if (w.Length == 3)
 						GameScripts.SetLogout(host, w[1], int.Parse(w[2]));
+					continue;
+				}
+				if (line.StartsWith("level "))
+				{
+					string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					if (w.Length == 5)
+						GameSession.SetLevel(host, w[1], int.Parse(w[2]), uint.Parse(w[3]), uint.Parse(w[4]));
 					continue;
 				}
 				if (line.StartsWith("activity "))

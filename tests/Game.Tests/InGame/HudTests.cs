@@ -134,6 +134,30 @@ namespace Game.Tests.InGame
 			Until(() => GameObject.Find(GUIDE) == null, "the guide gone with the forge");
 		}
 
+		// several functions on one level up: 逍遥子 (29) taking his offline exp reaches 33, where 排行系统 (30) and
+		// 元神系统 (33) open; their unlock animations play one after the other, each tap unlocking its button
+		[Fact]
+		public void SeveralFunctionsOfALevelUpUnlockOneAfterTheOther()
+		{
+			const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
+			GameSession.SetLevel(mHost, "逍遥子", 29, 0, 3600);	// the 14400 taken fill four levels
+			EnterGame("test2");
+			Until(() => Shown(OFFLINE), "the offline panel");
+			Type("send " + OFFLINE + " AddExp");
+			Until(() => Shown(BAR_CON + "NewFunctionBg"), "the first unlock animation");
+			Assert.False(Shown(BAR + "Ranking/ItemIcon"));
+			Assert.False(Shown(BAR + "Spirit/ItemIcon"));
+			Type("click " + BAR_CON + "NewFunctionBg");
+			Until(() => Shown(BAR + "Ranking/ItemIcon"), "the ranking's button unlocked");
+			Assert.False(Shown(BAR + "Spirit/ItemIcon"));
+			Until(() => Shown(BAR_CON + "NewFunctionBg") && ShortcutBarController.ShowNewFunctionEffect, "the second unlock animation");
+			Type("click " + BAR_CON + "NewFunctionBg");
+			Until(() => Shown(BAR + "Spirit/ItemIcon"), "the spirit's button unlocked");
+			Assert.True(GameObject.Find(BAR + "Ranking").GetComponent<Collider>().enabled);
+			Assert.True(GameObject.Find(BAR + "Spirit").GetComponent<Collider>().enabled);
+		}
+
 		static string Sprite(string path)
 		{
 			UISprite[] sprites = GameObject.Find(path).GetComponents<UISprite>();
