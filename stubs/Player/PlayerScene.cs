@@ -191,6 +191,10 @@ namespace Player
 			loginController.AboutandFAQDesp.transform.parent = Child(aboutPage.gameObject, "AboutFAQView").transform;
 			// the left panel shows the task tab (its tab's "an1": chosen)
 			xml.TaskButtonBG.spriteName = "an1";
+			// the task arrows, one a task label, hidden until ArrowControl.ShowArrow points at the recommended task
+			ArrowControl arrows = taskLabels.arrowControl.GetComponent<ArrowControl>();
+			for (int i = arrows.arrows.Count; i < taskLabels.tasklabels.Count; i++)
+				arrows.arrows.Add(Child(taskLabels.arrowControl, "arrow" + i, false));
 			// the dialog's text: a tap on a link answers the npc
 			UIButtonMessage link = dialog.ListLabel.gameObject.AddComponent<UIButtonMessage>();
 			link.target = dialog.gameObject;

@@ -6,13 +6,14 @@ namespace Game.Tests.InGame
 {
 	// Tasks: the server's task list in the tracker, handing a task in at its npc (the dialog's task button:
 	// its reward and counts, the next task offered and taken), a kill moving a task's count and its npc
-	// calling from afar (PLAYERTALK far_npc) to take it back, the npc keeping a task whose reward does not
-	// fit the bag.
+	// calling from afar (PLAYERTALK far_npc) to take it back, the tracker's arrow (ArrowControl) at a
+	// recommended task not being done, the npc keeping a task whose reward does not fit the bag.
 	[Collection("InterClientEvent")]
 	public class TaskTests : InGameTest
 	{
 		const string TASK = GAME_CON + "LeftTaskPanel/tasklabels0";
 		const string DIALOG = "UI/Camera/Center/DialogPanel";
+		const string ARROW = GAME_CON + "LeftTaskPanel/arrowControl/arrow0";
 
 		WorldCharacter Hero
 		{
@@ -80,6 +81,7 @@ namespace Game.Tests.InGame
 			Type("click " + GAME_CON + "MainPanel/AttackButton");
 			Until(() => (Text(TASK) ?? "").Contains("回去找新手指导员"), "the task ready to hand in");
 			Assert.Equal(World.TASK_DONE, Me.tasks.Find(t => t.id == 151).state);
+			Assert.True(Shown(ARROW));		// the tracker's arrow at it: a recommended task, not being done
 
 			// the guide's dialog from afar (PLAYERTALK far_npc): his button hands the task in where he stands
 			Until(() => Shown(DIALOG + "/mTaskPanel") && Text(DIALOG + "/ListLabel").Contains("干得好"), "the npc's call from afar");
@@ -89,6 +91,7 @@ namespace Game.Tests.InGame
 			Type("send " + DIALOG + " GetTaskButton");
 			Until(() => Me.gold == gold + 1000, "the task's reward");
 			Assert.DoesNotContain(Me.tasks, t => t.id == 151);
+			Until(() => !Shown(ARROW), "the arrow gone with the task");
 		}
 
 		[Fact]
