@@ -294,6 +294,9 @@ namespace GameServer
 					Send(MailList(), MyGuild());
 				lock (mHost.mWorld)
 					Send(ActivityList());
+				InterPayload npc = Msg(MessageType.SM_SYNC_NPC);
+				npc.Uint(mHost.mWorld.vcoinShopNpc);
+				Send(npc);
 			}
 		}
 

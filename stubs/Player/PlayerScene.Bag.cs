@@ -1,6 +1,6 @@
 // Stand-in for the Unity player's loading of the panel prefabs (the bag's), lets the project's code run here.
 // The bag, the depot and the treasure depots are one prefab script, Equip, in its modes; its item slots are
-// copies of an item prefab whose button opens the item's tip.
+// copies of an item prefab whose button opens the item's tip (the portable shop's are copies of it too).
 using UnityEngine;
 
 namespace Player
@@ -12,6 +12,7 @@ namespace Player
 			foreach (string bag in new[] { "equippanel", "depotpanel", "bonusdepotpanel", "bonusitempanel", "sellpanel" })
 				AssetBundle.PrefabScripts[bag] = new[] { typeof(Equip) };
 			AssetBundle.PrefabScripts["attributepanel"] = new[] { typeof(Attribute) };
+			AssetBundle.PrefabScripts["portableshop"] = new[] { typeof(PortableShop) };
 		}
 
 		// the worn places (Equip.GetItemDef: weapon -4, cloth -6 ..., two for bracelets and rings)
@@ -20,6 +21,9 @@ namespace Player
 		// before the rule's links: the prefabs the bag makes copies of (an item's slot, the count picker)
 		static void BagPrefabsOf(Component c)
 		{
+			PortableShop shop = c as PortableShop;
+			if (shop != null)
+				shop.Res_EquipSpr = ItemSlot();
 			Equip bag = c as Equip;
 			if (bag == null)
 				return;
@@ -39,6 +43,10 @@ namespace Player
 					button.buttonPos = pos;
 					role.EquipButtons.Add(button);
 				}
+			PortableShop shop = c as PortableShop;
+			if (shop != null)
+				foreach (GameObject go in new[] { shop.mBuyPanel, shop.mBuyNumPanel, shop.mRepairPanel, shop.mRepairConfirmPanel })
+					go.SetActive(false);
 			Equip bag = c as Equip;
 			if (bag == null)
 				return;

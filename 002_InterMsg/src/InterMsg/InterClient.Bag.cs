@@ -28,6 +28,13 @@ namespace InterMsg
 			InterClientEvent.Call_ICON_SLOTADD();
 		}
 
+		// the npc the portable shop deals with (PortableShop.InitShopID reads it)
+		private void netSyncNpc(ByteArray msg)
+		{
+			mVcoinShopNpcID = InterPayload.Reader(msg).Uint(0);
+			InterClientEvent.Call_SYNC_NPC();
+		}
+
 		// the new combat power: the UI is told the old and the new
 		private void netMainPower(ByteArray msg)
 		{

@@ -204,6 +204,9 @@ namespace InterMsg
 				case (int)MessageType.SM_MAIN_POWER:
 					netMainPower(mMsg);
 					break;
+				case (int)MessageType.SM_SYNC_NPC:
+					netSyncNpc(mMsg);
+					break;
 				case (int)MessageType.SM_DEPOT_SLOT_ADD:
 					netDepotSlotAdd(mMsg);
 					break;

@@ -8,6 +8,7 @@ namespace InterMsg
 	public static class InterClientEvent
 	{
 		public static event Action ICON_SLOTADD;
+		public static event Action SYNC_NPC;
 		public static event Action UPDATE_MOUNT;
 		public static event Action<Dictionary<object, object>> RETURN_MAINPOWER;
 		public static event Action<string> NOTIFY_DISCONNECT;
@@ -493,6 +494,12 @@ namespace InterMsg
 		public static void Call_ICON_SLOTADD()
 		{
 			ICON_SLOTADD?.Invoke();
+		}
+
+		// the portable shop's npc: InterClient.mVcoinShopNpcID holds it
+		public static void Call_SYNC_NPC()
+		{
+			SYNC_NPC?.Invoke();
 		}
 
 		// the main character's mount reached a new star or phase

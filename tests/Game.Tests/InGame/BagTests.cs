@@ -19,6 +19,7 @@ namespace Game.Tests.InGame
 		const string WHEEL = GAME_CON + "MainPanel/";
 		const string TIP_BUTTONS = TIP + "/mButtonRoot/";
 		const string SELL = "UI/Camera/Center/BGController/sellpanel(Clone)";
+		const string SHOP = "UI/Camera/Center/BGController/portableshop(Clone)";
 
 		void OpenBag()
 		{
@@ -291,6 +292,27 @@ namespace Game.Tests.InGame
 			Until(() => Text(Slot(1) + "/TheLabel") == "3", "the potions' count");
 			Assert.Equal(140, Me.mp);
 			Assert.False(Shown(NUMBER));
+		}
+	
+
+		// the bag's portable shop (its npc synced on entering) offers the potions to sell at once; a tapped one is
+		// left out; one-key selling (BatchNpcSell) sells the rest for gold (a third of the price each)
+		[Fact]
+		public void ThePortableShopSellsTheChosenItemsAtOnce()
+		{
+			EnterGame();
+			OpenBag();
+			Type("send " + BAG + " openPortableShop");
+			Until(() => Shown(SHOP + "/mItemPanel/Item1"), "the portable shop");
+			mConsole.Frames(2);
+			Assert.Equal("60", Text(SHOP + "/mSellLabel"));
+			Type("click " + SHOP + "/mItemPanel/Item1");
+			Assert.Equal("36", Text(SHOP + "/mSellLabel"));
+			Type("send " + SHOP + " Sell");
+			Until(() => Me.gold == 52336 && Text(SHOP + "/mGameMoney") == "52336", "the gold");
+			Assert.Null(Me.ItemAt(0));
+			Assert.Equal(6, Me.ItemAt(1).count);
+			Until(() => Text(SHOP + "/mItemPanel/Item0/TheLabel") == "6", "the potions sold gone from the shop");
 		}
 	}
 }

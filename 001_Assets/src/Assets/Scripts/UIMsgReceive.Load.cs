@@ -505,6 +505,7 @@ public partial class UIMsgReceive : MonoBehaviour
             this.JiaZai.SetActive(false);
             this.mPortableShop = this.PortableShop.GetComponent<PortableShop>();
             this.mPortableShop.mUIMsgReceive = this;
+            this.mPortableShop.InitShopID();
         }
     }
 
