@@ -129,6 +129,12 @@ public class LittleMap : MonoBehaviour
         OpenActivity(ActivityController.ActivityType.FuLi);
     }
 
+    // the server-opening event's button (开服): its panel, as the activity panel's kaifuhuodong opens it
+    public void Activity_KaiFu()
+    {
+        Global.mUIReceive.SendMessage("uiToui", new GarteRel.Msgparam((int)UIMessage.KAIFUPANEL_OPEN));
+    }
+
     void OpenActivity(ActivityController.ActivityType type)
     {
         GarteRel.Msgparam param = new GarteRel.Msgparam((int)UIMessage.ACTIVITYPANEL);

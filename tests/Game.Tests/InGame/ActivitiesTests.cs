@@ -28,33 +28,33 @@ namespace Game.Tests.InGame
 		public void TheOpenActivitiesCountOnTheActivityButtonWhichOpensTheirPanel()
 		{
 			EnterGame();
-			Until(() => Text(ICONS + "/HDNumLabel") == "2", "the two open activities counted");
+			Until(() => Text(ICONS + "/HDNumLabel") == "3", "the three open activities counted");
 			Assert.True(Shown(ICONS + "/HDNumObj"));
 
 			Type("click " + ICONS + "/TopGrid/HDButton");
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126, 140 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
-		// the activity page shows the open ones (146, 151: the buttons "1", "2" of ActivityController's places, the
-		// closed 140 "3" not) with their red dots and counts; one ending (the server's typed line "activity 151 0")
+		// the activity page shows the open ones (146, 151, 140: the buttons "1", "2", "3" of ActivityController's places)
+		// with their red dots and counts; one ending (the server's typed line "activity 151 0")
 		// takes its button away; 146's button opens the liveness panel with the server's points
 		[Fact]
 		public void TheActivityPageShowsTheOpenActivitiesWithTheirCountsAndLosesAnEndedOne()
 		{
 			EnterGame();
-			Until(() => Text(ICONS + "/HDNumLabel") == "2", "the two open activities counted");
+			Until(() => Text(ICONS + "/HDNumLabel") == "3", "the three open activities counted");
 			Type("click " + ICONS + "/TopGrid/HDButton");
 			Until(() => Shown(ACTIVITY + "/Items/2/Sign"), "the activities' red dots");
 			Assert.True(Shown(ACTIVITY + "/Items/1/Sign"));
 			Assert.Equal("2", Text(ACTIVITY + "/Items/2/activityNum"));
-			Assert.False(Shown(ACTIVITY + "/Items/3"));
+			Assert.True(Shown(ACTIVITY + "/Items/3"));
 
 			GameServer.GameSession.SetActivity(mHost, 151, 0);
 			Until(() => !Shown(ACTIVITY + "/Items/2"), "the ended activity's button gone");
-			Until(() => Text(ICONS + "/HDNumLabel") == "1", "one activity counted");
+			Until(() => Text(ICONS + "/HDNumLabel") == "2", "one activity less counted");
 			Assert.True(Shown(ACTIVITY + "/Items/1/Sign"));
 
 			Type("click " + ACTIVITY + "/Items/1");

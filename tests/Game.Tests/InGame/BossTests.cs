@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests.InGame
 {
-	// The boss list as the Player runs it (stubs/Player/runs/events.txt): the activity panel's boss button opens the
+	// The boss list as the Player runs it (stubs/Player/runs/events.txt): the activity panel's boss button (window 140) opens the
 	// boss panel (tesewanfapanel, jyboss.xml of the web's data/xml) with the bosses, their levels and the first one's
 	// drops; the server's "BossReliveTime" gives each boss alive (已刷新) or the time to its coming back, counted down.
 	[Collection("InterClientEvent")]
@@ -19,7 +19,7 @@ namespace Game.Tests.InGame
 			EnterGame();
 			Type("click UI/Camera/LittleMap/RightTopIcon/TopGrid/HDButton");
 			Until(() => Shown("UI/Camera/Center/BGController/activitypanel(Clone)/mTitle"), "the activity panel");
-			Type("send UI/Camera/Center/BGController/activitypanel(Clone) boss");
+			Type("click UI/Camera/Center/BGController/activitypanel(Clone)/Items/3");
 			Until(() => Text(LIST + "/mTesewanfaItemPref(Clone)/mLevelLab") == "Lv.5", "the bosses");
 			Until(() => Text(LIST + "/mTesewanfaItemPref(Clone)/mHdTimeLab").StartsWith("09:"), "the time to its coming back");
 			Until(() => Text("UI/Camera/Center/BGController/tesewanfapanel(Clone)/BossDropParent/mRewardPref(Clone)/mNameLabel") == "金创药(小)", "its drops");

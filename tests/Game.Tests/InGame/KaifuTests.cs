@@ -2,8 +2,8 @@ using Xunit;
 
 namespace Game.Tests.InGame
 {
-	// The server-opening event (开服活动) as the Player runs it (stubs/Player/runs/events.txt): from the activity
-	// panel its panel opens on the level race (script "levelgift", world.json "kaifuLevels"): the time left, the
+	// The server-opening event (开服活动) as the Player runs it (stubs/Player/runs/events.txt): from the right
+	// top's 开服 button its panel opens on the level race (script "levelgift", world.json "kaifuLevels"): the time left, the
 	// rows with their gifts, 领取 for a level reached and the tab's red dot counting them; taking a row gives its
 	// gift once and the dot goes.
 	[Collection("InterClientEvent")]
@@ -17,9 +17,7 @@ namespace Game.Tests.InGame
 		{
 			EnterGame();
 			int had = BagCount(10001);
-			Type("click UI/Camera/LittleMap/RightTopIcon/TopGrid/HDButton");
-			Until(() => Shown("UI/Camera/Center/BGController/activitypanel(Clone)/mTitle"), "the activity panel");
-			Type("send UI/Camera/Center/BGController/activitypanel(Clone) kaifuhuodong 0");
+			Type("click UI/Camera/LittleMap/RightTopIcon/TopGrid/KFButton");
 			Until(() => Text(KAIFU + "/red0") == "1", "the red dot: one row to take");
 			Assert.Equal("35", Text(KAIFU + "/mMyUpLevelLabList0"));
 			Until(() => Text(KAIFU + "/mUpLevelTimeLabList0") == "6", "the time left");	// 6 days 23 .. of 7
