@@ -6,7 +6,7 @@ namespace Game.Tests.InGame
 	// The wing panel's job as the Player runs it (stubs/Player/runs/wing.txt): HUD "Wing" opens the panel (script
 	// "chibang" 100: what each level takes) on the level above the worn wing with its materials and gold; LevelUp
 	// takes them on the server and the worn wing rises, the panel turns to the next level; lacking its feather
-	// the next is refused with the tip.
+	// the next is refused with the tip; the one-key upgrade buys what is missing with 元宝.
 	[Collection("InterClientEvent")]
 	public class WingTests : InGameTest
 	{
@@ -35,6 +35,34 @@ namespace Game.Tests.InGame
 			Until(() => Tip("翅膀材料不足"), "the refusal");
 			Assert.Equal(310002, Me.ItemAt(World.POS_WING).type);
 			Assert.Equal(52300 - 10000, Me.gold);
+		}
+
+		// the one-key upgrade (YuanBaoLevelUp, the key and price of the server's talk 3) buys the missing feather
+		// and 羽灵 with 元宝; too few 元宝 for the next is refused by the panel with its tip
+		[Fact]
+		public void TheOneKeyUpgradeBuysTheMissingMaterialsWith元宝()
+		{
+			EnterGame();
+			Type("click " + GAME_CON + "ShortcutBar/Items/Wing");
+			Until(() => Text(WING + "/FastLevelNeedYuanBao") == "[fbc501]0[-] 兑换翅膀材料一键升级", "the second level's price");
+			Type("send " + WING + " YuanBaoLevelUp");
+			Until(() => Text(WING + "/FastLevelNeedYuanBao") == "[fbc501]45[-] 兑换翅膀材料一键升级", "the third level's price");
+			Assert.Equal(310002, Me.ItemAt(World.POS_WING).type);
+
+			Type("send " + WING + " YuanBaoLevelUp");
+			Until(() => Me.ItemAt(World.POS_WING).type == 310003, "the third level worn");
+			Assert.Equal(88 - 45, Me.vcoin);
+			Assert.Equal(52300 - 10000 - 20000, Me.gold);
+			Assert.Equal(0, mHost.mWorld.BagCount(Me, World.FEATHER_SPIRIT));
+
+			// the fourth: 四级羽毛 and 6 羽灵, 60 元宝 > 43
+			Until(() => Text(WING + "/FastLevelNeedYuanBao") == "[fbc501]60[-] 兑换翅膀材料一键升级", "the fourth level's price");
+			Until(() => DisplayMap.mGround != null && DisplayMap.mGround.initflag == 2, "the map");
+			Type("send " + WING + " YuanBaoLevelUp");
+			Until(() => (Alert() ?? "").Contains("一键升级成四级翅膀需要元宝60"), "the refusal");
+			mConsole.Frames(10);
+			Assert.Equal(310003, Me.ItemAt(World.POS_WING).type);
+			Assert.Equal(88 - 45, Me.vcoin);
 		}
 	}
 }
