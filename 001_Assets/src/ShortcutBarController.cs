@@ -122,6 +122,20 @@ public class ShortcutBarController : MonoBehaviour
 		mNewFunctionClick = false;
 		ShowNewFunctionEffect = true;
 		mIsOpenSmelter = Icon == "装备强化";
+		mOpenGuildTips = OpenGuildTips(Icon);
+	}
+	
+	//开启后的引导 (GuildTips), 每个角色一次: 引导结束时 DestroyGuildTipsPanel 记下角色名
+	string OpenGuildTips(string Icon)
+	{
+		string Name = Global.mInterClient.mMainCharacter.mName;
+		switch(Icon)
+		{
+		case "公会系统": return PlayerPrefs.GetString("mGuildTips") != Name ? "OpenGuild" : null;
+		case "技能系统": return PlayerPrefs.GetString("mSkillTips") != Name ? "OpenSkill" : null;
+		case "坐骑系统": return PlayerPrefs.GetString("mMountTips") != Name ? "OpenMount" : null;
+		}
+		return null;
 	}
 	
 	public void Click_NewFunctionEffect()
@@ -155,6 +169,7 @@ public class ShortcutBarController : MonoBehaviour
 	
 	public GameObject mHookButton;
 	bool mIsOpenSmelter;
+	string mOpenGuildTips;
 	bool mNewFunctionClick;
 	
 	void CloseNewFunctionBg()
@@ -236,6 +251,14 @@ public class ShortcutBarController : MonoBehaviour
 		    msg.param = "QiangHua";
 		    Global.mUIReceive.SendMessage("uiToui", msg);
 			mIsOpenSmelter = false;
+		}
+		else if(null != mOpenGuildTips)
+		{
+			GarteRel.Msgparam msg = new GarteRel.Msgparam();
+			msg.msgType = 13062;
+			msg.param = mOpenGuildTips;
+			Global.mUIReceive.SendMessage("uiToui", msg);
+			mOpenGuildTips = null;
 		}
 	}
 

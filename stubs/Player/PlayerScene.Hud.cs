@@ -94,6 +94,7 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["settingpanel"] = new[] { typeof(SettingPanelController) };
 			AssetBundle.PrefabScripts["OtherPanel"] = new[] { typeof(LeftTopOther) };	// the PK-mode menu (Resources)
+			AssetBundle.PrefabScripts["guildtipspanel"] = new[] { typeof(GuildTips) };	// the guides
 		}
 
 		// the settings panel's pages (tabs) are children of the panel, each with its script
@@ -109,6 +110,13 @@ namespace Player
 				ModeButton(modes.Guildutton, "3.GuildButton");
 				ModeButton(modes.TeamButton, "4.TeamButton");
 				ModeButton(modes.AllButton, "5.AllButton");
+			}
+			// a guide's words sit on their background; a tap on its frame (Kuang) takes the next step
+			GuildTips guide = c as GuildTips;
+			if (guide != null)
+			{
+				guide.TipsLabel.transform.parent = guide.TipsFontBG.transform;
+				Message(guide.Kuang.gameObject, guide.gameObject, "Kuang_Click");
 			}
 			SettingPanelController settings = c as SettingPanelController;
 			if (settings == null) return;

@@ -158,6 +158,51 @@ namespace Game.Tests.InGame
 			Assert.True(GameObject.Find(BAR + "Spirit").GetComponent<Collider>().enabled);
 		}
 
+		// the guild's guide: 逍遥子 (21) reaching 22 opens 公会系统; after its unlock animation the guide (GuildTips
+		// OpenGuild) points at the shortcut bar, then at the guild button, whose panel it opens; the panel closed,
+		// the guide goes and is marked done for the character
+		[Fact]
+		public void TheGuildsGuideFollowsItsUnlockAndGoesWithTheGuildPanel()
+		{
+			const string GUIDE = "UI/Camera/Center/Windows/OpenGuildTips";
+			GuildLevelUp(false);
+			Until(() => Shown(GUIDE), "the guild's guide");
+			Type("frames 1", "click " + GUIDE + "/Kuang");
+			Transform frame = GameObject.Find(GUIDE + "/Kuang").transform, button = GameObject.Find(BAR + "Guild").transform;
+			Until(() => (Vector2)frame.position == (Vector2)button.position, "the guide's frame on the guild's button");
+			Assert.True(Shown(GUIDE + "/StaticArrow"));
+			Type("click " + GUIDE + "/Kuang");
+			Until(() => UI.guildPanel != null, "the guild panel the guide opens");
+			Type("click " + GAME_CON + "GamePanelOut");
+			Until(() => GameObject.Find(GUIDE) == null, "the guide gone with the guild panel");
+			Assert.Equal("逍遥子", PlayerPrefs.GetString("mGuildTips"));
+		}
+
+		// a character who has done the guild's guide does not get it again
+		[Fact]
+		public void TheGuildsGuideShowsOncePerCharacter()
+		{
+			GuildLevelUp(true);
+			mConsole.Frames(100);
+			Assert.Null(UI.guildTipsPanel);
+		}
+
+		// 逍遥子 from 21 to 22 by his offline exp: 公会系统's unlock animation, tapped (guideDone: his guide marked done)
+		void GuildLevelUp(bool guideDone)
+		{
+			const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
+			GameSession.SetLevel(mHost, "逍遥子", 21, 0, 14400);
+			EnterGame("test2");
+			if (guideDone)
+				PlayerPrefs.SetString("mGuildTips", "逍遥子");
+			Until(() => Shown(OFFLINE), "the offline panel");
+			Type("send " + OFFLINE + " AddExp");
+			Until(() => Shown(BAR_CON + "NewFunctionBg"), "the unlock animation");
+			Type("click " + BAR_CON + "NewFunctionBg");
+			Until(() => Shown(BAR + "Guild/ItemIcon"), "the guild's button unlocked");
+		}
+
 		static string Sprite(string path)
 		{
 			UISprite[] sprites = GameObject.Find(path).GetComponents<UISprite>();
