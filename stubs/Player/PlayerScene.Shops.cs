@@ -14,6 +14,7 @@ namespace Player
 			AssetBundle.PrefabScripts["mountpanel"] = new[] { typeof(Mount) };
 			AssetBundle.PrefabScripts["wingpanel"] = new[] { typeof(Wing) };
 			AssetBundle.PrefabScripts["bmppanel"] = new[] { typeof(ChongZhi) };
+			AssetBundle.PrefabScripts["sqsjpanel"] = new[] { typeof(ShenQiShenJia) };
 		}
 
 		static void ShopsLinks(Component c)

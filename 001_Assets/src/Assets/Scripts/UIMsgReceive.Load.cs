@@ -682,6 +682,7 @@ public partial class UIMsgReceive : MonoBehaviour
         {
             this.shenqiPanel = InstantiateActivity(prefab, GamePanelOut.PanelName.QUITSHENQIPANEL);
             this.shenqiPanel.GetComponent<ShenQiShenJia>().mFromID = ((Msgparam)param).msgDirection;
+            Global.mInterClient.IconTalk("hjwq", string.Empty, "100");
         }
     }
 
@@ -908,6 +909,24 @@ public partial class UIMsgReceive : MonoBehaviour
                 if (BMPPanel != null)
                 {
                     BMPPanel.GetComponent<ChongZhi>().Init(text);
+                }
+                break;
+            case "hjwq":            //神器神甲: 1 顶部, 2 左侧, 3 右侧
+                if (shenqiPanel != null)
+                {
+                    ShenQiShenJia sqsj = shenqiPanel.GetComponent<ShenQiShenJia>();
+                    if (talkid == 1)
+                    {
+                        sqsj.Topinit(text);
+                    }
+                    else if (talkid == 2)
+                    {
+                        sqsj.LeftInit(text);
+                    }
+                    else if (talkid == 3)
+                    {
+                        sqsj.RightInit(text);
+                    }
                 }
                 break;
             case "chibang":         //翅膀
