@@ -1,6 +1,7 @@
 // Stand-in for the game server's shops, lets the project's code run here: the 元宝 shop's pages
 // (VcoinShopList), buying from it or from an npc's shop on the character's map (NpcBuy: the money spent on
-// the server, the goods put in the bag) and the updates of the bag and the money they send.
+// the server, the goods put in the bag) and the updates of the bag and the money they send; the portable
+// shop's buy page is the 元宝 shop's first page (flags 1: "bagshop").
 using System.Collections.Generic;
 using InterMsg;
 
@@ -8,6 +9,8 @@ namespace GameServer
 {
 	public partial class GameSession
 	{
+		const int PORTABLE_SHOP = 1;		// VcoinShopList's flags from the portable shop: its buy page ("bagshop")
+
 		// VcoinShopList(shop_id, flags): the page's goods, their item definitions first (the mall reads them)
 		[Request(MessageType.CM_VCOIN_SHOP_LIST)]
 		private void VcoinShopList(ByteArray msg)
@@ -17,7 +20,7 @@ namespace GameServer
 			WorldShop shop = World.FindShop("", page);
 			GameServerHost.Log("VcoinShopList " + page + " flags " + flags + ": " + (shop == null ? "no such page" : shop.goods.Count + " goods"));
 			if (shop != null)
-				SendShop(MessageType.SM_VCOIN_SHOP_LIST, World.vcoinShopNpc, shop, "");
+				SendShop(MessageType.SM_VCOIN_SHOP_LIST, World.vcoinShopNpc, shop, flags == PORTABLE_SHOP ? "bagshop" : "");
 		}
 
 		public void SendShop(MessageType id, uint npc, WorldShop shop, string text)

@@ -496,9 +496,10 @@ namespace InterMsg
 			GetItemDesp(item_id, string.Empty);
 		}
 
-		public void VcoinShopList(int shop_id)
+		// the 元宝 shop with flags alone (PortableShop's buy page: 1, as Equip.JiFenDuiHuan asks 2)
+		public void VcoinShopList(int flags)
 		{
-			VcoinShopList(shop_id, 0);
+			VcoinShopList(0, flags);
 		}
 	}
 }
