@@ -16,6 +16,8 @@ namespace Player
 			AssetBundle.PrefabScripts["offlinepanel"] = new[] { typeof(Offline) };
 			AssetBundle.PrefabScripts["7daypanel"] = new[] { typeof(SevenDay) };
 			AssetBundle.PrefabScripts["zgbq"] = new[] { typeof(ZGBQ) };
+			AssetBundle.PrefabScripts["rechargeactivitypanel"] = new[] { typeof(RechargeActivity) };
+			AssetBundle.PrefabScripts["czjianglipanel"] = new[] { typeof(SevenDayCz) };
 		}
 
 		// the activity panel's buttons with a window id (ActivityController.Init's pages): 活动 146 活跃度, 151 诸侯争霸,
@@ -47,6 +49,16 @@ namespace Player
 			ActivityController activity = c as ActivityController;
 			if (activity != null)
 				ActivityButtons(activity);
+			// the recharge rewards' row of an amount starts with neither its button, its claims left nor 已领取
+			SevenDayCz rewards = c as SevenDayCz;
+			if (rewards != null)
+			{
+				CZLB row = rewards.CZLB.GetComponent<CZLB>();
+				FillLinks(row, true);
+				row.YLQ.SetActive(false);
+				row.ButtonNumObj.SetActive(false);
+				row.LQButton.gameObject.SetActive(false);
+			}
 		}
 
 		// before the rule's links: the prefabs the panels make copies of (the welfare's rows, level gift and online

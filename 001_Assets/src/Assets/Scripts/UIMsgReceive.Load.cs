@@ -603,6 +603,8 @@ public partial class UIMsgReceive : MonoBehaviour
             SevenDayCz component = this.CzJlPanel.GetComponent<SevenDayCz>();
             component._UIMsgReceive = this;
             component.mFromID = ((Msgparam)param).msgDirection;
+            //param 0 按天的充值活动, 1 按金额的
+            Global.mInterClient.IconTalk("czjl", string.Empty, ((Msgparam)param).param.ToString());
         }
     }
 
@@ -924,6 +926,19 @@ public partial class UIMsgReceive : MonoBehaviour
                 else
                 {
                     rechargeActivity.Init(talkid, text);
+                }
+                break;
+            case "hfcz":            //充值奖励: 每日 60, 七日 47, 累计 37, 单笔 61 (talkid 为类型); 1 领取成功, 2 按钮
+            case "qtcz":
+            case "jfdh":
+            case "dbcz":
+                if (CzJlPanel != null)
+                {
+                    SevenDayCz cz = CzJlPanel.GetComponent<SevenDayCz>();
+                    if (talkid == 1) cz.SuccessLq(text);
+                    else if (talkid == 2) cz.SetBT(text);
+                    else if (talkid == 37 || talkid == 61) cz.Gift(text, talkid);
+                    else cz.SetData(text, talkid);
                 }
                 break;
             case "lxgj":            //离线挂机
