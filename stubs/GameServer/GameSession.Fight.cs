@@ -249,6 +249,7 @@ namespace GameServer
 			}
 			m.dead = true;
 			TaskKill(m.name);
+			CampKill(map, m);
 			if (m.exp > 0)
 			{
 				int level = mChar.level;

@@ -105,9 +105,11 @@ namespace GameServer
 			InterPayload at = Msg(MessageType.SM_MAP_CHANGE);
 			at.Int(x);
 			at.Int(y);
+			at.Int(World.CampOf(mChar, to, mHost.InGame()));
 			Send(enter.Buffer, at.Buffer);
 			ArriveOnMap();
 			DungeonTime(from, to);
+			CampBoard(from, to);
 		}
 
 		// to the other players on this character's map

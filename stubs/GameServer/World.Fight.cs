@@ -113,7 +113,7 @@ namespace GameServer
 	}
 
 	// a monster of a map: hp is its full HP; damage what it lost since it (re)appeared
-	public class WorldMonster
+	public partial class WorldMonster
 	{
 		public uint id;
 		public string name = "";

@@ -141,7 +141,7 @@ namespace GameServer
 			InterCharacter m = new InterCharacter();
 			m.mID = c.id;
 			m.mName = c.name;
-			m.mType = 501;
+			m.mType = 999;		// the main character (DisplayMap's hero, ZYZ's own side)
 			m.mJob = m.mGhostJob = c.job;
 			m.mGender = m.mGhostGender = c.gender;
 			m.mLevel = c.level;

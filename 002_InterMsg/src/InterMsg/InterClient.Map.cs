@@ -76,12 +76,14 @@ namespace InterMsg
 			InterClientEvent.Call_USE_SKILL(d);
 		}
 	
-		// after SM_MAP_ENTER when the character changes maps: where he stands on the new one
+		// after SM_MAP_ENTER when the character changes maps: where he stands on the new one, and his side there
+		// (mTeamID: the camp of a camp war, 0 elsewhere)
 		private void netMapChange(ByteArray msg)
 		{
 			InterPayload p = InterPayload.Reader(msg);
 			mMainCharacter.mX = p.Int(0);
 			mMainCharacter.mY = p.Int(0);
+			mMainCharacter.mTeamID = p.Int(0);
 			InterClientEvent.Call_MAP_CHANGE();
 		}
 

@@ -157,7 +157,7 @@ namespace InterMsg
 		// the map's actors (after SM_ENTER_GAME, and as they come and go)
 		SM_MAP_MEET = 12358,            // InterPayload.Ghost: an actor (monster, npc, player) in sight
 		SM_MAP_BYE = 12359,             // uint id: the actor left the sight (or its body went)
-		SM_MAP_CHANGE = 12360,          // after SM_MAP_ENTER in the game: int x, int y of the character on the new map
+		SM_MAP_CHANGE = 12360,          // after SM_MAP_ENTER in the game: int x, int y of the character on the new map, int his camp there (0: none)
 		SM_FBCOUNT_TIME = 12362,        // after SM_MAP_CHANGE onto or off a dungeon's map (and its time ending): int seconds left
 		                                // (0: no count down), string title (the floor)
 		SM_SENDNAMES = 12361,           // after the actor's SM_MAP_MEET: uint id, string name: the actor's name changed (RETURN_SENDNAMES)
