@@ -304,6 +304,16 @@ namespace GameServer
 			Send(msgs.ToArray());
 		}
 
+		// PlayerTalk(seed, param): param names the script (the treasure depot's recycling)
+		[Request(MessageType.CM_PLAYER_TALK)]
+		private void PlayerTalk(ByteArray msg)
+		{
+			ScriptCall call = new ScriptCall { Session = this };
+			call.Seed = msg.readInt();
+			call.Name = InterFrame.ReadRequestString(msg);
+			GameScripts.Run(call);
+		}
+
 		// ---- the answers ----
 
 		// what is now at pos: the item, or the empty slot

@@ -64,6 +64,7 @@ namespace GameServer
 	public partial class WorldCharacter
 	{
 		public int depotSlotAdd;
+		public int treasurePoints;		// the treasure depot's items recycled ("TreasureDig")
 
 		public WorldItem ItemAt(int pos)
 		{

@@ -13,6 +13,7 @@ namespace Player
 				AssetBundle.PrefabScripts[bag] = new[] { typeof(Equip) };
 			AssetBundle.PrefabScripts["attributepanel"] = new[] { typeof(Attribute) };
 			AssetBundle.PrefabScripts["portableshop"] = new[] { typeof(PortableShop) };
+			AssetBundle.PrefabScripts["bonuspanel"] = new[] { typeof(TreasureDig) };
 		}
 
 		// the worn places (Equip.GetItemDef: weapon -4, cloth -6 ..., two for bracelets and rings)

@@ -20,6 +20,8 @@ namespace Game.Tests.InGame
 		const string TIP_BUTTONS = TIP + "/mButtonRoot/";
 		const string SELL = "UI/Camera/Center/BGController/sellpanel(Clone)";
 		const string SHOP = "UI/Camera/Center/BGController/portableshop(Clone)";
+		const string TREASURE = "UI/Camera/Center/BGController/bonusdepotpanel(Clone)";
+		const string CONFIRM = "UI/Camera/Center/ConfirmWindow";
 
 		void OpenBag()
 		{
@@ -313,6 +315,56 @@ namespace Game.Tests.InGame
 			Assert.Null(Me.ItemAt(0));
 			Assert.Equal(6, Me.ItemAt(1).count);
 			Until(() => Text(SHOP + "/mItemPanel/Item0/TheLabel") == "6", "the potions sold gone from the shop");
+		}
+	
+
+		// the treasure panel (the activity panel's ShowBonusPanel) opens its depot: 2000 炼狱, 2001 金创药 x3
+		void OpenTreasureDepot()
+		{
+			EnterGame();
+			Type("click UI/Camera/LittleMap/RightTopIcon/TopGrid/FLButton");
+			Until(() => Shown("UI/Camera/Center/BGController/activitypanel(Clone)"), "the activity panel");
+			Type("send UI/Camera/Center/BGController/activitypanel(Clone) ShowBonusPanel 0");
+			Until(() => Shown("UI/Camera/Center/BGController/bonuspanel(Clone)"), "the treasure panel");
+			Type("send UI/Camera/Center/BGController/bonuspanel(Clone) BounsDepot");
+			Until(() => Shown(TREASURE + "/ItemPanel/Item1"), "the treasure depot");
+			mConsole.Frames(2);
+		}
+
+		// recovering sells the depot's equipment for gold (a third of 炼狱's 3000); taking out puts the rest in the bag
+		[Fact]
+		public void TheTreasureDepotRecoversEquipmentAndTakesItemsOut()
+		{
+			OpenTreasureDepot();
+			Type("send " + TREASURE + " RecoverItem");
+			Until(() => Me.gold == 53300 && Me.ItemAt(World.TREASURE_FIRST) == null, "the gold for the piece");
+			Until(() => Text(TREASURE + "/ItemPanel/Item0/TheLabel") == "3", "the potions left");
+			Type("send " + TREASURE + " GetBonusItem");
+			Until(() => Me.ItemAt(World.TREASURE_FIRST + 1) == null && !Shown(TREASURE + "/ItemPanel/Item0"), "the depot emptied");
+			Assert.Equal(10001, Me.ItemAt(3).type);
+			Assert.Equal(3, Me.ItemAt(3).count);
+		}
+
+		// recycling asks the points first (ConfirmWindow, cancel keeps all); with a gold piece in the depot its OK asks
+		// again, the second OK turns everything into points
+		[Fact]
+		public void RecyclingTheTreasureDepotIsConfirmedTwiceForAGoldPiece()
+		{
+			mHost.mWorld.FindItemDef(20003, null).mQuality = 3;
+			OpenTreasureDepot();
+			Type("send " + TREASURE + " TrDptEqptRcylA");
+			Until(() => Shown(CONFIRM) && Text(CONFIRM + "/label").EndsWith("本次兑换可获得：33"), "the points asked");
+			Type("send " + CONFIRM + " PressCancle", "frames 10");
+			Assert.NotNull(Me.ItemAt(World.TREASURE_FIRST));
+
+			Type("send " + TREASURE + " TrDptEqptRcylA");
+			Until(() => Shown(CONFIRM), "the points asked");
+			Type("send " + CONFIRM + " PressOK");
+			Assert.Contains("金色或以上装备", Text(CONFIRM + "/label"));
+			Type("send " + CONFIRM + " PressOK");
+			Until(() => Me.treasurePoints == 33 && !Shown(TREASURE + "/ItemPanel/Item0"), "the depot recycled");
+			Assert.Null(Me.ItemAt(World.TREASURE_FIRST + 1));
+			Assert.False(Shown(CONFIRM));
 		}
 	}
 }

@@ -905,6 +905,12 @@ public partial class UIMsgReceive : MonoBehaviour
                     mount.Init(text);
                 }
                 break;
+            case "TreasureDig":     //宝藏回收: 可得积分_回收方式_金色以上装备数
+                if (mBonusDepot != null)
+                {
+                    mBonusDepot.InitWindows(text);
+                }
+                break;
             case "chongzhi":        //充值
                 if (BMPPanel != null)
                 {
