@@ -297,8 +297,8 @@ namespace Game.Tests.InGame
 		}
 	
 
-		// the bag's portable shop (its npc synced on entering) offers the potions to sell at once; a tapped one is
-		// left out; one-key selling (BatchNpcSell) sells the rest for gold (a third of the price each)
+		// the bag's portable shop (its npc synced on entering) offers the potions to sell at once, not a piece strengthened
+		// above +3; a tapped one is left out; one-key selling (BatchNpcSell) sells the rest for gold (a third of the price each)
 		[Fact]
 		public void ThePortableShopSellsTheChosenItemsAtOnce()
 		{
@@ -308,6 +308,8 @@ namespace Game.Tests.InGame
 			Until(() => Shown(SHOP + "/mItemPanel/Item1"), "the portable shop");
 			mConsole.Frames(2);
 			Assert.Equal("60", Text(SHOP + "/mSellLabel"));
+			// the +5 青铜剑 (strengthened above +3) is not offered
+			Assert.DoesNotContain(GameObject.Find(SHOP + "/mItemPanel").GetComponentsInChildren<EquipSpr>(), s => s.it != null && s.it.mPosition == 13);
 			Type("click " + SHOP + "/mItemPanel/Item1");
 			Assert.Equal("36", Text(SHOP + "/mSellLabel"));
 			Type("send " + SHOP + " Sell");
@@ -318,7 +320,7 @@ namespace Game.Tests.InGame
 		}
 	
 
-		// the treasure panel (the activity panel's ShowBonusPanel) opens its depot: 2000 炼狱, 2001 金创药 x3
+		// the treasure panel (the activity panel's ShowBonusPanel) opens its depot: 2000 炼狱, 2001 +2高级强化石 x3
 		void OpenTreasureDepot()
 		{
 			EnterGame();
@@ -341,7 +343,7 @@ namespace Game.Tests.InGame
 			Until(() => Text(TREASURE + "/ItemPanel/Item0/TheLabel") == "3", "the potions left");
 			Type("send " + TREASURE + " GetBonusItem");
 			Until(() => Me.ItemAt(World.TREASURE_FIRST + 1) == null && !Shown(TREASURE + "/ItemPanel/Item0"), "the depot emptied");
-			Assert.Equal(10001, Me.ItemAt(3).type);
+			Assert.Equal(13002, Me.ItemAt(3).type);
 			Assert.Equal(3, Me.ItemAt(3).count);
 		}
 
@@ -353,7 +355,7 @@ namespace Game.Tests.InGame
 			mHost.mWorld.FindItemDef(20003, null).mQuality = 3;
 			OpenTreasureDepot();
 			Type("send " + TREASURE + " TrDptEqptRcylA");
-			Until(() => Shown(CONFIRM) && Text(CONFIRM + "/label").EndsWith("本次兑换可获得：33"), "the points asked");
+			Until(() => Shown(CONFIRM) && Text(CONFIRM + "/label").EndsWith("本次兑换可获得：60"), "the points asked");
 			Type("send " + CONFIRM + " PressCancle", "frames 10");
 			Assert.NotNull(Me.ItemAt(World.TREASURE_FIRST));
 
@@ -362,7 +364,7 @@ namespace Game.Tests.InGame
 			Type("send " + CONFIRM + " PressOK");
 			Assert.Contains("金色或以上装备", Text(CONFIRM + "/label"));
 			Type("send " + CONFIRM + " PressOK");
-			Until(() => Me.treasurePoints == 33 && !Shown(TREASURE + "/ItemPanel/Item0"), "the depot recycled");
+			Until(() => Me.treasurePoints == 60 && !Shown(TREASURE + "/ItemPanel/Item0"), "the depot recycled");
 			Assert.Null(Me.ItemAt(World.TREASURE_FIRST + 1));
 			Assert.False(Shown(CONFIRM));
 		}
