@@ -972,6 +972,22 @@ public partial class UIMsgReceive : MonoBehaviour
                     else kaifuController.SetUpLevelData(text, 1);
                 }
                 break;
+            case "levelchart":      //开服活动: 等级排行 (0 头部, 1 排名, 2 领取成功)
+                if (kaifuController != null)
+                {
+                    if (talkid == 2) kaifuController.LingquSuccess();
+                    else if (talkid == 1) kaifuController.SetLevelRankPlayer(text, 0);
+                    else kaifuController.SetLevelRankTitle(text, 0);
+                }
+                break;
+            case "guildchart":      //开服活动: 仙盟冲榜 (0 排名, 1 时间, 2 领取成功)
+                if (kaifuController != null)
+                {
+                    if (talkid == 2) kaifuController.GuildLingqu(text);
+                    else if (talkid == 1) kaifuController.SetGuildTimeData(text);
+                    else kaifuController.SetGuildRankData(text);
+                }
+                break;
             case "marketer":        //私货
                 if (SIHUOPanel != null)
                 {
