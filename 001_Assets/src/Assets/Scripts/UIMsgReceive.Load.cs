@@ -604,6 +604,8 @@ public partial class UIMsgReceive : MonoBehaviour
             SevenDayCz component = this.CzJlPanel.GetComponent<SevenDayCz>();
             component._UIMsgReceive = this;
             component.mFromID = ((Msgparam)param).msgDirection;
+            //param 0 按天的充值活动, 1 按金额的
+            Global.mInterClient.IconTalk("czjl", string.Empty, ((Msgparam)param).param.ToString());
         }
     }
 
@@ -933,6 +935,19 @@ public partial class UIMsgReceive : MonoBehaviour
                     rechargeActivity.Init(talkid, text);
                 }
                 break;
+            case "hfcz":            //充值奖励: 每日 60, 七日 47, 累计 37, 单笔 61 (talkid 为类型); 1 领取成功, 2 按钮
+            case "qtcz":
+            case "jfdh":
+            case "dbcz":
+                if (CzJlPanel != null)
+                {
+                    SevenDayCz cz = CzJlPanel.GetComponent<SevenDayCz>();
+                    if (talkid == 1) cz.SuccessLq(text);
+                    else if (talkid == 2) cz.SetBT(text);
+                    else if (talkid == 37 || talkid == 61) cz.Gift(text, talkid);
+                    else cz.SetData(text, talkid);
+                }
+                break;
             case "lxgj":            //离线挂机
                 if (offLinePanel == null)
                 {
@@ -977,6 +992,22 @@ public partial class UIMsgReceive : MonoBehaviour
                     else if (talkid == 2) kaifuController.GuildLingqu(text);
                     else if (talkid == 1) kaifuController.SetUpLevelTime(text);
                     else kaifuController.SetUpLevelData(text, 1);
+                }
+                break;
+            case "levelchart":      //开服活动: 等级排行 (0 头部, 1 排名, 2 领取成功)
+                if (kaifuController != null)
+                {
+                    if (talkid == 2) kaifuController.LingquSuccess();
+                    else if (talkid == 1) kaifuController.SetLevelRankPlayer(text, 0);
+                    else kaifuController.SetLevelRankTitle(text, 0);
+                }
+                break;
+            case "guildchart":      //开服活动: 仙盟冲榜 (0 排名, 1 时间, 2 领取成功)
+                if (kaifuController != null)
+                {
+                    if (talkid == 2) kaifuController.GuildLingqu(text);
+                    else if (talkid == 1) kaifuController.SetGuildTimeData(text);
+                    else kaifuController.SetGuildRankData(text);
                 }
                 break;
             case "marketer":        //私货
