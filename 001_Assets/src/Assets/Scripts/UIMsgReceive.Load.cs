@@ -908,6 +908,12 @@ public partial class UIMsgReceive : MonoBehaviour
                     mount.Init(text);
                 }
                 break;
+            case "TreasureDig":     //宝藏回收: 可得积分_回收方式_金色以上装备数
+                if (mBonusDepot != null)
+                {
+                    mBonusDepot.InitWindows(text);
+                }
+                break;
             case "chongzhi":        //充值
                 if (BMPPanel != null)
                 {
@@ -1005,6 +1011,22 @@ public partial class UIMsgReceive : MonoBehaviour
                     else if (talkid == 2) kaifuController.GuildLingqu(text);
                     else if (talkid == 1) kaifuController.SetUpLevelTime(text);
                     else kaifuController.SetUpLevelData(text, 1);
+                }
+                break;
+            case "levelchart":      //开服活动: 等级排行 (0 头部, 1 排名, 2 领取成功)
+                if (kaifuController != null)
+                {
+                    if (talkid == 2) kaifuController.LingquSuccess();
+                    else if (talkid == 1) kaifuController.SetLevelRankPlayer(text, 0);
+                    else kaifuController.SetLevelRankTitle(text, 0);
+                }
+                break;
+            case "guildchart":      //开服活动: 仙盟冲榜 (0 排名, 1 时间, 2 领取成功)
+                if (kaifuController != null)
+                {
+                    if (talkid == 2) kaifuController.GuildLingqu(text);
+                    else if (talkid == 1) kaifuController.SetGuildTimeData(text);
+                    else kaifuController.SetGuildRankData(text);
                 }
                 break;
             case "marketer":        //私货
