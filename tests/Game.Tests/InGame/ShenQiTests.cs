@@ -29,7 +29,7 @@ namespace Game.Tests.InGame
 			Until(() => Shown(RIGHT + "/NoticePanel"), "the notice");
 			Assert.Equal("确定花费50元宝购买炼狱？", Text(RIGHT + "/NoticePanel/BuyTip"));
 			Type("send " + RIGHT + "/NoticePanel queding");
-			Until(() => BagCount(20003) == 2 && Global.mInterClient.mMainCharacter.mVCoin == 88 - 50, "a second 炼狱 in the bag, 50 元宝 spent");
+			Until(() => mHost.mWorld.BagCount(Me, 20003) == 2 && Global.mInterClient.mMainCharacter.mVCoin == 88 - 50, "a second 炼狱 in the bag, 50 元宝 spent");
 			Assert.Equal(88 - 50, Me.vcoin);
 			Assert.False(Shown(RIGHT + "/NoticePanel"));
 
