@@ -102,6 +102,28 @@ namespace Game.Tests.InGame
 			Assert.Equal("[FFFF00][系统][-] " + GameServer.GameSession.NOT_ONLINE, WindowLines()[0]);
 		}
 
+		// a place shared in the chat (Chat.SendGPSPos: the sharer's map and cell as a link, sent as the code
+		// encodes links, [vrl=...], and shown decoded): a tap on it walks there
+		[Fact]
+		public void APlaceSharedInTheChatLeadsThere()
+		{
+			EnterGame();
+			using (OtherPlayer other = new OtherPlayer(mHost, "test2"))
+			{
+				other.EnterGame(mHost, "逍遥子");
+				OpenChat();
+				other.Type("click " + CHAT + "ChattingButton");
+				other.Shows(PANEL, "(?m)^chattingpanel");
+				other.Type("send " + PANEL + " SelectCommonButton_Click");
+				other.Type("send " + PANEL + " SendGPSPos");
+				Until(() => WindowLines().Length > 0, "the other's place");
+				Assert.Equal("[ffc000][普通][-] [url=event:local_name_逍遥子][00FF00]逍遥子[-][/url]: [url=event:local_GPS_tc_334_266][00f2e7] 坐标 | 土城【334.266】[-][/url]", WindowLines()[0]);
+				Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) event:local_GPS_tc_334_266");
+				// (he stands on the cell: the walk ends next to it)
+				Until(() => Math.Abs(Me.x - 334) <= 1 && Math.Abs(Me.y - 266) <= 1, "the walk to the place");
+			}
+		}
+
 		[Fact]
 		public void AnEmptyLineIsNotSentAndTheWorldWaitsTwentySeconds()
 		{
