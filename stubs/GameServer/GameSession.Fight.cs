@@ -103,6 +103,7 @@ namespace GameServer
 				ToMap(map.id, strike.Buffer, injury.Buffer);
 				return;
 			}
+			mChar.deaths++;
 			InterPayload killed = Msg(MessageType.SM_KILLED);
 			killed.String(m.name + "?_-1");
 			killed.Int(World.freeReliveLevel);
@@ -140,6 +141,7 @@ namespace GameServer
 			p.Int(mChar.x);
 			p.Int(mChar.y);
 			ToMap(mChar.map, p.Buffer);
+			GameScripts.OfferDeathGift(this);
 		}
 
 		// ChangeAttackMode(mode): 100 all ... 105 camp (AttackMode), answered with the mode kept

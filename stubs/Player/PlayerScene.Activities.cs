@@ -18,6 +18,7 @@ namespace Player
 			AssetBundle.PrefabScripts["zgbq"] = new[] { typeof(ZGBQ) };
 			AssetBundle.PrefabScripts["rechargeactivitypanel"] = new[] { typeof(RechargeActivity) };
 			AssetBundle.PrefabScripts["czjianglipanel"] = new[] { typeof(SevenDayCz) };
+			AssetBundle.PrefabScripts["DeadGiftPanel"] = new[] { typeof(DeadGift) };		// (Resources)
 		}
 
 		// the activity panel's buttons with a window id (ActivityController.Init's pages): 活动 146 活跃度, 151 诸侯争霸,
@@ -49,10 +50,12 @@ namespace Player
 			ActivityController activity = c as ActivityController;
 			if (activity != null)
 				ActivityButtons(activity);
-			// the recharge rewards' row of an amount starts with neither its button, its claims left nor 已领取
+			// the recharge rewards' row of an amount (a prefab of its own) starts with neither its button, its claims
+			// left nor 已领取
 			SevenDayCz rewards = c as SevenDayCz;
 			if (rewards != null)
 			{
+				rewards.CZLB = (GameObject)Resources.Load("Scene/CZLB");
 				CZLB row = rewards.CZLB.GetComponent<CZLB>();
 				FillLinks(row, true);
 				row.YLQ.SetActive(false);

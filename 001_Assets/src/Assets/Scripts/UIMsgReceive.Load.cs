@@ -942,6 +942,19 @@ public partial class UIMsgReceive : MonoBehaviour
                     else cz.SetData(text, talkid);
                 }
                 break;
+            case "compensation":    //死亡补偿: "说明:物品x数量,..."
+                DeadGiveEquip = text;
+                if (mDeadGift == null)
+                {
+                    GameObject gift = (GameObject)Instantiate(Resources.Load("DeadGift/DeadGiftPanel", typeof(GameObject)));
+                    gift.transform.parent = Windows.transform;
+                    gift.transform.localPosition = Vector3.zero;
+                    gift.transform.localScale = Vector3.one;
+                    mDeadGift = gift.GetComponent<DeadGift>();
+                    mDeadGift._UIMsgReceive = this;
+                }
+                mDeadGift.SetData(DeadGiveEquip);
+                break;
             case "lxgj":            //离线挂机
                 if (offLinePanel == null)
                 {
