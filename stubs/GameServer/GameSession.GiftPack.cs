@@ -9,6 +9,8 @@ namespace GameServer
 	public static partial class GameScripts
 	{
 		[Script("zgbq")]
+		[Script("zjjn")]
+		[Script("qwfw")]
 		static void GiftPackInfo(ScriptCall call)
 		{
 			call.Session.SendGiftPack(call.World.FindGiftPack(call.Name, 0));

@@ -16,6 +16,8 @@ namespace Player
 			AssetBundle.PrefabScripts["offlinepanel"] = new[] { typeof(Offline) };
 			AssetBundle.PrefabScripts["7daypanel"] = new[] { typeof(SevenDay) };
 			AssetBundle.PrefabScripts["zgbq"] = new[] { typeof(ZGBQ) };
+			AssetBundle.PrefabScripts["zjjn"] = new[] { typeof(ZJJN) };
+			AssetBundle.PrefabScripts["qwfw"] = new[] { typeof(QWFW) };
 			AssetBundle.PrefabScripts["rechargeactivitypanel"] = new[] { typeof(RechargeActivity) };
 			AssetBundle.PrefabScripts["czjianglipanel"] = new[] { typeof(SevenDayCz) };
 			AssetBundle.PrefabScripts["DeadGiftPanel"] = new[] { typeof(DeadGift) };		// (Resources)
@@ -50,6 +52,14 @@ namespace Player
 			ActivityController activity = c as ActivityController;
 			if (activity != null)
 				ActivityButtons(activity);
+			// 千玩风尚's pictures and price, which its Init looks up among its sprites by name and its one label
+			QWFW qwfw = c as QWFW;
+			if (qwfw != null)
+			{
+				foreach (string name in new[] { "human", "content", "title" })
+					qwfw.transform.Find(name).GetComponent<UISprite>();
+				qwfw.transform.Find("money").GetComponent<UILabel>();
+			}
 			// the recharge rewards' row of an amount (a prefab of its own) starts with neither its button, its claims
 			// left nor 已领取
 			SevenDayCz rewards = c as SevenDayCz;

@@ -35,7 +35,7 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126, 140 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126, 140, 121, 123 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
 		// the activity page shows the open ones (146, 151, 140: the buttons "1", "2", "3" of ActivityController's places)
@@ -262,6 +262,37 @@ namespace Game.Tests.InGame
 			Type("send " + ZGBQ + " OpenButton_Click");
 			Until(() => Alert() == "已经领取过了", "a second time refused");
 			Assert.Equal(950, Me.vcoin);
+		}
+
+		// the 特惠 page's other packs: 终极技能 (121, zjjn(Clone), 助界礼包: free) is taken once; 千玩风尚 (123,
+		// qwfw(Clone): 10800 元宝) is refused with too few
+		[Fact]
+		public void TheOtherGiftPacksAreTakenOnceOrRefusedForTheirPrice()
+		{
+			const string ZJJN = "UI/Camera/Center/BGController/zjjn(Clone)", QWFW = "UI/Camera/Center/BGController/qwfw(Clone)";
+			EnterGame();
+			int had = BagCount(12002);
+			Type("click " + ICONS + "/TopGrid/THButton");
+			Until(() => Shown(ACTIVITY + "/Items/6") && Shown(ACTIVITY + "/Items/7"), "the packs' buttons");
+			Type("click " + ACTIVITY + "/Items/6");
+			Until(() => Shown(ZJJN) && UnityEngine.GameObject.Find(ZJJN).GetComponent<ZJJN>().tex[0].material != null, "the pack's items");
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the tips wait for it
+			Type("send " + ZJJN + " GetButton_Click");
+			Until(() => Alert() == "获得助界礼包", "the pack taken");
+			Until(() => BagCount(12002) == had + 1, "its items in the bag");
+			Type("send " + ZJJN + " GetButton_Click");
+			Until(() => Alert() == "已经领取过了", "a second time refused");
+
+			Type("click " + GAME_CON + "GamePanelOut", "frames 2");
+			if (!Shown(ACTIVITY))
+				Type("click " + ICONS + "/TopGrid/THButton");
+			Until(() => Shown(ACTIVITY + "/Items/7"), "the 特惠 page");
+			Type("click " + ACTIVITY + "/Items/7");
+			Until(() => Array.IndexOf(Labels(QWFW), "10800") >= 0, "the second pack's price");
+			Type("send " + QWFW + " OpenButton_Click");
+			Until(() => Alert() == "元宝不足", "too few 元宝 refused");
+			Assert.Equal(88, Me.vcoin);
+			Assert.Equal(new[] { 3 }, Me.giftPacksTaken);
 		}
 
 		SevenDay OpenSevenDay()
