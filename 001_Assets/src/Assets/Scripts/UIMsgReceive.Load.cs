@@ -685,6 +685,7 @@ public partial class UIMsgReceive : MonoBehaviour
         {
             this.shenqiPanel = InstantiateActivity(prefab, GamePanelOut.PanelName.QUITSHENQIPANEL);
             this.shenqiPanel.GetComponent<ShenQiShenJia>().mFromID = ((Msgparam)param).msgDirection;
+            Global.mInterClient.IconTalk("hjwq", string.Empty, "100");
         }
     }
 
@@ -919,6 +920,24 @@ public partial class UIMsgReceive : MonoBehaviour
                     BMPPanel.GetComponent<ChongZhi>().Init(text);
                 }
                 break;
+            case "hjwq":            //神器神甲: 1 顶部, 2 左侧, 3 右侧
+                if (shenqiPanel != null)
+                {
+                    ShenQiShenJia sqsj = shenqiPanel.GetComponent<ShenQiShenJia>();
+                    if (talkid == 1)
+                    {
+                        sqsj.Topinit(text);
+                    }
+                    else if (talkid == 2)
+                    {
+                        sqsj.LeftInit(text);
+                    }
+                    else if (talkid == 3)
+                    {
+                        sqsj.RightInit(text);
+                    }
+                }
+                break;
             case "chibang":         //翅膀
                 if (wingPanel != null)
                 {
@@ -947,6 +966,19 @@ public partial class UIMsgReceive : MonoBehaviour
                     else if (talkid == 37 || talkid == 61) cz.Gift(text, talkid);
                     else cz.SetData(text, talkid);
                 }
+                break;
+            case "compensation":    //死亡补偿: "说明:物品x数量,..."
+                DeadGiveEquip = text;
+                if (mDeadGift == null)
+                {
+                    GameObject gift = (GameObject)Instantiate(Resources.Load("DeadGift/DeadGiftPanel", typeof(GameObject)));
+                    gift.transform.parent = Windows.transform;
+                    gift.transform.localPosition = Vector3.zero;
+                    gift.transform.localScale = Vector3.one;
+                    mDeadGift = gift.GetComponent<DeadGift>();
+                    mDeadGift._UIMsgReceive = this;
+                }
+                mDeadGift.SetData(DeadGiveEquip);
                 break;
             case "lxgj":            //离线挂机
                 if (offLinePanel == null)
