@@ -3,7 +3,8 @@
 // update.php, role.php/player.php, newgetgift.php, and the files under the www folder; art it does not
 // have is answered with a blank picture, a panel bundle with a placeholder bundle named after it, a map's
 // data file (.vdm) with an open map of the world's size (blocked where the world's map says), an actor's
-// animation (data.inf: blank frames for each direction; its _data.af: a placeholder bundle named after it).
+// animation (data.inf: blank frames for each direction; its _data.af: a placeholder bundle named after it,
+// holding a sprite for each frame; vda/<set>.vda: the order of the frames of each action).
 // HttpListener on 127.0.0.1 only.
 using System;
 using System.Collections.Generic;
@@ -27,6 +28,12 @@ namespace GameServer
 		private static readonly string[] sArt = { ".png", ".jpg", ".jpeg", ".tga", ".bmp", ".gif", ".unity3d", ".assetbundle", ".mp3", ".ogg", ".wav" };
 		// an actor's animation (VDD.TheInitAF): 5 directions of 10 frames (the code mirrors the other 3), each a blank 1x1 picture
 		private static readonly byte[] sAnimInfo = AnimInfo(5 * 10, 1, 1);
+		// the sprite names of its bundle: the frame numbers (DisplayGameObject.DrawPart shows frame id as sprite "id")
+		private static readonly string sAnimSprites = string.Join("\n", System.Linq.Enumerable.Range(0, 5 * 10));
+		// the frame order (NetLoaderAnimVDA.loadvda: id,action,directions,key frames,ticks of each): 8 directions
+		// (DisplayAnim.GetIndex draws 5 to 7 as 3 to 1), every
+		// action of each thousand of ids (getAnimVDA falls back on id / 1000 * 1000) plays its 8 key frames a tick each
+		private static readonly byte[] sAnimOrder = AnimOrder(8);
 		private static readonly JsonSerializerOptions sJson = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		private readonly GameServerHost mHost;
@@ -199,6 +206,15 @@ namespace GameServer
 			return m.ToArray();
 		}
 
+		private static byte[] AnimOrder(int keyFrames)
+		{
+			StringBuilder b = new StringBuilder("#id,action,directions,key frames,ticks\r\n");
+			for (int id = 0; id < 100000; id += 1000)
+				for (int action = 0; action < 10; action++)
+					b.Append(id + "," + action + ",8," + keyFrames + string.Concat(System.Linq.Enumerable.Repeat(",1", keyFrames)) + "\r\n");
+			return Encoding.UTF8.GetBytes(b.ToString().TrimEnd());
+		}
+
 		// the authentication key for a known user whose sign checks, a short error otherwise
 		// (LoginController.GET: sign = md5(username + unionid + servernum + serverkey))
 		private string Login(Dictionary<string, string> form)
@@ -286,7 +302,9 @@ namespace GameServer
 			if (Path.GetFileName(full) == "data.inf")
 				return sAnimInfo;
 			if (full.EndsWith("_data.af", StringComparison.Ordinal))     // the animation's sprites: a bundle named after it
-				return Bundle(Encoding.UTF8.GetBytes(Path.GetFileNameWithoutExtension(full)));
+				return Bundle(Encoding.UTF8.GetBytes(Path.GetFileNameWithoutExtension(full) + "\n" + sAnimSprites));
+			if (Path.GetExtension(full).ToLowerInvariant() == ".vda")
+				return sAnimOrder;
 			if (Path.GetExtension(full).ToLowerInvariant() == ".assetbundle")
 				return Bundle(Encoding.UTF8.GetBytes(Path.GetFileNameWithoutExtension(full)));
 			if (Path.GetExtension(full).ToLowerInvariant() == ".af")

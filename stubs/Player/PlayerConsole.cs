@@ -11,7 +11,7 @@
 //                            it stays down (the next drags move it) until release
 //   release PATH             the finger lifted (OnPress false)
 //   frames N                 lets N frames run before the next line
-//   show [PATH]              the active tree under PATH (every root without), labels' text, sprites' names
+//   show [PATH]              the active tree under PATH (every root without), labels' text, sprites' names, tk2d frames {collection sprite}
 //   quit                     (the game's own quit, Application.Quit, ends the Player too)
 // PATH is a scene path as GameObject.Find takes it ("Login/loginpanel(Clone)/Button"; an object the code names
 // with a '/', as the friends list's "0/name", is reached by its name within the path); in send and type
@@ -329,6 +329,9 @@ namespace Player
 				sb.Append("  \"").Append(label.text).Append('"');
 			foreach (UISprite sprite in t.GetComponents<UISprite>())
 				sb.Append("  [").Append(sprite.spriteName).Append(']');
+			foreach (tk2dSprite sprite in t.GetComponents<tk2dSprite>())		// a frame: {collection sprite}
+				if (sprite.Collection != null)
+					sb.Append("  {").Append(sprite.Collection.name).Append(' ').Append(sprite.Collection.spriteDefinitions[sprite.spriteId].name).Append('}');
 			sb.AppendLine();
 			for (int i = 0; i < t.childCount; i++)
 				Tree(t.GetChild(i), depth + 1, sb);

@@ -1,5 +1,6 @@
 // Stand-in for 2D Toolkit's tk2dSpriteCollectionData, lets the project's code run here.
 // Holds a sprite set (the definitions by id, each with its name) and the materials; nothing is drawn.
+// On a placeholder bundle's prefab the set is the sprites the bundle names (AssetBundle.ContentOf).
 using UnityEngine;
 
 public class tk2dSpriteDefinition
@@ -15,6 +16,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 
 	public bool IsValidSpriteId(int id)
 	{
+		Fill();
 		return id >= 0 && id < spriteDefinitions.Length && spriteDefinitions[id] != null
 			&& !string.IsNullOrEmpty(spriteDefinitions[id].name);
 	}
@@ -27,6 +29,7 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 	// -1 when the set has no sprite of that name.
 	public int GetSpriteIdByName(string name)
 	{
+		Fill();
 		for (int i = 0; i < spriteDefinitions.Length; i++)
 		{
 			if (IsValidSpriteId(i) && spriteDefinitions[i].name == name) return i;
@@ -41,5 +44,11 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 		{
 			if (m != null) m.mainTexture = null;
 		}
+	}
+
+	void Fill()
+	{
+		if (spriteDefinitions.Length == 0)
+			spriteDefinitions = System.Array.ConvertAll(AssetBundle.ContentOf(gameObject), n => new tk2dSpriteDefinition { name = n });
 	}
 }

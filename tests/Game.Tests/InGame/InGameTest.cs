@@ -58,6 +58,9 @@ namespace Game.Tests.InGame
 			DisplayMap.isStart = false;
 			DisplayMap.mIsAutoLogin = false;
 			DisplayMap.mConnectState = 0;
+			DisplayMap.mVDDLoader = null;		// the loaded animations go with the program
+			DisplayMap.mVDDPreLoader = null;
+			DisplayMap.mMonsterDieAnimLoader = null;
 		}
 
 		// signed in, logged in, the first character of the list in the game with the HUD shown

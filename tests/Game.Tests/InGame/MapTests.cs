@@ -46,6 +46,23 @@ namespace Game.Tests.InGame
 				a => a != null && a.isLoaded() && a.mVDD.getDirCount() == 5 && a.mVDD.getWidth(49) == 1), "the chicken's frames");
 		}
 
+		// the frame order (streaming vda/h.vda, NetLoaderAnimVDA) and the bundle's sprites: the actor's sprite
+		// shows the frame of its direction (鸡 faces 6, drawn mirrored as 2) and steps through the action's frames
+		[Fact]
+		public void An_actor_shows_the_frames_of_its_action()
+		{
+			EnterGame();
+			Until(() => Actor(CHICKEN) != null && Actor(CHICKEN).Clothing_sprite.Collection != null, "the chicken's first frame");
+			GarteRel.DisplayAnim anim = Actor(CHICKEN).mPlayer.mDressCache[DisplayGameObject.PART_CLOTH][0];
+			Assert.Equal(8, anim.mFrameCount);
+			tk2dSprite sprite = Actor(CHICKEN).Clothing_sprite;
+			Assert.Equal(anim.mVDD.getAF(), sprite.Collection);
+			Assert.InRange(sprite.spriteId, 20, 27);
+			Assert.True(sprite.transform.localScale.x < 0);
+			int first = sprite.spriteId;
+			Until(() => sprite.spriteId != first, "the next frame");
+		}
+
 		[Fact]
 		public void Attack_button_hits_the_monster_until_it_dies_then_it_comes_back()
 		{

@@ -51,6 +51,14 @@ public class GameMsgReceive : MonoBehaviour
     Queue<Msgparam> mToGame = new Queue<Msgparam>();    // game jobs from the network threads, run in Update
     NetLoaderMaster mLoaderMaster;                      // the resource loaders of the map (made once)
 
+    // the resource loaders start at once: the actors' frame orders (NetLoaderMaster: vda h, w, e, wing, m)
+    // are in before the map's actors take their animations
+    void Start()
+    {
+        mLoaderMaster = new NetLoaderMaster();
+        mLoaderMaster.TheInit(string.Empty, string.Empty, Global.serverIP);
+    }
+
     void Awake()
     {
         sInstance = this;
@@ -569,11 +577,6 @@ public class GameMsgReceive : MonoBehaviour
         bool first = DisplayMap.mTarget == null;
         if (!first)
             LeaveMap();
-        if (mLoaderMaster == null)
-        {
-            mLoaderMaster = new NetLoaderMaster();
-            mLoaderMaster.TheInit(string.Empty, string.Empty, Global.serverIP);
-        }
         DisplayMap.entermap(Global.mInterClient.mMap.mMapFile, 0, 0, mLoaderMaster, me.mX, me.mY);
         foreach (InterMapConn conn in Global.mInterClient.mMap.mConn)
             DisplayMap.SetMapconnData(conn.mDesMapName, conn.mFromX, conn.mFromY);
