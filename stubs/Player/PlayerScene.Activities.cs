@@ -20,6 +20,7 @@ namespace Player
 			AssetBundle.PrefabScripts["qwfw"] = new[] { typeof(QWFW) };
 			AssetBundle.PrefabScripts["rechargeactivitypanel"] = new[] { typeof(RechargeActivity) };
 			AssetBundle.PrefabScripts["czjianglipanel"] = new[] { typeof(SevenDayCz) };
+			AssetBundle.PrefabScripts["9ugiftpanel"] = new[] { typeof(JYGift) };
 			AssetBundle.PrefabScripts["DeadGiftPanel"] = new[] { typeof(DeadGift) };		// (Resources)
 		}
 
@@ -52,6 +53,20 @@ namespace Player
 			ActivityController activity = c as ActivityController;
 			if (activity != null)
 				ActivityButtons(activity);
+			// 九游豪礼's three rows (首创, 每日, 首充), each with its items' place, its button and 已领取
+			JYGift jy = c as JYGift;
+			if (jy != null)
+			{
+				for (int i = 0; i < 3; i++)
+				{
+					Transform row = jy.transform.Find("Row" + i);
+					jy.ButtonMSG.Add((i + 1).ToString());
+					jy.ItemPanel.Add(row.Find("ItemPanel"));
+					jy.LQButton.Add(row.Find("LQButton").gameObject);
+					jy.LQButtonBG.Add(row.Find("LQButton/LQButtonBG").GetComponent<UISprite>());
+					jy.YLQ.Add(row.Find("YLQ").gameObject);
+				}
+			}
 			// 千玩风尚's pictures and price, which its Init looks up among its sprites by name and its one label
 			QWFW qwfw = c as QWFW;
 			if (qwfw != null)

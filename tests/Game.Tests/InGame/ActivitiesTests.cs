@@ -295,6 +295,25 @@ namespace Game.Tests.InGame
 			Assert.Equal(new[] { 3 }, Me.giftPacksTaken);
 		}
 
+		// 九游豪礼 (the activity panel's jiuyouhuiyuan, 9ugiftpanel(Clone), script "jyhl"): its three rows' items, none
+		// claimable (JYGift's UCVip: no one here is a 九游 member)
+		[Fact]
+		public void TheJiuyouGiftShowsItsRowsNoneClaimable()
+		{
+			const string JY = "UI/Camera/Center/BGController/9ugiftpanel(Clone)";
+			EnterGame();
+			Type("click " + ICONS + "/TopGrid/HDButton");
+			Until(() => Shown(ACTIVITY), "the activity panel");
+			Type("send " + ACTIVITY + " jiuyouhuiyuan");
+			Until(() => Shown(JY + "/Row2/ItemPanel/18001"), "its rows");
+			JYGift gift = UnityEngine.GameObject.Find(JY).GetComponent<JYGift>();
+			Assert.Equal("5", Text(JY + "/Row0/ItemPanel/10001/Num"));
+			Assert.Equal(2, gift.ItemPanel[2].childCount);
+			Assert.All(gift.LQButtonBG, b => Assert.Equal("lingqu_b", b.spriteName));
+			Assert.All(gift.LQButton, b => Assert.False(b.GetComponent<UnityEngine.Collider>().enabled));
+			Assert.All(gift.YLQ, y => Assert.False(y.activeSelf));
+		}
+
 		SevenDay OpenSevenDay()
 		{
 			if (!Shown(ACTIVITY))
