@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's loading of the first scene (the events' panels: the instruction
-// splash and the new player's tips, a dungeon's count down, the Eight Diagrams), lets the project's code run here.
+// splash and the new player's tips, a dungeon's count down, the Eight Diagrams, the imperial hegemony), lets the project's code run here.
 using UnityEngine;
 
 namespace Player
@@ -14,6 +14,7 @@ namespace Player
 			AssetBundle.PrefabScripts["fbcounttime"] = new[] { typeof(FBCOUNTTIME) };		// a dungeon's count down
 			AssetBundle.PrefabScripts["tesewanfapanel"] = new[] { typeof(TesewanfaPanel) };	// the feature plays, the bosses
 			AssetBundle.PrefabScripts["kaifuactivitypanel"] = new[] { typeof(KaifuActivityPanel) };	// the server-opening event
+			AssetBundle.PrefabScripts["imperialhegemonypanel"] = new[] { typeof(ImperialHegemony) };	// its help hidden
 			AssetBundle.PrefabScripts["eightdiagramspanel"] = new[] { typeof(EightDiagrams), typeof(EightDiagramsMsg) };
 		}
 
@@ -34,6 +35,10 @@ namespace Player
 					tab.transform.parent = tese.transform;
 					bg.transform.parent = tab.transform;
 				}
+			// the imperial hegemony's help starts hidden (its help button shows it; a statue's tap does nothing while it shows)
+			ImperialHegemony hegemony = c as ImperialHegemony;
+			if (hegemony != null)
+				hegemony.helpPanel.SetActive(false);
 			// the server-opening event's tabs (KaifuActivityPanel.mState 0 .. 10) each with its red dot and count
 			KaifuActivityPanel kaifu = c as KaifuActivityPanel;
 			if (kaifu != null)

@@ -1010,6 +1010,12 @@ public partial class UIMsgReceive : MonoBehaviour
                     else kaifuController.SetGuildRankData(text);
                 }
                 break;
+            case "WarKing":         //皇城争霸: 城主, 公会, 膜拜, 攻城的状态
+                if (impHegemonyPanel != null)
+                {
+                    impHegemonyPanel.GetComponent<ImperialHegemony>().UpdateMainUI(text);
+                }
+                break;
             case "marketer":        //私货
                 if (SIHUOPanel != null)
                 {
