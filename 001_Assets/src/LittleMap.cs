@@ -129,6 +129,11 @@ public class LittleMap : MonoBehaviour
         OpenActivity(ActivityController.ActivityType.FuLi);
     }
 
+    public void Activity_RiChang()
+    {
+        OpenActivity(ActivityController.ActivityType.RiChang);
+    }
+
     // the server-opening event's button (开服): its panel, as the activity panel's kaifuhuodong opens it
     public void Activity_KaiFu()
     {

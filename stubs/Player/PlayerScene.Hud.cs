@@ -70,6 +70,7 @@ namespace Player
 			LittleMap(rightTop.HDButton, map, "Activity_HuoDong");
 			LittleMap(rightTop.THButton, map, "Activity_TeHui");
 			LittleMap(rightTop.FLButton, map, "Activity_FuLi");
+			LittleMap(rightTop.RCButton, map, "Activity_RiChang");
 			LittleMap(rightTop.KFButton, map, "Activity_KaiFu");
 			LittleMap(map.PickUpButton, map, "PickUpMapPanel");
 			// the hook button (the shortcut bar's and the skill wheel's, one object) starts and stops hooking

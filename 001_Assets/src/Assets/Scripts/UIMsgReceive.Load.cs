@@ -43,7 +43,7 @@ public partial class UIMsgReceive : MonoBehaviour
             case "qwfw": UIPanelState = QWFW; QWFWopenFlag = true; break;
             case "qhlb": UIPanelState = QHLB; QHLBopenFlag = true; break;
             case "tesewanfapanel":
-                //同一个面板包: BOSS 说明占面板状态, 特色玩法浮在当前面板上
+                //同一个面板包: BOSS 说明占面板状态, 特色玩法浮在当前面板上 (它的状态 TESEWANFA: PanelOut 关它)
                 if (TeseOrBoss == 1)
                 {
                     UIPanelState = BOSSITEM;
@@ -51,6 +51,7 @@ public partial class UIMsgReceive : MonoBehaviour
                 }
                 else
                 {
+                    UIPanelState = TESEWANFA;
                     TesewanfaPanelopenFlag = true;
                 }
                 break;
