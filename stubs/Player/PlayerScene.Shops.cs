@@ -15,6 +15,7 @@ namespace Player
 			AssetBundle.PrefabScripts["wingpanel"] = new[] { typeof(Wing) };
 			AssetBundle.PrefabScripts["bmppanel"] = new[] { typeof(ChongZhi) };
 			AssetBundle.PrefabScripts["sqsjpanel"] = new[] { typeof(ShenQiShenJia) };
+			AssetBundle.PrefabScripts["buyplugs"] = new[] { typeof(BuyPlugs) };
 		}
 
 		static void ShopsLinks(Component c)

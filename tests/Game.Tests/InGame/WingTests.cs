@@ -64,5 +64,30 @@ namespace Game.Tests.InGame
 			Assert.Equal(310003, Me.ItemAt(World.POS_WING).type);
 			Assert.Equal(88 - 45, Me.vcoin);
 		}
+
+		// the quick buy (BuyPlugs): the missing feather's tip (WingTip) offers its purchase; the buy window shows the
+		// goods of the shop's page 20 and buys them with 元宝 on the server, the panel counts the feather
+		[Fact]
+		public void TheQuickBuyOfAMissingMaterialSpends元宝AndTheWingPanelCountsIt()
+		{
+			const string TIP = "UI/Camera/Center/ItemTipPanel/";
+			const string BUY = "UI/Camera/Center/BGController/buyplugs(Clone)";
+			EnterGame();
+			Type("click " + GAME_CON + "ShortcutBar/Items/Wing");
+			Until(() => Text(WING + "/WingMaterialNumlabel2") == "1/1", "the second level's needs");
+			Type("send " + WING + " LevelUp");
+			Until(() => Text(WING + "/WingMateriallabel1") == "二级翅膀" && Text(WING + "/WingMaterialNumlabel2") == "0/1", "the third level's needs");
+
+			Type("send " + WING + " WingTip 1");
+			Until(() => Shown(TIP + "mButtonRoot/BuyButton"), "the feather's tip");
+			Type("click " + TIP + "mButtonRoot/BuyButton");
+			Until(() => Text(BUY + "/mPriceLabel") == "30", "the feather's price");
+			Assert.Equal("三级羽毛", Text(BUY + "/mNameLabel"));
+			Type("send " + BUY + " Buy_Click");
+			Until(() => Text(WING + "/WingMaterialNumlabel2") == "1/1", "the bought feather counted");
+			Assert.Equal(88 - 30, Me.vcoin);
+			Assert.Equal(1, mHost.mWorld.BagCount(Me, 10848));
+			Assert.False(Shown(BUY));
+		}
 	}
 }

@@ -20,6 +20,7 @@ public class ItemTipPanel : MonoBehaviour
 
     static readonly string[] ATTRIBUTE_KEYS = { "UpgradeCount", "Attribute", "Dissipative", "ShenQi", "Strengthen", "Stone" };
     const int DESP_WAIT_FRAMES = 150;
+    const string BUY_BUTTON = "BuyButton", BUY_FUNCTION = "OpenBuyPlugs";
 
     private InterItem mItem;
     private int mTypeID;
@@ -49,6 +50,9 @@ public class ItemTipPanel : MonoBehaviour
         mButtonTarget = null;
         HideButtons();
         gameObject.SetActive(true);
+        // a type's tip with where it comes from (a missing material, a reward): its quick buy (BuyPlugs)
+        if (it == null && showSource && isPortableShop)
+            InitButton(new Dictionary<string, string> { { BUY_BUTTON, BUY_FUNCTION } }, Global.mUIReceive);
 
         if (Global.mInterClient.mItemDesp2.ContainsKey(mTypeID))
         {
@@ -162,7 +166,13 @@ public class ItemTipPanel : MonoBehaviour
     public void ButtonClickHander(string functionName)
     {
         GameObject target = mButtonTarget;
+        int typeId = mTypeID;
         CloseTip();
+        if (functionName == BUY_FUNCTION)
+        {
+            Global.mUIReceive.GetComponent<UIMsgReceive>().OpenBuyPlugs(typeId);
+            return;
+        }
         if (target != null && !string.IsNullOrEmpty(functionName))
             target.SendMessage(functionName);
     }
