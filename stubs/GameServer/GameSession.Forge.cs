@@ -199,7 +199,7 @@ namespace GameServer
 
 		// DoGemStoneFusion(the bag positions of the fused (a position once for each taken from it, or
 		// int.MaxValue), the type made, the lucky item's position, a lucky item to buy): the fusion number of
-		// one level's stone (feather, gem, war soul) make one of the next level at the source's rate (its
+		// one level's stone (feather, gem, war soul; the gem chips a level 1 gem) make one of the next level at the source's rate (its
 		// mLuck) plus the lucky item's; failed, the fused are lost
 		[Request(MessageType.CM_GEM_FUSION)]
 		private void DoGemStoneFusion(ByteArray msg)
@@ -208,7 +208,7 @@ namespace GameServer
 			int made = msg.readInt();
 			int luckPos = msg.readInt();
 			int buy = msg.readInt();
-			InterItemDef source = World.FindItemDef(made - 1, null);
+			InterItemDef source = World.FindItemDef(World.FusionSource(made), null);
 			WorldItem luck = luckPos >= 0 && luckPos < 50 ? mChar.items.Find(i => i.pos == luckPos) : null;
 			InterItemDef luckDef = World.FindItemDef(luck != null ? luck.type : buy, null);
 			Dictionary<WorldItem, int> taken = new Dictionary<WorldItem, int>();
@@ -220,8 +220,8 @@ namespace GameServer
 				WorldItem it = p >= 0 && p < 50 ? mChar.items.Find(i => i.pos == p) : null;
 				int n;
 				taken.TryGetValue(it ?? new WorldItem(), out n);
-				if (it == null || it.type != made - 1 || it.count <= n)
-					refused = "no " + (made - 1) + " at " + p;
+				if (it == null || it.type != World.FusionSource(made) || it.count <= n)
+					refused = "no " + World.FusionSource(made) + " at " + p;
 				else
 					taken[it] = n + 1;
 			}

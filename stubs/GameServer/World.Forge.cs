@@ -77,14 +77,22 @@ namespace GameServer
 			return JOB_WARRIOR;
 		}
 
-		// how many of the level below fuse into this type: strengthening stones (+2..), feathers, gems (level
-		// 2..), war souls, as InterClient's fusion limits; 0 nothing fuses into it
+		// how many of the level below fuse into this type: strengthening stones (+2..), feathers, gems (a level
+		// 1 gem from the gem chips), war souls, as InterClient's fusion limits; 0 nothing fuses into it
 		public int FusionNum(int made)
 		{
 			foreach (WorldFusion f in forge.fusion)
-				if (made > f.first && made < f.first + f.levels)
+				if (made >= f.first && made < f.first + f.levels && (made > f.first || FusionSource(made) == GEM_CHIP))
 					return f.num;
 			return 0;
+		}
+
+		public const int GEM_CHIP = 139000;		// 宝石碎片 (HeCheng: the chips a level 1 gem is made of)
+
+		// what fuses into made: the level below, the chips for a level 1 gem (130000 + type * 100)
+		public static int FusionSource(int made)
+		{
+			return made / 10000 == 13 && made % 100 == 0 ? GEM_CHIP : made - 1;
 		}
 
 		// the gem type a hole of the item takes (its definition's mHoldType: a byte a hole, the type + 1; 100:

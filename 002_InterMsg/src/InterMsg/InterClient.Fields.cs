@@ -39,8 +39,8 @@ namespace InterMsg
 		// "见InterClient.CS"); the server's world file holds the same: 3 of a level fuse into one of the next,
 		// strengthening stones 12001.. and feathers 10846.. and war souls 19201.. of 10 levels, gems
 		// 130000 + type * 100 + level - 1 of 6 types (0..5: 生命 物防 魔防 物攻 魔攻 道攻) and 10 levels; the
-		// bound ones first. The gem chips are 139000 (HeCheng compares this with an item's hundreds digit:
-		// the world has no chips)
+		// bound ones first. The gem chips are 139000: HeCheng tells them by an item's hundreds digit, which
+		// mGemStoneDebrislType holds (139000's 0)
 		public int mUpStoneFusionNum = 3;
 		public int mFeatherFusionNum = 3;
 		public int mGemStoneFusionNum = 3;
@@ -48,7 +48,7 @@ namespace InterMsg
 		public int mFeatherMaxLevel = 10;
 		public int mGemStoneMaxLevel = 10;
 		public int mGemStoneTypeMax = 5;
-		public int mGemStoneDebrislType = 139000;
+		public int mGemStoneDebrislType = 0;
 		public int mFusionPriorityBindFlag = 1;
 		public int mWuHunFusionNum = 3;
 		public int mWuHunMaxLevel = 10;

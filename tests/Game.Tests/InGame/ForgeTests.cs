@@ -211,6 +211,26 @@ namespace Game.Tests.InGame
 			Until(() => !Shown(HECHENG + "/Items/0_12005"), "no more to fuse");
 		}
 
+		// three gem chips (宝石碎片, bag position 30) make a level 1 gem of any type: the synthesis tab offers the six, the chosen one is made
+		[Fact]
+		public void GemChipsFuseIntoALevelOneGem()
+		{
+			mHost.mWorld.FindItemDef(World.GEM_CHIP, null).mLuck = 100;
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowDJHCPanel");
+			Until(() => Shown(HECHENG + "/Items/2_130300"), "the synthesis tab");
+			Assert.True(Shown(HECHENG + "/Items/2_130000") && Shown(HECHENG + "/Items/2_130500"));
+			Assert.Equal("1", Text(HECHENG + "/Items/2_130300/Num"));
+			Type("send " + HECHENG + "/Items/2_130300 ItemClick");
+			Assert.Equal("100", Text(HECHENG + "/SuccessPercent"));
+
+			Type("send " + HECHENG + " HeChengClick");
+			Until(() => Item(30) == null, "the chips fused");
+			Assert.Equal(3, Me.ItemAt(14).count);		// the 1级物攻宝石 joins the two in the bag
+			Until(() => !Shown(HECHENG + "/Items/2_130300"), "no more to fuse");
+		}
+
 		// the first opening runs the strengthening tutorial (SmelterTips: its voice, the music lowered); its steps open
 		// the shortcut bar and the forge, point at the weapon and the stones and strengthen it; from then on
 		// (QiangHua.QHResult keeps the name in PlayerPrefs) the forge opens without it
