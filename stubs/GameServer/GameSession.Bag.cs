@@ -112,6 +112,7 @@ namespace GameServer
 			if (other != null)
 				other.pos = from;
 			it.pos = to;
+			GameServerHost.Log("ItemPositionExchange " + from + " -> " + to);
 			Send(ItemMsg(from, 0), ItemMsg(to, 0));
 		}
 

@@ -51,6 +51,10 @@ namespace Player
 			Equip bag = c as Equip;
 			if (bag == null)
 				return;
+			// the grid's corners (the first slot at -468,203 of ItemPanel, ten columns, five rows of 104): a drop outside is a discard
+			float y = bag.ItemPanel.transform.localPosition.y;
+			bag.LT.localPosition = new Vector3(-530f, y + 260f, 0f);
+			bag.RD.localPosition = new Vector3(530f, y - 360f, 0f);
 			bag.SellTarget.transform.parent = bag.SellPanel.transform;
 			bag.SellTarget._UiMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
 			foreach (GameObject go in new[] { bag.mItemTip.gameObject, bag.DividePanel, bag.SellPanel, bag.UpLvDepotPanel, bag.DestroyPanel,
@@ -59,7 +63,7 @@ namespace Player
 		}
 
 		// the bag's item prefab (Equip.Res_EquipSpr): the slot's sprite script and its button, which opens the
-		// item's tip (Equip.showPanel) rather than sending a message
+		// item's tip (Equip.showPanel) rather than sending a message, and drags the item
 		static GameObject ItemSlot()
 		{
 			GameObject slot = (GameObject)Resources.Load("Scene/EquipSpr");
@@ -68,6 +72,12 @@ namespace Player
 			{
 				spr.EquipBt = slot.GetComponent<EquipButton>();
 				spr.EquipBt.isSend = false;
+				// held, it is dragged (its own UIDragObject moves it) and dropped on another place (Equip.DragHandler)
+				spr.EquipBt.isDrag = true;
+				spr.EquipBt.DargMessage = "DragHandler";
+				spr.EquipBt.DragTarget = slot.AddComponent<UIDragObject>();
+				spr.EquipBt.DragTarget.target = slot.transform;
+				spr.EquipBt.DragTarget.Karl_iSDiy = true;
 			}
 			return slot;
 		}

@@ -235,6 +235,24 @@ namespace Game.Tests.InGame
 			Assert.Equal(10001, Me.ItemAt(World.DEPOT_FIRST).type);
 		}
 
+		// an item held (0.4 s) and dragged three places right lands on the empty position 3 (ItemPositionExchange)
+		[Fact]
+		public void DraggingAnItemMovesItToTheEmptySlot()
+		{
+			EnterGame();
+			OpenBag();
+			GameObject item = GameObject.Find(Slot(0));
+			Vector2 at = UICamera.lastTouchPosition;
+			Type("drag " + Slot(0) + " " + at.x + " " + at.y, "frames 30");
+			string path = item.name;
+			for (Transform t = item.transform.parent; t != null; t = t.parent)
+				path = t.name + "/" + path;
+			Type("drag " + path + " " + (at.x + 288) + " " + at.y, "release " + path);
+			Until(() => Me.ItemAt(0) == null && Slot(3) != null, "the potions at position 3");
+			Assert.Equal(10001, Me.ItemAt(3).type);
+			Assert.Equal("12", Text(Slot(3) + "/TheLabel"));
+		}
+
 		// the druggist's 卖东西 opens the bag as the sell panel (XmlDataParse.mIsSell); a tapped item's 出售 opens the
 		// count dialog with the price (a third of the potion's 10), its confirm sells them for gold (NPCSell)
 		[Fact]
