@@ -144,6 +144,23 @@ namespace Game.Tests.InGame
 			Assert.Single(WindowLines());
 		}
 
+		// the world channel below level 30: refused with the code's tip, nothing sent
+		[Fact]
+		public void TheWorldChannelWantsLevelThirty()
+		{
+			mHost.mWorld.FindCharacter("战神无双").level = 29;
+			EnterGame();
+			OpenChat();
+			Type("send " + PANEL + " SelectWorldButton_Click",
+				"type " + PANEL + "/input 大家好",
+				"send " + PANEL + " SendMesButton_Click");
+			Until(() => Alert() != null, "the tip");
+			Assert.Equal("30级后才能发送世界消息", Alert());
+			mConsole.Frames(20);
+			Assert.Equal(0, mHost.Received(global::InterMsg.MessageType.CM_WORLD_CHAT));
+			Assert.Empty(WindowLines());
+		}
+
 		// an item shown from the bag: the line carries its link, tapping it opens the item's tip
 		[Fact]
 		public void AnItemShownInTheChatOpensItsTip()
