@@ -161,6 +161,24 @@ namespace Game.Tests.InGame
 			Assert.Empty(WindowLines());
 		}
 
+		// the chat window open keeps the last 199 lines (Chat.Update drops the older ones when a line comes to 200 or more)
+		[Fact]
+		public void TheChatKeepsTheLast199Lines()
+		{
+			EnterGame();
+			OpenChat();
+			for (int i = 1; i <= 205; i++)
+				GameServer.GameSession.SystemMsgAll(mHost, "第" + i + "句", 10, 0);
+			Until(() => WindowLines().Length > 0 && WindowLines()[0].EndsWith("第205句"), "the lines");
+			GameServer.GameSession.SystemMsgAll(mHost, "第206句", 10, 0);
+			Until(() => WindowLines()[0].EndsWith("第206句"), "the next line");
+			mConsole.Frames(2);
+			System.Collections.Generic.List<string> kept = ((ChatMessage)UnityEngine.Object.FindObjectOfType(typeof(ChatMessage))).AllRecieveMessage;
+			Assert.Equal(199, kept.Count);
+			Assert.Equal("第8句", kept[0]);
+			Assert.Equal("第206句", kept[198]);
+		}
+
 		// an item shown from the bag: the line carries its link, tapping it opens the item's tip
 		[Fact]
 		public void AnItemShownInTheChatOpensItsTip()
