@@ -134,6 +134,7 @@ public class ShortcutBarController : MonoBehaviour
 		case "公会系统": return PlayerPrefs.GetString("mGuildTips") != Name ? "OpenGuild" : null;
 		case "技能系统": return PlayerPrefs.GetString("mSkillTips") != Name ? "OpenSkill" : null;
 		case "坐骑系统": return PlayerPrefs.GetString("mMountTips") != Name ? "OpenMount" : null;
+		case "元神系统": return "OpenSpirit";	//它的"完成"记在服务器 (ServerScript "ys"), 开启只有一次
 		}
 		return null;
 	}

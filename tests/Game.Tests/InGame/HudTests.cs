@@ -187,20 +187,46 @@ namespace Game.Tests.InGame
 			Assert.Null(UI.guildTipsPanel);
 		}
 
+		// the spirit's guide: 逍遥子 (32) reaching 33 opens 元神系统; after its unlock animation the guide (GuildTips
+		// OpenSpirit) points at the spirit's button, opens the spirit panel, walks through its steps and, at
+		// its last, goes with the panel and tells the server it is done (ServerScript "ys")
+		[Fact]
+		public void TheSpiritsGuideFollowsItsUnlockThroughTheSpiritPanel()
+		{
+			const string GUIDE = "UI/Camera/Center/Windows/OpenSpiritTips";
+			FunctionLevelUp(32, "Spirit", null);
+			Until(() => Shown(GUIDE), "the spirit's guide");
+			Type("frames 1", "click " + GUIDE + "/Kuang");
+			Transform frame = GameObject.Find(GUIDE + "/Kuang").transform, button = GameObject.Find(BAR + "Spirit").transform;
+			Until(() => (Vector2)frame.position == (Vector2)button.position, "the guide's frame on the spirit's button");
+			Type("click " + GUIDE + "/Kuang");
+			Until(() => UI.spiritPanel != null, "the spirit panel the guide opens");
+			for (int step = 0; step < 3; step++)
+				Type("frames 5", "click " + GUIDE + "/Kuang");
+			Until(() => GameObject.Find(GUIDE) == null && UI.spiritPanel == null, "the guide gone with the spirit panel");
+		}
+
 		// 逍遥子 from 21 to 22 by his offline exp: 公会系统's unlock animation, tapped (guideDone: his guide marked done)
 		void GuildLevelUp(bool guideDone)
 		{
+			FunctionLevelUp(21, "Guild", guideDone ? "mGuildTips" : null);
+		}
+
+		// 逍遥子 from level to level + 1 by his offline exp: the unlock animation of the function of that level,
+		// tapped till its button is unlocked (doneTips: the PlayerPrefs key of its guide marked done for him)
+		void FunctionLevelUp(int level, string button, string doneTips)
+		{
 			const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
 			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
-			GameSession.SetLevel(mHost, "逍遥子", 21, 0, 14400);
+			GameSession.SetLevel(mHost, "逍遥子", level, 0, 14400);
 			EnterGame("test2");
-			if (guideDone)
-				PlayerPrefs.SetString("mGuildTips", "逍遥子");
+			if (doneTips != null)
+				PlayerPrefs.SetString(doneTips, "逍遥子");
 			Until(() => Shown(OFFLINE), "the offline panel");
 			Type("send " + OFFLINE + " AddExp");
 			Until(() => Shown(BAR_CON + "NewFunctionBg"), "the unlock animation");
 			Type("click " + BAR_CON + "NewFunctionBg");
-			Until(() => Shown(BAR + "Guild/ItemIcon"), "the guild's button unlocked");
+			Until(() => Shown(BAR + button + "/ItemIcon"), "the function's button unlocked");
 		}
 
 		static string Sprite(string path)
