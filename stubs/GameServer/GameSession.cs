@@ -293,7 +293,10 @@ namespace GameServer
 				lock (mHost.mWorld)
 					Send(MailList(), MyGuild());
 				lock (mHost.mWorld)
+				{
 					Send(ActivityList());
+					SendInvites();
+				}
 				InterPayload npc = Msg(MessageType.SM_SYNC_NPC);
 				npc.Uint(mHost.mWorld.vcoinShopNpc);
 				Send(npc);

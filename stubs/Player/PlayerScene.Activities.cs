@@ -21,6 +21,7 @@ namespace Player
 			AssetBundle.PrefabScripts["rechargeactivitypanel"] = new[] { typeof(RechargeActivity) };
 			AssetBundle.PrefabScripts["czjianglipanel"] = new[] { typeof(SevenDayCz) };
 			AssetBundle.PrefabScripts["9ugiftpanel"] = new[] { typeof(JYGift) };
+			AssetBundle.PrefabScripts["jylpanel"] = new[] { typeof(JYLPanel) };
 			AssetBundle.PrefabScripts["DeadGiftPanel"] = new[] { typeof(DeadGift) };		// (Resources)
 		}
 

@@ -35,13 +35,14 @@ namespace Player
 			}
 		}
 
-		// hidden in the scene until the code shows them: the icons of a trade and of a team invitation, the
+		// hidden in the scene until the code shows them: the icons of a trade, of a team invitation and of the invitations (JYL), the
 		// other player's status (a target chosen) and its menu
 		static void SocialScene()
 		{
 			GamePanelController panel = (GamePanelController)sScripts.Find(s => s is GamePanelController);
 			panel.mTransactionIcon.SetActive(false);
 			panel.mTeamInviteIncon.SetActive(false);
+			panel.mJYLIcon.SetActive(false);
 			OtherPlayerStatus status = (OtherPlayerStatus)sScripts.Find(s => s is OtherPlayerStatus);
 			status.PortraitPanel.gameObject.SetActive(false);
 			status.OtherButtonPanel.SetActive(false);

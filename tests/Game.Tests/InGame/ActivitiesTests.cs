@@ -314,6 +314,31 @@ namespace Game.Tests.InGame
 			Assert.All(gift.YLQ, y => Assert.False(y.activeSelf));
 		}
 
+		// the invitations (world.json "invites": 逍遥子's, then 灵儿's) come as "<confirm_game>" talks: the icon shows the
+		// newest one's head; a tap lists them newest first (head, name, level and 转, what for); a row's button flies to
+		// where its inviter stands (灵儿: 比奇城 120,96) and closes the list
+		[Fact]
+		public void TheInvitationsListNewestFirstAndARowFliesToItsInviter()
+		{
+			const string JYL = "UI/Camera/Center/BGController/jylpanel(Clone)";
+			EnterGame();
+			Until(() => Shown(GAME_CON + "GamePanel/mJYLIcon"), "the invitations' icon");
+			GamePanelController icons = UnityEngine.GameObject.Find(GAME_CON + "GamePanel").GetComponent<GamePanelController>();
+			Assert.Equal("101", icons.mJYLHead.spriteName);
+
+			Type("send " + GAME_CON + "GamePanel OnJYLIconClick");
+			Until(() => Shown(JYL + "/itemTransform/itemPrefab(Clone)"), "the invitations' rows");
+			JYLItem[] rows = UnityEngine.GameObject.Find(JYL + "/itemTransform").GetComponentsInChildren<JYLItem>();
+			Assert.Equal(new[] { "灵儿\nLv.22[1转]", "逍遥子\nLv.40" }, Array.ConvertAll(rows, r => r.labelName.text));
+			Assert.Equal(new[] { "邀你同闯比奇", "邀你组队" }, Array.ConvertAll(rows, r => r.labelDesc.text));
+			Assert.Equal(new[] { "101", "102" }, Array.ConvertAll(rows, r => r.spriteHead.spriteName));
+			Assert.False(Shown(GAME_CON + "GamePanel/mJYLIcon"));
+
+			Type("send " + JYL + "/itemTransform/itemPrefab(Clone) OnItemClick");
+			Until(() => Me.map == "bq" && Me.x == 120 && Me.y == 96, "flown to 灵儿");
+			Until(() => !Shown(JYL), "the list closed");
+		}
+
 		SevenDay OpenSevenDay()
 		{
 			if (!Shown(ACTIVITY))
