@@ -330,7 +330,7 @@ namespace GameServer
 			return ItemAdd(it, show_flags);
 		}
 
-		private ByteArray HpMp()
+		public ByteArray HpMp()
 		{
 			InterPayload p = Msg(MessageType.SM_HPMP_UPDATE);
 			p.Int(mChar.hp);

@@ -114,6 +114,7 @@ namespace Player
 			Add<ConfirmWindow>(Child(center.gameObject, "ConfirmWindow", false));
 			DialogController dialog = Add<DialogController>(Child(center.gameObject, "DialogPanel", false));
 			dialog.mRewardImgPref = Resources.Load<RewardItem>("Scene/RewardItem");	// prefab
+			Add<NewDialogControllerSpecial>(Child(center.gameObject, "DialogPanelSpecial", false));	// a "window" talk
 			GameObject leftPanel = Child(left.gameObject, "LeftPanel");
 
 			// the game's interface, shown once a character is in the game (LoginController.InGame)

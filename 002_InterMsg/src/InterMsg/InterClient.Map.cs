@@ -147,5 +147,23 @@ namespace InterMsg
 			int skill = p.Int(0);
 			InterClientEvent.Call_SKILL_CD(skill, p.Int(0));
 		}
+
+		// a script raised the main character's attributes (修炼: a level more; its hp and mp came with SM_HPMP_UPDATE)
+		private void netAttrUpdate(ByteArray msg)
+		{
+			InterPayload p = InterPayload.Reader(msg);
+			InterCharacter me = mMainCharacter;
+			me.mMaxDC = p.Int(0);
+			me.mMaxMC = p.Int(0);
+			me.mMaxSC = p.Int(0);
+			me.mMaxAC = p.Int(0);
+			me.mMaxMAC = p.Int(0);
+		}
+
+		// the window a script opens (300: the level-up window, AddPoint)
+		private void netClientWindow(ByteArray msg)
+		{
+			InterClientEvent.Call_SevenDayActivity(InterPayload.Reader(msg).Int(0));
+		}
 	}
 }

@@ -228,6 +228,12 @@ namespace InterMsg
 				case (int)MessageType.SM_OFFLINE_TIPS:
 					netOfflineTips(mMsg);
 					break;
+				case (int)MessageType.SM_CLIENT_WINDOW:
+					netClientWindow(mMsg);
+					break;
+				case (int)MessageType.SM_ATTR_UPDATE:
+					netAttrUpdate(mMsg);
+					break;
 				case (int)MessageType.SM_VCOIN_SHOP_LIST:
 					netVcoinShopList(mMsg);
 					break;

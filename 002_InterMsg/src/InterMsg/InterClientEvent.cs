@@ -79,6 +79,7 @@ namespace InterMsg
 		public static event Action<uint> RETURN_SENDNAMES;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
 		public static event Action<bool> OFFLINE_TIPS;
+		public static event Action<int> SevenDayActivity;
 
 		// where: the part of InterClient that lost the connection
 		public static void Call_NOTIFY_DISCONNECT(string where)
@@ -386,6 +387,12 @@ namespace InterMsg
 		public static void Call_OFFLINE_TIPS(bool active)
 		{
 			OFFLINE_TIPS?.Invoke(active);
+		}
+
+		// the window a script opens (UIMsgReceive.processSevenDayWindown: 300 the level-up window)
+		public static void Call_SevenDayActivity(int window)
+		{
+			SevenDayActivity?.Invoke(window);
 		}
 
 		// a skill's tips: "iVersion" (int, -1 none), "iSkillId" (int), "strSkillDesp1" (this level), "strSkillDesp2" (the next)

@@ -225,5 +225,8 @@ namespace InterMsg
 		SM_CHINA_LIMIT = 15153,         // UpdateChinaLimit + 1: string the anti-addiction tip (an account under the limit)
 		SM_NEWFUNCTION_INFO = 15154,    // UpdateChinaLimit + 2: int flag (2 open, 0 the next to open), string function, string msg, string detail
 		SM_OFFLINE_TIPS = 15155,        // UpdateChinaLimit + 3: int 1 offline exp waits (the left top's offline tip), 0 taken
+		// a script's window (ServerScript's, as 修炼)
+		SM_CLIENT_WINDOW = 15201,       // ServerScript + 1: int the window the client opens (StateCode.SevenDayActivity: 300 the level-up window)
+		SM_ATTR_UPDATE = 15202,         // ServerScript + 2 (before SM_CLIENT_WINDOW): int the main character's dc, mc, sc, ac, mac
 	}
 }

@@ -121,6 +121,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
         InterClientEvent.OFFLINE_TIPS += OnOfflineTips;
+        InterClientEvent.SevenDayActivity += OnSevenDayActivity;
         InterClientEvent.SKILL_DEGREE_UPDATE += OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE += OnSkillActive;
         InterClientEvent.EXP_UPDATE += OnExpUpdate;
@@ -196,6 +197,7 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
         InterClientEvent.OFFLINE_TIPS -= OnOfflineTips;
+        InterClientEvent.SevenDayActivity -= OnSevenDayActivity;
         InterClientEvent.SKILL_DEGREE_UPDATE -= OnSkillDegreeUpdate;
         InterClientEvent.SKILL_ACTIVE -= OnSkillActive;
         InterClientEvent.EXP_UPDATE -= OnExpUpdate;
@@ -392,6 +394,7 @@ public class GameMsgReceive : MonoBehaviour
     void OnSendNames(uint id) { ToUI(StateCode.RETURN_SENDNAMES, id); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }
     void OnOfflineTips(bool active) { ToUI(StateCode.OFFLINE_TIPS, active); }
+    void OnSevenDayActivity(int window) { ToUI(StateCode.SevenDayActivity, window); }
 
     // a task of the list: the task tracker (InsertTask)
     void OnTask(InterTask task) { ToUI(StateCode.ICON_TASK, task); }
