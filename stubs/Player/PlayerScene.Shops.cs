@@ -16,6 +16,7 @@ namespace Player
 			AssetBundle.PrefabScripts["bmppanel"] = new[] { typeof(ChongZhi) };
 			AssetBundle.PrefabScripts["sqsjpanel"] = new[] { typeof(ShenQiShenJia) };
 			AssetBundle.PrefabScripts["buyplugs"] = new[] { typeof(BuyPlugs) };
+			AssetBundle.PrefabScripts["spiritpanel"] = new[] { typeof(Spirit) };
 		}
 
 		static void ShopsLinks(Component c)
@@ -29,6 +30,19 @@ namespace Player
 				// the recharge panel's boxes, one an amount (its eight places)
 				for (int i = 0; i < 8; i++)
 					recharge.BOX.Add((GameObject)Resources.Load("ChongZhi/BOX" + i));
+			}
+			Spirit spirit = c as Spirit;
+			if (spirit != null && spirit.mEquipItems.Count == 0)
+			{
+				// the spirit's equipment places (Spirit.SpiritPositions), its six realm balls with their labels
+				for (int i = 0; i < Spirit.SpiritPositions.Length; i++)
+					spirit.mEquipItems.Add(spirit.transform.Find("mEquipItems" + i).GetComponent<SpiritEquipItem>());
+				for (int i = 0; i < 6; i++)
+				{
+					spirit.mRealmBalls.Add(spirit.transform.Find("mRealmBalls" + i).GetComponent<UISprite>());
+					spirit.mRealmLabels.Add(spirit.transform.Find("mRealmLabels" + i).GetComponent<UILabel>());
+				}
+				spirit.gongjibg = spirit.mRealmBalls[0];		// the attack realm's ball (the guide points at it)
 			}
 			Medal medal = c as Medal;
 			if (medal != null)

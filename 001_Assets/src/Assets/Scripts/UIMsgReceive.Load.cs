@@ -1008,6 +1008,12 @@ public partial class UIMsgReceive : MonoBehaviour
                     }
                 }
                 break;
+            case "ys":              //元神: 1 各境界与神识点
+                if (spiritPanel != null && spiritPanelObj != null)
+                {
+                    spiritPanelObj.Init(text);
+                }
+                break;
             case "bagua":           //聚宝八卦
                 if (eightDiagramsPanel != null)
                 {

@@ -17,9 +17,19 @@ public class Spirit : MonoBehaviour
 	public UISprite gongjibg;				// 攻击境界
 	public Transform LevelUpButton;			// 提升按钮
 	public Shader Item_Shader;
+	public List<UISprite> mRealmBalls = new List<UISprite>();	// 境界球: 物攻 魔攻 道攻 物防 魔防 生命 (SpiritTextShow 的顺序)
+	public List<UILabel> mRealmLabels = new List<UILabel>();	// 各境界的等级与加成
+	public UILabel mHaveLabel;				// 当前拥有的神识点
+	public UILabel mCurLevelLabel;			// 选中境界: 当前等级, 加成
+	public UILabel mCurAddLabel;
+	public UILabel mNextLevelLabel;			// 下一等级, 加成
+	public UILabel mNextAddLabel;
+	public UILabel mNeedLabel;				// 提升所需神识点与金币
 
 	private UIMsgReceive _UIMsgReceive;
 	private Dictionary<int, string> mIconUrl = new Dictionary<int, string>();	// 位置 -> 等待下载的图标
+	private string[][] mRealms = new string[0][];	// 各境界: 等级, 加成, 下一级加成, 所需神识点, 所需金币
+	private int mSelected = 0;
 
 	void Start()
 	{
@@ -30,7 +40,64 @@ public class Spirit : MonoBehaviour
 			UpdateEquipDate(SpiritPositions[i]);
 		}
 		UpdateShenShi();
+		foreach (UISprite ball in mRealmBalls)
+			UIEventListener.Get(ball.gameObject).onClick = OnRealmClick;
+		UIEventListener.Get(LevelUpButton.gameObject).onClick = OnLevelUpClick;
 		Global.mInterClient.IconTalk("ys", string.Empty, "100");
+	}
+
+	/// <summary>
+	/// "ys" 的回应: 元神等级#神识点#各境界 (等级,加成,下一级加成,所需神识点,所需金币 以 ';' 隔开)
+	/// </summary>
+	public void Init(string msg)
+	{
+		string[] parts = msg.Split('#');
+		if (parts.Length < 3)
+			return;
+		int.TryParse(parts[0], out Global.mInterClient.mMainCharacter.yuanshenlevel);
+		mHaveLabel.text = parts[1];
+		string[] realms = parts[2].Split(';');
+		mRealms = new string[realms.Length][];
+		for (int i = 0; i < realms.Length; i++)
+		{
+			mRealms[i] = realms[i].Split(',');
+			if (i < mRealmLabels.Count)
+				mRealmLabels[i].text = mRealms[i][0] + "级 +" + mRealms[i][1];
+		}
+		UpdateShenShi();
+		ShowRealm();
+	}
+
+	// 选中境界的当前与下一等级
+	private void ShowRealm()
+	{
+		if (mSelected >= mRealms.Length)
+			return;
+		string[] r = mRealms[mSelected];
+		mCurLevelLabel.text = r[0];
+		mCurAddLabel.text = r[1];
+		if (r[3] == "0")
+		{
+			mNextLevelLabel.text = "已满级";
+			mNextAddLabel.text = string.Empty;
+			mNeedLabel.text = string.Empty;
+			return;
+		}
+		mNextLevelLabel.text = (int.Parse(r[0]) + 1).ToString();
+		mNextAddLabel.text = r[2];
+		mNeedLabel.text = "神识" + r[3] + " 金币" + r[4];
+	}
+
+	private void OnRealmClick(GameObject ball)
+	{
+		mSelected = mRealmBalls.IndexOf(ball.GetComponent<UISprite>());
+		ShowRealm();
+	}
+
+	// 提升选中的境界
+	private void OnLevelUpClick(GameObject button)
+	{
+		Global.mInterClient.IconTalk("ys", string.Empty, (200 + mSelected).ToString());
 	}
 
 	/// <summary>
