@@ -1,6 +1,7 @@
 // Stand-in for the game server's spirit (元神) table, lets the project's code run here: a character's six realms
 // (物攻 魔攻 道攻 物防 魔防 生命) each have a level, raised with 神识点 and gold; the spirit's level is the lowest
-// realm's. Spirit equipment is worn at -30 .. -48 like any equipment.
+// realm's. Spirit equipment is worn at -30 .. -48 like any equipment. The spirit tower (神识之塔): its floors, each a
+// dungeon map (its count down's title the floor) with the level a character needs to challenge it.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -9,6 +10,7 @@ namespace GameServer
 	{
 		// spiritLevels[n]: what raising a realm from level n takes, and the realm's bonus at level n + 1
 		public List<WorldSpiritLevel> spiritLevels = new List<WorldSpiritLevel>();
+		public List<WorldTowerFloor> spiritTower = new List<WorldTowerFloor>();	// the first floor first
 
 		// a realm's bonus at its level
 		public int SpiritAdd(int level)
@@ -20,6 +22,12 @@ namespace GameServer
 	public class WorldSpiritLevel
 	{
 		public int shenshi, gold, add;
+	}
+
+	public class WorldTowerFloor
+	{
+		public string map = "";
+		public int level;
 	}
 
 	public partial class WorldCharacter

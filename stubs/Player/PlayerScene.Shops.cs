@@ -17,6 +17,7 @@ namespace Player
 			AssetBundle.PrefabScripts["sqsjpanel"] = new[] { typeof(ShenQiShenJia) };
 			AssetBundle.PrefabScripts["buyplugs"] = new[] { typeof(BuyPlugs) };
 			AssetBundle.PrefabScripts["spiritpanel"] = new[] { typeof(Spirit) };
+			AssetBundle.PrefabScripts["spritetower"] = new[] { typeof(SpriteTower) };
 		}
 
 		static void ShopsLinks(Component c)
@@ -43,6 +44,14 @@ namespace Player
 					spirit.mRealmLabels.Add(spirit.transform.Find("mRealmLabels" + i).GetComponent<UILabel>());
 				}
 				spirit.gongjibg = spirit.mRealmBalls[0];		// the attack realm's ball (the guide points at it)
+			}
+			SpriteTower tower = c as SpriteTower;
+			if (tower != null)
+			{
+				// the tower's text: a tap on a link (a floor's challenge) answers its npc
+				UIButtonMessage link = tower.mContent.gameObject.AddComponent<UIButtonMessage>();
+				link.target = tower.gameObject;
+				link.functionName = "OnContentClick";
 			}
 			Medal medal = c as Medal;
 			if (medal != null)

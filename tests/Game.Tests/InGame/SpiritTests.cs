@@ -1,4 +1,5 @@
 using GameServer;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.InGame
@@ -44,6 +45,27 @@ namespace Game.Tests.InGame
 			Until(() => Tip("您的神识点或金币不足"), "the refusal");
 			Assert.Equal(1, Me.realms[3]);
 			Assert.Equal(52300 - 6000, Me.gold);
+		}
+
+		// the spirit tower: its npc (the guide's link walks there) opens the tower panel with the floors; a floor above
+		// the character's level is refused, the second (35) is entered: its map, count down and banner 第2层
+		[Fact]
+		public void TheTowersNpcListsTheFloorsAndAChallengeEntersOne()
+		{
+			const string TOWER = "UI/Camera/Center/BGController/spritetower(Clone)";
+			GoFromTheGuideTo("event:local_goto_tc_335_272_神识之塔");
+			Until(() => Shown(TOWER), "the tower panel");
+			Assert.Contains("挑战第2层[/u][/url] [ffcc00]35级[-]", Text(TOWER + "/mContent"));
+
+			Until(() => DisplayMap.mGround != null && DisplayMap.mGround.initflag == 2, "the map (the tip shows on it)");
+			Type("click " + TOWER + "/mContent event:talk_3");
+			Until(() => Tip("等级达到40级才能挑战第3层"), "the refusal");
+			Assert.Equal("tc", Me.map);
+
+			Type("click " + TOWER + "/mContent event:talk_2");
+			Until(() => Me.map == "sszt2", "the second floor");
+			Until(() => GameObject.Find("UI/Camera/Center/Windows").GetComponentsInChildren<ShenShiZhiTaLevel>().Length > 0, "the floor's banner");
+			Assert.Equal("D2L", GameObject.Find("UI/Camera/Center/Windows").GetComponentsInChildren<ShenShiZhiTaLevel>()[0]._Label.text);
 		}
 	}
 }

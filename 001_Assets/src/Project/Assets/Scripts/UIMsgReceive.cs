@@ -1949,6 +1949,14 @@ public partial class UIMsgReceive : MonoBehaviour
                                 JiaZai.SetActive(true);
                                 loadAssetBundle("zhuanshengshizhe", loadZhuanShengShiZhe, _xmlDataParse);
                                 break;
+                            case "神识之塔":
+                                Msgparam tower = new Msgparam((int)UIMessage.SPRITEPANEL);
+                                Dictionary<object, object> towerTalk = new Dictionary<object, object>();
+                                towerTalk["srcid"] = _xmlDataParse.mCurNpcID;
+                                towerTalk["msg"] = _xmlDataParse.mDialogHtml;
+                                tower.param = towerTalk;
+                                uiToui(tower);
+                                break;
                             default:
                                 PanelOut(true);
                                 UIPanelState = (int)mUIState.DIALOGPANEL;
