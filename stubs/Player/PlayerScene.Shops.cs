@@ -18,6 +18,7 @@ namespace Player
 			AssetBundle.PrefabScripts["buyplugs"] = new[] { typeof(BuyPlugs) };
 			AssetBundle.PrefabScripts["spiritpanel"] = new[] { typeof(Spirit) };
 			AssetBundle.PrefabScripts["spritetower"] = new[] { typeof(SpriteTower) };
+			AssetBundle.PrefabScripts["zhuanshengshizhe"] = new[] { typeof(Zhuanshengshizhe), typeof(RebirthPanel) };
 		}
 
 		static void ShopsLinks(Component c)
@@ -44,6 +45,14 @@ namespace Player
 					spirit.mRealmLabels.Add(spirit.transform.Find("mRealmLabels" + i).GetComponent<UILabel>());
 				}
 				spirit.gongjibg = spirit.mRealmBalls[0];		// the attack realm's ball (the guide points at it)
+			}
+			RebirthPanel rebirth = c as RebirthPanel;
+			if (rebirth != null)
+			{
+				// the rebirth's windows, shown when asked: the points' input, clearing them, buying rebirths
+				rebirth.AddsPanel.SetActive(false);
+				rebirth.ClearPointPanel.SetActive(false);
+				rebirth.AddRebNumPanel.SetActive(false);
 			}
 			SpriteTower tower = c as SpriteTower;
 			if (tower != null)

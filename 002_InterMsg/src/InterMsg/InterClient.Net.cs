@@ -252,6 +252,12 @@ namespace InterMsg
 				case (int)MessageType.SM_VIP_DRAW:
 					InterClientEvent.Call_VIP_RECEIVE_DRAW(netVip(mMsg, "draw"));
 					break;
+				case (int)MessageType.SM_REBORN_INFO:
+					netRebornInfo(mMsg);
+					break;
+				case (int)MessageType.SM_ZHUANSHENG_SUCCESS:
+					InterClientEvent.Call_ZHUANSHENG_SUCCESS(InterPayload.Reader(mMsg).Uint(0));
+					break;
 				case (int)MessageType.SM_VIP_ONLINE:
 					InterClientEvent.Call_VIP_ONLINE(netVip(mMsg, "level"));
 					break;

@@ -60,6 +60,8 @@ namespace InterMsg
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_STAMP;
 		public static event Action<Dictionary<object, object>> VIP_RECEIVE_DRAW;
 		public static event Action<Dictionary<object, object>> VIP_ONLINE;
+		public static event Action REBORN_INFO;
+		public static event Action<uint> ZHUANSHENG_SUCCESS;
 		public static event Action<Dictionary<object, object>> WASH_RESULE;
 		public static event Action<uint> MAP_MEET;
 		public static event Action<uint> MAP_BYE;
@@ -440,6 +442,18 @@ namespace InterMsg
 		public static void Call_VIP_ONLINE(Dictionary<object, object> msg)
 		{
 			VIP_ONLINE?.Invoke(msg);
+		}
+
+		// the main character's rebirth (mRebornLevel, mRebornPropsPoint, mNeedLevel ...) has changed
+		public static void Call_REBORN_INFO()
+		{
+			REBORN_INFO?.Invoke();
+		}
+
+		// a character of the map was reborn (his id)
+		public static void Call_ZHUANSHENG_SUCCESS(uint id)
+		{
+			ZHUANSHENG_SUCCESS?.Invoke(id);
 		}
 
 		// the guilds are in InterClient.mGuildList

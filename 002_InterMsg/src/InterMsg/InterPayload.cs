@@ -143,6 +143,30 @@ namespace InterMsg
 			S(ref c.mGuildName);
 		}
 
+		// the main character's rebirth: what the next needs and gives, the points to spread and those spread
+		public void Reborn(InterCharacter c)
+		{
+			I(ref c.mRebornLevel);
+			I(ref c.mLevel);
+			I(ref c.mNeedLevel);
+			I(ref c.mDownLevel);
+			I(ref c.mAddAttrPoint);
+			I(ref c.mRebornSuccessProb);
+			I(ref c.mRebornNeedGameMoney);
+			I(ref c.mGiftRebornTimes);
+			I(ref c.mRemainRebornTimes);
+			I(ref c.mRebornPropsPoint);
+			I(ref c.mDCReb);
+			I(ref c.mMCReb);
+			I(ref c.mSCReb);
+			I(ref c.mACReb);
+			I(ref c.mMACReb);
+			I(ref c.mDodgeReb);
+			I(ref c.mAccuracyReb);
+			I(ref c.mHPMAXReb);
+			I(ref c.mMPMAXReb);
+		}
+
 		// the map with its exits and the npcs of the mini map
 		public void Map(InterMap m)
 		{

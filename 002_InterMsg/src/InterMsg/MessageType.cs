@@ -88,6 +88,8 @@ namespace InterMsg
 		CM_GET_VIP_INFO = 16262,        // GetVipinfo: int the character's vip level
 		CM_BUY_VIP = 16269,             // ReqToBuyVip: int type (0 the 元宝 card)
 		CM_VIP_DRAW = 16271,            // ReqToDraw: int x3 (0): the daily VIP reward
+		CM_REBORN_ATTRIBUTE = 16265,    // RebornAttributeChange: int type (101 spread, 100 clear), int x9 the additions
+		CM_REBORN_UPDATE = 16272,       // RebornUpdate: int type (201), int times (0 reborn, n buy the n-th gift rebirth)
 		// the forge (神农坊)
 		CM_EQUIP_PRAYER_UPGRADE = 13497, // EquipPrayerUpgrade: int equipment position, int type (0 refine, 1 祈灵, 2 keep)
 		CM_UPGRADE_EQUIP = 14864,       // UpgradeEquip: int equipment position, int stone position, int type (0 next level's data, 1 strengthen, 2 current data)
@@ -217,6 +219,8 @@ namespace InterMsg
 		SM_VIP_STAMP = 16263,           // GetVipinfo + 1: int the end (VIP_RECEIVE_STAMP)
 		SM_VIP_DRAW = 16264,            // GetVipinfo + 2 (and ReqToDraw's answer): int 0 the day's reward not drawn, 1 drawn
 		SM_VIP_ONLINE = 16270,          // ReqToBuyVip + 1: int the new end (VIP_ONLINE)
+		SM_REBORN_INFO = 16266,         // RebornAttributeChange + 1 (and after RebornUpdate, the 转生使者's talk): InterPayload.Reborn
+		SM_ZHUANSHENG_SUCCESS = 16274,  // RebornUpdate + 2 (+ 1 is Fly): uint the reborn character (to the players of his map)
 		// skills
 		SM_MOUNT_DESP = 16379,          // GetMountDesp + 1: the mount type's InterMountDef (type, resource, grade, next exp, speed, the adds)
 		SM_MOUNT = 16380,               // GetMountDesp + 2: the character's mount (type, index, exp, resource id)

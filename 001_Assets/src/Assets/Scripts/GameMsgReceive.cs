@@ -127,6 +127,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.VIP_RECEIVE_STAMP += OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW += OnVipDraw;
         InterClientEvent.VIP_ONLINE += OnVipOnline;
+        InterClientEvent.REBORN_INFO += OnRebornInfo;
+        InterClientEvent.ZHUANSHENG_SUCCESS += OnZhuanshengSuccess;
         InterClientEvent.WASH_RESULE += OnWashResule;
         InterClientEvent.MAP_MEET += OnMapMeet;
         InterClientEvent.MAP_BYE += OnMapBye;
@@ -202,6 +204,8 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.VIP_RECEIVE_STAMP -= OnVipStamp;
         InterClientEvent.VIP_RECEIVE_DRAW -= OnVipDraw;
         InterClientEvent.VIP_ONLINE -= OnVipOnline;
+        InterClientEvent.REBORN_INFO -= OnRebornInfo;
+        InterClientEvent.ZHUANSHENG_SUCCESS -= OnZhuanshengSuccess;
         InterClientEvent.WASH_RESULE -= OnWashResule;
         InterClientEvent.MAP_MEET -= OnMapMeet;
         InterClientEvent.MAP_BYE -= OnMapBye;
@@ -407,6 +411,10 @@ public class GameMsgReceive : MonoBehaviour
     void OnVipDraw(Dictionary<object, object> vip) { ToUI(StateCode.VIP_RECEIVE_DRAW, vip); }
 
     void OnVipOnline(Dictionary<object, object> vip) { ToUI(StateCode.VIP_ONLINE, vip); }
+
+    // the rebirth's numbers changed (the 转生使者's panel follows); a character was reborn: his tip and name
+    void OnRebornInfo() { ToUI(StateCode.REBORN_INFO, null); }
+    void OnZhuanshengSuccess(uint id) { ToUI(StateCode.ZHUANSHENG_SUCCESS, id); }
 
     // the forge's refining result: "attr", "add" (XiLian.WashResule)
     void OnWashResule(Dictionary<object, object> wash) { ToUI(StateCode.WASH_RESULE, wash); }

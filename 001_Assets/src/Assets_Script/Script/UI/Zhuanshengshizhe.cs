@@ -26,6 +26,7 @@ public class Zhuanshengshizhe : MonoBehaviour
             return;
         }
         mDespLabel.text = xml.mDialogHtml;
+        GetComponent<RebirthPanel>().SetDate();     //转生: 要求与属性点 (同一面板)
         mItemUrls.Clear();
         for (int i = 0; i < xml.mRewardImgUrlList.Count && i < mItemTex.Length; i++)
         {

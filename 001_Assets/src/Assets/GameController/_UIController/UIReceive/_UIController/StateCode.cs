@@ -105,6 +105,7 @@ public static class StateCode
     public const int SELECTCHAR_PANEL = (int)UIMessage.SELECTCHARACTERPANEL_OPEN;
     public const int UPTODATE_GAMEANIIMATOR = 0x605D;
     public const int EMAIL_Notices = 0x605E;
+    public const int REBORN_INFO = 0x6090;      // 转生信息变了 (转生使者面板的 RebirthPanel)
 
     // result codes the server answers (100 = done; the 101-105 login failures are written as numbers)
     public const int SUCCESS = 100;

@@ -1087,6 +1087,12 @@ public partial class UIMsgReceive : MonoBehaviour
                     mPortableShop.InitShopID();
                 }
                 break;
+            case StateCode.REBORN_INFO:
+                if (ZhuanshengPanel != null)
+                {
+                    ZhuanshengPanel.GetComponent<RebirthPanel>().SetDate();
+                }
+                break;
             case StateCode.ZHUANSHENG_SUCCESS:
                 uint targetid = (uint)msg.param;
                 if (DisplayMap.mTarget != null && targetid.Equals(DisplayMap.mTarget.mParam))
