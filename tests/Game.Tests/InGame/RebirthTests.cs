@@ -38,6 +38,8 @@ namespace Game.Tests.InGame
 			Assert.Equal(52300 - 50000, Me.gold);
 			Assert.Equal(66 + 200, Me.rebornPoints);
 			Assert.Equal(1, Global.mInterClient.mMainCharacter.mRebornLevel);
+			Assert.Equal("1", UI._DisplayGround._LeftTopController.levelSpriteList[0].spriteName);		// the left top: level 15
+			Assert.Equal("5", UI._DisplayGround._LeftTopController.levelSpriteList[1].spriteName);
 		}
 
 		[Fact]

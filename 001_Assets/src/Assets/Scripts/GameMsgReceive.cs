@@ -412,8 +412,13 @@ public class GameMsgReceive : MonoBehaviour
 
     void OnVipOnline(Dictionary<object, object> vip) { ToUI(StateCode.VIP_ONLINE, vip); }
 
-    // the rebirth's numbers changed (the 转生使者's panel follows); a character was reborn: his tip and name
-    void OnRebornInfo() { ToUI(StateCode.REBORN_INFO, null); }
+    // the rebirth's numbers changed (the 转生使者's panel and the left top's level follow); a character was reborn:
+    // his tip and name
+    void OnRebornInfo()
+    {
+        ToUI(StateCode.REBORN_INFO, null);
+        ToGame(InterRecEvent.UPDATE_ROLEDATE, null);
+    }
     void OnZhuanshengSuccess(uint id) { ToUI(StateCode.ZHUANSHENG_SUCCESS, id); }
 
     // the forge's refining result: "attr", "add" (XiLian.WashResule)
