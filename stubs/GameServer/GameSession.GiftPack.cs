@@ -11,6 +11,7 @@ namespace GameServer
 		[Script("zgbq")]
 		[Script("zjjn")]
 		[Script("qwfw")]
+		[Script("qhlb")]
 		static void GiftPackInfo(ScriptCall call)
 		{
 			call.Session.SendGiftPack(call.World.FindGiftPack(call.Name, 0));

@@ -18,6 +18,10 @@ namespace Player
 			AssetBundle.PrefabScripts["zgbq"] = new[] { typeof(ZGBQ) };
 			AssetBundle.PrefabScripts["zjjn"] = new[] { typeof(ZJJN) };
 			AssetBundle.PrefabScripts["qwfw"] = new[] { typeof(QWFW) };
+			AssetBundle.PrefabScripts["qhlb"] = new[] { typeof(QHLB) };
+			AssetBundle.PrefabScripts["shouchongpanel"] = new[] { typeof(ShouChong) };
+			AssetBundle.PrefabScripts["chaozhipanel"] = new[] { typeof(ChaoZhiHaoLi) };
+			AssetBundle.PrefabScripts["jijinpanel"] = new[] { typeof(JiJin) };
 			AssetBundle.PrefabScripts["rechargeactivitypanel"] = new[] { typeof(RechargeActivity) };
 			AssetBundle.PrefabScripts["czjianglipanel"] = new[] { typeof(SevenDayCz) };
 			AssetBundle.PrefabScripts["9ugiftpanel"] = new[] { typeof(JYGift) };

@@ -35,7 +35,7 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126, 140, 121, 123, 148 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126, 140, 121, 123, 148, 207, 120, 136 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
 		// the activity page shows the open ones (146, 151, 140: the buttons "1", "2", "3" of ActivityController's places)
@@ -293,6 +293,72 @@ namespace Game.Tests.InGame
 			Until(() => Alert() == "元宝不足", "too few 元宝 refused");
 			Assert.Equal(88, Me.vcoin);
 			Assert.Equal(new[] { 3 }, Me.giftPacksTaken);
+		}
+
+		// 强化礼包 (the 活动 page's qianghualibao, qhlb(Clone), script "qhlb": 30 元宝, he has 88): its items listed, bought
+		// it gives them and spends the 元宝; closed, the 活动 page shows again
+		[Fact]
+		public void TheStrengthenPackIsBoughtWithVcoinAndClosesBackToTheActivityPage()
+		{
+			const string QHLB = "UI/Camera/Center/BGController/qhlb(Clone)";
+			EnterGame();
+			int had = BagCount(12004);
+			Type("click " + ICONS + "/TopGrid/HDButton");
+			Until(() => Shown(ACTIVITY), "the 活动 page");
+			Type("send " + ACTIVITY + " qianghualibao");
+			Until(() => Shown(QHLB) && UnityEngine.GameObject.Find(QHLB).GetComponent<QHLB>().tex[2].material != null, "the pack's items");
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the tips wait for it
+			Type("send " + QHLB + " OpenButton_Click");
+			Until(() => Alert() == "获得强化礼包", "the pack bought");
+			Until(() => BagCount(12004) == had + 2 && BagCount(13004) == 1 && Global.mInterClient.mMainCharacter.mVCoin == 58, "its items in the bag, the 元宝 spent");
+			Assert.Equal(new[] { 1 }, Me.giftPacksTaken);
+
+			Type("click " + GAME_CON + "GamePanelOut");
+			Until(() => !Shown(QHLB) && Shown(ACTIVITY + "/Items/1"), "back on the 活动 page");
+			Assert.Equal(ActivityController.ActivityType.HuoDong, UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>().mActivityType);
+		}
+
+		// the 特惠 page's recharge packs: 首充 (207, "1") and 超值豪礼 (136, "5") open their panels, with nothing to claim
+		// (a recharge's reward: the SDK never pays) and close; 基金 (the panel's jijin) shows his level and closes back
+		// to the 特惠 page
+		[Fact]
+		public void TheRechargePacksOpenFromTheTeHuiPageAndTheFundClosesBackToIt()
+		{
+			const string SHOU = "UI/Camera/Center/BGController/shouchongpanel(Clone)", CHAO = "UI/Camera/Center/BGController/chaozhipanel(Clone)";
+			const string JIJIN = "UI/Camera/Center/BGController/jijinpanel(Clone)";
+			EnterGame();
+			foreach (string[] pack in new[] { new[] { "1", SHOU }, new[] { "5", CHAO } })
+			{
+				if (!Shown(ACTIVITY))
+					Type("click " + ICONS + "/TopGrid/THButton");
+				Until(() => Shown(ACTIVITY + "/Items/" + pack[0]), "the pack's button");
+				Type("click " + ACTIVITY + "/Items/" + pack[0]);
+				Until(() => Shown(pack[1]), "the pack's panel");
+				Assert.False(Shown(ACTIVITY));
+				Type("click " + GAME_CON + "GamePanelOut");
+				Until(() => !Shown(pack[1]), "the pack's panel closed");
+			}
+
+			Type("click " + ICONS + "/TopGrid/THButton");
+			Until(() => Shown(ACTIVITY), "the 特惠 page");
+			Type("send " + ACTIVITY + " jijin 0");
+			Until(() => Text(JIJIN + "/mLevelLabel") == "35", "the fund's panel with his level");
+			Type("click " + GAME_CON + "GamePanelOut");
+			Until(() => !Shown(JIJIN) && Shown(ACTIVITY + "/Items/2"), "back on the 特惠 page");
+			Assert.Equal(ActivityController.ActivityType.TeHui, UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>().mActivityType);
+		}
+
+		// 花间玩泉 (the 特惠 page's 120, "3") opens the 神器神甲 showcase (script "hjwq") with its goods
+		[Fact]
+		public void TheTeHuiPagesShowcaseButtonOpensItsGoods()
+		{
+			const string SQSJ = "UI/Camera/Center/BGController/sqsjpanel(Clone)";
+			EnterGame();
+			Type("click " + ICONS + "/TopGrid/THButton");
+			Until(() => Shown(ACTIVITY + "/Items/3"), "花间玩泉's button");
+			Type("click " + ACTIVITY + "/Items/3");
+			Until(() => Text(SQSJ + "/Right/WidgetPrefab(Clone)/Coast") == "50", "the showcase's first goods");
+			Assert.True(Shown(SQSJ + "/Left/LeftButton1"));
 		}
 
 		// 九游豪礼 (the activity panel's jiuyouhuiyuan, 9ugiftpanel(Clone), script "jyhl"): its three rows' items, none
