@@ -35,7 +35,7 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY), "the activity panel");
 			ActivityController panel = UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>();
 			Assert.Equal(ActivityController.ActivityType.HuoDong, panel.mActivityType);
-			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126, 140, 121, 123, 148, 207, 120, 136 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
+			Assert.Equal(new[] { 146, 151, 112, 144, 143, 141, 126, 140, 121, 123, 148, 207, 120, 119, 136 }, (System.Collections.Generic.List<int>)Global.mInterClient.mEnable_Window["windownid"]);
 		}
 
 		// the activity page shows the open ones (146, 151, 140: the buttons "1", "2", "3" of ActivityController's places)
@@ -348,17 +348,27 @@ namespace Game.Tests.InGame
 			Assert.Equal(ActivityController.ActivityType.TeHui, UnityEngine.GameObject.Find(ACTIVITY).GetComponent<ActivityController>().mActivityType);
 		}
 
-		// 花间玩泉 (the 特惠 page's 120, "3") opens the 神器神甲 showcase (script "hjwq") with its goods
+		// the 特惠 page's 花间玩泉 (120, "3") opens the 神器神甲 showcase (script "hjwq") with its goods; 至尊VIP (119, "4")
+		// the VIP panel, which closes back to the 特惠 page
 		[Fact]
-		public void TheTeHuiPagesShowcaseButtonOpensItsGoods()
+		public void TheTeHuiPagesShowcaseAndVipButtonsOpenTheirPanels()
 		{
-			const string SQSJ = "UI/Camera/Center/BGController/sqsjpanel(Clone)";
+			const string SQSJ = "UI/Camera/Center/BGController/sqsjpanel(Clone)", VIP = "UI/Camera/Center/BGController/vippanel(Clone)";
 			EnterGame();
 			Type("click " + ICONS + "/TopGrid/THButton");
 			Until(() => Shown(ACTIVITY + "/Items/3"), "花间玩泉's button");
 			Type("click " + ACTIVITY + "/Items/3");
 			Until(() => Text(SQSJ + "/Right/WidgetPrefab(Clone)/Coast") == "50", "the showcase's first goods");
 			Assert.True(Shown(SQSJ + "/Left/LeftButton1"));
+
+			Type("click " + GAME_CON + "GamePanelOut", "frames 2");
+			if (!Shown(ACTIVITY))
+				Type("click " + ICONS + "/TopGrid/THButton");
+			Until(() => Shown(ACTIVITY + "/Items/4"), "至尊VIP's button");
+			Type("click " + ACTIVITY + "/Items/4");
+			Until(() => Text(VIP + "/mStateLabel") == "[ff0000]未开通[-]", "the VIP panel");
+			Type("click " + GAME_CON + "GamePanelOut");
+			Until(() => !Shown(VIP) && Shown(ACTIVITY + "/Items/4"), "back on the 特惠 page");
 		}
 
 		// 九游豪礼 (the activity panel's jiuyouhuiyuan, 9ugiftpanel(Clone), script "jyhl"): its three rows' items, none
