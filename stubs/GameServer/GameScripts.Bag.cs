@@ -25,12 +25,16 @@ namespace GameServer
 			call.Icon("TreasureDig", 0, TreasurePoints(call) + "_Rcyl" + call.Name.Substring(call.Name.Length - 1) + "_" + golden);
 		}
 
-		// "RcylA" ... (the recycling confirmed): every item of the treasure depot goes, its points are the character's
+		// "RcylA" ... (the recycling confirmed): every item of the treasure depot goes, its points are the character's;
+		// the digs and the catalogue: TreasureDraw
 		[Script("TreasureDig")]
 		static void TreasureDig(ScriptCall call)
 		{
 			if (!call.Param.StartsWith("Rcyl"))
+			{
+				TreasureDraw(call);
 				return;
+			}
 			int points = TreasurePoints(call);
 			List<ByteArray> msgs = new List<ByteArray>();
 			foreach (WorldItem it in TreasureDepot(call.Me))

@@ -9,11 +9,12 @@ namespace Player
 	{
 		static void BagPrefabs()
 		{
-			foreach (string bag in new[] { "equippanel", "depotpanel", "bonusdepotpanel", "bonusitempanel", "sellpanel" })
+			foreach (string bag in new[] { "equippanel", "depotpanel", "bonusdepotpanel", "sellpanel" })
 				AssetBundle.PrefabScripts[bag] = new[] { typeof(Equip) };
 			AssetBundle.PrefabScripts["attributepanel"] = new[] { typeof(Attribute) };
 			AssetBundle.PrefabScripts["portableshop"] = new[] { typeof(PortableShop) };
 			AssetBundle.PrefabScripts["bonuspanel"] = new[] { typeof(TreasureDig) };
+			AssetBundle.PrefabScripts["bonusitempanel"] = new[] { typeof(TreasureItem) };	// the treasure's catalogue
 		}
 
 		// the worn places (Equip.GetItemDef: weapon -4, cloth -6 ..., two for bracelets and rings)
@@ -22,6 +23,10 @@ namespace Player
 		// before the rule's links: the prefabs the bag makes copies of (an item's slot, the count picker)
 		static void BagPrefabsOf(Component c)
 		{
+			// the treasure's catalogue reads the scene's UIMsgReceive (its effects' atlases, the item tip)
+			TreasureItem catalogue = c as TreasureItem;
+			if (catalogue != null)
+				catalogue._UIMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
 			PortableShop shop = c as PortableShop;
 			if (shop != null)
 				shop.Res_EquipSpr = ItemSlot();

@@ -39,6 +39,10 @@ namespace Player
 			ImperialHegemony hegemony = c as ImperialHegemony;
 			if (hegemony != null)
 				hegemony.helpPanel.SetActive(false);
+			// the treasure panel's find page holds its list
+			TreasureDig dig = c as TreasureDig;
+			if (dig != null)
+				dig.mFindLabel.transform.parent = dig.mFindPanel.transform;
 			// the server-opening event's tabs (KaifuActivityPanel.mState 0 .. 10) each with its red dot and count
 			KaifuActivityPanel kaifu = c as KaifuActivityPanel;
 			if (kaifu != null)

@@ -165,6 +165,9 @@ namespace InterMsg
 				case (int)MessageType.SM_BLACKBOARD:
 					netBlackBoard(mMsg);
 					break;
+				case (int)MessageType.SM_TREASURE_DIG:
+					netTreasureDig(mMsg);
+					break;
 				case (int)MessageType.SM_SENDNAMES:
 					netSendNames(mMsg);
 					break;

@@ -723,6 +723,7 @@ public partial class UIMsgReceive : MonoBehaviour
         if ((UIPanelState == BONUSITEM) && bonusitemopenFlag && (BonusItemPanel == null))
         {
             this.BonusItemPanel = InstantiateActivity(prefab, GamePanelOut.PanelName.CLOSEBONUSITEM);
+            Global.mInterClient.IconTalk("TreasureDig", string.Empty, "100");	//奇宝的版本
         }
     }
 
@@ -909,10 +910,28 @@ public partial class UIMsgReceive : MonoBehaviour
                     mount.Init(text);
                 }
                 break;
-            case "TreasureDig":     //宝藏回收: 可得积分_回收方式_金色以上装备数
-                if (mBonusDepot != null)
+            case "TreasureDig":     //100 奇宝的版本?转盘上的奖品, 102 奇宝的数据; 宝藏回收: 可得积分_回收方式_金色以上装备数
+                if (talkid == 100)
+                {
+                    if (bonusPanel != null)
+                        bonusPanel.GetComponent<TreasureDig>().InitWheel(text);
+                    if (BonusItemPanel != null)
+                        BonusItemPanel.GetComponent<TreasureItem>().GetVersion(text);
+                }
+                else if (talkid == 102)
+                {
+                    if (BonusItemPanel != null)
+                        BonusItemPanel.GetComponent<TreasureItem>().GetNetData(text);
+                }
+                else if (mBonusDepot != null)
                 {
                     mBonusDepot.InitWindows(text);
+                }
+                break;
+            case "TreasureFind":    //挖到的宝物: 物品ID_数量;...
+                if (bonusPanel != null)
+                {
+                    bonusPanel.GetComponent<TreasureDig>().InitFind(text);
                 }
                 break;
             case "chongzhi":        //充值

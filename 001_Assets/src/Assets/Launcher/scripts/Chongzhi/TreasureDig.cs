@@ -18,6 +18,11 @@ public class TreasureDig : MonoBehaviour
 	public UILabel mNeedDigNumLabel;		//每次需要的洛阳铲
 	public Transform mGoodGrid;				//兑换商品的父节点
 	public RewardItem Res_GoodItem;			//兑换商品预制体
+	public Transform mPointer;				//转盘的指针
+	public UILabel mWheelLabel;				//转盘上的奖品
+	public UILabel mRollLabel;				//指针指着的奖品
+	public GameObject mFindPanel;			//挖到的宝物页
+	public UILabel mFindLabel;				//挖到的宝物
 
 	public int OpenSubType;					//打开来源: 2 从宝藏仓库打开
 	public int ChouType;					//上次挖宝: 1 挖一次, 2 挖十次 (挖到的进宝藏仓库)
@@ -25,6 +30,9 @@ public class TreasureDig : MonoBehaviour
 	public int NeedDigNum = 1;				//挖一次需要的洛阳铲
 
 	private List<RewardItem> mGoodItems = new List<RewardItem>();
+	private List<int> mWheel = new List<int>();	//转盘上的奖品ID
+	private int mRollPlace;					//指针的位置
+	private int mRollSteps;					//转盘还要转的格数
 
 	void Start()
 	{
@@ -35,6 +43,90 @@ public class TreasureDig : MonoBehaviour
 	void Update()
 	{
 		CountDigNum();
+		if (mRollSteps > 0)
+		{
+			mRollSteps--;
+			mRollPlace = (mRollPlace + 1) % mWheel.Count;
+			mPointer.localEulerAngles = new Vector3(0, 0, -360f * mRollPlace / mWheel.Count);
+			mRollLabel.text = ItemName(mWheel[mRollPlace]);
+		}
+	}
+
+	/// <summary>
+	/// 转盘上的奖品: 版本?物品ID_物品ID_...
+	/// </summary>
+	public void InitWheel(string msg)
+	{
+		mWheel.Clear();
+		string[] parts = msg.Split('?');
+		if (parts.Length < 2)
+			return;
+		foreach (string id in parts[1].Split('_'))
+		{
+			int typeId;
+			if (int.TryParse(id, out typeId))
+				mWheel.Add(typeId);
+		}
+		List<string> names = new List<string>();
+		foreach (int typeId in mWheel)
+			names.Add(ItemName(typeId));
+		mWheelLabel.text = string.Join(" ", names.ToArray());
+	}
+
+	/// <summary>
+	/// 挖一次: 转盘转到服务器挑出的奖品 (转满一圈再停)
+	/// </summary>
+	public void Roll(Dictionary<string, object> prize)
+	{
+		if (mWheel.Count == 0)
+			return;
+		int place = (int)prize["place"] % mWheel.Count;
+		mRollSteps = mWheel.Count + (place - mRollPlace + mWheel.Count) % mWheel.Count;
+	}
+
+	/// <summary>
+	/// 挖到的宝物 (挖十次的放进了宝藏仓库): 物品ID_数量;...
+	/// </summary>
+	public void InitFind(string msg)
+	{
+		List<string> lines = new List<string>();
+		foreach (string find in msg.Split(';'))
+		{
+			string[] parts = find.Split('_');
+			int typeId;
+			if (parts.Length < 2 || !int.TryParse(parts[0], out typeId))
+				continue;
+			lines.Add(ItemName(typeId) + " x" + parts[1]);
+		}
+		mFindLabel.text = string.Join("\n", lines.ToArray());
+		mFindPanel.SetActive(true);
+	}
+
+	/// <summary>
+	/// 关闭挖到的宝物页
+	/// </summary>
+	public void CloseFind()
+	{
+		mFindPanel.SetActive(false);
+	}
+
+	/// <summary>
+	/// 打开奇宝图鉴
+	/// </summary>
+	public void ShowItems()
+	{
+		Global.OpenCloseSound();
+		Msgparam bonusitem = new Msgparam();
+		bonusitem.msgType = UIMsgType.SHOWBONUSITEM;
+		Global.mUIReceive.SendMessage("uiToui", bonusitem);
+	}
+
+	private string ItemName(int typeId)
+	{
+		InterItemDef def;
+		if (Global.mInterClient.mItemDesp2.TryGetValue(typeId, out def))
+			return def.mName;
+		return typeId.ToString();
 	}
 
 	//从背包里数洛阳铲
@@ -118,6 +210,7 @@ public class TreasureDig : MonoBehaviour
 	public void BackToBonusPanel()
 	{
 		mGoodPanel.SetActive(false);
+		mFindPanel.SetActive(false);
 		BonusPanel.SetActive(true);
 	}
 

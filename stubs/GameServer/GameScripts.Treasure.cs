@@ -1,0 +1,105 @@
+// Stand-in for the game server's scripts, lets the project's code run here: the treasure dig ("TreasureDig",
+// TreasureDig and TreasureItem): 100 the catalogue's version and the turntable's prizes ("version?type_type_..."),
+// 102 the catalogue ("version#1:type_type_;2:type_type_;" by tab), 1 one dig (the prize into the bag, the
+// turntable rolls to it: SM_TREASURE_DIG), 10 ten digs (the prizes into the treasure depot); "TreasureFind"
+// the ten digs' prizes ("type_num;...").
+using System;
+using System.Collections.Generic;
+using InterMsg;
+
+namespace GameServer
+{
+	public static partial class GameScripts
+	{
+		static readonly Random sTreasureRandom = new Random();
+
+		static void TreasureDraw(ScriptCall call)
+		{
+			WorldTreasure t = call.World.treasure;
+			List<int> types = t.prizes.ConvertAll(p => p.type);
+			if (call.Param == "100")
+			{
+				call.Session.SendItemDefs(types);
+				call.Icon(100, t.version + "?" + string.Join("_", types));
+				return;
+			}
+			if (call.Param == "102")
+			{
+				string data = t.version + "#";
+				foreach (int tab in new[] { 1, 2 })
+					data += tab + ":" + string.Join("", t.prizes.FindAll(p => p.tab == tab).ConvertAll(p => p.type + "_")) + ";";
+				call.Icon(102, data);
+				return;
+			}
+			int digs = call.Param == "10" ? 10 : call.Param == "1" ? 1 : 0;
+			if (digs == 0)
+				return;
+			World w = call.World;
+			WorldCharacter c = call.Me;
+			string refused = null;
+			if (w.BagCount(c, t.shovel) < t.need * digs)
+				refused = "洛阳铲不足";
+			else if (digs == 1 && w.FreeBagPlaces(c) == 0)
+				refused = "背包已满";
+			else if (digs > 1 && TreasureDepot(c).Count + digs > World.TREASURE_SIZE)
+				refused = "宝藏仓库已满";
+			if (refused != null)
+			{
+				GameServerHost.Log("TreasureDig " + digs + ": " + refused);
+				call.Session.SystemMsg(refused, 100);
+				return;
+			}
+			call.Session.SendItems(w.BagTake(c, t.shovel, t.need * digs));
+			InterPayload msg = GameSession.Msg(MessageType.SM_TREASURE_DIG);
+			msg.Int(digs);
+			msg.Count(digs);
+			List<ByteArray> items = new List<ByteArray>();
+			if (digs > 1)
+				c.treasureFinds.Clear();
+			for (int i = 0; i < digs; i++)
+			{
+				int place = TreasurePick(t);
+				WorldTreasurePrize p = t.prizes[place];
+				msg.Int(place);
+				msg.Int(p.type);
+				msg.Int(p.count);
+				if (digs == 1)
+				{
+					foreach (KeyValuePair<WorldItem, int> added in w.BagAdd(c, p.type, p.count))
+						items.Add(call.Session.ItemAdd(added.Key, added.Value));
+					continue;
+				}
+				WorldItem it = new WorldItem { pos = World.FreeSlot(c, World.TREASURE_FIRST, World.TREASURE_SIZE), type = p.type, count = p.count };
+				c.items.Add(it);
+				items.Add(call.Session.BagItem(it.pos));
+				c.treasureFinds.Add(new WorldReward { type = p.type, count = p.count });
+			}
+			GameServerHost.Log("TreasureDig " + digs + ": " + string.Join(",", c.treasureFinds.ConvertAll(f => f.type + "*" + f.count)));
+			items.Add(msg.Buffer);
+			call.Session.Send(items.ToArray());
+		}
+
+		// a place of the table, drawn by the weights
+		static int TreasurePick(WorldTreasure t)
+		{
+			int total = 0;
+			foreach (WorldTreasurePrize p in t.prizes)
+				total += p.weight;
+			int r = sTreasureRandom.Next(total);
+			for (int i = 0; i < t.prizes.Count; i++)
+			{
+				r -= t.prizes[i].weight;
+				if (r < 0)
+					return i;
+			}
+			return 0;
+		}
+
+		// "Open": the ten digs' prizes, now in the treasure depot
+		[Script("TreasureFind")]
+		static void TreasureFind(ScriptCall call)
+		{
+			call.Icon(0, string.Join(";", call.Me.treasureFinds.ConvertAll(f => f.type + "_" + f.count)));
+		}
+	}
+}
