@@ -21,6 +21,8 @@ namespace GameServer
 		[Script("levelgift")]
 		static void KaifuLevels(ScriptCall call)
 		{
+			if (KaifuOtherRace(call))
+				return;
 			World w = call.World;
 			WorldCharacter c = call.Me;
 			if (call.Param == "Open")
@@ -96,6 +98,8 @@ namespace GameServer
 		[Script("levelchart")]
 		static void KaifuLevelChart(ScriptCall call)
 		{
+			if (KaifuOtherChart(call))
+				return;
 			World w = call.World;
 			List<WorldCharacter> ranks = KaifuLevelRanks(w);
 			int mine = KaifuMyRank(call);
@@ -264,7 +268,7 @@ namespace GameServer
 				if (KaifuState(call.Me, call.World.kaifuLevels[i], i + 1) == "E")
 					due++;
 			call.Icon("levelgift", 100, "0:" + due + "#3:" + (KaifuChartState(call.World, KaifuMyRank(call), call.Me.kaifuRankTaken) == "E" ? 1 : 0)
-				+ "#6:" + (KaifuChartState(call.World, KaifuMyGuildRank(call), call.Me.kaifuGuildTaken) == "E" ? 1 : 0) + "#?");
+				+ "#6:" + (KaifuChartState(call.World, KaifuMyGuildRank(call), call.Me.kaifuGuildTaken) == "E" ? 1 : 0) + KaifuOtherRed(call) + "#?");
 		}
 	}
 }

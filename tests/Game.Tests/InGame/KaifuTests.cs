@@ -89,6 +89,70 @@ namespace Game.Tests.InGame
 			Assert.False(Shown(KAIFU + "/red3"));
 		}
 
+		// the power race (script "levelgift" OpenCE, world.json "kaifuPowers") lists its rows by power with mine, a row reached
+		// is taken once; the wing race (OpenWings, "kaifuWings") its rows by the wing's level; 全民有礼 (OpenHours) how many
+		// of the world reached its level
+		[Fact]
+		public void ThePowerAndWingRacesListTheirRowsAndAReachedRowIsTakenOnce()
+		{
+			OpenKaifu();
+			int had = BagCount(10101);
+			Type("send " + KAIFU + " Click_UpPower");
+			Until(() => Text(ROW + "/mPowerLab") == "1500", "the power race's rows");
+			Assert.Equal("1860", Text(KAIFU + "/mMyUpLevelLabList1"));
+			Transform rows = GameObject.Find(KAIFU + "/mContentTran").transform;
+			Assert.Equal("lingqu_a", rows.GetChild(0).GetComponent<GuildRewardItem>().mButtonSP.spriteName);
+			Assert.Equal("lingqu_b", rows.GetChild(1).GetComponent<GuildRewardItem>().mButtonSP.spriteName);	// 3000
+			Assert.Equal("1", Text(KAIFU + "/red1"));
+			Type("send " + ROW + " Lingqu");
+			Until(() => BagCount(10101) == had + 3, "the gift in the bag");
+			Until(() => Shown(ROW + "/mButtonTexture") && !Shown(KAIFU + "/red1"), "taken: no dot");
+			Assert.Equal(new System.Collections.Generic.List<string> { "CE1" }, Me.kaifuRowsTaken);
+
+			Type("send " + KAIFU + " Click_WingRank");
+			Until(() => Text(ROW + "/mLevelLab") == "1", "the wing race's rows");
+			Assert.Equal("1", Text(KAIFU + "/mMyUpLevelLabList0"));	// 一级翅膀 worn
+			Assert.Equal("羽灵", Text(ROW + "/mRewardTran/mRewardItem(Clone)/mNameLabel"));
+
+			Type("send " + KAIFU + " Click_AllReward");
+			Until(() => Text(KAIFU + "/mQfylLab") == "[ff0000]全服40级玩家 2/3 未达成[-]", "全民有礼");
+		}
+
+		// the power ranking (script "levelchart" OpenCE, world.json "kaifuPowerRanks": the world's characters by power, each
+		// bracket's rewards and their worth) and the mount ranking (OpenMount, "kaifuMountRanks": the characters with a mount
+		// by its grade); once the event ended my bracket's rewards are taken once each
+		[Fact]
+		public void ThePowerAndMountRankingsListTheirBracketsAndAfterTheEndTheirRewardsAreTaken()
+		{
+			OpenKaifu();
+			Type("send " + KAIFU + " Click_PowerRank");
+			Until(() => Text(RANK + "/mValueLab") == "2000", "the power ranking");	// 2 祝福油
+			Assert.Equal("3", Text(KAIFU + "/mLevelRankTitleLabList0"));	// after 逍遥子 and 小石头, 2140
+			Assert.Equal("2-5", Text(KAIFU + "/mLevelRankTitleLabList1"));
+			Type("send " + KAIFU + " Click_MountRank");
+			Until(() => Text(RANK + "/mNameList0") == "战神无双[f7be00](lv.1)[-]", "the mount ranking");
+			Assert.Equal("1", Text(KAIFU + "/mountMyLevel"));
+			Assert.Equal("朱果", Text(RANK + "/mRewardTran/mRewardPref(Clone)/mNameLabel"));
+			Type("click UI/Camera/GameCon/GamePanelOut");
+			Until(() => !Shown(KAIFU), "closed");
+
+			mHost.mWorld.kaifuEnds = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1;
+			Type("click UI/Camera/LittleMap/RightTopIcon/TopGrid/KFButton");
+			Until(() => Text(KAIFU + "/red2") == "1" && Text(KAIFU + "/red10") == "1", "the rankings' red dots");
+			int had = BagCount(12102);
+			Type("send " + KAIFU + " Click_MountRank");
+			Until(() => GameObject.Find(KAIFU + "/mountTitleBtn").GetComponent<UISprite>().spriteName == "lingqu_a", "my reward to take");
+			Type("send " + KAIFU + " Lingqu");
+			Until(() => BagCount(12102) == had + 2 && !Shown(KAIFU + "/red10"), "the reward in the bag");
+			Assert.Equal("yilingqu", GameObject.Find(KAIFU + "/mountTitleBtn").GetComponent<UISprite>().spriteName);
+			had = BagCount(12002);
+			Type("send " + KAIFU + " Click_PowerRank");
+			Until(() => GameObject.Find(KAIFU + "/mRankTitleSpList2").GetComponent<UISprite>().spriteName == "lingqu_a", "my reward to take");
+			Type("send " + KAIFU + " Lingqu");
+			Until(() => BagCount(12002) == had + 1 && !Shown(KAIFU + "/red2"), "the reward in the bag");
+			Assert.True(Me.kaifuPowerRankTaken && Me.kaifuMountRankTaken);
+		}
+
 		void OpenKaifu()
 		{
 			EnterGame();

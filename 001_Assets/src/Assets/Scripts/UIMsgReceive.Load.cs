@@ -1037,21 +1037,26 @@ public partial class UIMsgReceive : MonoBehaviour
                     EightDiagramsNotification.ParseMsg(text);
                 }
                 break;
-            case "levelgift":       //开服活动: 升级力 (0 数据, 1 时间, 2 领取成功, 100 红点)
+            case "levelgift":       //开服活动: 升级力 战力 翅膀 元神, 全民有礼 (0 数据, 1 时间, 2 领取成功, 100 红点)
                 if (kaifuController != null)
                 {
+                    int kaifuTab = kaifuController.mState;
                     if (talkid == 100) kaifuController.SetRedParam(text);
                     else if (talkid == 2) kaifuController.GuildLingqu(text);
                     else if (talkid == 1) kaifuController.SetUpLevelTime(text);
-                    else kaifuController.SetUpLevelData(text, 1);
+                    else if (kaifuTab == 7) kaifuController.SetQfylData(text);
+                    else kaifuController.SetUpLevelData(text, kaifuTab == 1 ? 2 : kaifuTab == 5 ? 3 : kaifuTab == 4 ? 4 : 1);
                 }
                 break;
-            case "levelchart":      //开服活动: 等级排行 (0 头部, 1 排名, 2 领取成功)
+            case "levelchart":      //开服活动: 等级排行 战力排行 坐骑排行 (0 头部, 1 排名, 2 领取成功)
                 if (kaifuController != null)
                 {
+                    int rankState = kaifuController.mState == 2 ? 1 : 0;
                     if (talkid == 2) kaifuController.LingquSuccess();
-                    else if (talkid == 1) kaifuController.SetLevelRankPlayer(text, 0);
-                    else kaifuController.SetLevelRankTitle(text, 0);
+                    else if (kaifuController.mState == 10 && talkid == 1) kaifuController.SetMountRankPlayer(text, 0);
+                    else if (kaifuController.mState == 10) kaifuController.SetMountRankTitle(text, 0);
+                    else if (talkid == 1) kaifuController.SetLevelRankPlayer(text, rankState);
+                    else kaifuController.SetLevelRankTitle(text, rankState);
                 }
                 break;
             case "guildchart":      //开服活动: 仙盟冲榜 (0 排名, 1 时间, 2 领取成功)
