@@ -1,7 +1,8 @@
 // Stand-in for the game server's scripts, lets the project's code run here: the server-opening event's other tabs
-// (KaifuActivityPanel). "levelgift" "OpenCE" the power race, "OpenWings" the wing race: as the level race's "Open"
-// (talk 1 the time left, talk 0 "mine:value_id_state_[name_type_count]...:...:?"), mine the power or the wing's
-// level, each row's id "CE"n or "Wings"n, which takes it once reached (talk 2: "id?", then the red dots);
+// (KaifuActivityPanel). "levelgift" "OpenCE" the power race, "OpenWings" the wing race, "OpenYs" the spirit (元神)
+// race: as the level race's "Open" (talk 1 the time left, talk 0 "mine:value_id_state_[name_type_count]...:...:?"),
+// mine the power, the wing's or the spirit's level, each row's id "CE"n, "Wings"n or "Ys"n, which takes it once
+// reached (talk 2: "id?", then the red dots);
 // "OpenHours" (全民有礼, talk 0) how many of the world's characters reached its level, "未达成" until enough.
 // "levelchart" "OpenCE" the power ranking (the world's characters by power; its rows "first_last_[...]_the rewards'
 // worth"), "OpenMount" the mount ranking (the characters with a mount by its grade; its rows as the level
@@ -27,10 +28,13 @@ namespace GameServer
 				call.Icon(0, "全服" + w.kaifuAllLevel + "级玩家 " + reached + "/" + w.kaifuAllCount + (reached >= w.kaifuAllCount ? " 已达成" : " 未达成") + "?");
 				return true;
 			}
-			string prefix = call.Param.StartsWith("Wings") || call.Param == "OpenWings" ? "Wings" : call.Param.StartsWith("CE") || call.Param == "OpenCE" ? "CE" : null;
+			string prefix = null;
+			foreach (string p in new[] { "CE", "Wings", "Ys" })
+				if (call.Param.StartsWith(p) || call.Param == "Open" + p)
+					prefix = p;
 			if (prefix == null)
 				return false;
-			List<WorldLevelGift> gifts = prefix == "CE" ? w.kaifuPowers : w.kaifuWings;
+			List<WorldLevelGift> gifts = KaifuRaceGifts(w, prefix);
 			int mine = KaifuRaceValue(c, prefix);
 			if (call.Param.StartsWith("Open"))
 			{
@@ -52,7 +56,7 @@ namespace GameServer
 			else if (c.kaifuRowsTaken.Contains(call.Param))
 				refused = "已经领取过了";
 			else if (mine < gifts[n - 1].level)
-				refused = prefix == "CE" ? "战力不足" : "翅膀等级不足";
+				refused = prefix == "CE" ? "战力不足" : prefix == "Ys" ? "元神等级不足" : "翅膀等级不足";
 			else if (!Give(call.Session, gifts[n - 1].items))
 				refused = "背包已满";
 			GameServerHost.Log("levelgift " + call.Param + ": " + (refused ?? "taken"));
@@ -67,11 +71,18 @@ namespace GameServer
 			return true;
 		}
 
-		// the character's power, or his wing's level (the wing worn: 310001 level 1 ...)
+		static List<WorldLevelGift> KaifuRaceGifts(World w, string prefix)
+		{
+			return prefix == "CE" ? w.kaifuPowers : prefix == "Ys" ? w.kaifuSpirits : w.kaifuWings;
+		}
+
+		// the character's power, his spirit's level, or his wing's level (the wing worn: 310001 level 1 ...)
 		static int KaifuRaceValue(WorldCharacter c, string prefix)
 		{
 			if (prefix == "CE")
 				return c.power;
+			if (prefix == "Ys")
+				return c.SpiritLevel;
 			WorldItem wing = c.ItemAt(-62);
 			return wing == null ? 0 : wing.type % 100;
 		}
@@ -153,20 +164,20 @@ namespace GameServer
 			return d == null ? 0 : d.mGrade;
 		}
 
-		// the red dots of the power race (1), the power ranking (2), the wing race (4) and the mount ranking (10)
+		// the red dots of the power race (1), the power ranking (2), the wing race (4), the spirit race (5) and the mount ranking (10)
 		static string KaifuOtherRed(ScriptCall call)
 		{
 			World w = call.World;
 			WorldCharacter c = call.Me;
 			string red = "";
-			foreach (string prefix in new[] { "CE", "Wings" })
+			foreach (string prefix in new[] { "CE", "Wings", "Ys" })
 			{
-				List<WorldLevelGift> gifts = prefix == "CE" ? w.kaifuPowers : w.kaifuWings;
+				List<WorldLevelGift> gifts = KaifuRaceGifts(w, prefix);
 				int due = 0;
 				for (int i = 0; i < gifts.Count; i++)
 					if (KaifuRowState(c, gifts[i], prefix + (i + 1), KaifuRaceValue(c, prefix)) == "E")
 						due++;
-				red += "#" + (prefix == "CE" ? 1 : 4) + ":" + due;
+				red += "#" + (prefix == "CE" ? 1 : prefix == "Ys" ? 5 : 4) + ":" + due;
 			}
 			int power = KaifuBracket(w.kaifuPowerRanks, KaifuOtherRanks(w, "CE").IndexOf(c) + 1);
 			int mount = KaifuBracket(w.kaifuMountRanks, KaifuOtherRanks(w, "Mount").IndexOf(c) + 1);

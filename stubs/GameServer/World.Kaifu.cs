@@ -1,8 +1,8 @@
 // Stand-in for the game server's world, lets the project's code run here: the server-opening event (开服活动):
 // its length from the server's opening, the level race's rows (a level and its gift) and the rows each
 // character took; the level ranking's and the guild ranking's rewards (by rank) and whether each character
-// took his; the bosses of the boss list. The other tabs: the power and wing races' rows (a power, a wing level and
-// its gift), the power and mount rankings' rewards (by rank), 全民有礼's goal (so many characters at a level).
+// took his; the bosses of the boss list. The other tabs: the power, wing and spirit races' rows (a power, a wing's
+// or spirit's level and its gift), the power and mount rankings' rewards (by rank), 全民有礼's goal (so many characters at a level).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -17,6 +17,7 @@ namespace GameServer
 		public List<WorldRankGift> kaifuGuilds = new List<WorldRankGift>();	// the guild ranking's rewards: the n-th for rank n
 		public List<WorldLevelGift> kaifuPowers = new List<WorldLevelGift>();	// the power race's gifts, by power ("level")
 		public List<WorldLevelGift> kaifuWings = new List<WorldLevelGift>();	// the wing race's gifts, by the wing's level
+		public List<WorldLevelGift> kaifuSpirits = new List<WorldLevelGift>();	// the spirit (元神) race's gifts, by the spirit's level
 		public List<WorldRankGift> kaifuPowerRanks = new List<WorldRankGift>();	// the power ranking's rewards, by ranks
 		public List<WorldRankGift> kaifuMountRanks = new List<WorldRankGift>();	// the mount ranking's rewards, by ranks
 		public int kaifuAllLevel, kaifuAllCount;	// 全民有礼: reached when so many of the world's characters have the level

@@ -90,8 +90,8 @@ namespace Game.Tests.InGame
 		}
 
 		// the power race (script "levelgift" OpenCE, world.json "kaifuPowers") lists its rows by power with mine, a row reached
-		// is taken once; the wing race (OpenWings, "kaifuWings") its rows by the wing's level; 全民有礼 (OpenHours) how many
-		// of the world reached its level
+		// is taken once; the wing race (OpenWings, "kaifuWings") and the spirit race (OpenYs, "kaifuSpirits") their rows by
+		// the wing's and the spirit's level; 全民有礼 (OpenHours) how many of the world reached its level
 		[Fact]
 		public void ThePowerAndWingRacesListTheirRowsAndAReachedRowIsTakenOnce()
 		{
@@ -113,6 +113,11 @@ namespace Game.Tests.InGame
 			Until(() => Text(ROW + "/mLevelLab") == "1", "the wing race's rows");
 			Assert.Equal("1", Text(KAIFU + "/mMyUpLevelLabList0"));	// 一级翅膀 worn
 			Assert.Equal("羽灵", Text(ROW + "/mRewardTran/mRewardItem(Clone)/mNameLabel"));
+
+			Type("send " + KAIFU + " Click_SpriteRank");
+			Until(() => Text(ROW + "/mRewardTran/mRewardItem(Clone)/mNameLabel") == "金创药(中)", "the spirit race's rows");
+			Assert.Equal("1", Text(KAIFU + "/mMyUpLevelLabList0"));	// the lowest realm's
+			Assert.Equal("lingqu_a", GameObject.Find(KAIFU + "/mContentTran").transform.GetChild(0).GetComponent<GuildRewardItem>().mButtonSP.spriteName);
 
 			Type("send " + KAIFU + " Click_AllReward");
 			Until(() => Text(KAIFU + "/mQfylLab") == "[ff0000]全服40级玩家 2/3 未达成[-]", "全民有礼");
