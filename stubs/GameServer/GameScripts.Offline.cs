@@ -1,6 +1,6 @@
 // Stand-in for the game server's scripts, lets the project's code run here: the offline exp "lxgj" (Offline):
 // 101 (after entering) and 100 (the left top's tip) the panel when there is exp to take (talk 0:
-// "offSeconds#secondsLeft;exp#expNext;exp1,0,next1,nextMax1,ups1#exp2,vcoin2,next2,nextMax2,ups2"), 1 taking
+// "offSeconds#deadline (the server's time: mLoadtime + seconds left);exp#expNext;exp1,0,next1,nextMax1,ups1#exp2,vcoin2,next2,nextMax2,ups2"), 1 taking
 // it once, 2 taking it twice for 元宝; the exp (and the levels it fills) added to the character, a level filled
 // told by its float.
 using System;
@@ -29,7 +29,7 @@ namespace GameServer
 			int vcoin = (minutes + 59) / 60 * o.vcoinPerHour;
 			if (p == 100 || p == 101)
 			{
-				call.Icon(0, minutes * 60 + "#" + left + ";" + c.exp + "#" + c.expNext + ";"
+				call.Icon(0, minutes * 60 + "#" + (call.Session.LoadTime() + left) + ";" + c.exp + "#" + c.expNext + ";"
 					+ exp + ",0," + Levels(c, exp) + "#" + exp * 2 + "," + vcoin + "," + Levels(c, exp * 2));
 				return;
 			}

@@ -252,6 +252,7 @@ namespace GameServer
 			m.dead = true;
 			TaskKill(m.name);
 			CampKill(map, m);
+			XueYuKill(map);
 			if (m.exp > 0)
 			{
 				int level = mChar.level;

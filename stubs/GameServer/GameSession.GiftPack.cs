@@ -21,6 +21,11 @@ namespace GameServer
 	{
 		public void SendGiftPack(WorldGiftPack pack)
 		{
+			SendGiftPack(pack, mChar.giftPacksTaken.Contains(pack.type) ? 1 : 0);
+		}
+
+		public void SendGiftPack(WorldGiftPack pack, int stat)
+		{
 			List<int> types = new List<int>();
 			string names = "";
 			foreach (WorldReward r in pack.items)
@@ -31,7 +36,7 @@ namespace GameServer
 			SendItemDefs(types);
 			InterPayload p = Msg(MessageType.SM_GIFT_PACK);
 			p.Int(pack.type);
-			p.Int(mChar.giftPacksTaken.Contains(pack.type) ? 1 : 0);
+			p.Int(stat);
 			p.String(names);
 			Send(p.Buffer);
 		}
@@ -40,6 +45,8 @@ namespace GameServer
 		private void GetGift(ByteArray msg)
 		{
 			int type = msg.readInt();
+			if (XueYuAutoClear(type))
+				return;
 			WorldGiftPack pack = World.FindGiftPack(null, type);
 			string refused = null;
 			if (pack == null)

@@ -160,7 +160,7 @@ namespace GameServer
 				row["jobs"] = m.job + off;
 				row["genders"] = m.gender + off;
 				row["levels"] = m.level;
-				row["vips"] = m.vip;
+				row["vips"] = VipEnd(m);
 				InterClient.TeamMemberFields(p, row);
 			}
 			return p.Buffer;

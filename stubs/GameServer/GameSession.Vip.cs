@@ -7,12 +7,24 @@ namespace GameServer
 {
 	public partial class GameSession
 	{
-		public DateTime mEnteredAt;		// the character entered the game: the VIP end is told from here
+		public DateTime mEnteredAt;		// the character entered the game: the server's time at loading (mLoadtime)
 
-		// the VIP end in seconds from entering the game (UIMsgReceive.VIPTIMELIMIT), 0 not a VIP
+		// the server's time at loading (the main character's mLoadtime, seconds since 1970): the client tells the VIP
+		// end, the offline exp's deadline and the clock of the plays from it
+		public int LoadTime()
+		{
+			return (int)new DateTimeOffset(mEnteredAt).ToUnixTimeSeconds();
+		}
+
+		// the VIP end (UIMsgReceive.VIPTIMELIMIT), seconds since 1970 as mLoadtime; 0 not a VIP
 		int VipLimit()
 		{
-			return mChar.IsVip(DateTime.UtcNow) ? (int)((mChar.vipEnd - mEnteredAt.Ticks) / TimeSpan.TicksPerSecond) : 0;
+			return mChar.IsVip(DateTime.UtcNow) ? VipEnd(mChar) : 0;
+		}
+
+		static int VipEnd(WorldCharacter c)
+		{
+			return c.vipEnd > 0 ? (int)new DateTimeOffset(c.vipEnd, TimeSpan.Zero).ToUnixTimeSeconds() : 0;
 		}
 
 		ByteArray VipDraw()

@@ -260,7 +260,9 @@ namespace GameServer
 					mChar = c;
 					mEnteredAt = DateTime.UtcNow;
 					InterPayload p = Msg(MessageType.SM_MAIN_CHARACTER);
-					p.MainCharacter(w.ToMainCharacter(c));
+					InterCharacter main = w.ToMainCharacter(c);
+					main.mLoadtime = LoadTime();
+					p.MainCharacter(main);
 					msgs.Add(p.Buffer);
 					if (c.mount != null)
 						msgs.Add(GameScripts.MountMsg(w, c));

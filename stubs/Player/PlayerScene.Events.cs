@@ -29,12 +29,15 @@ namespace Player
 			// the feature-play / boss panel's tab backgrounds, each in its tab (OpenPanel shows or hides the tab)
 			TesewanfaPanel tese = c as TesewanfaPanel;
 			if (tese != null)
+			{
 				foreach (UISprite bg in tese.mBgList)
 				{
 					GameObject tab = new GameObject(bg.name + "Tab");
 					tab.transform.parent = tese.transform;
 					bg.transform.parent = tab.transform;
 				}
+				tese.mTesewanfaItemPref.HuoDongZhong.gameObject.SetActive(false);	// a play's 今日活动 mark: shown within its hours
+			}
 			// the imperial hegemony's help starts hidden (its help button shows it; a statue's tap does nothing while it shows)
 			ImperialHegemony hegemony = c as ImperialHegemony;
 			if (hegemony != null)

@@ -33,5 +33,31 @@ namespace Game.Tests.InGame
 			Until(() => !Shown(PLAYS), "the plays' panel closed");
 			Until(() => Shown("UI/Camera/Center/Windows/zhuanshengshizhe(Clone)"), "walked to the rebirth envoy: his panel");
 		}
+
+		// the plays' 今日活动 mark (TesewanfaItem.HuoDongZhong) follows the server's clock (UIMsgReceive.mServerNowTime: the
+		// main character's mLoadtime and the time since entering, checked from rchd.xml's "time_zone"s): shown on the
+		// double exp play within its hours
+		[Fact]
+		public void TheTodaysMarkFollowsTheServersClock()
+		{
+			EnterGame();
+			Until(() => System.Math.Abs(UI.mServerNowTime - Now()) <= 1, "the server's clock");
+			Type("click UI/Camera/LittleMap/RightTopIcon/TopGrid/RCButton");
+			Until(() => Shown(ACTIVITY + "/Items/1"), "the daily page's 每日活动");
+			Type("click " + ACTIVITY + "/Items/1");
+			Until(() => Text(PLAY + "/mLevelLab") == "Lv.30", "the plays");
+			TesewanfaItem[] plays = UnityEngine.GameObject.Find(PLAYS + "/mTesewanfaItemListPanel").GetComponentsInChildren<TesewanfaItem>();
+			Assert.Equal("shuangbeijingyan", plays[2].mNameId);
+			int now = Now();
+			bool on = (now >= 1200 && now < 1300) || (now >= 2000 && now < 2100) || (now >= 2200 && now < 2300);
+			mConsole.Frames(2);
+			Assert.Equal(on, plays[2].HuoDongZhong.gameObject.activeSelf);
+			Assert.False(plays[0].HuoDongZhong.gameObject.activeSelf);		// (全天: no hours, no mark)
+		}
+
+		static int Now()
+		{
+			return int.Parse(System.DateTime.Now.ToString("HHmm"));
+		}
 	}
 }
