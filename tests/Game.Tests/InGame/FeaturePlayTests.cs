@@ -41,7 +41,7 @@ namespace Game.Tests.InGame
 		public void TheTodaysMarkFollowsTheServersClock()
 		{
 			EnterGame();
-			Until(() => System.Math.Abs(UI.mServerNowTime - Now()) <= 1, "the server's clock");
+			Until(() => UI.mServerNowTime == Now() || UI.mServerNowTime == Now(-1), "the server's clock");
 			Type("click UI/Camera/LittleMap/RightTopIcon/TopGrid/RCButton");
 			Until(() => Shown(ACTIVITY + "/Items/1"), "the daily page's 每日活动");
 			Type("click " + ACTIVITY + "/Items/1");
@@ -55,9 +55,10 @@ namespace Game.Tests.InGame
 			Assert.False(plays[0].HuoDongZhong.gameObject.activeSelf);		// (全天: no hours, no mark)
 		}
 
-		static int Now()
+		// the local time as HHmm (the minute before: -1)
+		static int Now(int minutes = 0)
 		{
-			return int.Parse(System.DateTime.Now.ToString("HHmm"));
+			return int.Parse(System.DateTime.Now.AddMinutes(minutes).ToString("HHmm"));
 		}
 	}
 }

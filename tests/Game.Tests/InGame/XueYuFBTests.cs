@@ -66,10 +66,10 @@ namespace Game.Tests.InGame
 			System.Threading.Thread.Sleep(650);		// UseSkill holds a near skill 600 ms
 			Type("click " + GAME_CON + "MainPanel/AttackButton");
 			Until(() => { lock (mLeft) return mLeft.Contains(1); }, "one monster left");
-			int vcoin = Me.vcoin;
+			int vcoin = Me.vcoin, stones = BagCount(12001);
 			Type("send " + XUEYU + " GetButton_Click");
 			Until(() => { lock (mLeft) return mLeft.Contains(0); } , "none left");
-			Until(() => BagCount(12001) > 0 && Alert() == "血玉副本通关，获得奖励", "the rewards");
+			Until(() => BagCount(12001) == stones + 1 && Alert() == "血玉副本通关，获得奖励", "the rewards");
 			Assert.Equal(vcoin - 20, Me.vcoin);
 			Assert.True(mHost.mWorld.FindMap("fb3").monsters.TrueForAll(m => m.dead));
 
