@@ -1,8 +1,7 @@
 // Stand-in for the game server's scripts, lets the project's code run here: the treasure dig ("TreasureDig",
-// TreasureDig and TreasureItem): 100 the catalogue's version and the turntable's prizes ("version?type_type_..."),
-// 102 the catalogue ("version#1:type_type_;2:type_type_;" by tab), 1 one dig (the prize into the bag, the
-// turntable rolls to it: SM_TREASURE_DIG), 10 ten digs (the prizes into the treasure depot); "TreasureFind"
-// the ten digs' prizes ("type_num;...").
+// TreasureDig and TreasureItem): 100 the catalogue's version (and the prizes' definitions), 102 the catalogue
+// ("version#1:type_type_;2:type_type_;" by tab), 1 one dig, 10 ten digs: the prizes into the treasure depot, then
+// SM_TREASURE_DIG (RETURN_LOCALBOX_INFO); "TreasureFind" the last digs' prizes ("type_num;...").
 using System;
 using System.Collections.Generic;
 using InterMsg;
@@ -20,7 +19,7 @@ namespace GameServer
 			if (call.Param == "100")
 			{
 				call.Session.SendItemDefs(types);
-				call.Icon(100, t.version + "?" + string.Join("_", types));
+				call.Icon(100, t.version.ToString());
 				return;
 			}
 			if (call.Param == "102")
@@ -39,9 +38,7 @@ namespace GameServer
 			string refused = null;
 			if (w.BagCount(c, t.shovel) < t.need * digs)
 				refused = "洛阳铲不足";
-			else if (digs == 1 && w.FreeBagPlaces(c) == 0)
-				refused = "背包已满";
-			else if (digs > 1 && TreasureDepot(c).Count + digs > World.TREASURE_SIZE)
+			else if (TreasureDepot(c).Count + digs > World.TREASURE_SIZE)
 				refused = "宝藏仓库已满";
 			if (refused != null)
 			{
@@ -52,23 +49,11 @@ namespace GameServer
 			call.Session.SendItems(w.BagTake(c, t.shovel, t.need * digs));
 			InterPayload msg = GameSession.Msg(MessageType.SM_TREASURE_DIG);
 			msg.Int(digs);
-			msg.Count(digs);
 			List<ByteArray> items = new List<ByteArray>();
-			if (digs > 1)
-				c.treasureFinds.Clear();
+			c.treasureFinds.Clear();
 			for (int i = 0; i < digs; i++)
 			{
-				int place = TreasurePick(t);
-				WorldTreasurePrize p = t.prizes[place];
-				msg.Int(place);
-				msg.Int(p.type);
-				msg.Int(p.count);
-				if (digs == 1)
-				{
-					foreach (KeyValuePair<WorldItem, int> added in w.BagAdd(c, p.type, p.count))
-						items.Add(call.Session.ItemAdd(added.Key, added.Value));
-					continue;
-				}
+				WorldTreasurePrize p = t.prizes[TreasurePick(t)];
 				WorldItem it = new WorldItem { pos = World.FreeSlot(c, World.TREASURE_FIRST, World.TREASURE_SIZE), type = p.type, count = p.count };
 				c.items.Add(it);
 				items.Add(call.Session.BagItem(it.pos));
@@ -79,7 +64,7 @@ namespace GameServer
 			call.Session.Send(items.ToArray());
 		}
 
-		// a place of the table, drawn by the weights
+		// a prize of the table, drawn by the weights
 		static int TreasurePick(WorldTreasure t)
 		{
 			int total = 0;
@@ -95,7 +80,7 @@ namespace GameServer
 			return 0;
 		}
 
-		// "Open": the ten digs' prizes, now in the treasure depot
+		// "Open": the last digs' prizes, now in the treasure depot
 		[Script("TreasureFind")]
 		static void TreasureFind(ScriptCall call)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the game server's world, lets the project's code run here: the treasure dig (寻宝): a dig spends
-// the shovels, the prize is drawn by weight from the table (the turntable's places in its order), the
+// the shovels, each prize is drawn by weight from the table into the treasure depot, the
 // catalogue (TreasureItem) lists the prizes by its tabs (1 equipment, 2 gems) under the table's version.
 using System.Collections.Generic;
 
@@ -27,6 +27,6 @@ namespace GameServer
 
 	public partial class WorldCharacter
 	{
-		public List<WorldReward> treasureFinds = new List<WorldReward>();	// the last ten digs' prizes ("TreasureFind")
+		public List<WorldReward> treasureFinds = new List<WorldReward>();	// the last digs' prizes ("TreasureFind")
 	}
 }

@@ -78,7 +78,6 @@ namespace InterMsg
 		public static event Action<string> CHINA_LIMIT;
 		public static event Action<Dictionary<object, object>> FBCOUNT_TIME;
 		public static event Action RETURN_BLACKBOARD;
-		public static event Action<Dictionary<string, object>> AWARD_BOX_ROLL;
 		public static event Action RETURN_LOCALBOX_INFO;
 		public static event Action<uint> RETURN_SENDNAMES;
 		public static event Action<Dictionary<string, object>> NEWFUNCTION_INFO;
@@ -376,13 +375,7 @@ namespace InterMsg
 			RETURN_BLACKBOARD?.Invoke();
 		}
 
-		// one dig's prize: "place" on the turntable, "type", "num"
-		public static void Call_AWARD_BOX_ROLL(Dictionary<string, object> prize)
-		{
-			AWARD_BOX_ROLL?.Invoke(prize);
-		}
-
-		// ten digs' prizes went to the treasure depot
+		// a treasure dig's prizes went to the treasure depot
 		public static void Call_RETURN_LOCALBOX_INFO()
 		{
 			RETURN_LOCALBOX_INFO?.Invoke();

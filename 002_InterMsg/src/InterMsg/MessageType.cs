@@ -169,8 +169,7 @@ namespace InterMsg
 		SM_PLAYER_TALK = 13321,         // PlayerTalk + 1: int seed, string msg
 		SM_TASK = 13314,                // NpcTalk + 2: InterPayload.Task (an empty short text removes the task)
 		SM_BLACKBOARD = 13318,          // IconTalk + 2, pushed by a map's war script: string the board (empty: none; ZYZ.setData's text)
-		SM_TREASURE_DIG = 13319,        // IconTalk + 3 ("TreasureDig" 1 or 10: the digs' prizes): int digs, int count, count x (int the
-		                                // prize's place on the turntable, int type, int num)
+		SM_TREASURE_DIG = 13319,        // IconTalk + 3 ("TreasureDig" 1 or 10, after the prizes' places of the treasure depot): int digs
 		SM_ITEM_DESP = 13969,           // GetItemDesp + 1: InterPayload.ItemDef
 		SM_WALK = 12801,                // Walk + 1: uint id, int dir, int x, int y: an actor walks a step
 		SM_RUN = 12817,                 // Run + 1: uint id, int dir, int x, int y: an actor runs

@@ -118,7 +118,6 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHINA_LIMIT += OnChinaLimit;
         InterClientEvent.FBCOUNT_TIME += OnFBCountTime;
         InterClientEvent.RETURN_BLACKBOARD += OnBlackBoard;
-        InterClientEvent.AWARD_BOX_ROLL += OnAwardBoxRoll;
         InterClientEvent.RETURN_LOCALBOX_INFO += OnLocalBoxInfo;
         InterClientEvent.RETURN_SENDNAMES += OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO += OnNewFunctionInfo;
@@ -198,7 +197,6 @@ public class GameMsgReceive : MonoBehaviour
         InterClientEvent.CHINA_LIMIT -= OnChinaLimit;
         InterClientEvent.FBCOUNT_TIME -= OnFBCountTime;
         InterClientEvent.RETURN_BLACKBOARD -= OnBlackBoard;
-        InterClientEvent.AWARD_BOX_ROLL -= OnAwardBoxRoll;
         InterClientEvent.RETURN_LOCALBOX_INFO -= OnLocalBoxInfo;
         InterClientEvent.RETURN_SENDNAMES -= OnSendNames;
         InterClientEvent.NEWFUNCTION_INFO -= OnNewFunctionInfo;
@@ -399,8 +397,7 @@ public class GameMsgReceive : MonoBehaviour
     // a dungeon's count down starts (its floor's banner in 神识之塔) or, at 0, closes
     void OnFBCountTime(Dictionary<object, object> time) { ToUI(StateCode.RETURN_FBCOUNT_TIME, time); }
     void OnBlackBoard() { ToUI(StateCode.RETURN_BLACKBOARD, null); }
-    // the treasure dig: one dig's prize rolls the turntable, ten digs' prizes are in the treasure depot
-    void OnAwardBoxRoll(Dictionary<string, object> prize) { ToUI(StateCode.AWARD_BOX_ROLL, prize); }
+    // the treasure dig: the digs' prizes are in the treasure depot
     void OnLocalBoxInfo() { ToUI(StateCode.RETURN_LOCALBOX_INFO, null); }
     void OnSendNames(uint id) { ToUI(StateCode.RETURN_SENDNAMES, id); }
     void OnNewFunctionInfo(Dictionary<string, object> info) { ToUI(StateCode.NEWFUNCTION_INFO, info); }

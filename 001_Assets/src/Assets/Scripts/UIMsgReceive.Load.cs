@@ -910,11 +910,9 @@ public partial class UIMsgReceive : MonoBehaviour
                     mount.Init(text);
                 }
                 break;
-            case "TreasureDig":     //100 奇宝的版本?转盘上的奖品, 102 奇宝的数据; 宝藏回收: 可得积分_回收方式_金色以上装备数
+            case "TreasureDig":     //100 奇宝的版本, 102 奇宝的数据; 宝藏回收: 可得积分_回收方式_金色以上装备数
                 if (talkid == 100)
                 {
-                    if (bonusPanel != null)
-                        bonusPanel.GetComponent<TreasureDig>().InitWheel(text);
                     if (BonusItemPanel != null)
                         BonusItemPanel.GetComponent<TreasureItem>().GetVersion(text);
                 }

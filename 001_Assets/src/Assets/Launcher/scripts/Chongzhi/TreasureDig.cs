@@ -18,9 +18,6 @@ public class TreasureDig : MonoBehaviour
 	public UILabel mNeedDigNumLabel;		//每次需要的洛阳铲
 	public Transform mGoodGrid;				//兑换商品的父节点
 	public RewardItem Res_GoodItem;			//兑换商品预制体
-	public Transform mPointer;				//转盘的指针
-	public UILabel mWheelLabel;				//转盘上的奖品
-	public UILabel mRollLabel;				//指针指着的奖品
 	public GameObject mFindPanel;			//挖到的宝物页
 	public UILabel mFindLabel;				//挖到的宝物
 
@@ -30,9 +27,6 @@ public class TreasureDig : MonoBehaviour
 	public int NeedDigNum = 1;				//挖一次需要的洛阳铲
 
 	private List<RewardItem> mGoodItems = new List<RewardItem>();
-	private List<int> mWheel = new List<int>();	//转盘上的奖品ID
-	private int mRollPlace;					//指针的位置
-	private int mRollSteps;					//转盘还要转的格数
 
 	void Start()
 	{
@@ -43,49 +37,10 @@ public class TreasureDig : MonoBehaviour
 	void Update()
 	{
 		CountDigNum();
-		if (mRollSteps > 0)
-		{
-			mRollSteps--;
-			mRollPlace = (mRollPlace + 1) % mWheel.Count;
-			mPointer.localEulerAngles = new Vector3(0, 0, -360f * mRollPlace / mWheel.Count);
-			mRollLabel.text = ItemName(mWheel[mRollPlace]);
-		}
 	}
 
 	/// <summary>
-	/// 转盘上的奖品: 版本?物品ID_物品ID_...
-	/// </summary>
-	public void InitWheel(string msg)
-	{
-		mWheel.Clear();
-		string[] parts = msg.Split('?');
-		if (parts.Length < 2)
-			return;
-		foreach (string id in parts[1].Split('_'))
-		{
-			int typeId;
-			if (int.TryParse(id, out typeId))
-				mWheel.Add(typeId);
-		}
-		List<string> names = new List<string>();
-		foreach (int typeId in mWheel)
-			names.Add(ItemName(typeId));
-		mWheelLabel.text = string.Join(" ", names.ToArray());
-	}
-
-	/// <summary>
-	/// 挖一次: 转盘转到服务器挑出的奖品 (转满一圈再停)
-	/// </summary>
-	public void Roll(Dictionary<string, object> prize)
-	{
-		if (mWheel.Count == 0)
-			return;
-		int place = (int)prize["place"] % mWheel.Count;
-		mRollSteps = mWheel.Count + (place - mRollPlace + mWheel.Count) % mWheel.Count;
-	}
-
-	/// <summary>
-	/// 挖到的宝物 (挖十次的放进了宝藏仓库): 物品ID_数量;...
+	/// 挖到的宝物 (放进了宝藏仓库): 物品ID_数量;...
 	/// </summary>
 	public void InitFind(string msg)
 	{
@@ -100,14 +55,6 @@ public class TreasureDig : MonoBehaviour
 		}
 		mFindLabel.text = string.Join("\n", lines.ToArray());
 		mFindPanel.SetActive(true);
-	}
-
-	/// <summary>
-	/// 关闭挖到的宝物页
-	/// </summary>
-	public void CloseFind()
-	{
-		mFindPanel.SetActive(false);
 	}
 
 	/// <summary>

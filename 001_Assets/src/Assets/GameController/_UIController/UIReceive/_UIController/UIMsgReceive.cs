@@ -859,8 +859,6 @@ public partial class UIMsgReceive : MonoBehaviour
                 }
                 break;
             case StateCode.AWARD_BOX_ROLL:                  //转盘系统
-                if (bonusPanel != null)
-                    bonusPanel.GetComponent<TreasureDig>().Roll((Dictionary<string, object>)msg.param);
                 break;
             case StateCode.AWARD_BOX:
                 break;
