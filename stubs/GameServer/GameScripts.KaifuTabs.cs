@@ -76,15 +76,15 @@ namespace GameServer
 			return prefix == "CE" ? w.kaifuPowers : prefix == "Ys" ? w.kaifuSpirits : w.kaifuWings;
 		}
 
-		// the character's power, his spirit's level, or his wing's level (the wing worn: 310001 level 1 ...)
+		// the character's power, his spirit's level, or his wing's level (the wing worn: WING_FIRST level 1 ...)
 		static int KaifuRaceValue(WorldCharacter c, string prefix)
 		{
 			if (prefix == "CE")
 				return c.power;
 			if (prefix == "Ys")
 				return c.SpiritLevel;
-			WorldItem wing = c.ItemAt(-62);
-			return wing == null ? 0 : wing.type % 100;
+			WorldItem wing = c.ItemAt(World.POS_WING);
+			return wing == null ? 0 : wing.type - World.WING_FIRST + 1;
 		}
 
 		static string KaifuRowState(WorldCharacter c, WorldLevelGift g, string id, int mine)

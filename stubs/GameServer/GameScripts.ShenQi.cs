@@ -10,7 +10,6 @@ namespace GameServer
 {
 	public static partial class GameScripts
 	{
-		const int SHOWCASE_TIME = 1;		// the pictures' time (the panel keeps it and loads them again when newer)
 
 		[Script("hjwq")]
 		static void ShenQi(ScriptCall call)
@@ -23,20 +22,20 @@ namespace GameServer
 				List<string> tabs = new List<string>();
 				for (int i = 0; i < w.showcase.Count; i++)
 					tabs.Add(pictures + "tab/" + i + ".png_" + pictures + "tab/" + i + "s.png_" + (i == 0 ? 1 : 0) + "_tab" + i);
-				call.Icon(1, string.Join("*", tabs) + ";" + SHOWCASE_TIME);
+				call.Icon(1, string.Join("*", tabs) + ";" + call.World.showcaseTime);
 			}
 			else if (call.Param.StartsWith("tab") && int.TryParse(call.Param.Substring(3), out tab) && tab >= 0 && tab < w.showcase.Count)
 			{
 				List<string> goods = new List<string>();
 				for (int i = 0; i < w.showcase[tab].goods.Count; i++)
 					goods.Add(pictures + "left/" + tab + "-" + i + ".png_" + (i == 0 ? 1 : 0) + "_item" + tab + "-" + i);
-				call.Icon(2, string.Join("*", goods) + ";" + SHOWCASE_TIME);
+				call.Icon(2, string.Join("*", goods) + ";" + call.World.showcaseTime);
 			}
 			else if (ShowcaseGoods(w, call.Param, "item", out tab, out item))
 			{
 				WorldGoods g = w.showcase[tab].goods[item];
 				InterItemDef d = w.FindItemDef(g.type, null);
-				call.Icon(3, SHOWCASE_TIME + "#" + pictures + "right/" + tab + "-" + item + ".png#1#buy" + tab + "-" + item + "#" + pictures + "buy.png#0#-220#1#"
+				call.Icon(3, call.World.showcaseTime + "#" + pictures + "right/" + tab + "-" + item + ".png#1#buy" + tab + "-" + item + "#" + pictures + "buy.png#0#-220#1#"
 					+ pictures + "notice.png#确定花费" + g.price + "元宝购买" + d.mName + "？#" + g.price + "?");
 			}
 			else if (ShowcaseGoods(w, call.Param, "buy", out tab, out item))

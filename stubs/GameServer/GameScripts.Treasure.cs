@@ -4,6 +4,7 @@
 // SM_TREASURE_DIG (RETURN_LOCALBOX_INFO); "TreasureFind" the last digs' prizes ("type_num;...").
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using InterMsg;
 
 namespace GameServer
@@ -25,7 +26,7 @@ namespace GameServer
 			if (call.Param == "102")
 			{
 				string data = t.version + "#";
-				foreach (int tab in new[] { 1, 2 })
+				foreach (int tab in t.prizes.ConvertAll(p => p.tab).Distinct().OrderBy(x => x))
 					data += tab + ":" + string.Join("", t.prizes.FindAll(p => p.tab == tab).ConvertAll(p => p.type + "_")) + ";";
 				call.Icon(102, data);
 				return;

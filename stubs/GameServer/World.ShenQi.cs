@@ -7,6 +7,7 @@ namespace GameServer
 	public partial class World
 	{
 		public List<WorldShowcaseTab> showcase = new List<WorldShowcaseTab>();
+		public int showcaseTime = 1;		// the pictures' time (the panel keeps it and loads them again when newer)
 	}
 
 	public class WorldShowcaseTab
