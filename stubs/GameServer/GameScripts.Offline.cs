@@ -14,6 +14,8 @@ namespace GameServer
 		{
 			int p;
 			int.TryParse(call.Param, out p);
+			if (p == 101)
+				call.Session.InterfaceUp();
 			WorldOffline o = call.World.offline;
 			WorldCharacter c = call.Me;
 			DateTime entered = call.Session.mEnteredAt;

@@ -1,7 +1,7 @@
 // Stand-in for the game server's answers to the HUD, lets the project's code run here: UpdateChinaLimit,
 // the client's first request once in the game, is answered with the character's money (the left top's
-// labels), for an account under the anti-addiction limit the tip of its time played today, and the
-// functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
+// labels), for an account under the anti-addiction limit the tip of its time played today; once the game's
+// interface is up, the functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
 // sends those it opens (flag 1: the unlock animation) and the next; the left top's offline tip while the offline exp ("lxgj") waits;
 // the typed line that sets a character's level and exp.
 using System.Collections.Generic;
@@ -31,11 +31,19 @@ namespace GameServer
 				p.String(tip);
 				msgs.Add(p.Buffer);
 			}
-			msgs.AddRange(Functions());
 			if (mChar.logout > 0 && (mEnteredAt.Ticks - mChar.logout) / System.TimeSpan.TicksPerMinute >= World.offline.minMinutes)
 				msgs.Add(OfflineTips(true));
 			GameServerHost.Log("UpdateChinaLimit \"" + id + "\" \"" + name + "\" " + type + ": " + (tip ?? "no limit"));
 			Send(msgs.ToArray());
+		}
+
+		// the game's interface is up (the loading closed, the map's loader there): the client's first request then is
+		// the offline exp's "lxgj" 101 (UIMsgReceive.CheckOffLine, 2 s past its loading); the functions (their preview
+		// loads the map's animations) and the invitations (their icon's count down runs on GamePanel) go now
+		public void InterfaceUp()
+		{
+			Send(Functions().ToArray());
+			SendInvites();
 		}
 
 		// the functions open at the character's level, then the one that opens next (its level and what it does)

@@ -1,4 +1,4 @@
-// Stand-in for the game server's invitations, lets the project's code run here: after entering the game each
+// Stand-in for the game server's invitations, lets the project's code run here: once the game's interface is up (InterfaceUp) each
 // invitation to the character is a player talk "<confirm_game>head#name#level#reborn#desc#event" (JYLPanel's
 // row: the inviter's head, name, level and 转, what for; its button's link flies to where the inviter stands).
 using InterMsg;

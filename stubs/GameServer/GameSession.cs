@@ -295,10 +295,7 @@ namespace GameServer
 				lock (mHost.mWorld)
 					Send(MailList(), MyGuild());
 				lock (mHost.mWorld)
-				{
 					Send(ActivityList());
-					SendInvites();
-				}
 				InterPayload npc = Msg(MessageType.SM_SYNC_NPC);
 				npc.Uint(mHost.mWorld.vcoinShopNpc);
 				Send(npc);

@@ -27,6 +27,29 @@ namespace Game.Tests.InGame
 			Assert.False(Shown("UI/Camera/Center/BGController/attributepanel(Clone)"));
 		}
 	
+		// entering logs no exception of the preview and no engine error of GamePanel: the functions come once the map's
+		// loader is there (their preview loads its animation) and the invitations once GamePanel is up, whose icon goes
+		// by itself after 15 s
+		[Fact]
+		public void EnteringLogsNoErrorAndTheInvitationsIconGoesByItself()
+		{
+			System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+			System.Action<string, LogType> log = (text, type) => { if (type != LogType.Log && (text.Contains("FunPreNotice") || text.Contains("GamePanel"))) lock (errors) errors.Add(text); };
+			Debug.logged += log;
+			try
+			{
+				EnterGame();
+				Until(() => Shown(GAME_CON + "GamePanel/mJYLIcon") && Shown("UI/Camera/Right/FunPreNotice/whole"), "the invitations' icon and the preview");
+				Type("frames 760");
+				Assert.False(Shown(GAME_CON + "GamePanel/mJYLIcon"));
+				Assert.Empty(errors);
+			}
+			finally
+			{
+				Debug.logged -= log;
+			}
+		}
+
 		// the left top follows the character: level and power digits, portrait, VIP mark, gold and 元宝 (the
 		// money the server gives the HUD once in the game); the PK-mode menu opens and a mode is sent; an
 		// account without the anti-addiction limit gets no tip
