@@ -1,6 +1,6 @@
 // Stand-in for the game server's answers to the HUD, lets the project's code run here: UpdateChinaLimit,
 // the client's first request once in the game, is answered with the character's money (the left top's
-// labels), for an account under the anti-addiction limit the tip of its time played today; once the game's
+// labels) and VIP time (its VIP mark), for an account under the anti-addiction limit the tip of its time played today; once the game's
 // interface is up, the functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
 // sends those it opens (flag 1: the unlock animation) and the next; the left top's offline tip while the offline exp ("lxgj") waits;
 // the typed line that sets a character's level and exp.
@@ -19,7 +19,7 @@ namespace GameServer
 			string id = InterFrame.ReadRequestString(msg);
 			string name = InterFrame.ReadRequestString(msg);
 			int type = msg.readInt();
-			List<ByteArray> msgs = new List<ByteArray> { MoneyUpdate() };
+			List<ByteArray> msgs = new List<ByteArray> { MoneyUpdate(), VipStamp() };
 			string tip = null;
 			if (mAccount.chinaLimit)
 			{

@@ -34,14 +34,20 @@ namespace GameServer
 			return p.Buffer;
 		}
 
+		// the VIP time (also with UpdateChinaLimit's answer: the left top's VIP mark from the entry on)
+		ByteArray VipStamp()
+		{
+			InterPayload p = Msg(MessageType.SM_VIP_STAMP);
+			p.Int(VipLimit());
+			return p.Buffer;
+		}
+
 		[Request(MessageType.CM_GET_VIP_INFO)]
 		private void GetVipinfo(ByteArray msg)
 		{
 			msg.readInt();
-			InterPayload p = Msg(MessageType.SM_VIP_STAMP);
-			p.Int(VipLimit());
 			GameServerHost.Log("GetVipinfo: " + VipLimit() + " s");
-			Send(p.Buffer, VipDraw());
+			Send(VipStamp(), VipDraw());
 		}
 
 		// the card: its price in 元宝, its days added to the VIP time left

@@ -26,6 +26,17 @@ namespace Game.Tests.InGame
 			return sprites.Length == 0 ? null : sprites[0].spriteName;
 		}
 
+		// a VIP (world.json vipEnd ahead) has the left top's VIP mark from the entry on: the VIP time comes with
+		// UpdateChinaLimit's answer, the VIP panel unopened
+		[Fact]
+		public void AVipHasTheVipMarkFromTheEntry()
+		{
+			mHost.mWorld.FindCharacter("战神无双").vipEnd = System.DateTime.UtcNow.AddDays(10).Ticks;
+			EnterGame();
+			Until(() => Sprite(GAME_CON + "LeftTop/VipButtonBg") == "VIP_b", "the VIP mark");
+			Assert.InRange(UIMsgReceive.VIPTIME, 10 * 86400 - 60, 10 * 86400);
+		}
+
 		[Fact]
 		public void AVipCardBoughtWithVcoinGivesTheTimeAndTheDailyDraw()
 		{
