@@ -2,7 +2,7 @@
 // the client's first request once in the game, is answered with the character's money (the left top's
 // labels) and VIP time (its VIP mark), for an account under the anti-addiction limit the tip of its time played today; once the game's
 // interface is up, the functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
-// sends those it opens (flag 1: the unlock animation) and the next; the left top's offline tip while the offline exp ("lxgj") waits;
+// sends those it opens (flag 1: the unlock animation) and the next (none left: flag 2 of the last); the left top's offline tip while the offline exp ("lxgj") waits;
 // the typed line that sets a character's level and exp.
 using System.Collections.Generic;
 using InterMsg;
@@ -67,13 +67,15 @@ namespace GameServer
 		public void FunctionsReached(int from)
 		{
 			List<ByteArray> msgs = new List<ByteArray>();
-			WorldFunction next = null;
+			WorldFunction next = null, last = null;
 			foreach (WorldFunction f in World.functions)
 			{
 				if (f.level > from && f.level <= mChar.level)
 				{
 					GameServerHost.Log("level " + mChar.level + ": " + f.icon + " opens");
 					msgs.Add(FunctionInfo(1, f.icon, f.icon + "已开启", f.detail));	// its unlock animation unlocks it
+					if (last == null || f.level >= last.level)
+						last = f;
 				}
 				else if (f.level > mChar.level && (next == null || f.level < next.level))
 					next = f;
@@ -82,6 +84,8 @@ namespace GameServer
 				return;
 			if (next != null)
 				msgs.Add(FunctionInfo(0, next.icon, next.level + "级开启" + next.icon, next.detail));
+			else	// none left to open: the last one, the one previewed, opened (flag 2 takes the preview away)
+				msgs.Add(FunctionInfo(2, last.icon, last.icon + "已开启", last.detail));
 			Send(msgs.ToArray());
 		}
 

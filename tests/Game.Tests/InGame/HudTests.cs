@@ -181,6 +181,26 @@ namespace Game.Tests.InGame
 			Assert.True(GameObject.Find(BAR + "Spirit").GetComponent<Collider>().enabled);
 		}
 
+		// the last function: 逍遥子 (58) taking his offline exp reaches 61, where 勋章系统 (60), the one previewed, opens;
+		// none is left to open, so the preview goes
+		[Fact]
+		public void TheLastFunctionOpenedTakesThePreviewAway()
+		{
+			const string NOTICE = "UI/Camera/Right/FunPreNotice/whole";
+			const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
+			GameSession.SetLevel(mHost, "逍遥子", 58, 0, 4800);	// the 14400 taken fill three levels
+			EnterGame("test2");
+			Until(() => Shown(OFFLINE) && Shown(NOTICE), "the offline panel and the preview");
+			Assert.Equal("60级开启勋章系统", Text("UI/Camera/Right/FunPreNotice/tipTop"));
+			Type("send " + OFFLINE + " AddExp");
+			Until(() => Shown(BAR_CON + "NewFunctionBg"), "the medal's unlock animation");
+			Assert.False(Shown(NOTICE));
+			Type("click " + BAR_CON + "NewFunctionBg");
+			Until(() => !ShortcutBarController.ShowNewFunctionEffect, "the animation over");
+			Assert.True(Shown(BAR + "Medal/ItemIcon"));
+		}
+
 		// the guild's guide: 逍遥子 (21) reaching 22 opens 公会系统; after its unlock animation the guide (GuildTips
 		// OpenGuild) points at the shortcut bar, then at the guild button, whose panel it opens; the panel closed,
 		// the guide goes and is marked done for the character
