@@ -2,7 +2,8 @@
 // the client's first request once in the game, is answered with the character's money (the left top's
 // labels) and VIP time (its VIP mark), for an account under the anti-addiction limit the tip of its time played today; once the game's
 // interface is up, the functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
-// sends those it opens (flag 1: the unlock animation) and the next (none left: flag 2 of the last); the left top's offline tip while the offline exp ("lxgj") waits;
+// sends those it opens (flag 1: the unlock animation; 坐骑系统 gives one without a mount the first star of the
+// mounts) and the next (none left: flag 2 of the last); the left top's offline tip while the offline exp ("lxgj") waits;
 // the typed line that sets a character's level and exp.
 using System.Collections.Generic;
 using InterMsg;
@@ -74,6 +75,11 @@ namespace GameServer
 				{
 					GameServerHost.Log("level " + mChar.level + ": " + f.icon + " opens");
 					msgs.Add(FunctionInfo(1, f.icon, f.icon + "已开启", f.detail));	// its unlock animation unlocks it
+					if (f.icon == "坐骑系统" && mChar.mount == null)
+					{
+						mChar.mount = new InterMount { mTypeId = World.mountDefs[0].mType_id, mIndexId = 1 };	// its preview's 影驹, the first star
+						msgs.Add(GameScripts.MountMsg(World, mChar));
+					}
 					if (last == null || f.level >= last.level)
 						last = f;
 				}

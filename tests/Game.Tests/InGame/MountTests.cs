@@ -92,6 +92,25 @@ namespace Game.Tests.InGame
 			Assert.Equal("200", Text(MOUNT + "/mNowLife"));
 		}
 
+		// 逍遥子, without a mount, reaching 40 (坐骑系统) by his offline exp gets the first star (影驹, its preview's);
+		// the mount's guide (OpenMount) after the unlock, tapped twice, opens the panel on it
+		[Fact]
+		public void ReachingTheMountsLevelGivesTheFirstMountWhosePanelTheGuideOpens()
+		{
+			const string GUIDE = "UI/Camera/Center/Windows/OpenMountTips";
+			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
+			GameSession.SetLevel(mHost, "逍遥子", 39, 0, 14400);
+			EnterGame("test2");
+			Until(() => Shown("UI/Camera/Center/BGController/offlinepanel(Clone)"), "the offline panel");
+			Type("send UI/Camera/Center/BGController/offlinepanel(Clone) AddExp");
+			Until(() => Shown(GAME_CON + "ShortcutBar/NewFunctionBg"), "the unlock animation");
+			Type("click " + GAME_CON + "ShortcutBar/NewFunctionBg");
+			Until(() => Shown(GUIDE), "the mount's guide");
+			Type("frames 1", "click " + GUIDE + "/Kuang", "frames 2", "click " + GUIDE + "/Kuang");
+			Until(() => Text(MOUNT + "/mNowLife") == "50", "the mount panel the guide opens");
+			Assert.Equal(10101001, Me.mount.mTypeId);
+		}
+
 		[Fact]
 		public void TheMountIsRiddenFromTheEntryAndGotOffByThePanel()
 		{
