@@ -166,6 +166,7 @@ namespace GameServer
 			m.mY = c.y;
 			m.mDir = c.dir;
 			m.mVip = c.vip;
+			m.mAttackMode = c.attackMode;
 			m.mDepotSlotAdd = c.depotSlotAdd;
 			m.mWeapon = WornResource(c, POS_WEAPON);
 			m.mCloth = WornResource(c, POS_CLOTH);

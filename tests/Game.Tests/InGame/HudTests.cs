@@ -69,6 +69,8 @@ namespace Game.Tests.InGame
 			Assert.False(Shown("UI/Camera/Center/FCM"));
 			Assert.False(Shown(LEFT_TOP + "offlineTips"));
 
+			Assert.Equal(101, Global.mInterClient.mMainCharacter.mAttackMode);	// the server's peace from the entry on
+
 			Type("click " + LEFT_TOP + "PeaceMode", "frames 1");
 			foreach (string mode in new[] { "0.PeaceButton", "1.EvilButton", "2.CampButton", "3.GuildButton", "4.TeamButton", "5.AllButton" })
 				Assert.True(Shown(LEFT_TOP + "OtherPanel(Clone)/" + mode), mode);

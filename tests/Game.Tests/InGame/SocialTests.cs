@@ -242,6 +242,9 @@ namespace Game.Tests.InGame
 					Character("战神无双").friends.RemoveAll(f => f.name == "逍遥子");
 				EnterGame();
 				Until(() => System.Linq.Enumerable.Any(Global.mInterClient.mMap.mGhosts.Values, g => g.mName == "逍遥子" && g.mGroupID != 0), "him and his team on the map");
+				// he entered in peace, where the tab picks no player: the PK-mode menu's 全体 first
+				Type("click " + GAME_CON + "LeftTop/PeaceMode", "frames 1", "click " + GAME_CON + "LeftTop/OtherPanel(Clone)/5.AllButton");
+				Until(() => Global.mInterClient.mMainCharacter.mAttackMode == 100, "the mode all");
 				Type("send " + GAME_CON + "MainPanel/AttackButton TabClickPlayer");
 				Until(() => Text(STATUS + "/Label_name") == "逍遥子", "his status");
 				Type("send " + STATUS + " OtherButton", "send " + STATUS + " InTeam");

@@ -47,6 +47,9 @@ namespace Game.Tests.InGame
 			{
 				other.EnterGame(mHost, "逍遥子");
 				Until(() => OnTheMap("逍遥子"), "him on the map");
+				// he entered in peace, where the tab picks no player: the PK-mode menu's 全体 first
+				Type("click " + GAME_CON + "LeftTop/PeaceMode", "frames 1", "click " + GAME_CON + "LeftTop/OtherPanel(Clone)/5.AllButton");
+				Until(() => Global.mInterClient.mMainCharacter.mAttackMode == 100, "the mode all");
 				Type("send " + GAME_CON + "MainPanel/AttackButton TabClickPlayer");
 				Until(() => Text(STATUS + "/Label_name") == "逍遥子" && Shown(STATUS + "/PortraitPanel"), "his status");
 				Invite(other);
