@@ -10,7 +10,7 @@ namespace GameServer
 	{
 		public const int PRICE_GOLD = 0, PRICE_VCOIN = 1, PRICE_VCOIN_BIND = 2, PRICE_GOLD_BIND = 3;
 
-		public int bagSize = 40;				// bag places 0 .. bagSize-1
+		public int bagSize = 50;				// bag places 0 .. bagSize-1 (Equip.MaxEquipNum)
 		public uint vcoinShopNpc = 90001;		// the 元宝 shop's npc: the mall and the portable shop buy from it
 		public List<WorldShop> shops = new List<WorldShop>();
 

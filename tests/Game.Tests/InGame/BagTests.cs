@@ -235,7 +235,8 @@ namespace Game.Tests.InGame
 			Assert.Equal(10001, Me.ItemAt(World.DEPOT_FIRST).type);
 		}
 
-		// an item held (0.4 s) and dragged three places right lands on the empty position 3 (ItemPositionExchange)
+		// an item held (0.4 s) and dragged three places right and four rows down lands on the empty position 43, the
+		// fifth row of the bag's 50 places (ItemPositionExchange)
 		[Fact]
 		public void DraggingAnItemMovesItToTheEmptySlot()
 		{
@@ -247,10 +248,10 @@ namespace Game.Tests.InGame
 			string path = item.name;
 			for (Transform t = item.transform.parent; t != null; t = t.parent)
 				path = t.name + "/" + path;
-			Type("drag " + path + " " + (at.x + 288) + " " + at.y, "release " + path);
-			Until(() => Me.ItemAt(0) == null && Slot(3) != null, "the potions at position 3");
-			Assert.Equal(10001, Me.ItemAt(3).type);
-			Assert.Equal("12", Text(Slot(3) + "/TheLabel"));
+			Type("drag " + path + " " + (at.x + 288) + " " + (at.y - 416), "release " + path);
+			Until(() => Me.ItemAt(0) == null && Slot(43) != null, "the potions at position 43");
+			Assert.Equal(10001, Me.ItemAt(43).type);
+			Assert.Equal("12", Text(Slot(43) + "/TheLabel"));
 		}
 
 		// the druggist's 卖东西 opens the bag as the sell panel (XmlDataParse.mIsSell); a tapped item's 出售 opens the
