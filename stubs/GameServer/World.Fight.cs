@@ -64,6 +64,8 @@ namespace GameServer
 			g.mID = it.id;
 			g.mName = it.name;
 			g.mType = TYPE_GROUND_ITEM;
+			InterItemDef d = FindItemDef(it.type, null);
+			g.mCloth = d == null ? 0 : d.mIconID;		// its look
 			g.mX = it.x;
 			g.mY = it.y;
 			return g;

@@ -112,6 +112,8 @@ namespace Game.Tests.InGame
 			DisplayObjectPlayer drop = null;
 			Until(() => (drop = Dropped()) != null, "the chicken's drop");
 			Assert.Equal(new Vector2(333, 268), new Vector2(drop.mLogicPositionX, drop.mLogicPositionY));
+			Assert.Equal(10001, drop.mPlayer.isDress(0));		// drawn as the item (its look), not as a man
+			Assert.Equal("金创药(小)", drop.mTextName.text);
 
 			// as the auto fight does when no monster is left (DisplayGameObjectMain.autoAttack): walks there, picks it up
 			Assert.True(XmlDataParse.mInstance.CanPickUpItem(false));

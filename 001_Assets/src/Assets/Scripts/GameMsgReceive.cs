@@ -699,6 +699,8 @@ public class GameMsgReceive : MonoBehaviour
         obj.mPlayer.Direction = g.mDir;
         DisplayMap.mLayerMid.add_object(obj);
         DisplayMap.SetGhostName(g, obj);
+        if (g.mType == 503)     // an item on the ground: the name SetGhostName gave it, in its colour
+            obj.SetName(obj.mName, g.mNameColor, false);
         obj.SetHP(g.mHp, g.mMaxHp);
         if (g.mDead == 1)
             obj.die();
