@@ -135,6 +135,9 @@ namespace Player
 			Add<OtherPlayerStatus>(Child(gameCon, "OtherPlayerStatus"));
 			GameObject taskPanel = Child(gameCon, "LeftTaskPanel");
 			TaskLabelData taskLabels = Add<TaskLabelData>(taskPanel);
+			taskLabels.tasklabels = new List<UILabel>();	// the tracker's labels, one a task (TaskLabelData fills them in turn)
+			for (int i = 0; i < 4; i++)
+				taskLabels.tasklabels.Add(Child(taskPanel, "tasklabels" + i).GetComponent<UILabel>());
 			taskLabels.arrowControl = Child(taskPanel, "arrowControl");	// the task arrows (ShowArrow / HideAll)
 			Add<ArrowControl>(taskLabels.arrowControl);
 			GameObject littleMap = Child(uiCamera, "LittleMap", false);

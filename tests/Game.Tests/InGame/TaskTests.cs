@@ -94,6 +94,20 @@ namespace Game.Tests.InGame
 			Until(() => !Shown(ARROW), "the arrow gone with the task");
 		}
 
+		// a second task: the tracker's second label, whose link walks to its npc; the arrow stays at the recommended one
+		[Fact]
+		public void ASecondTaskShowsInTheTrackerAndLeadsToItsNpc()
+		{
+			const string SECOND = GAME_CON + "LeftTaskPanel/tasklabels1";
+			Hero.tasks.Add(new WorldTask { id = 160, state = World.TASK_DONE });
+			EnterGame();
+			Until(() => (Text(SECOND) ?? "").Contains("去找传送员"), "the second task in the tracker");
+			Type("send " + GAME_CON + "LeftTaskPanel StartToGetTask " + SECOND);
+			Until(() => Shown(DIALOG + "/mTaskPanel"), "his dialog with the task button");
+			Assert.Equal("传送员", Text(DIALOG + "/mNpcNameLabel"));
+			Assert.True(Shown(ARROW));		// 150, recommended and not being done
+		}
+
 		[Fact]
 		public void TheNpcKeepsATaskWhoseRewardDoesNotFitTheBag()
 		{
