@@ -1,7 +1,7 @@
 // Stand-in for the game server's scripts, lets the project's code run here: an npc's talk (NpcTalk) answers
 // the npc's dialog from the world (the first talk: the task he takes back or offers); the dialog's task
 // button answers "acpt_ID" (take the task) or "done_ID" (hand it in: its reward, then his next talk); a
-// script of the npc's name, where there is one, answers instead.
+// script of the npc's name, where there is one, answers his other talks (his first when he has no task for him).
 using System.Collections.Generic;
 using InterMsg;
 
@@ -9,13 +9,14 @@ namespace GameServer
 {
 	public static partial class GameScripts
 	{
-		// NpcTalk(npc, param): the npc's script, else its dialog for param; false when it has neither
+		// NpcTalk(npc, param): his task's button, else the npc's script, else its dialog for param; false when it has neither
 		public static bool NpcTalk(ScriptCall call)
 		{
-			if (Has(call.Name))
-				return Run(call);
+			string stat;
 			if (call.Param.StartsWith("acpt_") || call.Param.StartsWith("done_"))
 				return TaskButton(call);
+			if (Has(call.Name) && (call.Param != World.FIRST_TALK || call.World.TaskAt(call.Me, call.Name, out stat) == null))
+				return Run(call);
 			string dialog = call.Param == World.FIRST_TALK ? call.World.NpcFirstTalk(call.Me, call.Name) : call.World.NpcDialog(call.Name, call.Param);
 			GameServerHost.Log("npc \"" + call.Name + "\" (" + call.Param + ")" + (dialog == null ? ": no such talk" : ""));
 			if (dialog == null)

@@ -1,3 +1,4 @@
+using GameServer;
 using Xunit;
 
 namespace Game.Tests.InGame
@@ -25,6 +26,22 @@ namespace Game.Tests.InGame
 			Until(() => Text(DIALOG + "/ListLabel").Contains("比奇城"), "the npc's next talk");
 		}
 
+		// a task of an npc with a script (传送员): his task button hands it in as any npc's
+		[Fact]
+		public void ATaskIsHandedInToTheTeleporter()
+		{
+			WorldCharacter hero = mHost.mWorld.FindCharacter("战神无双");
+			hero.tasks.Clear();
+			hero.tasks.Add(new WorldTask { id = 160, state = World.TASK_DONE });
+			EnterGame();
+			int gold = Me.gold;
+			Until(() => (Text(TASKS + "/tasklabels0") ?? "").Contains("去找传送员"), "the task in the tracker");
+			Type("send " + TASKS + " StartToGetTask " + TASKS + "/tasklabels0");
+			Until(() => Shown(DIALOG + "/mTaskPanel"), "his task dialog");
+			Type("send " + DIALOG + " GetTaskButton");
+			Until(() => Me.gold == gold + 300, "the task's reward");
+			Assert.DoesNotContain(Me.tasks, t => t.id == 160);
+		}
 
 		// the guide's dialog, then its link to another npc: the character walks there and talks to him
 		[Fact]
