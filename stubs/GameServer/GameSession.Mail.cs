@@ -1,6 +1,6 @@
 // Stand-in for the game server's mail, lets the project's code run here: the mailbox's list (also after
 // entering the game, for the count on the left top), a mail's title and content (read then), its attachment
-// into the bag (the mail is deleted then), and a new mail's notice.
+// into the bag (the mail is deleted then), each followed by the list, and a new mail's notice.
 using System.Collections.Generic;
 using InterMsg;
 
@@ -55,6 +55,7 @@ namespace GameServer
 			p.String(m.content);
 			p.Int(m.item);
 			msgs.Add(p.Buffer);
+			msgs.Add(MailList());		// the count on the left top follows
 			Send(msgs.ToArray());
 		}
 
@@ -77,6 +78,7 @@ namespace GameServer
 			msgs.Add(MailNotice(MessageType.SM_MAIL_ITEM, index));
 			mChar.mails.Remove(m);
 			msgs.Add(MailNotice(MessageType.SM_MAIL_DELETE, index));
+			msgs.Add(MailList());
 			Send(msgs.ToArray());
 		}
 

@@ -45,6 +45,7 @@ namespace Game.Tests.InGame
 			Type("click " + ROWS + "/Res_EmailItem(Clone)");
 			Until(() => Text(PANEL + "/mContentLabel") == "欢迎来到玛法大陆！送上一只手镯，路上小心。", "the mail's content");
 			Assert.Equal("铁手镯", Text(PANEL + "/mItemLabel"));
+			Until(() => Text(COUNT) == "0", "the count following the mail read");
 			Assert.True(Shown(PANEL + "/mLingquButton"));
 			Type("send " + PANEL + " Lingqu_Click");
 			Until(() => Rows().Length == 1, "the mail gone");

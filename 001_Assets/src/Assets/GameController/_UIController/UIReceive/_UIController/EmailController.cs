@@ -69,7 +69,7 @@ public class EmailController : MonoBehaviour
     }
 
     /// <summary>
-    /// 服务器邮件列表; clear 为真时先清掉旧的服务器邮件
+    /// 服务器邮件列表; clear 为真时先清掉列表里已没有的服务器邮件
     /// </summary>
     public void LoadNetEmail(object param, bool clear)
     {
@@ -80,7 +80,7 @@ public class EmailController : MonoBehaviour
         {
             for (int i = mEmails.Count - 1; i >= 0; i--)
             {
-                if (!mEmails[i].local)
+                if (!mEmails[i].local && !list.Exists(dic => dic["index"] == mEmails[i].index))
                     RemoveRow(mEmails[i]);
             }
         }
