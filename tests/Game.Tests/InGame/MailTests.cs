@@ -73,6 +73,15 @@ namespace Game.Tests.InGame
 		}
 
 		[Fact]
+		public void AWarReportComingWhileThePanelIsOpenIsListed()
+		{
+			EnterGame();
+			OpenMail();
+			GameServer.GameSession.SystemMsgAll(mHost, "你被[name]逍遥子[/name]击败了", 20, 2);
+			Until(() => Rows().Length == 3 && Rows()[2] == "[ffff00]战报[-]", "the war report's row");
+		}
+
+		[Fact]
 		public void AWarReportIsKeptInTheDataFolderAcrossARestart()
 		{
 			EnterGame();

@@ -1147,6 +1147,8 @@ public class ChatMessage : MonoBehaviour, ChatEventHandler
 				
 				string fname = StaticData.SavePath+"/cache/data/email/"+Global.mInterClient.mMainCharacter.mName+".txt";
 				Global.WriteBytes(fname, Encoding.UTF8.GetBytes(context.ToCharArray(), 0, context.Length));
+				if(m_uiMsg.emailPanel != null)
+					m_uiMsg.emailPanel.SendMessage("LoadLocalEmail");
 				if(flags!=1)
 				{
 					m_uiMsg.mEmailNum=m_uiMsg.mEmailNum+1;

@@ -48,9 +48,10 @@ public class EmailController : MonoBehaviour
         Global.mInterClient.OpenMail();
     }
 
-    //本地战报 "状态#类型#内容", 状态 0 为未读
+    //本地战报 "状态#类型#内容", 状态 0 为未读 (面板开着时来了战报, ChatMessage 再读一遍)
     void LoadLocalEmail()
     {
+        mEmails.FindAll(e => e.local).ForEach(RemoveRow);
         for (int i = 0; i < UIMsgReceive.mLocalEmail.Count; i++)
         {
             string[] parts = UIMsgReceive.mLocalEmail[i].Split(new char[] { '#' }, 3);
