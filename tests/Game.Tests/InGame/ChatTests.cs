@@ -197,7 +197,7 @@ namespace Game.Tests.InGame
 			Until(() => WindowLines().Length > 0, "the line");
 			Assert.StartsWith("[7030a0][世界][-] [url=event:local_name_战神无双][00FF00][ 战神无双 ][-][/url]  : [url=event:local_tipitm_青铜剑,20002,", WindowLines()[0]);
 			string link = System.Text.RegularExpressions.Regex.Match(WindowLines()[0], @"\[url=(event:local_tipitm_[^\]]+)\]").Groups[1].Value;
-			Assert.Contains("][00b1ff]青铜剑[-][/url]", WindowLines()[0]);
+			Assert.EndsWith("][00b1ff]青铜剑[-][/url]", WindowLines()[0]);		// its link once
 			Assert.False(Shown("UI/Camera/Center/ItemTipPanel"));
 			Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) " + link);
 			Until(() => Shown("UI/Camera/Center/ItemTipPanel"), "the item's tip from the chat");

@@ -1599,7 +1599,7 @@ public class ChatMessage : MonoBehaviour, ChatEventHandler
 					string mess = 	message.Substring(0, match.Index) + 
 									message.Substring(a) + 
 									Item + "[/url]" + 
-									message.Substring(match.Index + match.Value.Length);
+									message.Substring(match.Index + match.Value.Length, a - match.Index - match.Value.Length);
 
 					return mess;
                 }
