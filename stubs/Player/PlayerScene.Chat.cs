@@ -14,6 +14,7 @@ namespace Player
 		{
 			AssetBundle.PrefabScripts["chattingpanel"] = new[] { typeof(Chat) };
 			AssetBundle.PrefabScripts["buttonPanel"] = new[] { typeof(UIPanel) };
+			AssetBundle.PrefabScripts["activitytipspanel"] = new[] { typeof(ActivityTips) };
 		}
 
 		// the floats' labels are the ones ChatMessage.InitTips adds (the scene has none); the right top's buttons sit
@@ -38,6 +39,9 @@ namespace Player
 				for (int i = 0; i < chat.TopButtonSp.Length; i++)
 					chat.TopButtonSp[i] = chat.transform.Find("TopButtonSp" + i).GetComponent<UISprite>();
 			}
+			ActivityTips activityTips = c as ActivityTips;
+			if (activityTips != null)
+				activityTips.AliveTime = 5f;	// the activity toast stays 5 s, then fades
 			if (c is UIPanel && c.name == "buttonPanel")
 			{
 				foreach (string entry in sNameMenu)

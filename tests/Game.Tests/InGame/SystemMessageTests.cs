@@ -54,6 +54,8 @@ namespace Game.Tests.InGame
 			GameServer.GameSession.SystemMsgAll(mHost, "攻城战即将开始", 10000, 0);
 			Until(() => UnityEngine.Object.FindObjectOfType(typeof(ActivityTips)) != null, "the activity tip");
 			Assert.Equal("[f9ee1c]攻城战即将开始[-]", ((ActivityTips)UnityEngine.Object.FindObjectOfType(typeof(ActivityTips))).label.text);
+			mConsole.Frames(100);		// 2 s: still there to be read
+			Assert.True(Shown("UI/Camera/Center/Windows/activitytipspanel(Clone)"));
 		}
 	}
 }
