@@ -45,6 +45,7 @@ namespace Game.Tests.InGame
 			Type("click " + ROWS + "/Res_EmailItem(Clone)");
 			Until(() => Text(PANEL + "/mContentLabel") == "欢迎来到玛法大陆！送上一只手镯，路上小心。", "the mail's content");
 			Assert.Equal("铁手镯", Text(PANEL + "/mItemLabel"));
+			Until(() => Text(COUNT) == "0", "the count following the mail read");
 			Assert.True(Shown(PANEL + "/mLingquButton"));
 			Type("send " + PANEL + " Lingqu_Click");
 			Until(() => Rows().Length == 1, "the mail gone");
@@ -69,6 +70,15 @@ namespace Game.Tests.InGame
 			Assert.True(GameServer.GameSession.SendMail(mHost, "战神无双", "补偿", "维护补偿", 0, 1));
 			Until(() => Text(COUNT) == "2", "the count grown");
 			Until(() => Rows().Length == 3 && Rows()[2] == "[ffff00]补偿[-]", "the new mail's row");
+		}
+
+		[Fact]
+		public void AWarReportComingWhileThePanelIsOpenIsListed()
+		{
+			EnterGame();
+			OpenMail();
+			GameServer.GameSession.SystemMsgAll(mHost, "你被[name]逍遥子[/name]击败了", 20, 2);
+			Until(() => Rows().Length == 3 && Rows()[2] == "[ffff00]战报[-]", "the war report's row");
 		}
 
 		[Fact]

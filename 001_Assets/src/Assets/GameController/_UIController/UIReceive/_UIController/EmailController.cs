@@ -48,9 +48,10 @@ public class EmailController : MonoBehaviour
         Global.mInterClient.OpenMail();
     }
 
-    //本地战报 "状态#类型#内容", 状态 0 为未读
+    //本地战报 "状态#类型#内容", 状态 0 为未读 (面板开着时来了战报, ChatMessage 再读一遍)
     void LoadLocalEmail()
     {
+        mEmails.FindAll(e => e.local).ForEach(RemoveRow);
         for (int i = 0; i < UIMsgReceive.mLocalEmail.Count; i++)
         {
             string[] parts = UIMsgReceive.mLocalEmail[i].Split(new char[] { '#' }, 3);
@@ -69,7 +70,7 @@ public class EmailController : MonoBehaviour
     }
 
     /// <summary>
-    /// 服务器邮件列表; clear 为真时先清掉旧的服务器邮件
+    /// 服务器邮件列表; clear 为真时先清掉列表里已没有的服务器邮件
     /// </summary>
     public void LoadNetEmail(object param, bool clear)
     {
@@ -80,7 +81,7 @@ public class EmailController : MonoBehaviour
         {
             for (int i = mEmails.Count - 1; i >= 0; i--)
             {
-                if (!mEmails[i].local)
+                if (!mEmails[i].local && !list.Exists(dic => dic["index"] == mEmails[i].index))
                     RemoveRow(mEmails[i]);
             }
         }
