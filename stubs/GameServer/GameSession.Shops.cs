@@ -1,6 +1,6 @@
 // Stand-in for the game server's shops, lets the project's code run here: the 元宝 shop's pages
 // (VcoinShopList), buying from it or from an npc's shop on the character's map (NpcBuy: the money spent on
-// the server, the goods put in the bag) and the updates of the bag and the money they send; the portable
+// the server, the goods put in the bag; refused with the mall's tip) and the updates of the bag and the money they send; the portable
 // shop's buy page is the 元宝 shop's first page (flags 1: "bagshop").
 using System.Collections.Generic;
 using InterMsg;
@@ -10,6 +10,8 @@ namespace GameServer
 	public partial class GameSession
 	{
 		const int PORTABLE_SHOP = 1;		// VcoinShopList's flags from the portable shop: its buy page ("bagshop")
+		// a refused buy's tip as the mall shows it (Mall.cs), by the goods' price type
+		static readonly string[] MONEY_TIPS = { "金币不足，购买失败！", "您当前元宝不足，请充值！", "您当前绑定元宝不足，请充值！", "绑定金币不足，购买失败！" };
 
 		// VcoinShopList(shop_id, flags): the page's goods, their item definitions first (the mall reads them)
 		[Request(MessageType.CM_VCOIN_SHOP_LIST)]
@@ -55,14 +57,16 @@ namespace GameServer
 			WorldNpc shopNpc = World.FindNpc(World.FindMap(mChar.map), npc);
 			WorldShop shop = npc == World.vcoinShopNpc ? World.FindShop("", page) : shopNpc == null ? null : World.FindShop(shopNpc.name, page);
 			WorldGoods g = shop == null || pos < 0 || pos >= shop.goods.Count ? null : shop.goods[pos];
-			string refused = null;
+			string refused = null, tip = null;
 			if (g == null || g.type != type || num < 1 || num > g.number)
 				refused = "no such goods";
 			else if (World.Money(mChar, g.priceType) < g.price * num)
-				refused = "not enough money";
+				tip = refused = MONEY_TIPS[g.priceType];
 			else if (!World.BagFits(mChar, type, num))
-				refused = "the bag is full";
+				tip = refused = "背包已满";
 			GameServerHost.Log("NpcBuy " + npc + " page " + page + " pos " + pos + " x" + num + ": " + (refused ?? "bought"));
+			if (tip != null)
+				SystemMsg(tip, 100);
 			if (refused != null)
 				return;
 			World.Spend(mChar, g.priceType, g.price * num);

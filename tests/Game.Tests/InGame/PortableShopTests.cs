@@ -35,9 +35,10 @@ namespace Game.Tests.InGame
 			Until(() => BagCount(50001) == 2 && Text(SHOP + "/mVCoin") == "28", "the goods bought");
 			Assert.Equal(88 - 60, Me.vcoin);
 
-			// a third is more than the 28 left: the server refuses it
+			// a third is more than the 28 left: the server refuses it with the mall's tip
+			Until(() => DisplayMap.mGround != null && DisplayMap.mGround.initflag == 2, "the map");
 			Type("click " + GOODS, "send " + SHOP + " Buy");
-			mConsole.Frames(30);
+			Until(() => Tip("您当前元宝不足，请充值！"), "the refusal");
 			Assert.Equal(2, BagCount(50001));
 			Assert.Equal(28, Me.vcoin);
 		}
