@@ -1,7 +1,8 @@
 // Stand-in for the game server's scripts, lets the project's code run here: the medal panel's script
 // "xunzhang": 100 the list of medals (talk 0), 300 + n what making medal n (80001 + n) takes (talk 1),
 // 400 + n making it: its needs taken from the bag (the medal below also from where it is worn), the new
-// medal in the bag or worn in its place; answered with the level to show next (talk 2).
+// medal in the bag or worn in its place; answered with the level to show next (talk 2), refused with the tip
+// of the lacking need (正气不足) or 背包已满.
 using System.Collections.Generic;
 using System.Text;
 
@@ -69,6 +70,7 @@ namespace GameServer
 				if (have < n.count)
 				{
 					GameServerHost.Log("xunzhang: making " + medal.type + " refused, " + have + " of " + n.type + " < " + n.count);
+					call.Session.SystemMsg(w.FindItemDef(n.type, null).mName + "不足", 100);
 					return;
 				}
 			}
@@ -77,6 +79,7 @@ namespace GameServer
 			if (worn == null && !w.BagFits(c, medal.type, 1))
 			{
 				GameServerHost.Log("xunzhang: making " + medal.type + " refused, the bag is full");
+				call.Session.SystemMsg("背包已满", 100);
 				return;
 			}
 			List<WorldItem> changed = new List<WorldItem>();

@@ -26,9 +26,10 @@ namespace Game.Tests.InGame
 			mConsole.Frames(40);
 			Assert.Equal("00012", UI.mMedal.mMedalEffect.mMedalSprite.spriteName);
 
-			// 正气 5 of 10: the second medal is not made
+			// 正气 5 of 10: the second medal is not made, the tip says so
+			Until(() => DisplayMap.mGround != null && DisplayMap.mGround.initflag == 2, "the map");
 			Type("send " + MEDALS + " MedalLevelUp");
-			mConsole.Frames(20);
+			Until(() => Tip("正气不足"), "the refusal");
 			Assert.DoesNotContain(Me.items, i => i.type == 80002);
 			Assert.Contains(Me.items, i => i.type == 80001 && i.pos == 3);
 		}
