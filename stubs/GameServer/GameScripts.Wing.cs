@@ -2,8 +2,8 @@
 // 100 what each level takes, gold#羽灵 a level from the second, ';' between (talk 0); 1100 + n raises the worn
 // wing to level n: the wing below worn, the level's feather, the 羽灵 and the gold are taken, the worn wing
 // becomes the next (talk 1); lacking any, refused with the tip. The one-key upgrade: after talks 0 and 1 the
-// 元宝 the missing feather and 羽灵 of the next level cost, its name and its key 1200 + n (talk 3); 1200 + n
-// buys them and raises the wing as 1100 + n does.
+// 元宝 the missing feather and 羽灵 of the next level cost, its name and its key 1200 + n (talk 3; again after
+// each NpcBuy, so the price follows the bag); 1200 + n buys them and raises the wing as 1100 + n does.
 using System;
 using System.Collections.Generic;
 using InterMsg;
@@ -53,6 +53,12 @@ namespace GameServer
 				return;
 			InterItemDef d = w.FindItemDef(World.WING_FIRST + level - 1, null);
 			call.Icon(3, WingMissingVcoin(w, c, level) + "#" + (d != null ? d.mName : "") + "#" + (WING_FAST_LEVEL_UP + level));
+		}
+
+		// the bag changed by a purchase (NpcBuy): the one-key price again, for the panel if it is open
+		public static void WingPrice(GameSession s)
+		{
+			WingFastTalk(new ScriptCall { Session = s, Name = "chibang" }, s.World, s.mChar);
 		}
 
 		// buy: the missing feather and 羽灵 bought with 元宝 (the one-key upgrade)

@@ -75,6 +75,7 @@ namespace GameServer
 			foreach (KeyValuePair<WorldItem, int> added in World.BagAdd(mChar, type, num))
 				msgs.Add(ItemAdd(added.Key, added.Value));
 			Send(msgs.ToArray());
+			GameScripts.WingPrice(this);
 		}
 
 		// NpcRepair(npc, pos, type, flags 4: all): the worn items whole again for the gold they take

@@ -66,7 +66,8 @@ namespace Game.Tests.InGame
 		}
 
 		// the quick buy (BuyPlugs): the missing feather's tip (WingTip) offers its purchase; the buy window shows the
-		// goods of the shop's page 20 and buys them with 元宝 on the server, the panel counts the feather
+		// goods of the shop's page 20 and buys them with 元宝 on the server, the panel counts the feather and its
+		// one-key price follows
 		[Fact]
 		public void TheQuickBuyOfAMissingMaterialSpends元宝AndTheWingPanelCountsIt()
 		{
@@ -88,6 +89,7 @@ namespace Game.Tests.InGame
 			Assert.Equal(88 - 30, Me.vcoin);
 			Assert.Equal(1, mHost.mWorld.BagCount(Me, 10848));
 			Assert.False(Shown(BUY));
+			Until(() => Text(WING + "/FastLevelNeedYuanBao") == "[fbc501]15[-] 兑换翅膀材料一键升级", "the one-key price without the feather");
 		}
 	}
 }
