@@ -1,7 +1,8 @@
 // Stand-in for the game server's rebirth (转生), lets the project's code run here: the 转生使者's talk tells the
 // rebirth's numbers (SM_REBORN_INFO) with his dialog; RebornUpdate reborns the character at the level and gold the
 // next rebirth needs (his level falls, points are given; the map's players are told: SM_ZHUANSHENG_SUCCESS);
-// RebornAttributeChange spreads the points. A refused one answers with the tip.
+// RebornAttributeChange spreads the points (type 101) or gives them back for 999 元宝 (type 100). A refused one
+// answers with the tip.
 using InterMsg;
 
 namespace GameServer
@@ -40,10 +41,17 @@ namespace GameServer
 			ToOthers(done.Buffer);
 		}
 
+		const int REBORN_CLEAR = 100, REBORN_CLEAR_VCOIN = 999;	// RebirthPanel.EnterClearPoint's type and price
+
 		[Request(MessageType.CM_REBORN_ATTRIBUTE)]
 		private void RebornAttributeChange(ByteArray msg)
 		{
 			int type = msg.readInt();
+			if (type == REBORN_CLEAR)
+			{
+				ClearRebornPoints();
+				return;
+			}
 			int[] add = new int[9];
 			int cost = 0;
 			bool ok = type == 101;
@@ -64,6 +72,25 @@ namespace GameServer
 				mChar.rebornAttrs[i] += add[i];
 			GameServerHost.Log("RebornAttributeChange: " + cost + " points spread");
 			Send(RebornInfo());
+		}
+
+		// the spread points given back for 999 元宝
+		private void ClearRebornPoints()
+		{
+			if (mChar.vcoin < REBORN_CLEAR_VCOIN)
+			{
+				GameServerHost.Log("RebornAttributeChange: clearing refused, " + mChar.vcoin + " 元宝");
+				SystemMsg("元宝不足，请充值", 100);
+				return;
+			}
+			mChar.vcoin -= REBORN_CLEAR_VCOIN;
+			for (int i = 0; i < mChar.rebornAttrs.Length; i++)
+			{
+				mChar.rebornPoints += mChar.rebornAttrs[i] * World.rebornCosts[i];
+				mChar.rebornAttrs[i] = 0;
+			}
+			GameServerHost.Log("RebornAttributeChange: the points cleared, " + mChar.rebornPoints + " to spread");
+			Send(RebornInfo(), MoneyUpdate());
 		}
 	}
 }
