@@ -4,6 +4,7 @@
 // all on the world's guilds, and the guild shop (goods paid with the member's contribution). A refused request answers with its tip (a floating system message).
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using InterMsg;
 
 namespace GameServer
@@ -332,7 +333,7 @@ namespace GameServer
 			InterGuild ig = new InterGuild();
 			ig.mName = g.name;
 			ig.mLevel = g.level;
-			ig.mMasterName = leader == null ? "" : leader.name;
+			ig.mMasterName = leader == null ? "" : Regex.Match(g.name, "【(.*?)区】").Value + leader.name;	// with the zone tag the guild's name carries (MyGuild)
 			ig.mMemberNumber = g.Count;
 			ig.Member_Max = World.guildMaxMembers;
 			ig.mDonation = g.funds;

@@ -74,6 +74,7 @@ namespace Game.Tests.InGame
 			Type("send " + PANEL + " CreatGuild_Click", "type " + CREATE + "NameInput 龙之队", "type " + CREATE + "NoteInput 欢迎", "send " + CREATE.TrimEnd('/') + " Sure");
 			Until(() => Text(MY + "mGuildName") == "龙之队", "my guild");
 			Assert.Equal("会长", Text(MY + "mGuildJob"));
+			Assert.Equal("战神无双", Text(MY + "mGuildCommander"));		// sent as 【1区】战神无双
 			Assert.Equal("欢迎", Text(MY + "mGuildNoticeInput"));
 			Assert.Equal(10000, Me.gold);
 			Assert.Equal("战神无双", Guild("【1区】龙之队").Leader.name);
