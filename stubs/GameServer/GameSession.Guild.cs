@@ -13,6 +13,7 @@ namespace GameServer
 	{
 		private const int GUILD_PAGE = 10;
 		private const int TIP = 100;		// SystemMsg's lv of a floating tip
+		private const int GUILD_POST = 1000000;	// GuildMember's posts: 1000000 + n, world.json imperialHegemony's posts
 
 		[Request(MessageType.CM_LIST_GUILD)]
 		private void ListGuild(ByteArray msg)
@@ -132,7 +133,8 @@ namespace GameServer
 		}
 
 		// dir 1: an applicant is taken in, a member becomes an elder; 0: an elder becomes a member, a member or
-		// an applicant is out; 1000 (the leader) / 200 (an elder): hands his title to the member
+		// an applicant is out; 1000 (the leader) / 200 (an elder): hands his title to the member; 1000000 + n:
+		// the city's post n (城主夫人, 左护法, 右护法, 元帅, 大将军), given by the leader of the guild holding it
 		[Request(MessageType.CM_CHANGE_GUILD_MEMBER_TITLE)]
 		private void ChangeGuildMemberTitle(ByteArray msg)
 		{
@@ -166,6 +168,17 @@ namespace GameServer
 				him.title = me.title;
 				me.title = World.GUILD_MEMBER;
 				Send(MyGuild());
+			}
+			else if (dir >= GUILD_POST && dir < GUILD_POST + 5)
+			{
+				if (me.title != World.GUILD_LEADER || g.isKing == 0)
+				{
+					SystemMsg("权限不够,无法进行此项操作", TIP);
+					return;
+				}
+				while (World.imperialHegemony.posts.Count <= dir - GUILD_POST)
+					World.imperialHegemony.posts.Add("");
+				World.imperialHegemony.posts[dir - GUILD_POST] = name;
 			}
 			else
 				return;

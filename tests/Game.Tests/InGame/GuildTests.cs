@@ -156,6 +156,25 @@ namespace Game.Tests.InGame
 			Until(() => Guild(LONG).members.Find(m => m.name == "小白") == null, "the member out");
 		}
 
+		// the city's posts (GuildMember's 元帅 ... 1000000 + n) are given by the leader of the guild holding the
+		// city; another guild's leader is refused with the tip
+		[Fact]
+		public void TheHoldingGuildsLeaderGivesAPostOfTheCity()
+		{
+			OpenGuild("test2");
+			Type("send " + PANEL + " MemberList_Click");
+			Until(() => Member("小白") != null, "the members");
+			Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 小白", "send " + MEMBERS.TrimEnd('/') + " OnMarshalClick");
+			Until(() => mHost.mWorld.imperialHegemony.posts[3] == "小白", "the marshal");
+
+			Until(() => DisplayMap.mGround.initflag == 2, "the loading's end (tips show from then)");
+			lock (mHost.mWorld)
+				Guild(LONG).isKing = 0;
+			Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 小白", "send " + MEMBERS.TrimEnd('/') + " OnGeneralClick");
+			Until(() => Tip("权限不够"), "the refusal");
+			Assert.Equal("", mHost.mWorld.imperialHegemony.posts[4]);
+		}
+
 		// the members page: a row's menu invites the member (on line) to a team (FastTeam): a team is made and
 		// he sees the invitation's icon
 		[Fact]
