@@ -74,6 +74,7 @@ namespace Game.Tests.InGame
 			Type("send " + PANEL + " CreatGuild_Click", "type " + CREATE + "NameInput 龙之队", "type " + CREATE + "NoteInput 欢迎", "send " + CREATE.TrimEnd('/') + " Sure");
 			Until(() => Text(MY + "mGuildName") == "龙之队", "my guild");
 			Assert.Equal("会长", Text(MY + "mGuildJob"));
+			Assert.Equal("战神无双", Text(MY + "mGuildCommander"));		// sent as 【1区】战神无双
 			Assert.Equal("欢迎", Text(MY + "mGuildNoticeInput"));
 			Assert.Equal(10000, Me.gold);
 			Assert.Equal("战神无双", Guild("【1区】龙之队").Leader.name);
@@ -153,6 +154,25 @@ namespace Game.Tests.InGame
 			Until(() => Member("小白") != null, "the member's row");
 			Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 小白", "send " + MEMBERS.TrimEnd('/') + " tichu");
 			Until(() => Guild(LONG).members.Find(m => m.name == "小白") == null, "the member out");
+		}
+
+		// the city's posts (GuildMember's 元帅 ... 1000000 + n) are given by the leader of the guild holding the
+		// city; another guild's leader is refused with the tip
+		[Fact]
+		public void TheHoldingGuildsLeaderGivesAPostOfTheCity()
+		{
+			OpenGuild("test2");
+			Type("send " + PANEL + " MemberList_Click");
+			Until(() => Member("小白") != null, "the members");
+			Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 小白", "send " + MEMBERS.TrimEnd('/') + " OnMarshalClick");
+			Until(() => mHost.mWorld.imperialHegemony.posts[3] == "小白", "the marshal");
+
+			Until(() => DisplayMap.mGround.initflag == 2, "the loading's end (tips show from then)");
+			lock (mHost.mWorld)
+				Guild(LONG).isKing = 0;
+			Type("send " + MEMBERS.TrimEnd('/') + " MemberOperate 小白", "send " + MEMBERS.TrimEnd('/') + " OnGeneralClick");
+			Until(() => Tip("权限不够"), "the refusal");
+			Assert.Equal("", mHost.mWorld.imperialHegemony.posts[4]);
 		}
 
 		// the members page: a row's menu invites the member (on line) to a team (FastTeam): a team is made and
