@@ -1,5 +1,6 @@
 // Stand-in for the game server's scripts, lets the project's code run here: the treasure dig ("TreasureDig",
-// TreasureDig and TreasureItem): 100 the catalogue's version (and the prizes' definitions), 102 the catalogue
+// TreasureDig and TreasureItem): 100 the catalogue's version (and the prizes' definitions) and the 洛阳铲 a dig
+// takes (talk 101), 102 the catalogue
 // ("version#1:type_type_;2:type_type_;" by tab), 1 one dig, 10 ten digs: the prizes into the treasure depot, then
 // SM_TREASURE_DIG (RETURN_LOCALBOX_INFO); "TreasureFind" the last digs' prizes ("type_num;...").
 using System;
@@ -21,6 +22,7 @@ namespace GameServer
 			{
 				call.Session.SendItemDefs(types);
 				call.Icon(100, t.version.ToString());
+				call.Icon(101, t.need.ToString());
 				return;
 			}
 			if (call.Param == "102")

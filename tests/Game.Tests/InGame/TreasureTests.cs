@@ -62,15 +62,18 @@ namespace Game.Tests.InGame
 			Assert.False(Shown(CATALOGUE + "/ItemTran/0_20002"));
 		}
 
+		// the panel takes a dig's cost from the server (world.json "treasure" need: 2 here), ten digs need 20
 		[Fact]
 		public void TenDigsWithFewerShovelsAreRefusedWithTheTip()
 		{
-			mHost.mWorld.FindCharacter("战神无双").items.Find(i => i.type == SHOVEL).count = 9;
-			Open(9);
+			mHost.mWorld.treasure.need = 2;
+			mHost.mWorld.FindCharacter("战神无双").items.Find(i => i.type == SHOVEL).count = 19;
+			Open(19);
+			Until(() => Text(DIG + "/mNeedDigNumLabel") == "2", "the server's cost");
 			Type("send " + DIG + " Ten_Treasure");
 			Until(() => Alert() == "洛阳铲不足", "the tip");
 			mConsole.Frames(10);
-			Assert.Equal(9, Shovels());
+			Assert.Equal(19, Shovels());
 			Assert.False(Shown(DIG + "/mFindPanel"));
 		}
 	}

@@ -910,7 +910,7 @@ public partial class UIMsgReceive : MonoBehaviour
                     mount.Init(text);
                 }
                 break;
-            case "TreasureDig":     //100 奇宝的版本, 102 奇宝的数据; 宝藏回收: 可得积分_回收方式_金色以上装备数
+            case "TreasureDig":     //100 奇宝的版本, 101 挖一次需要的洛阳铲, 102 奇宝的数据; 宝藏回收: 可得积分_回收方式_金色以上装备数
                 if (talkid == 100)
                 {
                     if (BonusItemPanel != null)
@@ -920,6 +920,11 @@ public partial class UIMsgReceive : MonoBehaviour
                 {
                     if (BonusItemPanel != null)
                         BonusItemPanel.GetComponent<TreasureItem>().GetNetData(text);
+                }
+                else if (talkid == 101)
+                {
+                    if (bonusPanel != null)
+                        int.TryParse(text, out bonusPanel.GetComponent<TreasureDig>().NeedDigNum);
                 }
                 else if (mBonusDepot != null)
                 {

@@ -24,7 +24,7 @@ public class TreasureDig : MonoBehaviour
 	public int OpenSubType;					//打开来源: 2 从宝藏仓库打开
 	public int ChouType;					//上次挖宝: 1 挖一次, 2 挖十次 (挖到的进宝藏仓库)
 	public int mDigNum;						//拥有的洛阳铲
-	public int NeedDigNum = 1;				//挖一次需要的洛阳铲
+	public int NeedDigNum = 1;				//挖一次需要的洛阳铲 (服务器 TreasureDig 101)
 
 	private List<RewardItem> mGoodItems = new List<RewardItem>();
 
