@@ -23,9 +23,15 @@ namespace Player
 		}
 
 		// the trade panel's amount is typed in its input (the label shows it); hidden until the code shows them:
-		// the amount picker and the item tip
+		// the amount picker and the item tip; another player's worn items: a tap shows the item's tip (ShowPanel)
 		static void SocialLinks(Component c)
 		{
+			if (c is OtherPlayerProperty)
+				foreach (AttributeButton slot in c.gameObject.GetComponentsInChildren(typeof(AttributeButton), true))
+				{
+					slot.Target = c.gameObject;
+					slot.ClickMessage = "ShowPanel";
+				}
 			Transaction trade = c as Transaction;
 			if (trade != null)
 			{

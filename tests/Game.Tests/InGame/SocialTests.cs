@@ -292,6 +292,10 @@ namespace Game.Tests.InGame
 			Assert.True(Shown(PROPERTY + "/Clothing"));
 			Assert.Equal(-6, UI.PlayerProperty.Clothing.buttonPos);
 			Assert.Equal("布衣", Global.mInterClient.mItemDesp2[30001].mName);
+			// a tap on them shows their tip
+			Type("click " + PROPERTY + "/Clothing");
+			Until(() => Shown("UI/Camera/Center/ItemTipPanel"), "his clothes' tip");
+			Assert.StartsWith("[fedc33]布衣[-]", Text("UI/Camera/Center/ItemTipPanel/mNameLabel"));
 		}
 	}
 }
