@@ -66,16 +66,22 @@ namespace GameServer
 			}
 			int from = it.pos;
 			WorldItem old = mChar.ItemAt(to);
-			InterItemDef oldDef = old == null ? null : World.FindItemDef(old.type, null);
 			if (old != null)
 				old.pos = from;
 			it.pos = to;
 			// the combat power follows the pieces worn
-			mChar.power += d.mComatEffectiveness - (oldDef == null ? 0 : oldDef.mComatEffectiveness);
-			InterPayload power = Msg(MessageType.SM_MAIN_POWER);
-			power.Int(mChar.power);
+			ByteArray power = MainPower(World.ItemPower(it) - World.ItemPower(old));
 			GameServerHost.Log("Wear " + d.mName + " at " + to + ": power " + mChar.power);
-			Send(ItemMsg(from, 0), ItemMsg(to, 0), power.Buffer);
+			Send(ItemMsg(from, 0), ItemMsg(to, 0), power);
+		}
+
+		// SM_MAIN_POWER: the combat power after a change of the worn items
+		private ByteArray MainPower(int change)
+		{
+			mChar.power += change;
+			InterPayload p = Msg(MessageType.SM_MAIN_POWER);
+			p.Int(mChar.power);
+			return p.Buffer;
 		}
 
 		// the worn piece goes to the first empty slot of the bag
@@ -88,11 +94,13 @@ namespace GameServer
 			if (it == null || pos >= 0 || to < 0)
 			{
 				GameServerHost.Log("UndressItem " + pos + ": refused");
+				if (it != null && to < 0)
+					SystemMsg("背包已满", 100);
 				return;
 			}
 			it.pos = to;
 			GameServerHost.Log("UndressItem " + pos + " -> " + to);
-			Send(ItemMsg(pos, 0), ItemMsg(to, 0));
+			Send(ItemMsg(pos, 0), ItemMsg(to, 0), MainPower(-World.ItemPower(it)));
 		}
 
 		// moves an item to another position of the bag, the depot or the treasure depot (swaps with what is there)
@@ -164,6 +172,7 @@ namespace GameServer
 			if (it == null || count < 1 || count >= it.count || to < 0)
 			{
 				GameServerHost.Log("DivideItem " + pos + " " + count + ": refused");
+				SystemMsg(to < 0 ? "背包已满" : "拆分数量不正确", 100);
 				return;
 			}
 			it.count -= count;

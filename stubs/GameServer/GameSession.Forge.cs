@@ -70,13 +70,14 @@ namespace GameServer
 			if (type == 0 ? (long)mChar.gold + mChar.goldBind < refine.gold : (long)mChar.vcoin + mChar.vcoinBind < refine.vcoin)
 			{
 				GameServerHost.Log("EquipPrayerUpgrade " + pos + " type " + type + ": refused, too little money");
-				SystemMsg(type == 0 ? "金币不足,无法洗炼!" : "元宝不足,无法祈灵!");
+				SystemMsg(type == 0 ? "金币不足,无法洗炼!" : "元宝不足,无法祈灵!", 100);
 				return;
 			}
 			if (type == 0)
 				SpendGold(refine.gold);
 			else
 				SpendVcoin(refine.vcoin);
+			int before = World.ItemPower(item);
 			item.washFlags = sForgeRandom.Next(refine.max.Count);
 			int max = refine.max[item.washFlags];
 			item.washAdd = type == 0 ? 1 + sForgeRandom.Next(max) : (max + 1) / 2 + sForgeRandom.Next(max - (max + 1) / 2 + 1);
@@ -84,7 +85,7 @@ namespace GameServer
 			InterPayload p = Msg(MessageType.SM_WASH_RESULT);
 			p.String(WorldRefine.Names[item.washFlags]);
 			p.Int(item.washAdd);
-			Send(MoneyUpdate(), p.Buffer);
+			Send(MoneyUpdate(), p.Buffer, MainPower(World.ItemPower(item) - before));
 		}
 
 		// ExtractUpgradeStone(position, lucky item's position, lucky item to buy for 元宝): strip an item above
@@ -114,10 +115,11 @@ namespace GameServer
 			if (refused != null)
 			{
 				GameServerHost.Log("ExtractUpgradeStone " + pos + ": refused, " + refused);
-				SystemMsg(refused);
+				SystemMsg(refused, 100);
 				return;
 			}
 			List<ByteArray> msgs = new List<ByteArray>();
+			int before = World.ItemPower(item);
 			if (strip.costType == 1)
 				SpendGold(cost);
 			else
@@ -146,6 +148,7 @@ namespace GameServer
 			}
 			GameServerHost.Log("ExtractUpgradeStone " + pos + " +" + level + " at " + rate + "%: " + (done ? "stripped" : "failed"));
 			msgs.Add(MoneyUpdate());
+			msgs.Add(MainPower(item.pos < 0 ? World.ItemPower(item) - before : 0));
 			Send(msgs.ToArray());
 			new ScriptCall { Session = this, Name = "UpgradeSystem" }.Icon(GameScripts.FORGE_STRIP_RESULT, done ? "10?" : "11?");
 		}
@@ -173,10 +176,11 @@ namespace GameServer
 			if (refused != null)
 			{
 				GameServerHost.Log("DoGemStoneInlay: refused, " + refused);
-				SystemMsg("宝石与宝石孔不符!");
+				SystemMsg("宝石与宝石孔不符!", 100);
 				return;
 			}
 			List<ByteArray> msgs = new List<ByteArray>();
+			int before = World.ItemPower(item);
 			for (int h = 0; h < 4; h++)
 			{
 				if (gems[h] == null)
@@ -193,6 +197,7 @@ namespace GameServer
 				GameServerHost.Log("DoGemStoneInlay " + pos + " hole " + h + ": " + item.gems[h]);
 			}
 			msgs.Insert(0, ItemAdd(item, 0));
+			msgs.Add(MainPower(item.pos < 0 ? World.ItemPower(item) - before : 0));
 			Send(msgs.ToArray());
 			new ScriptCall { Session = this, Name = "UpgradeSystem" }.Icon(GameScripts.FORGE_INLAY_RESULT, "10?");
 		}
@@ -237,7 +242,7 @@ namespace GameServer
 			if (refused != null)
 			{
 				GameServerHost.Log("DoGemStoneFusion " + made + ": refused, " + refused);
-				SystemMsg("合成失败: 材料不足!");
+				SystemMsg("合成失败: 材料不足!", 100);
 				return;
 			}
 			List<ByteArray> msgs = new List<ByteArray>();
@@ -295,10 +300,11 @@ namespace GameServer
 			if (stone.count <= 0)
 				mChar.items.Remove(stone);
 			bool done = sForgeRandom.Next(100) < (advanced ? World.forge.advancedRate : row.rate);
+			int before = World.ItemPower(item);
 			if (done)
 				item.level = to;
 			GameServerHost.Log("UpgradeEquip " + item.pos + " with " + stone.type + ": " + (done ? "level " + to : "failed"));
-			Send(ItemAdd(item, 0), ItemAdd(stone, 0), MoneyUpdate());
+			Send(ItemAdd(item, 0), ItemAdd(stone, 0), MoneyUpdate(), MainPower(World.ItemPower(item) - before));
 			return done ? 1 : 0;
 		}
 

@@ -65,6 +65,26 @@ namespace GameServer
 			return st[0] / 10 + st[1] + st[2] + st[3] + st[4] + st[5] + st[6];
 		}
 
+		// an item's combat power, the one rule (its tip's 战斗力, what wearing it adds): its stats at its
+		// strengthening level, its gems' share of them (as its tip shows them) and its refined attribute
+		public int ItemPower(WorldItem it)
+		{
+			InterItemDef d = it == null ? null : FindItemDef(it.type, null);
+			if (d == null)
+				return 0;
+			int power = Power(ItemStats(d, it.level)) + (it.washFlags == 10 ? it.washAdd / 10 : it.washAdd);
+			int[] min = { d.mMaxHp, d.mAC, d.mMAC, d.mDC, d.mMC, d.mSC }, max = { 0, d.mACMax, d.mMACMax, d.mDCMax, d.mMCMax, d.mSCMax };
+			foreach (int gem in it.gems)
+			{
+				InterItemDef g = gem == 0 ? null : FindItemDef(gem, null);
+				float v = g == null ? 0 : (g.mDurationMax - 1) / 1000f;
+				int kind = g == null ? 0 : g.SubType % 10;
+				if (v > 0 && kind < min.Length)
+					power += kind == 0 ? (int)(min[0] * v) / 10 : (int)(min[kind] * v) + (int)(max[kind] * v);
+			}
+			return power;
+		}
+
 		// the job whose attack the item raises: the job it needs, else the attack its definition has
 		private static int AttackKind(InterItemDef d)
 		{
@@ -126,7 +146,7 @@ namespace GameServer
 			if (d == null)
 				return;
 			i.mSubType = d.SubType;		// 201: a lucky item
-			i.mComat_effectiveness = Power(ItemStats(d, it.level));
+			i.mComat_effectiveness = ItemPower(it);
 			WorldStrengthen s = StrengthenAt(it.level);
 			if (s == null)
 				return;

@@ -86,11 +86,11 @@ namespace Game.Tests.InGame
 			Assert.Equal(20002, Me.ItemAt(20).type);
 			Until(() => Slot(20) != null && GameObject.Find(Slot(20)).GetComponent<EquipSpr>().it.mTypeID == 20002, "the old sword in the bag");
 
-			// the combat power follows (青铜剑 180, 木剑 50): the character panel shows it
-			Until(() => Global.mInterClient.mMainCharacter.mAllce == 1730, "the new power");
-			Assert.Equal(1730, Me.power);
+			// the combat power follows the pieces' power, their tips' 战斗力 (青铜剑 +3 40, 木剑 7): the character panel shows it
+			Until(() => Global.mInterClient.mMainCharacter.mAllce == 1827, "the new power");
+			Assert.Equal(1827, Me.power);
 			Type("click " + GAME_CON + "ShortcutBar/Items/Role");
-			Until(() => Text(ROLE + "/Label_Power") == "1730", "the power on the character panel");
+			Until(() => Text(ROLE + "/Label_Power") == "1827", "the power on the character panel");
 		}
 
 		[Fact]
@@ -233,6 +233,17 @@ namespace Game.Tests.InGame
 			Type("click " + TIP_BUTTONS + "PutToEquipButton");
 			Until(() => UI.mPopupParent.transform.Find("tasktipspanel(Clone)") != null, "the tip");
 			Assert.Equal(10001, Me.ItemAt(World.DEPOT_FIRST).type);
+
+			// taking the armour off into the full bag: the server refuses it with the float
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the floats wait for it
+			Type("click " + GAME_CON + "ShortcutBar/Items/Role");
+			Until(() => Shown(ROLE + "/Equip6"), "the character panel");
+			mConsole.Frames(2);
+			Type("click " + ROLE + "/Equip6");
+			Until(() => Shown(TIP_BUTTONS + "UndressButton"), "the tip's UndressButton");
+			Type("click " + TIP_BUTTONS + "UndressButton");
+			Until(() => GameObject.Find("UI/Camera/Chat/TipPanel").GetComponentsInChildren<UILabel>().Any(l => l.text.Contains("背包已满")), "the float");
+			Assert.Equal(30002, Me.ItemAt(-6).type);
 		}
 
 		// an item held (0.4 s) and dragged three places right and four rows down lands on the empty position 43, the

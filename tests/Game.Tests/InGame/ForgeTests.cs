@@ -65,7 +65,9 @@ namespace Game.Tests.InGame
 			Until(() => Text(QIANGHUA + "/SelectedEquipUpgrade") == "+4", "the strengthened weapon");
 			Assert.Equal(4, Worn(World.POS_WEAPON).level);
 			Assert.Equal(4, Item(10).mZipNum);
+			Until(() => Global.mInterClient.mMainCharacter.mAllce == 1868, "the new power");	// the weapon's 40 -> 48
 			InterItem weapon = Item(World.POS_WEAPON);
+			Assert.Equal(48, weapon.mComat_effectiveness);		// its tip's 战斗力, the same rule
 			Assert.Contains("[ffffff]4[-]-[ffffff]8[-]", Global.mInterClient.ItemTip(weapon, Global.mInterClient.mItemDesp2[weapon.mTypeID], null, null, true, false, true)["Strengthen"]);
 			Assert.Equal(0, Global.mInterClient.mMainCharacter.mGameMoneyBind);		// bound gold first
 			Assert.Equal(52300 - 2800, Global.mInterClient.mMainCharacter.mGameMoney);
@@ -133,12 +135,12 @@ namespace Game.Tests.InGame
 			Assert.Equal(weapon.washAdd.ToString(), Text(XILIAN + "/Point0"));
 
 			// 祈灵 without 元宝: refused, the attribute stays
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the floats wait for it
 			Me.vcoin = Me.vcoinBind = 0;
 			int asked = mHost.Received(MessageType.CM_EQUIP_PRAYER_UPGRADE);
 			int add = weapon.washAdd;
 			Type("send " + XILIAN + " QilingButton");
-			Until(() => mHost.Received(MessageType.CM_EQUIP_PRAYER_UPGRADE) > asked, "the 祈灵 request");
-			mConsole.Frames(10);
+			Until(() => System.Array.Exists(GameObject.Find("UI/Camera/Chat/TipPanel").GetComponentsInChildren<UILabel>(), l => l.text.Contains("元宝不足,无法祈灵!")), "the float");
 			Assert.Equal(add, weapon.washAdd);
 			Assert.Equal(add, Item(World.POS_WEAPON).mWashPrayAdd);
 		}
