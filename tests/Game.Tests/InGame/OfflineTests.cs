@@ -41,7 +41,7 @@ namespace Game.Tests.InGame
 			Assert.Equal(52, Me.vcoin);
 		}
 
-		// the exp taken fills the bar: the level rises on the server and its float shows; the taoist's skill of
+		// the exp taken fills the bar: the level rises on the server, its float shows and the name over him follows; the taoist's skill of
 		// that level (乾坤防御术, 44) is learnt and its toast (ActivateTips) shows
 		[Fact]
 		public void AClaimThatFillsTheBarFloatsTheLevelUpAndToastsItsSkill()
@@ -58,6 +58,7 @@ namespace Game.Tests.InGame
 			Until(() => Tip("恭喜你升到了44级"), "the level up's float");
 			Assert.Equal(44, Me.level);
 			Assert.Equal(2400u, Me.exp);
+			Until(() => Text("Game/Hero(Clone)/mTextName") == "逍遥子 Lv.44", "the name's level");
 			Until(() => Shown("UI/Camera/Center/Windows/activatetipspanel(Clone)"), "the new skill's toast");
 			Assert.Equal("乾坤防御术", Text("UI/Camera/Center/Windows/activatetipspanel(Clone)/NameLabel"));
 			Assert.Contains(Me.skills, s => s.type == 509 && s.level == 1);

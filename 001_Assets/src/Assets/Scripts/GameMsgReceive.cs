@@ -551,8 +551,9 @@ public class GameMsgReceive : MonoBehaviour
                 AttackFoundTarget();
                 CollectFoundPlant();
                 break;
-            case InterRecEvent.UPDATE_ROLEDATE: // the main character's level changed
+            case InterRecEvent.UPDATE_ROLEDATE: // the main character's level changed: the left top and the name over him
                 mUIMsgRec._DisplayGround._LeftTopController.UpdateLevel();
+                DisplayMap.RefreshGhostNameLevel();
                 break;
             case InterRecEvent.USESKILL_EX:     // param: the skill and the seconds it waits
                 {
