@@ -63,7 +63,7 @@ namespace Game.Tests.InGame
 		}
 
 		// the online gift (112, the welfare page's "3") counts down to its next row (1 minute online, 58 s were
-		// before); once it is due the page shows its red dot
+		// before); at the count down's end the open page shows its red dot
 		[Fact]
 		public void TheOnlineGiftCountsDownOnTheWelfarePageAndThenShowsItsRedDot()
 		{
@@ -75,14 +75,7 @@ namespace Game.Tests.InGame
 			Assert.True(left == "00:02" || left == "00:01", left);
 			Assert.False(Shown(ACTIVITY + "/Items/3/Sign"));
 			Until(() => Text(ACTIVITY + "/countdown/mTimeLabel") == "", "the count down's end");
-
-			// the page opened again once the gift is due (by the clock, as the count down's start is kept): its red dot
-			Type("send " + ACTIVITY + " Close");
-			System.Collections.Generic.Dictionary<object, object> due = (System.Collections.Generic.Dictionary<object, object>)Global.mInterClient.mCountDownTime[112];
-			Until(() => DateTime.UtcNow.Ticks / 10000000 >= (long)due["NowTime"] + (int)due["delay"], "the gift due");
-			Until(() => !Shown(ACTIVITY), "the panel closed");
-			Type("click " + ICONS + "/TopGrid/FLButton");
-			Until(() => Shown(ACTIVITY + "/Items/3/Sign"), "the online gift due");
+			Until(() => Shown(ACTIVITY + "/Items/3/Sign"), "the online gift's red dot");
 			Assert.Equal("1", Text(ACTIVITY + "/Items/3/activityNum"));
 		}
 

@@ -164,7 +164,6 @@ public class ActivityController : MonoBehaviour
     #region ActivityMovies
     private void ShowMovies()
     {
-        zxjlNum = 0;
         int counter;
         for (int i = 0; i < windowFlag.Count; i++)
         {
