@@ -40,8 +40,7 @@ namespace Game.Tests.InGame
 			{
 				EnterGame();
 				Until(() => Shown(GAME_CON + "GamePanel/mJYLIcon") && Shown("UI/Camera/Right/FunPreNotice/whole"), "the invitations' icon and the preview");
-				Type("frames 760");
-				Assert.False(Shown(GAME_CON + "GamePanel/mJYLIcon"));
+				Until(() => !Shown(GAME_CON + "GamePanel/mJYLIcon"), "the icon gone after its 15 s");	// the second invitation may come frames later
 				Assert.Empty(errors);
 			}
 			finally
