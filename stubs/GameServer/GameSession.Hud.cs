@@ -3,7 +3,7 @@
 // labels) and VIP time (its VIP mark), for an account under the anti-addiction limit the tip of its time played today; once the game's
 // interface is up, the functions the character's level has opened (NEWFUNCTION_INFO flag 2) and the next one (flag 0); a level up
 // sends those it opens (flag 1: the unlock animation; 坐骑系统 gives one without a mount the first star of the
-// mounts) and the next (none left: flag 2 of the last); the left top's offline tip while the offline exp ("lxgj") waits;
+// mounts) and the next (none left: flag 2 of the one previewed); the left top's offline tip while the offline exp ("lxgj") waits;
 // the typed line that sets a character's level and exp.
 using System.Collections.Generic;
 using InterMsg;
@@ -80,7 +80,7 @@ namespace GameServer
 						mChar.mount = new InterMount { mTypeId = World.mountDefs[0].mType_id, mIndexId = 1 };	// its preview's 影驹, the first star
 						msgs.Add(GameScripts.MountMsg(World, mChar));
 					}
-					if (last == null || f.level >= last.level)
+					if (last == null || f.level < last.level)	// the lowest reached: the one the preview showed
 						last = f;
 				}
 				else if (f.level > mChar.level && (next == null || f.level < next.level))
@@ -90,7 +90,7 @@ namespace GameServer
 				return;
 			if (next != null)
 				msgs.Add(FunctionInfo(0, next.icon, next.level + "级开启" + next.icon, next.detail));
-			else	// none left to open: the last one, the one previewed, opened (flag 2 takes the preview away)
+			else	// none left to open: the one previewed opened (its flag 2 takes the preview away)
 				msgs.Add(FunctionInfo(2, last.icon, last.icon + "已开启", last.detail));
 			Send(msgs.ToArray());
 		}

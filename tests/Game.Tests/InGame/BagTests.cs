@@ -289,7 +289,8 @@ namespace Game.Tests.InGame
 			Until(() => Text(Slot(0, SELL) + "/TheLabel") == "10", "the potions' count");
 		}
 
-		// the character panel's tip of a worn piece takes it off (UndressItem): the place empties, the piece is in the bag
+		// the character panel's tip of a worn piece takes it off (UndressItem): the place empties, the piece is in the bag,
+		// the power falls
 		[Fact]
 		public void TakingOffAPiecePutsItInTheBag()
 		{
@@ -303,6 +304,7 @@ namespace Game.Tests.InGame
 			Until(() => Me.ItemAt(-6) == null && Global.mInterClient.mMainCharacter.mItems.ContainsKey(3), "the armour in the bag");
 			Assert.Equal(30002, Me.ItemAt(3).type);
 			Until(() => GameObject.Find(ROLE + "/Equip6").GetComponent<AttributeButton>().BuiTexture.mainTexture == null, "the place's icon gone");
+			Until(() => Text(ROLE + "/Label_Power") == "1848", "the power without it");	// 1860 less its 12
 		}
 
 		// an item used many at once (mDoAction 2) offers 一键使用: SelectNumberPanel picks the count, its confirm uses them

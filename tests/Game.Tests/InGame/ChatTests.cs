@@ -67,7 +67,7 @@ namespace Game.Tests.InGame
 			other.Type("send " + PANEL + " SendMesButton_Click");
 		}
 
-		// the name menu's whisper and black list; the whisper to one gone
+		// the name menu's whisper; the whisper to one gone; its friend, black list and inspect entries
 		[Fact]
 		public void AWhisperToANameTappedInTheChat()
 		{
@@ -88,11 +88,6 @@ namespace Game.Tests.InGame
 				Until(() => WindowLines().Length > 1, "the whisper in the window");
 				Assert.Equal("[3E75A6][私聊][-] 你对[url=event:local_name_逍遥子][00FF00][ 逍遥子 ][-][/url] 说: 你好", WindowLines()[0]);
 				Assert.Contains("[url=event:local_name_战神无双][00FF00]战神无双[-][/url] 对你说: 你好", other.Shows(CHAT + "MessPanel", "对你说"));
-				// the menu's black list entry reaches the friends' job: the server's list has him as black listed
-				Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) event:local_name_逍遥子");
-				Until(() => Shown(PANEL + "/buttonPanel(Clone)"), "the name's menu again");
-				Type("click " + PANEL + "/buttonPanel(Clone)/lahei");
-				Until(() => Me.friends.Exists(f => f.name == "逍遥子" && f.title == GameServer.World.BLACKLIST), "the black list");
 			}
 			// gone from the game: the server answers with its system line
 			Until(() => mHost.InGame().Count == 1, "the other player leaving");
@@ -100,6 +95,18 @@ namespace Game.Tests.InGame
 				"send " + PANEL + " SendMesButton_Click");
 			Until(() => WindowLines()[0].Contains("系统"), "the answer");
 			Assert.Equal("[FFFF00][系统][-] " + GameServer.GameSession.NOT_ONLINE, WindowLines()[0]);
+			// the menu's friend and black list entries reach the friends' job: the server's list has him as a
+			// friend, then as black listed; its inspect entry shows his equipment
+			foreach (string entry in new[] { "jwhy", "lahei", "ckzb" })
+			{
+				Until(() => !Shown(PANEL + "/buttonPanel(Clone)"), "the menu closed");
+				Type("click " + PANEL + "/uiMessagePanel/changePref(Clone) event:local_name_逍遥子");
+				Until(() => Shown(PANEL + "/buttonPanel(Clone)"), "the name's menu again");
+				Type("click " + PANEL + "/buttonPanel(Clone)/" + entry);
+				int title = entry == "jwhy" ? GameServer.World.FRIEND : GameServer.World.BLACKLIST;
+				Until(() => Me.friends.Exists(f => f.name == "逍遥子" && f.title == title), "his place on the lists after " + entry);
+			}
+			Until(() => Text("UI/Camera/Center/BGController/otherplayerproperty(Clone)/Label_Name") == "逍遥子", "his equipment");
 		}
 
 		// a place shared in the chat (Chat.SendGPSPos: the sharer's map and cell as a link, sent as the code

@@ -182,23 +182,27 @@ namespace Game.Tests.InGame
 			Assert.True(GameObject.Find(BAR + "Spirit").GetComponent<Collider>().enabled);
 		}
 
-		// the last function: 逍遥子 (58) taking his offline exp reaches 61, where 勋章系统 (60), the one previewed, opens;
-		// none is left to open, so the preview goes
+		// the last functions: 逍遥子 (48) taking his offline exp reaches 62, where 翅膀系统 (50), the one previewed, and
+		// 勋章系统 (60) open; none is left to open, so the preview goes
 		[Fact]
 		public void TheLastFunctionOpenedTakesThePreviewAway()
 		{
 			const string NOTICE = "UI/Camera/Right/FunPreNotice/whole";
 			const string OFFLINE = "UI/Camera/Center/BGController/offlinepanel(Clone)";
-			GameScripts.SetLogout(mHost, "逍遥子", 2 * 24 * 60);
-			GameSession.SetLevel(mHost, "逍遥子", 58, 0, 4800);	// the 14400 taken fill three levels
+			GameScripts.SetLogout(mHost, "逍遥子", 24 * 60);
+			GameSession.SetLevel(mHost, "逍遥子", 48, 0, 1000);	// the 14400 taken fill 14 levels
 			EnterGame("test2");
 			Until(() => Shown(OFFLINE) && Shown(NOTICE), "the offline panel and the preview");
-			Assert.Equal("60级开启勋章系统", Text("UI/Camera/Right/FunPreNotice/tipTop"));
+			Assert.Equal("50级开启翅膀系统", Text("UI/Camera/Right/FunPreNotice/tipTop"));
 			Type("send " + OFFLINE + " AddExp");
-			Until(() => Shown(BAR_CON + "NewFunctionBg"), "the medal's unlock animation");
+			Until(() => Shown(BAR_CON + "NewFunctionBg"), "the wing's unlock animation");
 			Assert.False(Shown(NOTICE));
 			Type("click " + BAR_CON + "NewFunctionBg");
-			Until(() => !ShortcutBarController.ShowNewFunctionEffect, "the animation over");
+			Until(() => !Shown(BAR_CON + "NewFunctionBg"), "the wing's animation faded");
+			Until(() => Shown(BAR_CON + "NewFunctionBg"), "the medal's unlock animation");
+			Type("click " + BAR_CON + "NewFunctionBg");
+			Until(() => Shown(BAR + "Medal/ItemIcon"), "the medal's button unlocked");
+			Assert.False(Shown(NOTICE));
 			Assert.True(Shown(BAR + "Medal/ItemIcon"));
 		}
 

@@ -111,6 +111,16 @@ namespace Game.Tests.InGame
 			Assert.Equal(10101001, Me.mount.mTypeId);
 		}
 
+		// 逍遥子, at 40 in the world without a mount, holds the one reaching 坐骑系统 gives: his panel shows 影驹
+		[Fact]
+		public void PastTheMountsLevelThePanelShowsTheMountReachingItGives()
+		{
+			EnterGame("test2");
+			Until(() => Shown(GAME_CON + "ShortcutBar/Items/Mount/ItemIcon"), "the mount's button");
+			Type("click " + GAME_CON + "ShortcutBar/Items/Mount");
+			Until(() => Text(MOUNT + "/mNowLife") == "50", "the mount panel on 影驹");
+		}
+
 		[Fact]
 		public void TheMountIsRiddenFromTheEntryAndGotOffByThePanel()
 		{
