@@ -77,7 +77,7 @@ namespace GameServer
 					msgs.Add(FunctionInfo(1, f.icon, f.icon + "已开启", f.detail));	// its unlock animation unlocks it
 					if (f.icon == "坐骑系统" && mChar.mount == null)
 					{
-						mChar.mount = new InterMount { mTypeId = World.mountDefs[0].mType_id, mIndexId = 1 };	// its preview's 影驹, the first star
+						mChar.mount = World.FirstMount();
 						msgs.Add(GameScripts.MountMsg(World, mChar));
 					}
 					if (last == null || f.level < last.level)	// the lowest reached: the one the preview showed

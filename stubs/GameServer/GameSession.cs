@@ -266,7 +266,7 @@ namespace GameServer
 					msgs.Add(p.Buffer);
 					WorldFunction mounts = w.functions.Find(f => f.icon == "坐骑系统");
 					if (c.mount == null && mounts != null && c.level >= mounts.level)	// past it: what reaching it gives (FunctionsReached)
-						c.mount = new InterMount { mTypeId = w.mountDefs[0].mType_id, mIndexId = 1 };
+						c.mount = w.FirstMount();
 					if (c.mount != null)
 						msgs.Add(GameScripts.MountMsg(w, c));
 					p = Msg(MessageType.SM_MAP_ENTER);

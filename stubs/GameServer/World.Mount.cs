@@ -11,6 +11,12 @@ namespace GameServer
 		public List<InterMountDef> mountDefs = new List<InterMountDef>();
 		public int mountPill, mountPillExp, mountPillVcoin, mountCritRate, mountCritMax = 10;
 		public int mountPhaseItem, mountPhaseCount;
+
+		// what reaching 坐骑系统 gives one without a mount: its preview's 影驹, the first star
+		public InterMount FirstMount()
+		{
+			return new InterMount { mTypeId = mountDefs[0].mType_id, mIndexId = 1 };
+		}
 	}
 
 	public partial class WorldCharacter
