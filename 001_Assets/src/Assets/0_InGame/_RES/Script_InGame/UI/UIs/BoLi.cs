@@ -291,10 +291,12 @@ public class BoLi : MonoBehaviour
 		}
 		
 		GetStoneID = 13000 + zb.Item.mUpgradeCount;//剥离获得的强化石ID
-		GetStoneTex.mainTexture = AllItemTex[GetStoneID];
+		Texture stoneTex = null;
+		AllItemTex.TryGetValue(GetStoneID, out stoneTex);
+		GetStoneTex.mainTexture = stoneTex;
 		GetStoneTex.gameObject.SetActive(true);
 		GetStoneName.text = "+"+zb.Item.mUpgradeCount.ToString()+"高级强化石";
-		switch (Global.mInterClient.mItemDesp2[GetStoneID].mQuality)
+		switch (Global.mInterClient.mItemDesp2.ContainsKey(GetStoneID) ? Global.mInterClient.mItemDesp2[GetStoneID].mQuality : 0)
 		{
 		case 1:
 			GetStoneEffect.atlas = _UIMsgReceive.Res_ItemEffect;
