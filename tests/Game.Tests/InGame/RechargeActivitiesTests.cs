@@ -118,5 +118,22 @@ namespace Game.Tests.InGame
 			Type("click " + GAME_CON + "GamePanelOut", "frames 2");
 			Until(() => Shown(RECHARGE) && !Shown(REWARDS), "back on the recharge panel");
 		}
+
+		// a tab of an explanation only, no rows: its explanation is shown, with no rows
+		[Fact]
+		public void AGrowthTabWithoutRowsShowsItsExplanation()
+		{
+			lock (mHost.mWorld)
+				mHost.mWorld.rechargeShow.tabs.Add(new WorldRechargeTab { id = 3, name = "活动说明", text = "活动说明" });
+			EnterGame();
+			OpenActivityPage();
+			Type("send " + ACTIVITY + " czhd 0");
+			Until(() => Shown(SHOW), "the growth activity");
+			RechargeActivity panel = UnityEngine.GameObject.Find(SHOW).GetComponent<RechargeActivity>();
+			Until(() => panel.mContent.activeSelf, "the first tab");
+			Type("click " + SHOW + "/ButtonItemsGrid/2_ButtonItem");
+			Until(() => panel.mContent.activeSelf && panel.Label_Explanation.text.StartsWith("活动说明"), "the explanation");
+			Assert.Empty(panel.TagsItemGrid.GetComponentsInChildren<RechargeActivityTagItems>());
+		}
 	}
 }

@@ -227,7 +227,7 @@ public class RechargeActivity : MonoBehaviour
         }
         // 具体数据
         int mGoodsId = 0;
-        str2 = str2[1].Split(new char[] { '#' }, System.StringSplitOptions.RemoveEmptyEntries);
+        str2 = str2.Length > 1 ? str2[1].Split(new char[] { '#' }, System.StringSplitOptions.RemoveEmptyEntries) : new string[0];
         for (int i = 0; i < str2.Length; i++)
         {
             if (str2[i] == string.Empty)
