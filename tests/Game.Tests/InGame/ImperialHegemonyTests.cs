@@ -95,5 +95,15 @@ namespace Game.Tests.InGame
 			Type("click " + PANEL + "/lord");
 			Until(() => Text("UI/Camera/Center/BGController/otherplayerproperty(Clone)/Label_Name") == "逍遥子", "his equipment");
 		}
+
+		// 小白 (the left guard) wears nothing: his statue has nothing to wait for, its spinner goes
+		[Fact]
+		public void AStatueWithNothingToLoadStopsItsSpinner()
+		{
+			EnterGame();
+			OpenPanel();
+			Until(() => Text(PANEL + "/leftHufa/name") == "小白", "the left guard's statue");
+			Until(() => !GameObject.Find(PANEL + "/leftHufa").GetComponent<IHCharacter>().loading.activeSelf, "the spinner gone");
+		}
 	}
 }

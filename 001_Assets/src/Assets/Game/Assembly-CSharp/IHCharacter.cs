@@ -190,6 +190,7 @@ public class IHCharacter : MonoBehaviour
 		this.ClothInfo = -1;
 		this.HatInfo = -1;
 		this.WingInfo = -1;
+		this.LoadWing = false;
 		this.loading.SetActive(true);
 		this.emptyCharacter.SetActive(false);
 		string icon = null;
@@ -245,6 +246,7 @@ public class IHCharacter : MonoBehaviour
 			}
 		}
 
+		this.wing.SetActive(this.LoadWing);
 		if (this.ClothInfo == -1)
 		{
 			if (passivePlayer.mGhostGender == 200)
@@ -258,6 +260,7 @@ public class IHCharacter : MonoBehaviour
 			this.cloth.GetComponent<UITexture>().MakePixelPerfect();
 		}
 		this.SetHatWeaponPosition(passivePlayer);
+		this.CloseLoadingIfDone();
 	}
 
 	private void SetHatWeaponPosition(InterGhost charater)
