@@ -88,7 +88,12 @@ public class TreasureDig : MonoBehaviour
 				if (it == null || it.mPosition < 0 || it.mPosition >= 1000)
 					continue;
 				InterItemDef def;
-				if (Global.mInterClient.mItemDesp2.TryGetValue(it.mTypeID, out def) && def.mName == SHOVEL_NAME)
+				bool found;
+				lock (Global.mInterClient.mItemDesp2)
+				{
+					found = Global.mInterClient.mItemDesp2.TryGetValue(it.mTypeID, out def);
+				}
+				if (found && def.mName == SHOVEL_NAME)
 					num += it.mZipNum > 0 ? it.mZipNum : 1;
 			}
 		}
