@@ -292,6 +292,7 @@ public class TreasureItem : MonoBehaviour
 
 	private void ClearItem()		//清空物品
 	{
+		StopCoroutine("UpdataInterDef");
 		ItemMat.Clear();
 		Items.Clear();
 		foreach (Transform child in ItemTran)
