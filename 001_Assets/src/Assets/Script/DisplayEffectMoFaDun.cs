@@ -70,8 +70,11 @@ public class DisplayEffectMoFaDun : DisplayEffectMC
         {
             obj.remove_effect(this);
         }
-        Effect.SetActive(false);
-        GameMsgReceive.DestroyAttackEffect(Effect);
+        if (Effect != null)
+        {
+            Effect.SetActive(false);
+            GameMsgReceive.DestroyAttackEffect(Effect);
+        }
         base.DestroyTheEnd();
     }
 }
