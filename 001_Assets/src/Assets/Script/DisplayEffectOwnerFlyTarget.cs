@@ -19,6 +19,8 @@ public class DisplayEffectOwnerFlyTarget : DisplayEffect
     public override void TheInit()
     {
         DisplayObjectPlayer objOwn = DisplayMap.mLayerMid.find_object(this.mParam.ownerID) as DisplayObjectPlayer;
+        if (objOwn == null)
+            return;
         Effect = GameMsgReceive.CloneAttackEffect();
         Effect.transform.parent = Global.mGameReceive.transform;
         Effect.transform.localPosition = objOwn.gameObject.transform.localPosition;
