@@ -16,6 +16,8 @@ public class DisplayEffectOwnerPosition : DisplayEffect
     {
         base.TheInit();
         DisplayObjectPlayer objOwn = DisplayMap.mLayerMid.find_object(this.mParam.ownerID) as DisplayObjectPlayer;
+        if (objOwn == null)
+            return;
         mOwner.EffectObj = objOwn.mEffect;
         mOwner.complete = processComplete1;
         mPosition.complete = processComplete3;
