@@ -19,6 +19,10 @@ public class DisplayEffectWaitFlyPosition : DisplayEffect
     {
         base.TheInit();
         DisplayObjectPlayer objOwn = DisplayMap.mLayerMid.find_object(this.mParam.ownerID) as DisplayObjectPlayer;
+        if (objOwn == null)
+        {
+            return;
+        }
         GameObject Effect = GameMsgReceive.CloneAttackEffect();
         Effect.transform.parent = Global.mGameReceive.transform;
         Effect.transform.localPosition = objOwn.gameObject.transform.localPosition - objOwn.Clothing_sprite.gameObject.transform.localPosition / 2;
