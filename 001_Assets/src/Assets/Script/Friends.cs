@@ -97,6 +97,8 @@ public class Friends : MonoBehaviour
                         p = listEnemy[i];
                         newData(p);
                     }
+                    //刷新在线人数显示
+                    Enemy_Click();
                 }
                 break;
             //显示黑名单信息
@@ -107,6 +109,8 @@ public class Friends : MonoBehaviour
                         p = listBlack[i];
                         newData(p);
                     }
+                    //刷新在线人数显示
+                    BlackList_Click();
                 }
                 break;
         }
