@@ -194,7 +194,7 @@ public class MallItem : MonoBehaviour {
 	IEnumerator UpdateData(string name, int sprice, int sprice_type, string url, bool is_hotsell, bool is_guild,int guild_limitnum=0)
 	{
 	    yield return new WaitForSeconds(0.2f);
-	    Init(name, sprice, sprice_type, url, is_hotsell,is_guild,guild_limitnum, null);
+	    Init(name, sprice, sprice_type, url, is_hotsell,is_guild,guild_limitnum, Ig);
 	}
 	
 	public void deleteTexture(){
