@@ -389,7 +389,10 @@ public class Wing : MonoBehaviour {
                     }
                     for (int i = 0; i < WingItemArr.Count; i++)
                     {
-                        WingItemArr[i].SetQuality(mUiMsgReceive.Res_ItemEffect, Global.mInterClient.mItemDesp2[WingItemArr[i].ItemTypeID].mQuality);
+                        if (Global.mInterClient.mItemDesp2.ContainsKey(WingItemArr[i].ItemTypeID))
+                        {
+                            WingItemArr[i].SetQuality(mUiMsgReceive.Res_ItemEffect, Global.mInterClient.mItemDesp2[WingItemArr[i].ItemTypeID].mQuality);
+                        }
                         if (WingItemArr[i].ItemTypeID == nextWingID)
                         {
                             NextWingStat.transform.parent = WingItemArr[i].gameObject.transform;
