@@ -237,10 +237,10 @@ namespace GameServer
 			return mHost.IssueKey(user);
 		}
 
-		// LoginController.GetMD5HashHex: the md5 of the first input.Length utf-8 bytes, in lower case hex
+		// LoginController.GetMD5HashHex: the md5 of the utf-8 bytes, in lower case hex
 		public static string Md5Hex(string input)
 		{
-			byte[] data = MD5.HashData(new ReadOnlySpan<byte>(Encoding.UTF8.GetBytes(input), 0, input.Length));
+			byte[] data = MD5.HashData(Encoding.UTF8.GetBytes(input));
 			return Convert.ToHexString(data).ToLowerInvariant();
 		}
 

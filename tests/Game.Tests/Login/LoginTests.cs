@@ -244,5 +244,16 @@ namespace Game.Tests.Login
 			Assert.True(Shown(SELECT_CHAR));
 			Assert.False(Shown(LOGIN + "nonetworktips(Clone)"));
 		}
+
+		// an account named in Chinese signs in: the login's sign covers all the bytes of its name
+		[Fact]
+		public void AnAccountNamedInChineseSignsIn()
+		{
+			lock (mHost.mWorld)
+				mHost.mWorld.FindAccount("test").name = "测试";
+			ToLoginPanel("测试");
+			Type("send " + LOGIN_PANEL + " EnterGame_Click");
+			Until(() => Text(SELECT_CHAR + "/CharName") == "战神无双", "the character list");
+		}
 	}
 }

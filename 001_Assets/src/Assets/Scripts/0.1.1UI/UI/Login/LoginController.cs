@@ -969,7 +969,7 @@ public class LoginController : MonoBehaviour
 
         DES des = new DESCryptoServiceProvider();
 
-        byte[] data = md5Hash.ComputeHash(Encoding.Default.GetBytes(input), 0, input.Length);
+        byte[] data = md5Hash.ComputeHash(Encoding.Default.GetBytes(input));
 
         string result = string.Empty;
         for (int i = 0; i < data.Length; i++)
