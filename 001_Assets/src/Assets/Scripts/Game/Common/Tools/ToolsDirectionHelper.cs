@@ -97,7 +97,7 @@ public class ToolsDirHelper
         };
         if (0 <= dir && dir <= 7)
         {
-            int t = shift % 4 + 4; 
+            int t = (shift % 8 + 12) % 8; 
             if (0 <= t && t <= 8)
                 return dirTable[dir, t];
         }
