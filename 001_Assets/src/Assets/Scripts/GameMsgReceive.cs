@@ -927,6 +927,7 @@ public class GameMsgReceive : MonoBehaviour
     public static GameObject CloneAttackEffect()
     {
         GameObject go;
+        sFreeAttackEffects.RemoveAll(e => e == null);
         if (sFreeAttackEffects.Count > 0)
         {
             go = sFreeAttackEffects[sFreeAttackEffects.Count - 1];
