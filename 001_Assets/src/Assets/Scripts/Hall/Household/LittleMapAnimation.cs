@@ -40,6 +40,9 @@ public class LittleMapAnimation : MonoBehaviour {
 		StopCoroutine("MoveOutScreen");	
 		StopCoroutine("MoveIntoScreen");
 		StopCoroutine("MoveOutScreenDelay");
+		StopAllCoroutines();
+		start_moveout = false;
+		start_movein = false;
 			
 		shop.transform.localPosition = new Vector3(shop_startx, shop.transform.localPosition.y, shop.transform.localPosition.z);
         battery.transform.localPosition = new Vector3(battery_startx, battery.transform.localPosition.y, battery.transform.localPosition.z);
@@ -51,6 +54,7 @@ public class LittleMapAnimation : MonoBehaviour {
 		
 		if(start_movein) {
 			StartCoroutine(MoveOutScreenDelay(0.7f, completed));	
+			return;
 		}		
 		start_moveout = true;
 		
