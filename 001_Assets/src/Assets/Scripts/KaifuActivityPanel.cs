@@ -571,7 +571,7 @@ public class KaifuActivityPanel : MonoBehaviour
             if (matches.Count > 0)
             {
                 int index = 0;
-                foreach (Transform transf in mTitleRewardTran)
+                foreach (Transform transf in (mState == 10 ? mountTitleReward : mTitleRewardTran))
                 {
                     RewardItem ri = transf.GetComponent<RewardItem>();
                     if (ri != null)
