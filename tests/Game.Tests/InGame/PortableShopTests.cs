@@ -53,5 +53,18 @@ namespace Game.Tests.InGame
 			Until(() => Me.gold == 52300 - 133, "the repair");
 			Until(() => ((InterItem)Global.mInterClient.mMainCharacter.mItems[-4]).mDuration == 8000, "the sword whole");
 		}
+
+		// 宝石碎片 (3, price 30) lies in the equipment ids but wears no durability: marked for sale each counts a third
+		// of its price
+		[Fact]
+		public void ThePortableShopSellsAnItemWithoutDurability()
+		{
+			OpenShop();
+			PortableShop shop = UnityEngine.GameObject.Find(SHOP).GetComponent<PortableShop>();
+			EquipSpr shards = System.Array.Find(shop.mItemPanel.GetComponentsInChildren<EquipSpr>(), e => e.it.mTypeID == 139000);
+			int marked = int.Parse(shop.mSellLabel.text);
+			Type("click " + SHOP + "/mItemPanel/" + shards.name);
+			Assert.Equal((marked + 30).ToString(), shop.mSellLabel.text);
+		}
 	}
 }

@@ -485,7 +485,7 @@ public class PortableShop : MonoBehaviour
 				InterItem it = mAllEquipItemLis[key].it;
 				InterItemDef interItemDef = Global.mInterClient.mItemDesp2[it.mTypeID];
 				num2 = interItemDef.mPrice / 3;
-				if (InterItemDef.IsEquipment(it.mTypeID))
+				if (InterItemDef.IsEquipment(it.mTypeID) && it.mDuraMax > 0)
 				{
 					num2 = interItemDef.mPrice / 3 * it.mDuration / it.mDuraMax;
 				}

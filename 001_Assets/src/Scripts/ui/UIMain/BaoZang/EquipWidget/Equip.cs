@@ -1322,7 +1322,7 @@ public class Equip : MonoBehaviour
 		{
 			InterItemDef interItemDef = Global.mInterClient.mItemDesp2[SellTarget.it.mTypeID];
 			num3 = interItemDef.mPrice / 3;
-			if (InterItemDef.IsEquipment(SellTarget.it.mTypeID))
+			if (InterItemDef.IsEquipment(SellTarget.it.mTypeID) && SellTarget.it.mDuraMax > 0)
 			{
 				num3 = interItemDef.mPrice / 3 * SellTarget.it.mDuration / SellTarget.it.mDuraMax;
 			}
