@@ -114,8 +114,8 @@ public class SmelterTips : MonoBehaviour
 
 		mTipsPanel.SetActive(false);
 
-		mLabaStopList[0].SetActive(false);
-		mLabaStopList[1].SetActive(false);
+		mLabaStopList[0].SetActive(isAllMusicOff == 1 || isIncidentalMusicOn == 1);
+		mLabaStopList[1].SetActive(isAllMusicOff == 1 || isIncidentalMusicOn == 1);
 		
 		acceptButton.SetActive(true);
     	cancelButton.SetActive(true);
@@ -139,7 +139,7 @@ public class SmelterTips : MonoBehaviour
 		
 		if (mSmelterTipsSound != null)
 		{
-			mSmelterTipsSound.GetComponent<AudioSource>().volume = 1.0f;
+			mSmelterTipsSound.GetComponent<AudioSource>().volume = (isAllMusicOff == 1 || isIncidentalMusicOn == 1) ? 0.0f : 1.0f;
 			mSmelterTipsSound.audio001 = Resources.Load("Audio/SmelterTips/smeltertips001", typeof(AudioClip)) as AudioClip;
 			mSmelterTipsSound.PlaySound("001");
 		}
@@ -225,7 +225,12 @@ public class SmelterTips : MonoBehaviour
             if (EquipTexture != null)
             {
                 mCheckQianghua = false;
-                MoveToSmelter();
+                if (mIndex == 3 && GameObject.Find("2_STONE") != null)
+                    MoveToQHS();
+                else if (mIndex == 4 && GameObject.Find("1_STONES") != null)
+                    MoveToChoseQHS();
+                else
+                    MoveToSmelter();
             }
         }
     }
@@ -421,7 +426,7 @@ public class SmelterTips : MonoBehaviour
 									mSmelterTipsSound.audio006 = null;
 									mSmelterTipsSound.audio007 = Resources.Load("Audio/SmelterTips/smeltertips007", typeof(AudioClip)) as AudioClip;
 									mSmelterTipsSound.PlaySound("007");
-									mSmelterTipsSound.GetComponent<AudioSource>().volume = 1f;
+									mSmelterTipsSound.GetComponent<AudioSource>().volume = mLabaStopList[0].activeSelf ? 0f : 1f;
 								}
 								
 								Vector3 PortraitButtonPosition = Vector3.zero;
@@ -602,7 +607,7 @@ public class SmelterTips : MonoBehaviour
                 mSmelterTipsSound.audio005 = null;
                 mSmelterTipsSound.audio006 = Resources.Load("Audio/SmelterTips/smeltertips006", typeof(AudioClip)) as AudioClip;
                 mSmelterTipsSound.PlaySound("006");
-				mSmelterTipsSound.GetComponent<AudioSource>().volume = 0.7f;
+				mSmelterTipsSound.GetComponent<AudioSource>().volume = mLabaStopList[0].activeSelf ? 0f : 0.7f;
             }
 			
 			
