@@ -92,7 +92,7 @@ public class SevenDayItem : MonoBehaviour
                 }
             }
         }
-        if (!OpenEffect || ItemEffect.atlas == null || EffectColor == string.Empty)
+        if (!OpenEffect || ItemEffect == null || ItemEffect.atlas == null || EffectColor == string.Empty)
         {
             if (ItemEffect != null && ItemEffect.gameObject.activeSelf)
             {

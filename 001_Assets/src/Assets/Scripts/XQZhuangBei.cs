@@ -78,7 +78,7 @@ public class XQZhuangBei : MonoBehaviour
 			}
 		}
 		
-		if (!OpenEffect || ItemEffect.atlas == null || EffectColor == string.Empty)
+		if (!OpenEffect || ItemEffect == null || ItemEffect.atlas == null || EffectColor == string.Empty)
 		{
 			if (ItemEffect != null && ItemEffect.gameObject.activeSelf)
 			{

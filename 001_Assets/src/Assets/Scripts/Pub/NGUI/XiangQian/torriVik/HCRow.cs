@@ -159,6 +159,7 @@ public class HCRaw : MonoBehaviour, System.IComparable<HCRaw>
 		}
 		
 		if(!OpenEffect 
+			|| ItemEffect == null
 			|| ItemEffect.atlas == null 
 			|| EffectColor == string.Empty)
 		{
