@@ -153,7 +153,7 @@ public class Transaction : MonoBehaviour {
 		lock(Global.mInterClient.mMainCharacter.mItems){
 			foreach(object o in Global.mInterClient.mMainCharacter.mItems.Values){
 				InterMsg.InterItem i = (InterMsg.InterItem)o;
-                if(i.mPosition >=0 && i.mPosition < 100 && null != i){ // 不允许交易武器 衣服 头盔
+                if(null != i && i.mPosition >=0 && i.mPosition < 100){ // 不允许交易武器 衣服 头盔
                     GameObject item = (GameObject)Instantiate(Res_Item);
                     item.transform.parent = EquipItemPanel;
                     
