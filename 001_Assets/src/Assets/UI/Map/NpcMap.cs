@@ -105,9 +105,10 @@ public class NpcMap:MonoBehaviour
 		string ver_url = "http://" + Global.GetBestIP() + "/asset/3kcq/data/xml/bossparam/version.txt";
         WWW getData = new WWW(ver_url);
         yield return getData;
-        if (getData.error != null)
+        if (getData.error != null || string.IsNullOrEmpty(getData.text))
         {
             Debug.Log(getData.error + "\n" + ver_url);
+            SetBossParam(string.Empty);
         }
         else
         {
@@ -143,9 +144,10 @@ public class NpcMap:MonoBehaviour
 		string url = "http://" + Global.GetBestIP() + "/asset/3kcq/data/xml/bossparam/param.txt";	
 		WWW getData = new WWW(url);
         yield return getData;
-        if (getData.error != null)
+        if (getData.error != null || string.IsNullOrEmpty(getData.text))
         {
             Debug.Log(getData.error + "\n" + url);
+            SetBossParam(string.Empty);
         }
         else
         {
