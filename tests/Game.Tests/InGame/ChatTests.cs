@@ -235,5 +235,27 @@ namespace Game.Tests.InGame
 			Until(() => WindowLines().Length > 0, "the line");
 			Assert.Equal("[00b0f0][队伍][-] [url=event:local_name_战神无双][00FF00][ 战神无双 ][-][/url]  : 集合", WindowLines()[0]);
 		}
+
+		// a player's line that comes while system lines still wait for the ticker: each line shows there once, the
+		// player's without the system mark
+		[Fact]
+		public void ALineComingWhileSystemLinesWaitShowsOnce()
+		{
+			EnterGame();
+			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");
+			global::InterMsg.InterPayload line = GameServer.GameSession.Msg(global::InterMsg.MessageType.SM_WORLD_CHAT);
+			line.String("逍遥子");
+			line.String("在吗");
+			line.Int(0);
+			mHost.InGame()[0].Send(GameServer.GameSession.SystemMsgBuffer("第一句", 10, 0),
+				GameServer.GameSession.SystemMsgBuffer("第二句", 10, 0), line.Buffer);
+			Until(() => Lines(CHAT + "MessPanel").Length >= 3, "the lines");
+			mConsole.Frames(5);
+			string[] lines = Lines(CHAT + "MessPanel");
+			Assert.Equal(3, lines.Length);
+			Assert.Single(lines, l => l.EndsWith("第一句"));
+			Assert.Single(lines, l => l.EndsWith("第二句"));
+			Assert.Single(lines, l => l.EndsWith("在吗") && !l.Contains("[系统]"));
+		}
 	}
 }

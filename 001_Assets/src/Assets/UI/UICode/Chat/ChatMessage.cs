@@ -1543,8 +1543,8 @@ public class ChatMessage : MonoBehaviour, ChatEventHandler
             string ms = info.ToString();
             AllRecieveMessage.Add(ms);
             AllMessageType.Add(type);
-            RecieveMessage.Add(ms);
-            messageType.Add(type);
+            RecieveMessage.Insert(type == 5 ? RecieveMessage.Count : 0, ms);
+            messageType.Insert(type == 5 ? messageType.Count : 0, type);
             if (type == 5)
             {
                 if (dic.ContainsKey("vipflag"))
