@@ -146,7 +146,7 @@ public class RotaryContrillers : MonoBehaviour
 			
 		
 			int tmp = 0;
-			for(int i = 0; i < 9; i++)
+			for(int i = 0; i < BIG_CIRCLE_INDEX; i++)
 			{
 				ButtonTrans[i].transform.localEulerAngles = new Vector3(0, 0, 90);
 				ButtonTrans[i].transform.localPosition = Left_buttonVector3[tmp];
@@ -549,6 +549,7 @@ public class RotaryContrillers : MonoBehaviour
 				}
 				break;
 			}
+        }
 			
 			if(_id == 103 || _id == 104)
 			{
@@ -578,7 +579,6 @@ public class RotaryContrillers : MonoBehaviour
 					}
 				}
 			}
-        }
 		saveSet();
 		return tmp;
 	}
