@@ -224,6 +224,9 @@ public class DisplayGameObject
 			return;
 		}
 		if(!visible) {
+			if(sprite.gameObject.activeSelf) {
+				sprite.gameObject.SetActive(false);
+			}
 			return;
 		}
 		DisplayAnim anim = GetAnim(part, mAction);
