@@ -203,7 +203,7 @@ public class LeftTopController : MonoBehaviour
             mLeftTopBG2.alpha = 0;
         VipStatusChange();
         SetPortrait();
-        modeButton("PeaceButton");
+        modeButton("0.PeaceButton");
         UpdatePower();
         UpdateLevel();
 
