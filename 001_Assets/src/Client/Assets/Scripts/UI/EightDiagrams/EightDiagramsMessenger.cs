@@ -203,8 +203,7 @@ public class EightDiagramsMsg : MonoBehaviour
 
         if (iconIDs.Length > 0 && num != iconIDs.Length && preCheckTime < 5)
         {
-            RefreshPreLoadIcon(iconIDs);
-            preCheckTime = 0;
+            StartCoroutine(RefreshPreLoadIcon(iconIDs));
         }
     }
 
@@ -429,6 +428,7 @@ public class EightDiagramsMsg : MonoBehaviour
             textureList.Add(item);
         }
         checktime = 0;
+        loadNum = 0;
         CheckContains(idArrays, loadComplete);
     }
 
