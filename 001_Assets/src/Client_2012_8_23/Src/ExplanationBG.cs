@@ -133,9 +133,9 @@ public class ExplanationBG : MonoBehaviour {
             }
         if (!(null == littlePanel))
         {
-            if (BgSprite.transform.localPosition.y - height + littlePanel.transform.localPosition.y + Panel.transform.localPosition.y + DatePanel.transform.localPosition.y + mPanelObj.transform.localPosition.y < DownAnchor.localPosition.y)
+            if (BgSprite.transform.localPosition.y - height + littlePanel.transform.localPosition.y + Panel.transform.localPosition.y + DatePanel.transform.localPosition.y + (mPanelObj == null ? 0.0f : mPanelObj.transform.localPosition.y) < DownAnchor.localPosition.y)
             {
-                float cha = BgSprite.transform.localPosition.y - height + Panel.transform.localPosition.y + littlePanel.transform.localPosition.y + DatePanel.transform.localPosition.y + mPanelObj.transform.localPosition.y - DownAnchor.localPosition.y;
+                float cha = BgSprite.transform.localPosition.y - height + Panel.transform.localPosition.y + littlePanel.transform.localPosition.y + DatePanel.transform.localPosition.y + (mPanelObj == null ? 0.0f : mPanelObj.transform.localPosition.y) - DownAnchor.localPosition.y;
                 littlePanel.transform.localPosition = new Vector3(littlePanel.transform.localPosition.x, littlePanel.transform.localPosition.y - cha, littlePanel.transform.localPosition.z);
             }
         }
