@@ -92,7 +92,7 @@ public class EveryDay : MonoBehaviour
 
         for (int i = 0; i < Events.Length; i++)
         {
-            if (Events[i] == string.Empty) return;
+            if (Events[i] == string.Empty) continue;
 
             GameObject tmp = (GameObject)Instantiate(ItemPrefab);
             tmp.name = Events[i].Split('_')[1];
