@@ -88,6 +88,7 @@ public class AfAssetLoader : MonoBehaviour
 				if (www.error != null)
 				{
 					Debug.Log(www.error+" url = "+info.path);
+					afAssetBundle.isLoadDone = true;
 					_assetManager.Del(managerKey);
 					delaytime = 0;
 					break;
@@ -130,11 +131,15 @@ public class AfAssetLoader : MonoBehaviour
 					if (!is3GLoadFail(www))
 					{
 						AssetBundle assetBd = www.assetBundle;
-						SetAfAssetBundle(info, afAssetBundle, assetBd, assetBd.mainAsset);
-						info.doDelegate(assetBd.mainAsset, www.bytes);
-						UnloadAssetBunlde(managerKey, assetBd);
+						if (assetBd != null)
+						{
+							SetAfAssetBundle(info, afAssetBundle, assetBd, assetBd.mainAsset);
+							info.doDelegate(assetBd.mainAsset, www.bytes);
+							UnloadAssetBunlde(managerKey, assetBd);
+						}
 					}
 				}
+				afAssetBundle.isLoadDone = true;
 				www = null;
 				delaytime = 0;
 				break;
