@@ -157,7 +157,7 @@ public class SCLBActivity : MonoBehaviour {
 		for (int i = 0; i < tex.Length; i++) {
 			lock(Global.mInterClient.mItemDesp2){
 				foreach (InterItemDef item in Global.mInterClient.mItemDesp2.Values){
-					if (itemName[i] == item.mName) {
+					if (i < itemName.Length && itemName[i] == item.mName) {
 						ItemItArr.Add (item);
 						ItemId[i] = item.mTypeID;
 						string Iconid = ToolsID2String.tran(item.mIconID);
