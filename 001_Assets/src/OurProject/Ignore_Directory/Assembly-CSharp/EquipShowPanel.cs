@@ -219,11 +219,11 @@ public class  EquipShowPanel: MonoBehaviour
 		Texture2D mPanelIcon,
 		Texture2D mPanelIcon2) {
 
-		if (mPanelBG != null && ePanelIcon == null) {
+		if (mPanelBG != null && mPanelIcon == null) {
 			mPanelBG.ItemIcon.material = null;
 		}
 		
-		if (ePanelBG != null && mPanelIcon == null) {
+		if (ePanelBG != null && ePanelIcon == null) {
 			ePanelBG.ItemIcon.material = null;
 		}
 		
@@ -258,7 +258,7 @@ public class  EquipShowPanel: MonoBehaviour
 		if (mPanelObj != null)
 		if (mPanelObj.activeSelf)
 		{
-			if (mPanelObj2.activeSelf)
+			if (mPanelObj2 != null && mPanelObj2.activeSelf)
 			{
 				mPanelObj.transform.localPosition = new Vector3(ePanelObj.transform.localPosition.x
 					+ ePanelBG.width,
