@@ -290,5 +290,17 @@ namespace Game.Tests.InGame
 			Until(() => Item(13) != null && Item(13).mUpgradeCount == 0, "the stripped sword");
 			Assert.Equal(88 - 20, Me.vcoin);
 		}
+
+		[Fact]
+		public void WithoutTheNextLevelsStoneTheAdvancedOneIsTakenNotTheCommonPlusTen()
+		{
+			// the armour at 0, its +1 stones (bag position 11) a +10 one instead; the bag's advanced +6 stone stays
+			mHost.mWorld.FindCharacter("战神无双").items.Find(i => i.pos == 11).type = 12010;
+			EnterGame();
+			OpenForge();
+			Type("send " + QIANGHUA + "/ZhuangBei/2_衣服 EquipClick");
+			Until(() => Text(QIANGHUA + "/AfterLevel") == "6", "the advanced stone's level");
+			Assert.Equal("+6高级强化石", Text(QIANGHUA + "/SelectedStoneName"));
+		}
 	}
 }

@@ -1252,7 +1252,7 @@ public class QiangHua : MonoBehaviour
             NextLevelStone.color = SelectedStoneName.color = Color.gray;
             EightStoneTex[0].mainTexture = null;
             EightStoneTex[0].gameObject.SetActive(false);
-            CheckProStone(9 + EquipLevel);
+            CheckProStone(Math.Max(10, 9 + EquipLevel));
         }
 
         //刷新所有强化石图片
