@@ -160,7 +160,7 @@ public class ShenQiShenJia : MonoBehaviour
 	                        	StartCoroutine(DownloadImg(BoxArray[j]));
 	                    	}
 	                	}
-						byte[] bytess = Encoding.UTF8.GetBytes(_20101_1);
+						byte[] bytess = Encoding.UTF8.GetBytes(_20102_1);
                     	Global.WriteBytes(LocalSavePath + "data/sqsjkkk/left/"+CharacterName + ".txt", bytess);
 					}
 				}
@@ -199,7 +199,7 @@ public class ShenQiShenJia : MonoBehaviour
 	                        	StartCoroutine(DownloadImg(BoxArray[j]));
 	                    	}
 	                	}
-						byte[] bytess = Encoding.UTF8.GetBytes(_20101_1);
+						byte[] bytess = Encoding.UTF8.GetBytes(_20103_1);
                     	Global.WriteBytes(LocalSavePath + "data/sqsjkkk/right/"+CharacterName + ".txt", bytess);
 					}
 				}
@@ -212,7 +212,7 @@ public class ShenQiShenJia : MonoBehaviour
 	                    	StartCoroutine(DownloadImg(BoxArray[j]));
 	                	}
 	            	}
-					byte[] bytess = Encoding.UTF8.GetBytes(_20102_1);
+					byte[] bytess = Encoding.UTF8.GetBytes(_20103_1);
 		            Global.WriteBytes(LocalSavePath + "data/sqsjkkk/right/"+CharacterName + ".txt", bytess);
 				}
 	            
@@ -584,7 +584,7 @@ public class ShenQiShenJia : MonoBehaviour
             int.TryParse(msg.Split('?')[1].Split('_')[0].Split('#')[5], out Inty);
         }
         zzzzzflb.transform.localPosition = new Vector3(Intx, Inty, 0);
-        zzzzzflb.text = msg.Split('?')[1].Split('_')[0].Split('#')[3];
+        zzzzzflb.text = msg.Split('?')[1].Split('_')[0].Split('#').Length > 3 ? msg.Split('?')[1].Split('_')[0].Split('#')[3] : string.Empty;
         if (msg.Split('?')[1].Split('_')[0] == "2")
         {
             if (string.IsNullOrEmpty(zzzzzflb.text))
