@@ -139,7 +139,7 @@ public class SpiritEquipItem : MonoBehaviour
                     ItemEffect.color = Color.white;
             }
         }
-        if (!OpenEffect || ItemEffect.atlas == null || EffectColor == string.Empty)
+        if (!OpenEffect || ItemEffect == null || ItemEffect.atlas == null || EffectColor == string.Empty)
         {
             if (ItemEffect != null && ItemEffect.gameObject.activeSelf == true)
 				ItemEffect.gameObject.SetActive(false);                
