@@ -64,7 +64,7 @@ public class bg : MonoBehaviour {
         bgSprite.transform.localPosition = Vector3.zero;
         LTSprite.transform.localPosition = Vector3.zero;
         LSprite.transform.localPosition = new Vector3(0, -(LTSprite.transform.localScale.y - 10), 0);
-        LSprite.transform.localScale = new Vector3(bgSprite.transform.localScale.y - LTSprite.transform.localScale.y - LBSprite.transform.localScale.y + 20, 5, 1);
+        LSprite.transform.localScale = new Vector3(5, bgSprite.transform.localScale.y - LTSprite.transform.localScale.y - LBSprite.transform.localScale.y + 20, 1);
         LBSprite.transform.localPosition = new Vector3(0, -bgSprite.transform.localScale.y, 1);
         BSprite.transform.localPosition = new Vector3(LBSprite.transform.localScale.x - 10, -bgSprite.transform.localScale.y, 0);
         BSprite.transform.localScale = new Vector3(bgSprite.transform.localScale.x - LBSprite.transform.localScale.x - RBSprite.transform.localScale.x + 20, 5, 1);
