@@ -113,7 +113,7 @@ public class coordinate : MonoBehaviour {
             else
             {
                 string data = www.text;
-                string[] _arr = data.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] _arr = data.Trim().Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
                 int key = 0;
                 int _x = 0;
                 int _y = 0;
@@ -139,7 +139,7 @@ public class coordinate : MonoBehaviour {
             if (www.error == null)
             {
                 string data = www.text;
-                string[] _arr = data.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] _arr = data.Trim().Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
                 int key = 0;
                 int _x = 0;
                 int _y = 0;
