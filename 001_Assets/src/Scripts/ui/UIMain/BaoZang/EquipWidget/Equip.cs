@@ -1081,7 +1081,7 @@ public class Equip : MonoBehaviour
 		for (int j = 0; j < MaxEquipNum; j++)
 		{
 			int num4 = num3 * column + j + num2;
-			if (num4 > Equip2V3.GetLength(0) || num4 == MaxEquipNum || ShowStat != 0)
+			if (num4 > Equip2V3.GetLength(0) || num4 >= MaxEquipNum || ShowStat != 0)
 			{
 				Vector3 vector3 = vector - new Vector3(_arr[1], _arr[2], 0f);
 				iTween.MoveTo(EquipArr[index].gameObject, iTween.Hash("position", vector3, "time", 0.2f, "EaseType", iTween.EaseType.linear, "islocal", true));
