@@ -419,6 +419,7 @@ public class OtherPlayerProperty : MonoBehaviour {
             interGhost.mGemStone = Global.mInterClient.mMap.mMiniGhosts[TargetID].mGemStone;
             interGhost.mUpgradeCount = Global.mInterClient.mMap.mMiniGhosts[TargetID].mUpgradeCount;
             //添加道具
+            interGhost.mInfoItems.Clear();
             foreach (InterItem it in Global.mInterClient.mMap.mMiniGhosts[TargetID].mInfoItems.Values)
             {
                 interGhost.mInfoItems[it.mPosition] = it;
@@ -438,6 +439,7 @@ public class OtherPlayerProperty : MonoBehaviour {
 
         //加载列表
         ItemArr.Clear();
+        ItemItArr.Clear();
         for (int i = 0; i < EquipItem.Count; i++)
         {
             EquipItem[i]._UiMsgReceive = _UiMsgReceive;
@@ -1137,6 +1139,7 @@ public class OtherPlayerProperty : MonoBehaviour {
                 return;
             }
 
+            interEquipWindow = null;
             if (interEquipWindow == null)
             {
                 interEquipWindow = new Dictionary<int, InterEquipWindow>();
