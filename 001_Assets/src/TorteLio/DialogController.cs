@@ -189,7 +189,7 @@ public class DialogController : MonoBehaviour
 	                            string atachstr = tempstr.Substring(8, index - 8);
 	                            if (!string.IsNullOrEmpty(atachstr))
 	                            {
-	                                content = content.Replace(atachstr, "\n (" + atachstr + "环)");
+	                                content = content.Substring(0, indexof + 8) + "\n (" + atachstr + "环)" + content.Substring(indexof + 8 + atachstr.Length);
 	                                content = content.Replace("attach", "ffffff");
 	                            }
 	                        }
