@@ -281,5 +281,19 @@ namespace Game.Tests.InGame
 				}
 			return null;
 		}
+
+		// an elder may not leave from my guild either (he hands his post on first)
+		[Fact]
+		public void AnElderMayNotLeave()
+		{
+			lock (mHost.mWorld)
+				Guild(LONG).members.Add(new WorldGuildMember { name = "战神无双", title = World.GUILD_ELDER });
+			OpenGuild();
+			Type("send " + PANEL + " MyGuild_Click");
+			Until(() => Text(MY + "mGuildJob") == "长老", "my guild");
+			Type("send " + MY.TrimEnd('/') + " Sure");
+			Until(() => Alert() == "长老无法直接退出公会", "the elder's tip");
+			Assert.NotNull(Guild(LONG).members.Find(m => m.name == "战神无双"));
+		}
 	}
 }

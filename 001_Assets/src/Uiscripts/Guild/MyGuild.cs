@@ -47,6 +47,7 @@ public class MyGuild : MonoBehaviour
             mGuildName.text = mGuild.mName;
             mGuildLevel.text = mGuild.mLevel.ToString();
             Regex restr = new Regex("【(.*?)区】");
+            mGuildCommander.text = mGuild.mMasterName;
             Match m = restr.Match(mGuild.mMasterName);
             if (restr != null && m.Value != string.Empty)
             {
@@ -236,7 +237,7 @@ public class MyGuild : MonoBehaviour
                 //公里公会需换人指挥
                 Global.Alert("会长无法退出公会");
             }
-            else if (((InterGhost)Global.mInterClient.mMainCharacter).mGuildTitle == 101)
+            else if (((InterGhost)Global.mInterClient.mMainCharacter).mGuildTitle == 200)
             {
                 Global.Alert("长老无法直接退出公会");
             }
