@@ -262,13 +262,13 @@ public class Chat : MonoBehaviour , ChatEventHandler {
 			{
 				if (chatMessage.AllRecieveMessage.Count >= maxMessageCount) 
 				{
-					for (int j = chatMessage.AllRecieveMessage.Count - maxMessageCount + 15;
+					for (int j = chatMessage.AllRecieveMessage.Count - messObj.Count - 1;
 					     j >= chatMessage.AllRecieveMessage.Count - maxMessageCount; j--) {
                         AddChatMessage(chatMessage.AllRecieveMessage[j], j, true);
 					}
 				} else if (chatMessage.AllRecieveMessage.Count < maxMessageCount && 
 				           	chatMessage.AllRecieveMessage.Count > maxMessageCount - 16) {
-					for (int k = chatMessage.AllRecieveMessage.Count - maxMessageCount + 15; k >= 0; k--) {
+					for (int k = chatMessage.AllRecieveMessage.Count - messObj.Count - 1; k >= 0; k--) {
                         AddChatMessage(chatMessage.AllRecieveMessage[k], k, true);
 					}
 				}
