@@ -256,7 +256,7 @@ public class TaskLabelData : MonoBehaviour {
 	UILabel SetChooseLabelWhenCountLessThanLabels(Dictionary<int,TaskData> mTaskMap, UILabel leftTaskLabel){
 		if (mTaskMap.Count == 1) {
 			leftTaskLabel = this.tasklabels [0];
-		} else if (this.tasklabels.Count < mTaskMap.Count && this.tasklabels.IndexOf (leftTaskLabel) >= mTaskMap.Count) {
+		} else if (mTaskMap.Count < this.tasklabels.Count && this.tasklabels.IndexOf (leftTaskLabel) >= mTaskMap.Count) {
 			leftTaskLabel = this.tasklabels [mTaskMap.Count - 1];
 		}
 
