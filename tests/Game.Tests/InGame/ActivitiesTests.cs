@@ -426,5 +426,21 @@ namespace Game.Tests.InGame
 			if (go == null) return new string[0];
 			return Array.ConvertAll(go.GetComponentsInChildren<UILabel>(), l => l.text);
 		}
+
+		// a tap on the icon ends its 15 s wait: the list opened from it stays, and no cancel goes to the server
+		[Fact]
+		public void TheInvitationsListOpenedFromTheIconIsNotCancelledWhenTheIconsTimeRunsOut()
+		{
+			const string JYL = "UI/Camera/Center/BGController/jylpanel(Clone)";
+			EnterGame();
+			Until(() => Shown(GAME_CON + "GamePanel/mJYLIcon"), "the invitations' icon");
+			Type("send " + GAME_CON + "GamePanel OnJYLIconClick");
+			Until(() => Shown(JYL + "/itemTransform/itemPrefab(Clone)"), "the invitations' rows");
+			int scripts = mHost.Received(global::InterMsg.MessageType.CM_SERVER_SCRIPT);
+			Type("frames 800");		// 16 s of frames, past the icon's 15 s
+			System.Threading.Thread.Sleep(200);
+			Assert.Equal(scripts, mHost.Received(global::InterMsg.MessageType.CM_SERVER_SCRIPT));
+			Assert.True(Shown(JYL + "/itemTransform/itemPrefab(Clone)"));
+		}
 	}
 }

@@ -206,6 +206,7 @@ public class GamePanelController: MonoBehaviour
     public void OnJYLIconClick()
     {
         UIMsgReceive uimr = Global.mUIReceive.GetComponent<UIMsgReceive>();
+        StopCoroutine("DelayCloseJYLIcon");
         uimr.LoadJYL();
         mJYLIcon.SetActive(false);
     }
