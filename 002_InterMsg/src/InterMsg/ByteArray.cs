@@ -58,7 +58,7 @@ namespace InterMsg
 			while (length > 0)
 			{
 				byte b = this.bytes[this.position + offset];
-				array[offset] = b;
+				array[array.Length - length] = b;
 				offset++;
 				length--;
 			}
