@@ -9,7 +9,7 @@ namespace InterMsg
 		// a guild's row of the list: name, then GuildFields
 		public static void GuildRow(InterPayload p, InterGuild g)
 		{
-			p.String(g.mName);
+			g.mName = p.String(g.mName);
 			GuildFields(p, g);
 		}
 
