@@ -143,7 +143,7 @@ namespace InterMsg
                     int diff_luck = item_contrast.mLuck + item_Icontrast.mLuck - item_contrast.mCurse;
                     if (luck_value > 0)
                     {
-                        str = tip_make_equip_base_adv_contrastColor(PromptString.cItemTipLuck, luck_value, 0, item_Icontrast.mLuck, "", get_equip_plus_attr(item, item_define, "mLuck"), 0);
+                        str = tip_make_equip_base_adv_contrastColor(PromptString.cItemTipLuck, luck_value, 0, diff_luck, "", get_equip_plus_attr(item, item_define, "mLuck"), 0);
                         if (str.Length > 0)
                         {
                             if (tip.Length > 0)
