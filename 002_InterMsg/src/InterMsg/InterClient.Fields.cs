@@ -4,7 +4,7 @@ using System.Threading;
 
 namespace InterMsg
 {
-	// InterClient's fields: the three pieces declare methods only.
+	// InterClient's fields: the pieces InterClient.Requests, .TipLines and .EquipTip declare methods only.
 	public partial class InterClient
 	{
 		// ---- model, filled by ParseMsg and read by the scripts ----
