@@ -372,8 +372,8 @@ public class ShenQiShenJia : MonoBehaviour
             if (child != null)
                 Object.Destroy(child.gameObject);
         }
-        UIScrollView sssss = Left.GetComponent<UIScrollView>();
-        sssss.enabled = false;
+        UIScrollView leftScrollView = Left.GetComponent<UIScrollView>();
+        leftScrollView.enabled = false;
         SpringPanel sprns = Left.GetComponent<SpringPanel>();
         if (sprns != null)
         {
@@ -414,7 +414,7 @@ public class ShenQiShenJia : MonoBehaviour
         Left.localPosition = new Vector3(-370, 0, 0);
         Left.GetComponent<UIPanel>().clipOffset = new Vector2(0, 0);
         Left.GetComponent<UIPanel>().clipRange = new Vector4(0, -27, 349, 530);
-        sssss.enabled = true;
+        leftScrollView.enabled = true;
 	}
 	//接收到的右侧界面数据信息
     public void RightInit(string msg)
@@ -562,17 +562,17 @@ public class ShenQiShenJia : MonoBehaviour
         InttextLabel.name = "mRingName";
         InttextLabel.transform.parent = Right1BtnJJ.transform;
         InttextLabel.transform.localScale = Vector3.one;
-        UILabel zzzzzflb = InttextLabel.GetComponent<UILabel>();
+        UILabel ringNameLabel = InttextLabel.GetComponent<UILabel>();
         FontTest sgf = Right1BtnJJ.GetComponent<FontTest>();
-        sgf.mLabelList.Add(zzzzzflb);
-        zzzzzflb.bitmapFont = Global.mFont14;
-        zzzzzflb.fontSize = 26;
-        zzzzzflb.overflowMethod = UILabel.Overflow.ShrinkContent;
-        zzzzzflb.width = 244;
-        zzzzzflb.height = 46;
-        zzzzzflb.pivot = UIWidget.Pivot.Right;
-        zzzzzflb.effectStyle = UILabel.Effect.Outline;
-        zzzzzflb.effectColor = new Color(41f / 255, 4f / 255, 25f / 255);
+        sgf.mLabelList.Add(ringNameLabel);
+        ringNameLabel.bitmapFont = Global.mFont14;
+        ringNameLabel.fontSize = 26;
+        ringNameLabel.overflowMethod = UILabel.Overflow.ShrinkContent;
+        ringNameLabel.width = 244;
+        ringNameLabel.height = 46;
+        ringNameLabel.pivot = UIWidget.Pivot.Right;
+        ringNameLabel.effectStyle = UILabel.Effect.Outline;
+        ringNameLabel.effectColor = new Color(41f / 255, 4f / 255, 25f / 255);
         int Intx = 0;
         int Inty = 0;
         if (msg.Split('?')[1].Split('_')[0].Split('#').Length > 4)
@@ -583,13 +583,13 @@ public class ShenQiShenJia : MonoBehaviour
         {
             int.TryParse(msg.Split('?')[1].Split('_')[0].Split('#')[5], out Inty);
         }
-        zzzzzflb.transform.localPosition = new Vector3(Intx, Inty, 0);
-        zzzzzflb.text = msg.Split('?')[1].Split('_')[0].Split('#').Length > 3 ? msg.Split('?')[1].Split('_')[0].Split('#')[3] : string.Empty;
+        ringNameLabel.transform.localPosition = new Vector3(Intx, Inty, 0);
+        ringNameLabel.text = msg.Split('?')[1].Split('_')[0].Split('#').Length > 3 ? msg.Split('?')[1].Split('_')[0].Split('#')[3] : string.Empty;
         if (msg.Split('?')[1].Split('_')[0] == "2")
         {
-            if (string.IsNullOrEmpty(zzzzzflb.text))
+            if (string.IsNullOrEmpty(ringNameLabel.text))
             {
-                zzzzzflb.text = "暂无归属！";
+                ringNameLabel.text = "暂无归属！";
             }
         }
 
