@@ -60,7 +60,7 @@ public partial class UIMsgReceive : MonoBehaviour {
 		}
 		
 		if(noNetworkTipsPanel == null) {
-			mpm.msgType = 8192;
+			mpm.msgType = UIMsgType.SHOWNONETWORKTIPS;
 			uiToui(mpm);
 		}
 	
@@ -100,7 +100,7 @@ public partial class UIMsgReceive : MonoBehaviour {
 		mBackState = BackStateFromGame.BACK_STATE_CONNECTAGAIN;
 		
 		GarteRel.Msgparam mpm = new GarteRel.Msgparam();
-		mpm.msgType = 6657;
+		mpm.msgType = UIMsgType.QUITRELIVEPANEL;
 		uiToui(mpm);
 		CleanConnectAgainData();
 		_tenLoopSound.GetComponent<AudioSource>().Stop();
@@ -113,9 +113,9 @@ public partial class UIMsgReceive : MonoBehaviour {
 	private void CleanConnectAgainData() {
 		ClearEventTrigger();
 		GarteRel.Msgparam mpm = new GarteRel.Msgparam();
-		mpm.msgType = 5142;
+		mpm.msgType = UIMsgType.BGPANEL;
 		uiToui(mpm);
-		mpm.msgType = 8194;
+		mpm.msgType = UIMsgType.SHOWCONNECTAGAINTIPS;
 		uiToui(mpm);
 		
 		if(DisplayMap.mTarget != null) {
@@ -146,7 +146,7 @@ public partial class UIMsgReceive : MonoBehaviour {
 		Rotary._LeftTopController.ClearCritText();
 		
 		if(newPlayerTipsPanel != null) {
-			mpm.msgType = 12545;
+			mpm.msgType = UIMsgType.QUITNEWPLAYERTIPS;
 			uiToui(mpm);
 		}
 
@@ -275,7 +275,7 @@ public partial class UIMsgReceive : MonoBehaviour {
         
         CloseTips();
 		_LoginController.EnterGame();
-		mpm.msgType = 1;
+		mpm.msgType = UIMsgType.SHORTCUTBAR;
 		uiToui(mpm);
 		
 		DisplayMap.CouldUseFeiXie = false;

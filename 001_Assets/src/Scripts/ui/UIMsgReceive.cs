@@ -265,7 +265,7 @@ public partial class UIMsgReceive : MonoBehaviour
 					if(guildClose.mType == GuildTips.GuildType.OpenGuild)
 					{
 						GarteRel.Msgparam mParam = new GarteRel.Msgparam();
-						mParam.msgType = 13063;
+						mParam.msgType = UIMsgType.QUITGUILDTIPS;
 						uiToui(mParam);
 					}	
 				}

@@ -38,7 +38,7 @@ public partial class UIMsgReceive : MonoBehaviour {
 		if(DisplayMap.mTarget == null)
 		{
 			GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-			msgparam.msgType = 8192;
+			msgparam.msgType = UIMsgType.SHOWNONETWORKTIPS;
 			uiToui(msgparam);
 		}
 		else{
@@ -268,7 +268,7 @@ public partial class UIMsgReceive : MonoBehaviour {
 	{
 		yield return new WaitForSeconds(wait);
 		GarteRel.Msgparam Msg = new GarteRel.Msgparam();
-		Msg.msgType = 4883;
+		Msg.msgType = UIMsgType.ADDHDTSTIPS;
 		HDTSSeed = seed;
 		Msg.param = param;
 		uiToui(Msg);
@@ -380,11 +380,11 @@ public partial class UIMsgReceive : MonoBehaviour {
 			ShowJiHuo = 0;
 			break;
 		case 220:		
-			m_param.msgType = 4880;
+			m_param.msgType = UIMsgType.ADDVIPALERTTIPS;
 			uiToui(m_param);
 			break;
 		case 53:
-			m_param.msgType = 16896;
+			m_param.msgType = UIMsgType.SHOW_IMPERIALHEGEMONY_PANEL;
 			m_param.msgDirection = 0;
 			uiToui(m_param);
 			break;
@@ -419,7 +419,7 @@ public partial class UIMsgReceive : MonoBehaviour {
 			{
 			case 100:
 				tempMsgparam = new GarteRel.Msgparam();
-				tempMsgparam.msgType = 4353;
+				tempMsgparam.msgType = UIMsgType.SHOWSDEPOTPANEL;
 				uiToui(tempMsgparam);
 				break;
 			}
@@ -876,7 +876,7 @@ public partial class UIMsgReceive : MonoBehaviour {
 	void ProcessChinaLimit(object param)
 	{
 		GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-		msgparam.msgType = 14081;
+		msgparam.msgType = UIMsgType.SHOWFCM;
 		msgparam.param = param;
 		uiToui(msgparam);
 	}
