@@ -50,85 +50,85 @@ public class GamePanelOut : MonoBehaviour
         switch (OutTarget)
         {
             case GamePanelOut.PanelName.QUITSHENQIPANEL:
-                param.msgType = 13585;
+                param.msgType = UIMsgType.QUITSHENQIPANEL;
                 break;
             case GamePanelOut.PanelName.QUIT7DAYPANEL:
-                param.msgType = 13571;
+                param.msgType = UIMsgType.QUIT7DAYPANEL;
                 break;
             case GamePanelOut.PanelName.QUITFULIPANEL:
-                param.msgType = 13577;
+                param.msgType = UIMsgType.QUITFULIPANEL;
                 break;
             case GamePanelOut.PanelName.CLOSEBONUS:
-                param.msgType = 4162;
+                param.msgType = UIMsgType.CLOSEBONUS;
                 break;
             case GamePanelOut.PanelName.CLOSEBONUSDEPOT:
-                param.msgType = 4164;
+                param.msgType = UIMsgType.CLOSEBONUSDEPOT;
                 break;
             case GamePanelOut.PanelName.CLOSEBONUSITEM:
-                param.msgType = 1043;
+                param.msgType = UIMsgType.QUITBONUSITEM;
                 break;
             case GamePanelOut.PanelName.QUITKAIFU:
-                param.msgType = 14337;
+                param.msgType = UIMsgType.QUITKAIFU;
                 break;
             case GamePanelOut.PanelName.QUITTESEWANFAPANEL:
-                param.msgType = 4168;
+                param.msgType = UIMsgType.QUITTESEWANFAPANEL;
                 break;
             case GamePanelOut.PanelName.QUITBOSSPANEL:
-                param.msgType = 4176;
+                param.msgType = UIMsgType.QUITBOSSPANEL;
                 break;
             case GamePanelOut.PanelName.QUITJIJINPANEL:
-                param.msgType = 13600;
+                param.msgType = UIMsgType.QUITJIJINPANEL;
                 break;
             case GamePanelOut.PanelName.QUITKFYLPANEL:
-                param.msgType = 4105;
+                param.msgType = UIMsgType.QUITKFYLPANEL;
                 break;
             case GamePanelOut.PanelName.QUITSHOUCHONGPANEL:
-                param.msgType = 13588;
+                param.msgType = UIMsgType.QUITSHOUCHONGPANEL;
                 break;
             case GamePanelOut.PanelName.QUITZJJNPANEL:
-                param.msgType = 4115;
+                param.msgType = UIMsgType.QUITZJJNPANEL;
                 break;
             case GamePanelOut.PanelName.QUITQWFWPANEL:
-                param.msgType = 4113;
+                param.msgType = UIMsgType.QUITQWFWPANEL;
                 break;
             case GamePanelOut.PanelName.QUITZZHYPANEL:
-                param.msgType = 4119;
+                param.msgType = UIMsgType.QUITZZHYPANEL;
                 break;
             case GamePanelOut.PanelName.QUITZGBQPANEL:
-                param.msgType = 4121;
+                param.msgType = UIMsgType.QUITZGBQPANEL;
                 break;
             case GamePanelOut.PanelName.QUITQHLBPANEL:
-                param.msgType = 4117;
+                param.msgType = UIMsgType.QUITQHLBPANEL;
                 break;
             case GamePanelOut.PanelName.QUITCHAOZHIPANEL:
-                param.msgType = 13590;
+                param.msgType = UIMsgType.QUITCHAOZHIPANEL;
                 break;
             case GamePanelOut.PanelName.QUITRECHARGEACTIVITY:
-                param.msgType = 14849;
+                param.msgType = UIMsgType.QUITRECHARGEACTIVITY;
                 break;
             case GamePanelOut.PanelName.QUITEVERYDAYPANEL:
-                param.msgType = 13573;
+                param.msgType = UIMsgType.QUITEVERYDAYPANEL;
                 break;
             case GamePanelOut.PanelName.QUITJYPANEL:
-                param.msgType = 13602;
+                param.msgType = UIMsgType.QUITJYPANEL;
                 break;
             case GamePanelOut.PanelName.QUITMOUNT:
-                param.msgType = 15361;
+                param.msgType = UIMsgType.QUITMOUNT;
                 break;
             case GamePanelOut.PanelName.QUITVIP:
-                param.msgType = 5889;
+                param.msgType = UIMsgType.CLOSEVIPPANEL;
                 break;
             case GamePanelOut.PanelName.QUITNEWRICHANG:
-                param.msgType = 13592;
+                param.msgType = UIMsgType.QUITNEWRICHANG;
                 break;
             case GamePanelOut.PanelName.QUITSIHUO:
-                param.msgType = 13604;
+                param.msgType = UIMsgType.QUITSIHUOPANEL;
                 break;
             case GamePanelOut.PanelName.QUITCZJL:
-                param.msgType = 15617;
+                param.msgType = UIMsgType.QUITCZJL;
                 break;
             case GamePanelOut.PanelName.QUITOTHEREQUIP:
-                param.msgType = 3844;
+                param.msgType = UIMsgType.QUIT_OTHER_EQUIP;
                 if (!string.IsNullOrEmpty(quitMsgParam))
                 {
                     param.param = quitMsgParam;
@@ -137,22 +137,22 @@ public class GamePanelOut : MonoBehaviour
                     _UIMSG.SetDepth(_UIMSG.hdtsPanel, 80, 1);
                 break;
             case GamePanelOut.PanelName.QUITEMAILPANEL:
-                param.msgType = 14593;
+                param.msgType = UIMsgType.QUITEMAILPANEL;
                 break;
             case GamePanelOut.PanelName.QUITIMPERIALHEGEMONYPANEL:
-                param.msgType = 16897;
+                param.msgType = UIMsgType.QUIT_IMPERIALHEGEMONY_PANEL;
                 break;
             case GamePanelOut.PanelName.QUITLIVENESSPANEL:
-                param.msgType = 13569;
+                param.msgType = UIMsgType.QUITLIVENESSPANEL;
                 break;
             case GamePanelOut.PanelName.QUITEIGHTDIAGRAMSPANEL:
-                param.msgType = 16641;
+                param.msgType = UIMsgType.QUIT_EIGHTDIAGRAMS_PANEL;
                 break;
             case GamePanelOut.PanelName.QUITOFFLINEPANEL:
-                param.msgType = 15105;
+                param.msgType = UIMsgType.QUITOFFLINE;
                 break;
             case GamePanelOut.PanelName.QUITJYLPANEL:
-                param.msgType = 17665;
+                param.msgType = UIMsgType.QUIT_JYLPANEL;
                 break;
             case GamePanelOut.PanelName.QUITOTHERPANEL:
                 _UIMSG.PanelOut(true);

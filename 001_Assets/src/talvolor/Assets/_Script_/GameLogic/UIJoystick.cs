@@ -157,7 +157,7 @@ public class UIJoystick : MonoBehaviour
             if (ShortcutBarController.PanelStatus != 0 )
             {
 				GarteRel.Msgparam param = new GarteRel.Msgparam ();
-				param.msgType = 1;
+				param.msgType = UIMsgType.SHORTCUTBAR;
 				param.msgDirection = 1;
 				_UIMsgReceive.uiToui (param);
             }
