@@ -234,7 +234,7 @@ public class ShortcutBarController : MonoBehaviour
 		else if(!ContinueTask) 
 		{
 			GarteRel.Msgparam mMsgparam5888 = new GarteRel.Msgparam();
-			mMsgparam5888.msgType = 5888;
+			mMsgparam5888.msgType = UIMsgType.OPEN_VIP_PANEL;
 			Global.mUIReceive.SendMessage("uiToui", mMsgparam5888);
 			DisplayMap.mIsDoingTask = false;
 			DisplayMap.mIsDoTask = false;
@@ -248,7 +248,7 @@ public class ShortcutBarController : MonoBehaviour
 		if(mIsOpenSmelter)
 		{
 			GarteRel.Msgparam msg = new GarteRel.Msgparam();
-		    msg.msgType = 13062;
+		    msg.msgType = UIMsgType.SHOWGUILDTIPS;
 		    msg.param = "QiangHua";
 		    Global.mUIReceive.SendMessage("uiToui", msg);
 			mIsOpenSmelter = false;
@@ -256,7 +256,7 @@ public class ShortcutBarController : MonoBehaviour
 		else if(null != mOpenGuildTips)
 		{
 			GarteRel.Msgparam msg = new GarteRel.Msgparam();
-			msg.msgType = 13062;
+			msg.msgType = UIMsgType.SHOWGUILDTIPS;
 			msg.param = mOpenGuildTips;
 			Global.mUIReceive.SendMessage("uiToui", msg);
 			mOpenGuildTips = null;

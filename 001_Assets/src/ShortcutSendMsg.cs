@@ -37,22 +37,22 @@ public class ShortcutSendMsg : MonoBehaviour
 		switch(mKey)
 		{
 			case "Role":
-				MsgParam.msgType = 768;
+				MsgParam.msgType = UIMsgType.SHOWROLEPANEL;
 				break;
 			case "Medal":
-				MsgParam.msgType = 6912;
+				MsgParam.msgType = UIMsgType.SHOW_MEDAL_PANEL;
 				break;
 			case "Skill":
-				MsgParam.msgType = 1280;
+				MsgParam.msgType = UIMsgType.SHOW_SKILL_PANEL;
 				break;
 			case "Furnace":
-				MsgParam.msgType = 1792; MsgParam.param = 1;
+				MsgParam.msgType = UIMsgType.SHOWFURNACEPANEL; MsgParam.param = 1;
 			break;
 			case "Ranking":
-				MsgParam.msgType = 2048;
+				MsgParam.msgType = UIMsgType.SHOW_RANKING_PANEL;
 				break;
 			case "Spirit":
-				MsgParam.msgType = 3584;
+				MsgParam.msgType = UIMsgType.SHOW_SPIRIT_PANEL;
 				break;
 			case "Mall":
 			{
@@ -62,7 +62,7 @@ public class ShortcutSendMsg : MonoBehaviour
 				return;
 			}
 			case "Set":
-				MsgParam.msgType = 2560;
+				MsgParam.msgType = UIMsgType.SHOWSETPANEL;
 				
 				if(DisplayMap.ChangeCameraSize)
 				{
@@ -73,28 +73,28 @@ public class ShortcutSendMsg : MonoBehaviour
 				break;
 			
 			case "Friends":
-				MsgParam.msgType = 512;
+				MsgParam.msgType = UIMsgType.SHOWFRIENDSPANEL;
 				break;
 			case "Team":
-				MsgParam.msgType = 256;
+				MsgParam.msgType = UIMsgType.SHOWTEAMPANEL;
 				break;
 			case "Guild":
-				MsgParam.msgType = 1536;
+				MsgParam.msgType = UIMsgType.SHOW_GUILD_PANEL;
 				break;
 			case "Equip":
-				MsgParam.msgType = 1024;
+				MsgParam.msgType = UIMsgType.SHOWEQUIPPANEL;
 				break;
 			case "Chatting":
-				MsgParam.msgType = 3072;
+				MsgParam.msgType = UIMsgType.SHOWCHATPANEL;
 				break;
 			case "Chat":
-				MsgParam.msgType = 3072;
+				MsgParam.msgType = UIMsgType.SHOWCHATPANEL;
 				break;
 			case "Wing":
-				MsgParam.msgType = 8449;
+				MsgParam.msgType = UIMsgType.SHOW_WING_PANEL;
 				break;
 			case "Mount":
-				MsgParam.msgType = 15360;
+				MsgParam.msgType = UIMsgType.SHOW_MOUNT;
 				break;
 		}
 		

@@ -73,12 +73,12 @@ public class GuildTips : MonoBehaviour
             case GuildTips.GuildType.SignInGuild:
                 StartCheckSignPanel = true;
                 mp.msgDirection = 1;
-                mp.msgType = 13572;
+                mp.msgType = UIMsgType.SHOW_EVERY_DAY_PANEL;
                 _UIMsgReceive.uiToui(mp);
                 break;
             case GuildTips.GuildType.QiangHuaGuild:
                 StartCheckQiangHuaPanel = true;
-                mp.msgType = 1792;
+                mp.msgType = UIMsgType.SHOWFURNACEPANEL;
                 mp.param = 1;
                 _UIMsgReceive.uiToui(mp);
                 break;
@@ -87,13 +87,13 @@ public class GuildTips : MonoBehaviour
                 break;
             case GuildTips.GuildType.LevelGift:
                 StartCheckLevelGift = true;
-                mp.msgType = 13576;
+                mp.msgType = UIMsgType.SHOW_FULI_PANEL;
                 mp.param = (int)Fuli.Reward_Type.LevelGift;
                 _UIMsgReceive.uiToui(mp);
                 break;
             case GuildTips.GuildType.OnLineGift:
                 StartCheckOnLineGift = true;
-                mp.msgType = 13576;
+                mp.msgType = UIMsgType.SHOW_FULI_PANEL;
                 mp.param = (int)Fuli.Reward_Type.OnLineGift;
                 _UIMsgReceive.uiToui(mp);
                 break;
@@ -296,7 +296,7 @@ public class GuildTips : MonoBehaviour
                             {
                                 Global.Alert("等级不足,无法强化!");
                                 GarteRel.Msgparam Mp = new GarteRel.Msgparam();
-                                Mp.msgType = 13063;
+                                Mp.msgType = UIMsgType.QUITGUILDTIPS;
                                 _UIMsgReceive.uiToui(Mp);
                             }
                             else if (((InterGhost)Global.mInterClient.mMainCharacter).mGameMoney +
@@ -304,7 +304,7 @@ public class GuildTips : MonoBehaviour
                             {
                                 Global.Alert("金币不足,无法强化!");
                                 GarteRel.Msgparam Mp = new GarteRel.Msgparam();
-                                Mp.msgType = 13063;
+                                Mp.msgType = UIMsgType.QUITGUILDTIPS;
                                 _UIMsgReceive.uiToui(Mp);
                             }
                             else
@@ -751,7 +751,7 @@ public class GuildTips : MonoBehaviour
                         StartCheckSignPanel = true;
                         break;
                     case 3:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
@@ -767,7 +767,7 @@ public class GuildTips : MonoBehaviour
                         StartCheckQiangHuaPanel = true;
                         break;
                     case 6:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
@@ -778,7 +778,7 @@ public class GuildTips : MonoBehaviour
                     case 0:
                         if (ShortcutBarController.PanelStatus == 0)
                         {
-                            mp.msgType = 1;
+                            mp.msgType = UIMsgType.SHORTCUTBAR;
                             mp.msgDirection = 0;
                             _UIMsgReceive.uiToui(mp);
                         }
@@ -788,19 +788,19 @@ public class GuildTips : MonoBehaviour
                         break;
                     case 1:
                         StartCheckEquipPanel = true;
-                        mp.msgType = 1024;
+                        mp.msgType = UIMsgType.SHOWEQUIPPANEL;
                         _UIMsgReceive.uiToui(mp);
                         break;
                     case 2:
                         StartCheckPortableShop = true;
-                        mp.msgType = 16128;
+                        mp.msgType = UIMsgType.SHOW_PORTABLE_SHOP;
                         Global.mUIReceive.SendMessage("uiToui", mp);
                         break;
                     case 3:
                         StartCheckPortableShop = true;
                         break;
                     case 4:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
@@ -813,7 +813,7 @@ public class GuildTips : MonoBehaviour
                         StartCheckLevelGift = true;
                         break;
                     case 3:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
@@ -826,7 +826,7 @@ public class GuildTips : MonoBehaviour
                         StartCheckOnLineGift = true;
                         break;
                     case 3:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
@@ -851,7 +851,7 @@ public class GuildTips : MonoBehaviour
                     case 0:
                         if (ShortcutBarController.PanelStatus == 0)
                         {
-                            mp.msgType = 1;
+                            mp.msgType = UIMsgType.SHORTCUTBAR;
                             mp.msgDirection = 0;
                             _UIMsgReceive.uiToui(mp);
                         }
@@ -861,7 +861,7 @@ public class GuildTips : MonoBehaviour
                         break;
                     case 1:
                         BG.enabled = false;
-                        mp.msgType = 1536;
+                        mp.msgType = UIMsgType.SHOW_GUILD_PANEL;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
@@ -872,7 +872,7 @@ public class GuildTips : MonoBehaviour
                     case 0:
                         if (ShortcutBarController.PanelStatus == 0)
                         {
-                            mp.msgType = 1;
+                            mp.msgType = UIMsgType.SHORTCUTBAR;
                             mp.msgDirection = 0;
                             _UIMsgReceive.uiToui(mp);
                         }
@@ -882,7 +882,7 @@ public class GuildTips : MonoBehaviour
                         break;
                     case 1:
                         StartCheckSkillPanel = true;
-                        mp.msgType = 1280;
+                        mp.msgType = UIMsgType.SHOW_SKILL_PANEL;
                         _UIMsgReceive.uiToui(mp);
                         break;
                     case 2:
@@ -891,7 +891,7 @@ public class GuildTips : MonoBehaviour
                         StartCheckSkillPanel = true;
                         break;
                     case 5:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
@@ -902,7 +902,7 @@ public class GuildTips : MonoBehaviour
                     case 0:
                         if (ShortcutBarController.PanelStatus == 0)
                         {
-                            mp.msgType = 1;
+                            mp.msgType = UIMsgType.SHORTCUTBAR;
                             mp.msgDirection = 0;
                             _UIMsgReceive.uiToui(mp);
                         }
@@ -912,7 +912,7 @@ public class GuildTips : MonoBehaviour
                         break;
                     case 1:
                         StartCheckSpiritPanel = true;
-                        mp.msgType = 3584;
+                        mp.msgType = UIMsgType.SHOW_SPIRIT_PANEL;
                         _UIMsgReceive.uiToui(mp);
                         break;
                     case 2:
@@ -920,7 +920,7 @@ public class GuildTips : MonoBehaviour
                         StartCheckSpiritPanel = true;
                         break;
                     case 4:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
@@ -931,7 +931,7 @@ public class GuildTips : MonoBehaviour
                     case 0:
                         if (ShortcutBarController.PanelStatus == 0)
                         {
-                            mp.msgType = 1;
+                            mp.msgType = UIMsgType.SHORTCUTBAR;
                             mp.msgDirection = 0;
                             _UIMsgReceive.uiToui(mp);
                         }
@@ -946,20 +946,20 @@ public class GuildTips : MonoBehaviour
                         StartCheckMountPanel = true;
                         break;
                     default:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
                 break;
             case GuildType.AutoHook:
-                mp.msgType = 13063;
+                mp.msgType = UIMsgType.QUITGUILDTIPS;
                 _UIMsgReceive.uiToui(mp);
                 break;
             case GuildType.XunBao:
                 switch (GuildSteps)
                 {
                     case 0:
-                        mp.msgType = 4161;
+                        mp.msgType = UIMsgType.OPENBONUS;
                         _UIMsgReceive.uiToui(mp);
                         StartCheckBonusPanel = true;
                         break;
@@ -968,7 +968,7 @@ public class GuildTips : MonoBehaviour
                         StartCheckBonusPanel = true;
                         break;
                     case 2:
-                        mp.msgType = 4162;
+                        mp.msgType = UIMsgType.CLOSEBONUS;
                         _UIMsgReceive.uiToui(mp);
                         StartCheckBonusPanel = true;
                         break;
@@ -976,7 +976,7 @@ public class GuildTips : MonoBehaviour
                         StartCheckBonusDepotPanel = true;
                         break;
                     case 6:
-                        mp.msgType = 13063;
+                        mp.msgType = UIMsgType.QUITGUILDTIPS;
                         _UIMsgReceive.uiToui(mp);
                         break;
                 }
