@@ -596,7 +596,7 @@ public class ActivityController : MonoBehaviour
     void zaixianjiangli(int id)
     {
         GarteRel.Msgparam param = new GarteRel.Msgparam();
-        param.msgType = 13576;
+        param.msgType = UIMsgType.SHOW_FULI_PANEL;
         param.param = 2;
         param.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", param);
@@ -607,7 +607,7 @@ public class ActivityController : MonoBehaviour
         currentId = id;
         DisbelMovies();
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 13584;
+        msgparam.msgType = UIMsgType.SHOW_SHENQI_PANEL;
         msgparam.msgDirection = 3;
         msgparam.param = 100;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
@@ -649,7 +649,7 @@ public class ActivityController : MonoBehaviour
         currentId = id;
         DisbelMovies();
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 5888;
+        msgparam.msgType = UIMsgType.OPEN_VIP_PANEL;
         msgparam.msgDirection = 1;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
     }
@@ -690,7 +690,7 @@ public class ActivityController : MonoBehaviour
         currentId = id;
         DisbelMovies();
         GarteRel.Msgparam param = new GarteRel.Msgparam();
-        param.msgType = 4161;
+        param.msgType = UIMsgType.OPENBONUS;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
     void qixinglianzhu()
@@ -712,7 +712,7 @@ public class ActivityController : MonoBehaviour
         currentId = id;
         DisbelMovies();
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 13576;
+        msgparam.msgType = UIMsgType.SHOW_FULI_PANEL;
         msgparam.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
     }
@@ -720,7 +720,7 @@ public class ActivityController : MonoBehaviour
     void meirihuodong()
     {
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 4167;
+        msgparam.msgType = UIMsgType.SHOWTESEWANFAPANEL;
         msgparam.param = 0;
         msgparam.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
@@ -729,7 +729,7 @@ public class ActivityController : MonoBehaviour
     void woyaobianqiang()
     {
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 4167;
+        msgparam.msgType = UIMsgType.SHOWTESEWANFAPANEL;
         msgparam.param = 0;
         msgparam.msgDirection = 1;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
@@ -738,7 +738,7 @@ public class ActivityController : MonoBehaviour
     void jihuomaduihuan()
     {
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 13576;
+        msgparam.msgType = UIMsgType.SHOW_FULI_PANEL;
         msgparam.param = 1;
         msgparam.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
@@ -747,7 +747,7 @@ public class ActivityController : MonoBehaviour
     void dengjilibao()
     {
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 13576;
+        msgparam.msgType = UIMsgType.SHOW_FULI_PANEL;
         msgparam.param = 0;
         msgparam.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
@@ -758,7 +758,7 @@ public class ActivityController : MonoBehaviour
         currentId = id;
         DisbelMovies();
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 13589;
+        msgparam.msgType = UIMsgType.SHOW_CHAO_ZHI_PANEL;
         msgparam.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
     }
@@ -768,7 +768,7 @@ public class ActivityController : MonoBehaviour
         currentId = id;
         DisbelMovies();
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 13593;
+        msgparam.msgType = UIMsgType.SHOW_JIJIN_PANEL;
         msgparam.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
     }
@@ -802,7 +802,7 @@ public class ActivityController : MonoBehaviour
     void Liveness()
     {
         GarteRel.Msgparam param = new GarteRel.Msgparam();
-        param.msgType = 13568;
+        param.msgType = UIMsgType.SHOW_LIVENESS_PANEL;
         param.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
@@ -825,7 +825,7 @@ public class ActivityController : MonoBehaviour
         currentId = id;
         DisbelMovies();
         GarteRel.Msgparam param = new GarteRel.Msgparam();
-        param.msgType = 16640;
+        param.msgType = UIMsgType.SHOW_EIGHTDIAGRAMS_PANEL;
         param.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
@@ -834,7 +834,7 @@ public class ActivityController : MonoBehaviour
     void huangchengzhengba()
     {
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 16896;
+        msgparam.msgType = UIMsgType.SHOW_IMPERIALHEGEMONY_PANEL;
         msgparam.msgDirection = 1;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
     }
@@ -842,7 +842,7 @@ public class ActivityController : MonoBehaviour
     void boss()
     {
         GarteRel.Msgparam param = new GarteRel.Msgparam();
-        param.msgType = 4169;
+        param.msgType = UIMsgType.SHOWBOSSPANEL;
         param.param = 1;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
@@ -857,7 +857,7 @@ public class ActivityController : MonoBehaviour
     {
         //--立马显示
         GarteRel.Msgparam param = new GarteRel.Msgparam();
-        param.msgType = 13603;
+        param.msgType = UIMsgType.SHOWSIHUOPANEL;
         param.param = _UiMsgReceive.littleMap.mSiHuoTime;
         _UiMsgReceive.uiToui(param);
     }
@@ -875,7 +875,7 @@ public class ActivityController : MonoBehaviour
     void qianghualibao()
     {
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 4116;
+        msgparam.msgType = UIMsgType.SHOWQHLBPANEL;
         msgparam.msgDirection = 0;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
     }
@@ -883,7 +883,7 @@ public class ActivityController : MonoBehaviour
     void openfuli()
     {
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 4165;
+        msgparam.msgType = UIMsgType.OPENACTIVITYPANEL;
         msgparam.param = (int)ActivityType.FuLi;
 
         Global.mUIReceive.SendMessage("uiToui", msgparam);
@@ -892,7 +892,7 @@ public class ActivityController : MonoBehaviour
     void OpenFuBen()
     {
         GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-        msgparam.msgType = 4167;
+        msgparam.msgType = UIMsgType.SHOWTESEWANFAPANEL;
         msgparam.param = 0;
         msgparam.msgDirection = 2;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
@@ -901,7 +901,7 @@ public class ActivityController : MonoBehaviour
     void opentehui()
     {
         GarteRel.Msgparam _MsgParam = new GarteRel.Msgparam();
-        _MsgParam.msgType = 4104;
+        _MsgParam.msgType = UIMsgType.SHOWKFYLPANEL;
         _MsgParam.msgDirection = 0;
         _UiMsgReceive.uiToui(_MsgParam);
     }
