@@ -116,7 +116,7 @@ public class Ranking : MonoBehaviour {
 	{	
 		OtherClick();
 		GarteRel.Msgparam msg = new GarteRel.Msgparam();
-		msg.msgType = 3076;
+		msg.msgType = UIMsgType.SHOWPERSONALCHATPANEL;
 		msg.param = rankingName;
 		Global.mUIReceive.SendMessage("uiToui",msg);
 	}
@@ -126,7 +126,7 @@ public class Ranking : MonoBehaviour {
 	{
 		OtherClick();
 		GarteRel.Msgparam msg = new GarteRel.Msgparam();
-		msg.msgType = 3843;
+		msg.msgType = UIMsgType.OPEN_OTHER_EQUIP;
 		msg.msgDirection = 1;
 		msg.param = rankingName;
 		Global.mUIReceive.SendMessage("uiToui",msg);
@@ -137,7 +137,7 @@ public class Ranking : MonoBehaviour {
 	{
 		OtherClick();
 		GarteRel.Msgparam msg = new GarteRel.Msgparam();
-		msg.msgType = 514;
+		msg.msgType = UIMsgType.ADDFRIEND;
 		msg.param = rankingName;
 		Global.mUIReceive.SendMessage("uiToui",msg);
 	}
@@ -152,7 +152,7 @@ public class Ranking : MonoBehaviour {
 	void CloseRank()
 	{
 		GarteRel.Msgparam Cleardate = new GarteRel.Msgparam();
-		Cleardate.msgType = 2049;
+		Cleardate.msgType = UIMsgType.QUITRANKINGPANEL;
 		Global.mUIReceive.SendMessage("uiToui",Cleardate);
 	}
 	

@@ -151,7 +151,7 @@ public class GetSpiritTips : MonoBehaviour
 	private void CloseUI()
 	{
 		GarteRel.Msgparam msgparam = new GarteRel.Msgparam();
-		msgparam.msgType = 13059;
+		msgparam.msgType = UIMsgType.QUITGETSPIRITTIPS;
 		Global.mUIReceive.SendMessage("uiToui", msgparam);
 		if (DisplayMap.mIsDoingTask && this._xmlDataParse != null)
 		{

@@ -782,7 +782,7 @@ public class CreateCharacter : MonoBehaviour {
 
         GarteRel.Msgparam param = new GarteRel.Msgparam();
         //显示登录界面
-        param.msgType = 5120;
+        param.msgType = UIMsgType.LOGINPANEL;
         param.param = null;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
@@ -853,7 +853,7 @@ public class CreateCharacter : MonoBehaviour {
 
         // 开始游戏
         GarteRel.Msgparam param = new GarteRel.Msgparam();
-        param.msgType = 5125;
+        param.msgType = UIMsgType.QUITCREATECHARACTERPANEL;
         param.param = "startgame";
         Global.mUIReceive.SendMessage("uiToui", param);
         mTarget.SendMessage("StartGame");

@@ -104,7 +104,7 @@ public class TransferController : MonoBehaviour {
                 }
                 _xmlDataParse.ParseLinkText(id, string.Empty, false, 0);
                 Msgparam param = new Msgparam();
-                param.msgType = 13825;
+                param.msgType = UIMsgType.QUITTRANSFERPANEL;
                 Global.mUIReceive.SendMessage("uiToui", param);
             }
         }
@@ -114,7 +114,7 @@ public class TransferController : MonoBehaviour {
     public void CloseUI()
     {
         Msgparam param = new Msgparam();
-        param.msgType = 13825;
+        param.msgType = UIMsgType.QUITTRANSFERPANEL;
         Global.mUIReceive.SendMessage("uiToui", param);
     }
     public void PlaySound()

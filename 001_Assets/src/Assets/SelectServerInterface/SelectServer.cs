@@ -764,10 +764,10 @@ public class SelectServer : MonoBehaviour {
     private void BackToLogin()
     {
         GarteRel.Msgparam mParam = new GarteRel.Msgparam();
-        mParam.msgType = 5137;
+        mParam.msgType = UIMsgType.QUITSELECTSERVERPANEL;
         Global.mUIReceive.SendMessage("uiToui", mParam);
         mParam.param = _uiMsgRec._LoginController.mServerData;
-        mParam.msgType = 5120;
+        mParam.msgType = UIMsgType.LOGINPANEL;
         Global.mUIReceive.SendMessage("uiToui", mParam);
         
     }
@@ -776,10 +776,10 @@ public class SelectServer : MonoBehaviour {
     {
         DisplayMap.mConnectState = 2;
         GarteRel.Msgparam mParam = new GarteRel.Msgparam();
-        mParam.msgType = 5137;
+        mParam.msgType = UIMsgType.QUITSELECTSERVERPANEL;
         Global.mUIReceive.SendMessage("uiToui", mParam);
 
-        mParam.msgType = 8192;
+        mParam.msgType = UIMsgType.SHOWNONETWORKTIPS;
         Global.mUIReceive.SendMessage("uiToui", mParam);
     }
 }

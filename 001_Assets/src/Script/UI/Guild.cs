@@ -391,7 +391,7 @@ public class Guild : MonoBehaviour
     {
         PlaySound();
         GarteRel.Msgparam tmp = new GarteRel.Msgparam();
-        tmp.msgType = 1537;
+        tmp.msgType = UIMsgType.QUITGUILDPANEL;
         Global.mUIReceive.SendMessage("uiToui", tmp);
     }
 

@@ -308,7 +308,7 @@ public class GuildMember : MonoBehaviour
         PlaySound();
         OtherClick();
         GarteRel.Msgparam mp = new GarteRel.Msgparam();
-        mp.msgType = 3076;
+        mp.msgType = UIMsgType.SHOWPERSONALCHATPANEL;
         mp.param = MemberName;
         Global.mUIReceive.SendMessage("uiToui", mp);
     }
@@ -318,7 +318,7 @@ public class GuildMember : MonoBehaviour
         PlaySound();
         OtherClick();
         GarteRel.Msgparam msg = new GarteRel.Msgparam();
-        msg.msgType = 3843;
+        msg.msgType = UIMsgType.OPEN_OTHER_EQUIP;
         msg.msgDirection = 1;
         msg.param = MemberName;
         Global.mUIReceive.SendMessage("uiToui", msg);
@@ -329,7 +329,7 @@ public class GuildMember : MonoBehaviour
         PlaySound();
         OtherClick();
         GarteRel.Msgparam msg = new GarteRel.Msgparam();
-        msg.msgType = 514;
+        msg.msgType = UIMsgType.ADDFRIEND;
         msg.param = MemberName;
         Global.mUIReceive.SendMessage("uiToui", msg);
     }

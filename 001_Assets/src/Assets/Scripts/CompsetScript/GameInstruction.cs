@@ -36,7 +36,7 @@ public class GameInstruction : MonoBehaviour {
     private void SendUIMsg()
     {
         GarteRel.Msgparam mpara = new GarteRel.Msgparam();
-        mpara.msgType = 12549;
+        mpara.msgType = UIMsgType.QUITGAMEINST;
         Global.mUIReceive.SendMessage("uiToui", mpara);
     }
 

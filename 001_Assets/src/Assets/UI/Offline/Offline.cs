@@ -221,7 +221,7 @@ public class Offline : MonoBehaviour
 		{
 			Global.Alert("对不起，离线经验已销毁，请珍惜下次领取时间！");
 			GarteRel.Msgparam Msg = new GarteRel.Msgparam();
-			Msg.msgType = 15105;
+			Msg.msgType = UIMsgType.QUITOFFLINE;
 			Global.mUIReceive.SendMessage("uiToui",Msg);
 		}
 		while(DeadTime > 0)
@@ -232,7 +232,7 @@ public class Offline : MonoBehaviour
 			{
 				Global.Alert("对不起，离线经验已销毁，请珍惜下次领取时间！");
 				GarteRel.Msgparam Msg = new GarteRel.Msgparam();
-			    Msg.msgType = 15105;
+			    Msg.msgType = UIMsgType.QUITOFFLINE;
 			    Global.mUIReceive.SendMessage("uiToui",Msg);
 			}
 			

@@ -16,14 +16,14 @@ public class TeamReq : MonoBehaviour {
 	{
 		Global.mInterClient.AgreeJoinGroup(name);
 		Msgparam msg = new Msgparam();
-		msg.msgType = 261;
+		msg.msgType = UIMsgType.REFUSEJOININ;
 		Global.mUIReceive.SendMessage("uiToui",msg);
 				
 	}
 	private void CancelJoinGroup()
 	{
 		Msgparam msg = new Msgparam();
-		msg.msgType = 261;
+		msg.msgType = UIMsgType.REFUSEJOININ;
 		Global.mUIReceive.SendMessage("uiToui",msg);
 	}
 	private void PlaySound()

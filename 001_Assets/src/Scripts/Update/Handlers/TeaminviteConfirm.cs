@@ -21,14 +21,14 @@ public class TeamInvite : MonoBehaviour {
 	{
 		Global.mInterClient.AgreeInviteGroup(name,InviteId);
 		Msgparam msg = new Msgparam();
-		msg.msgType = 260;
+		msg.msgType = UIMsgType.AGREEJOINTEAM;
 		Global.mUIReceive.SendMessage("uiToui",msg);
 				
 	}
 	private void CancelJoinGroup()
 	{
 		Msgparam msg = new Msgparam();
-		msg.msgType = 260;
+		msg.msgType = UIMsgType.AGREEJOINTEAM;
 		Global.mUIReceive.SendMessage("uiToui",msg);
 	}
 	private void PlaySound()

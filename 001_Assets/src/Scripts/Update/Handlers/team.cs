@@ -347,7 +347,7 @@ public class Team : MonoBehaviour {
     {
         OtherClick();
         Msgparam msg = new Msgparam();
-        msg.msgType = 514;
+        msg.msgType = UIMsgType.ADDFRIEND;
         msg.param = NAME;
         Global.mUIReceive.SendMessage("uiToui", msg);
 
@@ -356,7 +356,7 @@ public class Team : MonoBehaviour {
     {
         OtherClick();
         Msgparam msgparam = new Msgparam();
-        msgparam.msgType = 3843;
+        msgparam.msgType = UIMsgType.OPEN_OTHER_EQUIP;
         msgparam.msgDirection = 1;
         msgparam.param = NAME;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
@@ -366,7 +366,7 @@ public class Team : MonoBehaviour {
     {
         OtherClick();
         Msgparam pri = new Msgparam();
-        pri.msgType = 3076;
+        pri.msgType = UIMsgType.SHOWPERSONALCHATPANEL;
         pri.param = NAME;
         Global.mUIReceive.SendMessage("uiToui", pri);
 
@@ -393,7 +393,7 @@ public class Team : MonoBehaviour {
     {
         PlaySound();
         Msgparam msgparam = new Msgparam();
-        msgparam.msgType = 257;
+        msgparam.msgType = UIMsgType.QUITTEAMPANEL;
         Global.mUIReceive.SendMessage("uiToui", msgparam);
 
     }

@@ -426,7 +426,7 @@ public class Fuli : MonoBehaviour {
 	{
 		Global.OpenCloseSound ();
 		Msgparam p = new Msgparam();
-		p.msgType = 13577;
+		p.msgType = UIMsgType.QUITFULIPANEL;
 		Global.mUIReceive.SendMessage ("uiToui", p);
 	}
 #endregion

@@ -211,7 +211,7 @@ public class SettingPanelController : MonoBehaviour
     {
         GarteRel.Msgparam msg = new GarteRel.Msgparam();
 
-        msg.msgType = 5633;
+        msg.msgType = UIMsgType.BACKSELECTCHAR;
 
         _uiMsgRec.uiToui(msg);
 
@@ -222,7 +222,7 @@ public class SettingPanelController : MonoBehaviour
     {
         GarteRel.Msgparam msg = new GarteRel.Msgparam();
 
-        msg.msgType = 5632;
+        msg.msgType = UIMsgType.BACKLOGIN;
 
         _uiMsgRec.uiToui(msg);
 

@@ -303,7 +303,7 @@ public class SelectCharacter : MonoBehaviour
         HuoTeXiao[1].SetActive(false);
         DisplayMap.mConnectState = 5;
         GarteRel.Msgparam msgParam = new GarteRel.Msgparam();
-        msgParam.msgType = 5123;
+        msgParam.msgType = UIMsgType.QUITSELECTCHARACTERPANEL;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
         mTarget.SendMessage("SetCharacterName", mCharacterName);
         mTarget.SendMessage("StartGame");
@@ -315,7 +315,7 @@ public class SelectCharacter : MonoBehaviour
     {
         Global.OpenCloseSound();
         GarteRel.Msgparam msgParam = new GarteRel.Msgparam();
-        msgParam.msgType = 5120;
+        msgParam.msgType = UIMsgType.LOGINPANEL;
         msgParam.param = null;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
     }
@@ -323,7 +323,7 @@ public class SelectCharacter : MonoBehaviour
     public void AddCharater()   //显示创建角色界面
     {
         GarteRel.Msgparam msgParam = new GarteRel.Msgparam();
-        msgParam.msgType = 5124;
+        msgParam.msgType = UIMsgType.CREATECHARACTERPANEL;
         msgParam.param = null;
         Global.mUIReceive.SendMessage("uiToui", msgParam);
     }

@@ -111,7 +111,7 @@ public class ImperialHegemony : MonoBehaviour {
 		if (lastState != null && !String.IsNullOrEmpty (lastState.czflEvent)) {
 			Global.mInterClient.IconTalk ("WarKing", string.Empty, lastState.mbczEvent);
 			GarteRel.Msgparam param = new GarteRel.Msgparam ();
-			param.msgType = 16897;
+			param.msgType = UIMsgType.QUIT_IMPERIALHEGEMONY_PANEL;
 			Global.mUIReceive.GetComponent<UIMsgReceive> ().uiToui (param);
 		}
 	}
@@ -121,7 +121,7 @@ public class ImperialHegemony : MonoBehaviour {
 			Global.OpenCloseSound();
 			Global.mInterClient.IconTalk ("WarKing", string.Empty, lastState.sqgcEvent);
 			GarteRel.Msgparam param = new GarteRel.Msgparam ();
-			param.msgType = 16897;
+			param.msgType = UIMsgType.QUIT_IMPERIALHEGEMONY_PANEL;
 			Global.mUIReceive.GetComponent<UIMsgReceive> ().uiToui (param);
 		}
 	}
@@ -131,7 +131,7 @@ public class ImperialHegemony : MonoBehaviour {
 			Global.OpenCloseSound();
 		Global.mInterClient.IconTalk ("WarKing", string.Empty, lastState.ghjlEvent);
 			GarteRel.Msgparam param = new GarteRel.Msgparam ();
-			param.msgType = 16897;
+			param.msgType = UIMsgType.QUIT_IMPERIALHEGEMONY_PANEL;
 			Global.mUIReceive.GetComponent<UIMsgReceive> ().uiToui (param);
 		}
 	}
@@ -141,7 +141,7 @@ public class ImperialHegemony : MonoBehaviour {
 			Global.OpenCloseSound();
 			Global.mInterClient.IconTalk ("WarKing", string.Empty, lastState.czflEvent);
 			GarteRel.Msgparam param = new GarteRel.Msgparam ();
-			param.msgType = 16897;
+			param.msgType = UIMsgType.QUIT_IMPERIALHEGEMONY_PANEL;
 			Global.mUIReceive.GetComponent<UIMsgReceive> ().uiToui (param);
 		}
 

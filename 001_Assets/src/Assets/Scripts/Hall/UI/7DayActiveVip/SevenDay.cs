@@ -79,7 +79,7 @@ public class SevenDay : MonoBehaviour {
 	void ClosePanel() {
 		PlaySound();
 		GarteRel.Msgparam msg = new GarteRel.Msgparam();		
-		msg.msgType = 13571;		
+		msg.msgType = UIMsgType.QUIT7DAYPANEL;		
 		Global.mUIReceive.SendMessage("uiToui", msg);	
 	}
 	

@@ -156,7 +156,7 @@ public class AttactButton : MonoBehaviour
         Global.PlayTabSound();
 
         GarteRel.Msgparam _Msgparam = new GarteRel.Msgparam();
-        _Msgparam.msgType = 16384;
+        _Msgparam.msgType = UIMsgType.TAB_TARGET;
         _Msgparam.param = type;
         _rotaryContrillers.mUIMsgReceive.uiToui(_Msgparam);
     }
