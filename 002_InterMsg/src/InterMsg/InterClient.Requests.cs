@@ -8,28 +8,28 @@ namespace InterMsg
 	{
         public void PrivateChat(string target, string msg, int pos)
         {
-            ByteArray ba = BuildBA(12560); writeString(ba, target);
+            ByteArray ba = BuildBA((int)MessageType.CM_PRIVATE_CHAT); writeString(ba, target);
             if (msg.Length > 511) msg = msg.Substring(0, 511);
             writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
         }
 
         public void WorldChat(string msg, int pos)
         {
-            ByteArray ba = BuildBA(12640);
+            ByteArray ba = BuildBA((int)MessageType.CM_WORLD_CHAT);
             if (msg.Length > 511) msg = msg.Substring(0, 511);
             writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
         }
 
         public void HornChat(string msg, int pos)
         {
-            ByteArray ba = BuildBA(12624);
+            ByteArray ba = BuildBA((int)MessageType.CM_HORN_CHAT);
             if (msg.Length > 256) msg = msg.Substring(0, 256);
             writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
         }
 
         public void VcoinShopList(int shop_id, int flags)
         {
-            ByteArray ba = BuildBA(13200);
+            ByteArray ba = BuildBA((int)MessageType.CM_VCOIN_SHOP_LIST);
             ba.writeInt(shop_id);
             ba.writeInt(flags);
             SendMsg(ba);
@@ -37,13 +37,13 @@ namespace InterMsg
 
         public void GuildChat(string msg, int pos)
         {
-            ByteArray ba = BuildBA(12576); if (msg.Length > 511) msg = msg.Substring(0, 511);
+            ByteArray ba = BuildBA((int)MessageType.CM_GUILD_CHAT); if (msg.Length > 511) msg = msg.Substring(0, 511);
             writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
         }
 
         public void GetChartInfo(int chart_type, int page)
         {
-            ByteArray ba = BuildBA(15184);
+            ByteArray ba = BuildBA((int)MessageType.CM_GET_CHART_INFO);
             ba.writeInt(chart_type);
             ba.writeInt(page);
             SendMsg(ba);
@@ -56,34 +56,34 @@ namespace InterMsg
 
         public void TradeInvite(string target_player_name)
         {
-            ByteArray ba = BuildBA(13568);
+            ByteArray ba = BuildBA((int)MessageType.CM_TRADE_INVITE);
             writeString(ba, target_player_name);
             SendMsg(ba);
         }
 
         public void AddDepotSlot(int num)
         {
-            ByteArray ba = BuildBA(15104);
+            ByteArray ba = BuildBA((int)MessageType.CM_ADD_DEPOT_SLOT);
             ba.writeInt(num);
             SendMsg(ba);
         }
 
         public void FreshGift()
         {
-            ByteArray ba = BuildBA(15216);
+            ByteArray ba = BuildBA((int)MessageType.CM_FRESH_GIFT);
             SendMsg(ba);
         }
 
         public void AgreeTradeInvite(string inviter)
         {
-            ByteArray ba = BuildBA(13584);
+            ByteArray ba = BuildBA((int)MessageType.CM_AGREE_TRADE_INVITE);
             writeString(ba, inviter);
             SendMsg(ba);
         }
 
         public void GetItemDesp(int item_id, string item_name, int force)
         {
-            ByteArray ba = BuildBA(13968);
+            ByteArray ba = BuildBA((int)MessageType.CM_GET_ITEM_DESP);
             ba.writeInt(item_id);
             writeString(ba, item_name);
             ba.writeInt(force);
@@ -97,33 +97,33 @@ namespace InterMsg
 
         public void CloseTrade()
         {
-            ByteArray ba = BuildBA(13600);
+            ByteArray ba = BuildBA((int)MessageType.CM_CLOSE_TRADE);
             SendMsg(ba);
         }
 
         public void TradeAddGameMoney(int val)
         {
-            ByteArray ba = BuildBA(13632);
+            ByteArray ba = BuildBA((int)MessageType.CM_TRADE_ADD_GAME_MONEY);
             ba.writeInt(val);
             SendMsg(ba);
         }
 
         public void TradeAddVcoin(int val)
         {
-            ByteArray ba = BuildBA(13664);
+            ByteArray ba = BuildBA((int)MessageType.CM_TRADE_ADD_VCOIN);
             ba.writeInt(val);
             SendMsg(ba);
         }
 
         public void TradeSubmit()
         {
-            ByteArray ba = BuildBA(13616);
+            ByteArray ba = BuildBA((int)MessageType.CM_TRADE_SUBMIT);
             SendMsg(ba);
         }
 
         public void TradeAddItem(int pos, int type_id)
         {
-            ByteArray ba = BuildBA(13728);
+            ByteArray ba = BuildBA((int)MessageType.CM_TRADE_ADD_ITEM);
             ba.writeInt(pos);
             ba.writeInt(type_id);
             SendMsg(ba);
@@ -131,7 +131,7 @@ namespace InterMsg
 
         public void Turn(int dir)
         {
-            ByteArray ba = BuildBA(12832);
+            ByteArray ba = BuildBA((int)MessageType.CM_TURN);
             ba.writeInt(dir);
             SendMsg(ba);
         }
@@ -147,7 +147,7 @@ namespace InterMsg
 
             ByteArray ba = new ByteArray();
             ba.endian = Endian.LITTLE_ENDIAN;
-            ba.writeShort((int)12800);
+            ba.writeShort((int)MessageType.CM_WALK);
             ba.writeInt(newy);
             ba.writeInt(newx);
             ba.writeUnsignedInt(getcurtime());
@@ -168,7 +168,7 @@ namespace InterMsg
 
             ByteArray ba = new ByteArray();
             ba.endian = Endian.LITTLE_ENDIAN;
-            ba.writeShort(13509);
+            ba.writeShort((int)MessageType.CM_SLOW_WALK);
             ba.writeInt(newy);
             ba.writeInt(newx);
             ba.writeUnsignedInt(getcurtime());
@@ -183,7 +183,7 @@ namespace InterMsg
 
             ByteArray ba = new ByteArray();
             ba.endian = Endian.LITTLE_ENDIAN;
-            ba.writeShort((int)12816);
+            ba.writeShort((int)MessageType.CM_RUN);
             ba.writeInt(mMoveStep);
             ba.writeInt(dir);
             ba.writeInt(newy);
@@ -194,7 +194,7 @@ namespace InterMsg
 
         public void Fly(string maptag, int newx, int newy, int level = 1, string npcname = "", int type = 0)
         {
-            ByteArray ba = BuildBA(16273);
+            ByteArray ba = BuildBA((int)MessageType.CM_FLY);
             writeString(ba, maptag);
             ba.writeInt(newx);
             ba.writeInt(newy);
@@ -229,7 +229,7 @@ namespace InterMsg
             }
             mSkillTimeRecord[skill_type] = getcurtime();
             mSkillSendTag++;
-            ByteArray ba = BuildBA(12880);
+            ByteArray ba = BuildBA((int)MessageType.CM_USE_SKILL);
             ba.writeInt(skill_type); ba.writeInt(paramX); ba.writeInt(paramY);
             ba.writeUnsignedInt(paramID); ba.writeInt(mSkillSendTag);
             ba.writeUnsignedInt(getcurtime()); ba.writeInt(auto); SendMsg(ba);
@@ -237,45 +237,45 @@ namespace InterMsg
 
         public void CollectPlant(uint paramID)
         {
-            ByteArray ba = BuildBA(12976);
+            ByteArray ba = BuildBA((int)MessageType.CM_COLLECT_PLANT);
             ba.writeUnsignedInt(paramID);
             SendMsg(ba);
         }
 
         public void NpcTalk(int npcid, string param)
         {
-            ByteArray ba = BuildBA(13312); ba.writeUnsignedInt((uint)npcid);
+            ByteArray ba = BuildBA((int)MessageType.CM_NPC_TALK); ba.writeUnsignedInt((uint)npcid);
             writeString(ba, param); SendMsg(ba);
         }
 
         public void IconTalk(string npcname, string map, string param)
         {
-            ByteArray ba = BuildBA(13316); writeString(ba, npcname);
+            ByteArray ba = BuildBA((int)MessageType.CM_ICON_TALK); writeString(ba, npcname);
             writeString(ba, map); writeString(ba, param); SendMsg(ba);
         }
 
         public void LeaveGuild()
         {
-            ByteArray ba = BuildBA(14256);
+            ByteArray ba = BuildBA((int)MessageType.CM_LEAVE_GUILD);
             SendMsg(ba);
         }
 
         public void ItemTalk(int item_id, int seed, string param)
         {
-            ByteArray ba = BuildBA(13920);
+            ByteArray ba = BuildBA((int)MessageType.CM_ITEM_TALK);
             ba.writeInt(item_id); ba.writeInt(seed); writeString(ba, param); SendMsg(ba);
         }
 
 
         public void NpcShop(uint npcid, int page)
         {
-            ByteArray ba = BuildBA(13328); ba.writeUnsignedInt(npcid);
+            ByteArray ba = BuildBA((int)MessageType.CM_NPC_SHOP); ba.writeUnsignedInt(npcid);
             ba.writeInt(page); SendMsg(ba);
         }
 
         public void NpcBuy(uint npcid, int page, int pos, int good_id, int type_id, int num)
         {
-            ByteArray ba = BuildBA(13360); ba.writeUnsignedInt(npcid);
+            ByteArray ba = BuildBA((int)MessageType.CM_NPC_BUY); ba.writeUnsignedInt(npcid);
             ba.writeInt(page); ba.writeInt(pos); ba.writeInt(good_id);
             ba.writeInt(type_id); ba.writeInt(num); SendMsg(ba);
         }
@@ -301,7 +301,7 @@ namespace InterMsg
                 System.Threading.Monitor.Exit(mMap.mMiniGhosts);
             }
             {
-                ByteArray ba = BuildBA(12944);
+                ByteArray ba = BuildBA((int)MessageType.CM_INFO_PLAYER);
                 writeString(ba, player_name);
                 SendMsg(ba);
             }
@@ -309,18 +309,18 @@ namespace InterMsg
 
         public void NpcRepair(uint npcid, int pos, int type_id, int flags)
         {
-            ByteArray ba = BuildBA(13344); ba.writeUnsignedInt(npcid);
+            ByteArray ba = BuildBA((int)MessageType.CM_NPC_REPAIR); ba.writeUnsignedInt(npcid);
             ba.writeInt(pos); ba.writeInt(type_id); ba.writeInt(flags); SendMsg(ba);
         }
 
         public void PickUp(uint itemid)
         {
-            ByteArray ba = BuildBA(12864); ba.writeUnsignedInt(itemid); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_PICK_UP); ba.writeUnsignedInt(itemid); SendMsg(ba);
         }
 
         public void UpdateChinaLimit(string id, string name, int type)
         {
-            ByteArray ba = BuildBA(15152);
+            ByteArray ba = BuildBA((int)MessageType.CM_UPDATE_CHINA_LIMIT);
             writeString(ba, id);
             writeString(ba, name);
             ba.writeInt(type);
@@ -329,7 +329,7 @@ namespace InterMsg
 
         public void EquipPrayerUpgrade(int posEquip, int type)
         {
-            ByteArray ba = BuildBA(13497);
+            ByteArray ba = BuildBA((int)MessageType.CM_EQUIP_PRAYER_UPGRADE);
             ba.writeInt(posEquip);
             ba.writeInt(type);
             SendMsg(ba);
@@ -343,13 +343,13 @@ namespace InterMsg
 
         public void GroupChat(string msg, int pos)
         {
-            ByteArray ba = BuildBA(12592); if (msg.Length > 511) msg = msg.Substring(0, 511);
+            ByteArray ba = BuildBA((int)MessageType.CM_GROUP_CHAT); if (msg.Length > 511) msg = msg.Substring(0, 511);
             writeString(ba, msg); ba.writeInt(pos); SendMsg(ba);
         }
 
         public void BagUseItem(int position, int type_id, int use_count = 1)
         {
-            ByteArray ba = BuildBA(13824);
+            ByteArray ba = BuildBA((int)MessageType.CM_BAG_USE_ITEM);
             ba.writeInt(position);
             ba.writeInt(type_id);
             ba.writeInt(use_count);
@@ -360,14 +360,14 @@ namespace InterMsg
 
         public void SortItem(int flags)
         {
-            ByteArray ba = BuildBA(13904);
+            ByteArray ba = BuildBA((int)MessageType.CM_SORT_ITEM);
             ba.writeInt(flags);
             SendMsg(ba);
         }
 
         public void UpgradeEquip(int posEquip, int fupos, int typeid)
         {
-            ByteArray ba = BuildBA(14864);
+            ByteArray ba = BuildBA((int)MessageType.CM_UPGRADE_EQUIP);
             ba.writeInt(posEquip);
             ba.writeInt(fupos);
             ba.writeInt(typeid);
@@ -376,7 +376,7 @@ namespace InterMsg
 
         public void DoGemStoneFusion(int gemPosOne, int gemPosTwo, int gemPosThree, int gemPosFour, int gemPosCenter, int gemPosProbItem, int autoBuyProb)
         {
-            ByteArray ba = BuildBA(14866);
+            ByteArray ba = BuildBA((int)MessageType.CM_GEM_FUSION);
             ba.writeInt(gemPosOne);
             ba.writeInt(gemPosTwo);
             ba.writeInt(gemPosThree);
@@ -389,7 +389,7 @@ namespace InterMsg
 
         public void DoGemStoneInlay(int stone1pos, int stone2pos, int stone3pos, int stone4pos, int equiptPos)
         {
-            ByteArray ba = BuildBA(14868);
+            ByteArray ba = BuildBA((int)MessageType.CM_GEM_INLAY);
             ba.writeInt(stone1pos);
             ba.writeInt(stone2pos);
             ba.writeInt(stone3pos);
@@ -400,30 +400,30 @@ namespace InterMsg
 
         public void DestoryItem(int position, int type_id)
         {
-            ByteArray ba = BuildBA(13888); ba.writeInt(position); ba.writeInt(type_id); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_DESTORY_ITEM); ba.writeInt(position); ba.writeInt(type_id); SendMsg(ba);
         }
 
         public void ItemPositionExchange(int _from, int to)
         {
-            ByteArray ba = BuildBA(13856); ba.writeInt(_from); ba.writeInt(to); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_ITEM_POSITION_EXCHANGE); ba.writeInt(_from); ba.writeInt(to); SendMsg(ba);
         }
 
         public void ListGuild(int flags)
         {
-            ByteArray ba = BuildBA(14080);
+            ByteArray ba = BuildBA((int)MessageType.CM_LIST_GUILD);
             ba.writeInt(flags);
             SendMsg(ba);
         }
 
         public void SetGuildInfo(string guild_name, string desp, string notice)
         {
-            ByteArray ba = BuildBA(14144);
+            ByteArray ba = BuildBA((int)MessageType.CM_SET_GUILD_INFO);
             writeString(ba, guild_name); writeString(ba, desp); writeString(ba, notice); SendMsg(ba);
         }
 
         public void ChangeGuildSet(string guild_name, uint opera)
         {
-            ByteArray ba = BuildBA(16387);
+            ByteArray ba = BuildBA((int)MessageType.CM_CHANGE_GUILD_SET);
             writeString(ba, guild_name); ba.writeUnsignedInt(opera); SendMsg(ba);
         }
 
@@ -437,13 +437,13 @@ namespace InterMsg
                 pingTimer.Stop();
             }
 
-            ByteArray ba = BuildBA(15120);
+            ByteArray ba = BuildBA((int)MessageType.CM_PING);
             SendMsg(ba);
         }
 
         public void GetGuildInfo(string guild_name, int flags)
         {
-            ByteArray ba = BuildBA(14096);
+            ByteArray ba = BuildBA((int)MessageType.CM_GET_GUILD_INFO);
             writeString(ba, guild_name);
             ba.writeInt(flags);
             SendMsg(ba);
@@ -451,7 +451,7 @@ namespace InterMsg
 
         public void FriendChange(string name, int title)
         {
-            ByteArray ba = BuildBA(14592);
+            ByteArray ba = BuildBA((int)MessageType.CM_FRIEND_CHANGE);
             writeString(ba, name);
             ba.writeInt(title);
             SendMsg(ba);
@@ -459,13 +459,13 @@ namespace InterMsg
 
         public void FriendFresh()
         {
-            ByteArray ba = BuildBA(14608);
+            ByteArray ba = BuildBA((int)MessageType.CM_FRIEND_FRESH);
             SendMsg(ba);
         }
 
         public void JoinGuild(string guild_name, int flags)
         {
-            ByteArray ba = BuildBA(14128);
+            ByteArray ba = BuildBA((int)MessageType.CM_JOIN_GUILD);
             writeString(ba, guild_name);
             ba.writeInt(flags);
             SendMsg(ba);
@@ -473,7 +473,7 @@ namespace InterMsg
 
         public void CreateGuild(string guild_name, int flags)
         {
-            ByteArray ba = BuildBA(14112);
+            ByteArray ba = BuildBA((int)MessageType.CM_CREATE_GUILD);
             writeString(ba, guild_name);
             ba.writeInt(flags);
             SendMsg(ba);
@@ -481,14 +481,14 @@ namespace InterMsg
 
         public void ServerScript(string param)
         {
-            ByteArray ba = BuildBA(15200);
+            ByteArray ba = BuildBA((int)MessageType.CM_SERVER_SCRIPT);
             writeString(ba, param);
             SendMsg(ba);
         }
 
         public void ListGuildMember(string guild_name, int list_type)
         {
-            ByteArray ba = BuildBA(14160);
+            ByteArray ba = BuildBA((int)MessageType.CM_LIST_GUILD_MEMBER);
             writeString(ba, guild_name);
             ba.writeInt(list_type);
             SendMsg(ba);
@@ -496,7 +496,7 @@ namespace InterMsg
 
         public void ChangeGuildMemberTitle(string guild_name, string nick_name, int dir)
         {
-            ByteArray ba = BuildBA(14208);
+            ByteArray ba = BuildBA((int)MessageType.CM_CHANGE_GUILD_MEMBER_TITLE);
             writeString(ba, guild_name);
             writeString(ba, nick_name);
             ba.writeInt(dir);
@@ -505,14 +505,14 @@ namespace InterMsg
 
         public void UndressItem(int position)
         {
-            ByteArray ba = BuildBA(13840);
+            ByteArray ba = BuildBA((int)MessageType.CM_UNDRESS_ITEM);
             ba.writeInt(position);
             SendMsg(ba);
         }
 
         public void NPCSell(uint npc_id, int pos, int type_id)
         {
-            ByteArray ba = BuildBA(13376);
+            ByteArray ba = BuildBA((int)MessageType.CM_NPC_SELL);
             ba.writeUnsignedInt(npc_id);
             ba.writeInt(pos);
             ba.writeInt(type_id);
@@ -521,7 +521,7 @@ namespace InterMsg
 
         public void BatchNpcSell(uint npc_id, int[] sellPos)
         {
-            ByteArray ba = BuildBA(16383);
+            ByteArray ba = BuildBA((int)MessageType.CM_BATCH_NPC_SELL);
             ba.writeUnsignedInt(npc_id);
 
             int length = sellPos.Length;
@@ -534,7 +534,7 @@ namespace InterMsg
 
         public void ExtractUpgradeStone(int posEquipt, int posProbItem, int autoBuyItemTypeId)
         {
-            ByteArray ba = BuildBA(16384);
+            ByteArray ba = BuildBA((int)MessageType.CM_EXTRACT_UPGRADE_STONE);
 
             ba.writeInt(posEquipt);
             ba.writeInt(posProbItem);
@@ -545,7 +545,7 @@ namespace InterMsg
 
         public void GetSkillDesp(int iSkillID, int iLevel)
         {
-            ByteArray ba = BuildBA(16385);
+            ByteArray ba = BuildBA((int)MessageType.CM_GET_SKILL_DESP);
 
             ba.writeInt(iSkillID);
             ba.writeInt(iLevel);
@@ -555,19 +555,19 @@ namespace InterMsg
 
         public void DropItem(int pos, int type_id)
         {
-            ByteArray ba = BuildBA(13872); ba.writeInt(pos); ba.writeInt(type_id); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_DROP_ITEM); ba.writeInt(pos); ba.writeInt(type_id); SendMsg(ba);
         }
 
         public void ChangeAttackMode(int attack_mode)
         {
-            ByteArray ba = BuildBA(13056);
+            ByteArray ba = BuildBA((int)MessageType.CM_CHANGE_ATTACK_MODE);
             ba.writeInt(attack_mode);
             SendMsg(ba);
         }
 
         public void Relive(int type, int cost = 100)
         {
-            ByteArray ba = BuildBA(12912);
+            ByteArray ba = BuildBA((int)MessageType.CM_RELIVE);
             ba.writeInt(type);
             ba.writeInt(cost);
             SendMsg(ba);
@@ -575,17 +575,17 @@ namespace InterMsg
 
         public void CreateGroup(int flags)
         {
-            ByteArray ba = BuildBA(14336); ba.writeInt(flags); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_CREATE_GROUP); ba.writeInt(flags); SendMsg(ba);
         }
 
         public void LeaveGroup()
         {
-            ByteArray ba = BuildBA(14352); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_LEAVE_GROUP); SendMsg(ba);
         }
 
         public void JoinGroup(int group_id)
         {
-            ByteArray ba = BuildBA(14368); ba.writeInt(group_id); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_JOIN_GROUP); ba.writeInt(group_id); SendMsg(ba);
         }
 
         // vcoin
@@ -596,23 +596,23 @@ namespace InterMsg
 
         public void AgreeJoinGroup(string player_name)
         {
-            ByteArray ba = BuildBA(14384); writeString(ba, player_name); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_AGREE_JOIN_GROUP); writeString(ba, player_name); SendMsg(ba);
         }
 
         public void AgreeInviteGroup(string player_name, int group_id)
         {
-            ByteArray ba = BuildBA(14416); writeString(ba, player_name); ba.writeInt(group_id); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_AGREE_INVITE_GROUP); writeString(ba, player_name); ba.writeInt(group_id); SendMsg(ba);
         }
 
         public void GroupSetLeader(string player_name)
         {
-            ByteArray ba = BuildBA(14432); writeString(ba, player_name); SendMsg(ba);
+            ByteArray ba = BuildBA((int)MessageType.CM_GROUP_SET_LEADER); writeString(ba, player_name); SendMsg(ba);
         }
 
         public void RebornAttributeChange(int type, int mDCReb = 0, int mMCReb = 0, int mSCReb = 0, int mACReb = 0, int mMACReb = 0,
             int mAccuracyReb = 0, int mDodgeReb = 0, int mHPReb = 0, int mMPReb = 0)
         {
-            ByteArray ba = BuildBA(16265);
+            ByteArray ba = BuildBA((int)MessageType.CM_REBORN_ATTRIBUTE);
             ba.writeInt(type);
             ba.writeInt(mDCReb);
             ba.writeInt(mMCReb);
@@ -628,7 +628,7 @@ namespace InterMsg
 
         public void RebornUpdate(int type, int times)
         {
-            ByteArray ba = BuildBA(16272);
+            ByteArray ba = BuildBA((int)MessageType.CM_REBORN_UPDATE);
             ba.writeInt(type);
             ba.writeInt(times);
             SendMsg(ba);
@@ -636,20 +636,20 @@ namespace InterMsg
 
         public void GetFromTreasuresDepot(int getNum = 0)
         {
-            ByteArray ba = BuildBA(13456);
+            ByteArray ba = BuildBA((int)MessageType.CM_GET_FROM_TREASURES_DEPOT);
             ba.writeInt(getNum);
             SendMsg(ba);
         }
 
         public void RecoverEquipmentFromTreasuresDepot()
         {
-            ByteArray ba = BuildBA(13461);
+            ByteArray ba = BuildBA((int)MessageType.CM_RECOVER_TREASURES_EQUIPMENT);
             SendMsg(ba);
         }
 
         public void ReqToDraw(int type1, int type2, int type3)
         {
-            ByteArray ba = BuildBA(16271);
+            ByteArray ba = BuildBA((int)MessageType.CM_VIP_DRAW);
             ba.writeInt(type1);
             ba.writeInt(type2);
             ba.writeInt(type3);
@@ -658,7 +658,7 @@ namespace InterMsg
 
         public void ReqToBuyVip(int type)
         {
-            ByteArray ba = BuildBA(16269);
+            ByteArray ba = BuildBA((int)MessageType.CM_BUY_VIP);
             ba.writeInt(type);
             SendMsg(ba);
         }

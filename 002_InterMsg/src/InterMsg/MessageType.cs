@@ -1,8 +1,8 @@
 namespace InterMsg
 {
 	// Message ids of InterClient's protocol, shared with the server stand-in.
-	// Requests (CM_, client -> server) are numbered in blocks of 16 by topic, as the literals in
-	// BuildBA(...) are (0x31x0 chat, 0x32x0 moving and fighting, 0x34x0 npc, 0x38x0 group, 0x3Bx0 misc,
+	// Requests (CM_, client -> server) are numbered in blocks of 16 by topic
+	// (0x31x0 chat, 0x32x0 moving and fighting, 0x34x0 npc, 0x38x0 group, 0x3Bx0 misc,
 	// 16259.. later additions); only the ids no piece wrote before, and those the server stand-in
 	// answers, are named here. A server message (SM_) that answers or follows a request takes the
 	// request's id + 1 (+ 2 ...); messages are read by InterClient.ParseMsg. processRecv parses a
