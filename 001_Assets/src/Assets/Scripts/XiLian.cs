@@ -307,8 +307,8 @@ public class XiLian : MonoBehaviour
 	{
 		Dictionary<object, object> msgDic = (Dictionary<object, object>)msg;
 		
-		string attr = (string)msgDic[(object)"attr"];
-		int add = (int)msgDic[(object)"add"];
+		string attr = (string)msgDic["attr"];
+		int add = (int)msgDic["add"];
 		
 		switch (attr)
 		{

@@ -213,7 +213,7 @@ public class ToolsAStar
         List<Check> temOL = openList;
         int len = temOL.Count;
         int index = i - 1;
-        int f = temOL[(int)0].F;
+        int f = temOL[0].F;
         Check node;
 
         for (i = 1; i < len; i++)
@@ -272,9 +272,9 @@ public class ToolsAStar
 				length = dir.GetLength(0);
 				for (int n = 0; n < length; n++)
 				{
-                    int tempX = node.x + dir[n, (int)0];
+                    int tempX = node.x + dir[n, 0];
 					
-					int tempY = node.y + dir[n, (int)1];
+					int tempY = node.y + dir[n, 1];
 					
 					if (tempX < 0 || tempX >= mapX || tempY < 0 || tempY >= mapY) continue;
 					
@@ -353,7 +353,7 @@ public class ToolsAStar
 
         while (openList.Count > 0)
         {
-            Check box = openList[(int)0];
+            Check box = openList[0];
             int dn = 0;
             for (int i = 0; i < openList.Count; i++)
             {
