@@ -43,7 +43,7 @@ namespace InterMsg
 		CM_FRIEND_FRESH = 14608,        // 0x3910 FriendFresh
 		CM_GET_CHART_INFO = 15184,      // GetChartInfo: int chart (Ranking.QYRANK ...), int page
 		CM_INFO_PLAYER = 12944,         // InfoPlayer: string player
-		// the team (InterClient.cs: CreateGroup ... GroupKickMember; FastTeam invites)
+		// the team (InterClient: CreateGroup ... GroupKickMember; FastTeam invites)
 		CM_CREATE_GROUP = 14336,        // int flags
 		CM_LEAVE_GROUP = 14352,
 		CM_JOIN_GROUP = 14368,          // int group id: asks the team's leader
@@ -52,7 +52,7 @@ namespace InterMsg
 		CM_GROUP_SET_LEADER = 14432,    // string player
 		CM_FAST_TEAM = 16371,           // string player: invites him (a team is made first if there is none)
 		CM_PING = 15120,                // Ping
-		// the trade (InterClient.cs: TradeInvite ... TradeAddItem; answered with SM_TRADE to both sides)
+		// the trade (InterClient: TradeInvite ... TradeAddItem; answered with SM_TRADE to both sides)
 		CM_TRADE_INVITE = 13568,        // string player: asks him
 		CM_AGREE_TRADE_INVITE = 13584,  // string inviter: the trade opens
 		CM_CLOSE_TRADE = 13600,         // ends it, what was put in goes back
@@ -60,7 +60,7 @@ namespace InterMsg
 		CM_TRADE_ADD_GAME_MONEY = 13632,        // int gold added (taken from the bag's gold until the trade ends)
 		CM_TRADE_ADD_VCOIN = 13664,     // int 元宝 added (so)
 		CM_TRADE_ADD_ITEM = 13728,      // int bag place, int type id
-		// the guild (InterClient.cs; answered with SM_GUILD_* and SM_MY_GUILD, a refusal with SM_SYSTEM_MSG's tip)
+		// the guild (InterClient; answered with SM_GUILD_* and SM_MY_GUILD, a refusal with SM_SYSTEM_MSG's tip)
 		CM_LIST_GUILD = 14080,          // ListGuild: int page
 		CM_GET_GUILD_INFO = 14096,      // GetGuildInfo: string guild, int flags
 		CM_CREATE_GUILD = 14112,        // CreateGuild: string guild, int flags
@@ -78,7 +78,7 @@ namespace InterMsg
 		CM_GET_MAIL_DATA = 16367,       // GetMailData: int index (the mail is read)
 		CM_GET_MAIL_ITEM = 16369,       // GetMailItem: int index (its attachment into the bag)
 		CM_SHOW_PANEL = 16388,          // after ChangeGuildSet 16387
-		// shops (InterClient.cs: VcoinShopList, NpcShop, NpcBuy)
+		// shops (InterClient: VcoinShopList, NpcShop, NpcBuy)
 		CM_VCOIN_SHOP_LIST = 13200,     // int shop_id (the page), int flags
 		CM_NPC_SHOP = 13328,            // uint npc id, int page
 		CM_NPC_REPAIR = 13344,          // uint npc id, int pos, int type_id, int flags (4: all the worn and bag items)
@@ -99,7 +99,7 @@ namespace InterMsg
 		CM_GET_GIFT = 16389,
 		// the HUD: UpdateChinaLimit, sent once the game is entered (UIMsgReceive, ENTER_GAME)
 		CM_UPDATE_CHINA_LIMIT = 15152,  // string id card, string name, int type (Global.isChild)
-		// the bag, the worn equipment and the depots (InterClient.cs; answered with SM_ITEM_ADD / SM_ITEM_REMOVE / SM_MONEY_UPDATE)
+		// the bag, the worn equipment and the depots (InterClient; answered with SM_ITEM_ADD / SM_ITEM_REMOVE / SM_MONEY_UPDATE)
 		CM_GET_FROM_TREASURES_DEPOT = 13456,    // int count (0 all)
 		CM_RECOVER_TREASURES_EQUIPMENT = 13461,
 		CM_NPC_SELL = 13376,            // uint npc id, int pos, int type_id
