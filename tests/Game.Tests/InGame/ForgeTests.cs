@@ -255,6 +255,7 @@ namespace Game.Tests.InGame
 					ChooseWeapon();
 			}
 			Until(() => GameObject.Find(TIPS) == null, "the tutorial's end");
+			Until(() => PlayerPrefs.GetString("QiangHua") == "战神无双", "the strengthening's result");
 			Assert.Equal(4, Worn(-4).level);
 			Assert.Equal(1f, UI.GameMusic[1].volume);
 
