@@ -74,7 +74,7 @@ namespace Game.Tests.InGame
 			foreach (string mode in new[] { "0.PeaceButton", "1.EvilButton", "2.CampButton", "3.GuildButton", "4.TeamButton", "5.AllButton" })
 				Assert.True(Shown(LEFT_TOP + "OtherPanel(Clone)/" + mode), mode);
 			Type("click " + LEFT_TOP + "OtherPanel(Clone)/5.AllButton");
-			Until(() => mHost.Received((MessageType)13056) == 2, "the attack mode");	// the left top's peace at the entry, then the menu's
+			Until(() => mHost.Received(MessageType.CM_CHANGE_ATTACK_MODE) == 2, "the attack mode");	// the left top's peace at the entry, then the menu's
 		}
 
 		// the offline tip: 逍遥子, in after two days offline, has it on the left top (the mail tip gives way) while
