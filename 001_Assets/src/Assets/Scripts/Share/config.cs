@@ -22,7 +22,7 @@ public class config
 	public static string serverIP = "192.168.1.28";
 	public static string serverkey = "YOUR_SERVER_KEY";
 
-	public const string cdn_address_json = "http://res.example/game/xml/address_new.json";
+	public const string cdn_address_json = "https://res.example/game/xml/address_new.json";
 	
     public static string INTER_ASSET_PATH = "data/map" + AF_PATH;
     public static string VDM_PATH = "data/vdm/";

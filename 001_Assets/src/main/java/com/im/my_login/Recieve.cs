@@ -79,7 +79,7 @@ public class Recieve : MonoBehaviour
 
 
 	IEnumerator TrySetupFromJson(){
-		using (WWW www = new WWW ("http://cdn.example/xml/address_new.json")) {
+		using (WWW www = new WWW ("https://cdn.example/xml/address_new.json")) {
 			yield return www;
 			
 			if(string.IsNullOrEmpty(www.error)){
