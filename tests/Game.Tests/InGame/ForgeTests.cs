@@ -193,6 +193,27 @@ namespace Game.Tests.InGame
 			Assert.Contains("+5%", tip);
 		}
 
+		// the gem in two stacks of one: the weapon's two holes that take it get one each
+		[Fact]
+		public void AGemInTwoStacksFillsTwoHoles()
+		{
+			WorldCharacter me = mHost.mWorld.FindCharacter("战神无双");
+			me.items.Find(i => i.pos == 14).count = 1;
+			me.items.Add(new WorldItem { pos = 16, type = 130300 });
+			EnterGame();
+			OpenForge();
+			Type("send " + SMELTER + " ShowBSXQPanel");
+			Until(() => Shown(XIANGQIAN + "/ZhuangBei/0_青铜剑"), "the gem inlay tab");
+			for (int h = 0; h < 2; h++)
+			{
+				Type("click " + XIANGQIAN + "/Gems" + h);
+				Type("send " + XIANGQIAN + "/gemsPopup/gemParent/origin(Clone) BeClick");
+			}
+			Type("send " + XIANGQIAN + " InlayButtonClick");
+			Until(() => Item(World.POS_WEAPON).mStone1 == 130300, "the inlaid weapon");
+			Assert.Equal(new[] { 130300, 130300, 0, 0 }, Worn(World.POS_WEAPON).gems);
+		}
+
 		[Fact]
 		public void ThreeStonesFuseIntoOneOfTheNextLevel()
 		{

@@ -160,6 +160,7 @@ public class XiangQian : MonoBehaviour {
 					} else {
 						itemStack.RemoveAt(ix);
 					}
+					break;
 				}
 			}
 		}
@@ -679,7 +680,6 @@ public class XiangQian : MonoBehaviour {
 								tlist[i].texture.material = myMaterial;
 							}
 							textureTasksConfirm.Remove(tlist[i].id);
-							break;
 						}
 					}
 					tex = null;
