@@ -269,6 +269,9 @@ namespace Game.Tests.InGame
 			Until(() => Shown(ACTIVITY + "/Items/6") && Shown(ACTIVITY + "/Items/7"), "the packs' buttons");
 			Type("click " + ACTIVITY + "/Items/6");
 			Until(() => Shown(ZJJN) && UnityEngine.GameObject.Find(ZJJN).GetComponent<ZJJN>().tex[0].material != null, "the pack's items");
+			Until(() => UnityEngine.GameObject.Find(ZJJN).GetComponent<ZJJN>().tex[0].material.mainTexture != null, "the first item's icon");
+			Type("send " + ZJJN + " Item1_Click");	// its intro: +2强化石
+			Assert.Equal("将装备强化到+2", UnityEngine.GameObject.Find(ZJJN).GetComponentInChildren<ShowPanel>().GetComponentInChildren<UILabel>().text);
 			Until(() => DisplayMap.mGround.initflag == 2, "the map shown");	// the tips wait for it
 			Type("send " + ZJJN + " GetButton_Click");
 			Until(() => Alert() == "获得助界礼包", "the pack taken");

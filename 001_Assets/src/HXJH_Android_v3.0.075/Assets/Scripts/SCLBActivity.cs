@@ -212,6 +212,7 @@ public class SCLBActivity : MonoBehaviour {
 				InterItemDef id = (InterItemDef)obj;
 				if (id.mTypeID == ItemId [pos]) {
 					id = Global.mInterClient.mItemDesp2 [id.mTypeID];
+					des = TipStringHander(id.mDesp);
 				}
 			}
 		}
