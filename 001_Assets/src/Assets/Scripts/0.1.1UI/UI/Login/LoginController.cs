@@ -1162,7 +1162,7 @@ public class LoginController : MonoBehaviour
 
                                     if (isNewVesion)
                                     {
-                                        for (int i = 0; i < ver.Count; i++)
+                                        for (int i = 0; ver.IsArray && i < ver.Count; i++)
                                         {
                                             JsonData json = ver[i];
                                             if (JsonDataContainsKey(json, "folder"))
