@@ -201,12 +201,12 @@ public class TesewanfaPanel : MonoBehaviour
 	//精英BOSS按钮点击回调
 	public void Click_EliteBoss()
 	{
-		BossDropList.itemList.Clear();
-		Itemindedx = 0;
 		if(mState == 2)
 		{
 			return;
 		}
+		BossDropList.itemList.Clear();
+		Itemindedx = 0;
 		mBgList[0].spriteName = "biapqian_b";
 		mBgList[1].spriteName = "biapqian_b";
 		mBgList[2].spriteName = "biapqian_a";
