@@ -62,17 +62,18 @@ namespace Game.Tests.InGame
 			Assert.Equal("40/220", Text(LIVENESS + "/mPointLabel"));
 		}
 
-		// the online gift (112, the welfare page's "3") counts down to its next row (1 minute online, 58 s were
-		// before); at the count down's end the open page shows its red dot
+		// the online gift (112, the welfare page's "3") counts down to its next row (1 minute online, 55 s were
+		// before; the count down is the server's, to the second); at the count down's end the open page shows its red dot
 		[Fact]
 		public void TheOnlineGiftCountsDownOnTheWelfarePageAndThenShowsItsRedDot()
 		{
-			mHost.mWorld.FindCharacter("战神无双").online = 58;
+			mHost.mWorld.FindCharacter("战神无双").online = 55;
 			EnterGame();
 			Type("click " + ICONS + "/TopGrid/FLButton");
 			Until(() => Shown(ACTIVITY + "/Items/3"), "the online gift's button");
 			string left = Text(ACTIVITY + "/countdown/mTimeLabel");
-			Assert.True(left == "00:02" || left == "00:01", left);
+			int due = 60 - mHost.InGame()[0].OnlineSeconds();
+			Assert.True(Math.Abs(int.Parse(left.Substring(3)) - due) <= 1, left + ", due " + due);	// each side rounds its own second
 			Assert.False(Shown(ACTIVITY + "/Items/3/Sign"));
 			Until(() => Text(ACTIVITY + "/countdown/mTimeLabel") == "", "the count down's end");
 			Until(() => Shown(ACTIVITY + "/Items/3/Sign"), "the online gift's red dot");
